@@ -1,0 +1,16 @@
+public class TipDetail
+{
+    public int tipId;
+	public string tipContent;
+	public string tipName;
+	public int tipType;
+	public int tipWeight;
+	public TipDetail ()
+	{
+		tipId = -1;
+		tipContent = string.Empty;
+		tipName = string.Empty;
+		tipType = -1;
+		tipWeight = -1;
+	}
+}

@@ -1,0 +1,332 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CastleModel : UnityEngine.MonoBehaviour {
+
+	/// <summary>
+	/// 获取兵营里的部队列表
+	/// </summary>
+	public static List<TroopBrief> GetToopList() {
+		return MarchModel.GetToopsByMarchType(8, CityModel.CurrentBase());
+	}
+
+	/// <summary>
+	/// 资源列表
+	/// </summary>
+	public static ResourceListBrief GetResourceBrief() {
+		ResourceListBrief info = new ResourceListBrief();
+		info.Items = new List<ResourceItemBrief>();
+		JSONObject baseInfo = UserData.GetBaseJson(CityModel.CurrentBase());
+		JSONObject descList	= DocmData.GetResourceDescList();			
+		if (JSONObject.IsValid(baseInfo) && JSONObject.IsValid(descList)) {
+			JSONObject centerArray	= baseInfo["center_resource"];
+			JSONObject resourceArray= baseInfo["resource"];
+			JSONObject destArray	= baseInfo["production"];
+			for (int i = 0, count = resourceArray.Count; i < count; i++) {
+				JSONObject num	= resourceArray[i];
+				JSONObject ext	= centerArray[i];
+				JSONObject speed= destArray[i.ToString()];
+				ResourceItemBrief resbrief = new ResourceItemBrief();
+				resbrief.ResType	= i;
+				resbrief.ResName	= descList[i]["name"].str;
+				resbrief.ResIcon	= DataUtil.GetIconName(ICON_TYPE.RESOURCE, resbrief.ResType);
+				resbrief.Speed		= (int)speed[1].n;			//每小时生产速度
+				resbrief.MaxNum		= (int)speed[3].n;			//资源产量上限
+
+				float time = TimerManager.DeltaTime();
+				int resourceDayTimer = (int)((resbrief.Speed - resbrief.MaxNum) * time / 3600f);
+				resbrief.Num		= num.n + ext.n + resourceDayTimer;
+
+				resbrief.HasMax		= resbrief.ResType == 0;
+				info.Items.Add(resbrief);
+			}
+		}
+		return info;
+	}
+	/// <summary>
+	/// 获取资源加成信息
+	/// </summary>
+	public static ResourceBonusDetail GetResourceBonusDetailById(int resourceType, int baseId = -1) {
+		ResourceBonusDetail info = new ResourceBonusDetail();
+		info.ResItem		= new Resource();
+		JSONObject baseInfo	= UserData.GetProductionJson(baseId);
+		JSONObject wildType	= UserData.GetWildBonus(); 
+		if(JSONObject.IsValid(baseInfo) && baseInfo.HasField(resourceType.ToString())) {
+			JSONObject bonusInfo= baseInfo[resourceType.ToString()];
+			info.ResItem.ResType = resourceType;
+			info.ResItem.ResIcon = DataUtil.GetIconName(ICON_TYPE.RESOURCE, resourceType);
+			info.ResItem.ResName = DocmData.GetResourceName(resourceType);
+			info.BaseProduction	= (int)bonusInfo[0].n;		//基础产量
+			info.RealProduction	= (int)bonusInfo[1].n;		//实际产量
+
+			info.ResBonus		= bonusInfo[4].n / 100f;	//资源加成
+			info.TotalBonus		= bonusInfo[5].n / 100f;	//总计加成
+			ResourceTypeDetail resTypeInfo = ResourceModel.GetResourceTypeDetail(resourceType);
+			info.TypeUID		= resTypeInfo.Tag.ID;		//地块ID
+			info.TypeBonus		= bonusInfo[6].n / 100f;	//地块加成
+			info.BuildBonus		= bonusInfo[7].n / 100f;	//建筑加成
+			info.HeroLevelBonus	= (float)bonusInfo[8].n;	//军师天赋加成
+			info.KnightBonus	= bonusInfo[9].n / 100f;	//骑士天赋加成
+			info.BaseAdd		= Mathf.FloorToInt(info.ResBonus * info.BaseProduction / 100f);	//基础产量增加
+
+			info.ActiveWild = false;
+			if(JSONObject.IsValid(wildType)){
+				info.WildType = (int)wildType[0].n;
+				if(info.WildType == GetWildType(resourceType)){
+					info.ActiveWild		= true;
+					info.WildBonus		= wildType[1].n;
+					info.WildTime		= wildType[2].n;
+					info.WildPoint		= wildType[3].n;
+					info.WildSpeed		= wildType[4].n;
+					info.WildRes		= (int)wildType[5].n;
+				}
+			}
+		}
+		return info;
+	}
+
+	public static int GetWildType(int resourceType) {
+		int wildType = -1;
+		switch(resourceType){
+		case 0: 	wildType = 0; break;
+		case 1: 	wildType = 1; break;
+		case 2: 	wildType = 2; break;
+		case 3: 	wildType = 3; break;
+		case 4: 	wildType = 4; break;
+		case 5: 	wildType = 5; break;
+		}
+		return wildType;
+	}
+
+	private static long GetItemFunctionLeftTime(int itemId) {
+		List<ActionDetail> actionList = ActionModel.GetActionDetailList(4);
+		for(int i = 0; i < actionList.Count; i++) {
+			ActionParamItem par = (ActionParamItem)actionList[i].ActionParam;
+			if (par.ItemId == itemId) {
+				return par.LeftTime;
+			}
+		}	
+		return 0;
+	}
+
+	/// <summary>
+	/// 城内的防御士兵
+	/// </summary>
+	public static long GetDefendNum() {
+		long defendNum = 0;
+		long totalNum = UserData.GetTotalTroopNum();
+		int lev = 0;
+		if (CityModel.IsMainBase()) {
+			lev = BuildingModel.GetMaxLevel(0, 0);
+			defendNum = DataUtil.GetBuildFactor(48, lev);
+		}else{
+			lev = BuildingModel.GetMaxLevel(1, CityModel.CurrentBase());
+			defendNum = DataUtil.GetBuildFactor(49, lev);
+		}
+		if (defendNum > totalNum) {
+			defendNum = totalNum;
+		}
+		return defendNum;
+	}
+
+	/// <summary>
+	/// 城内的防御战力
+	/// </summary>
+	public static int GetDefendForce() {
+		return (int)UserData.GetCurrentBaseBasic().SumProduction * GameData.GetBasicFactor(22) / 10000;
+	}
+}
+
+public struct ChatDetail {
+	public List<Chat> Chats;
+	public List<long> SelfChatIDs;
+	public long EndTime;
+
+	public void Clear() {
+		Chats = new List<Chat>();
+		SelfChatIDs = new List<long>();
+		EndTime = 0;
+	}
+
+	public void SendSelf(Chat chat) {
+		Chats.Add(chat);
+		SelfChatIDs.Add(chat.ID);
+	}
+
+	public List<Chat> GetPeekChatList() {
+		List<Chat> list = new List<Chat>();
+		for(int i = Chats.Count - 1; i >= 0; i--) {
+			Chat chat = Chats[i];
+			list.Insert(0, chat);
+			if(list.Count == 2) break;
+		}
+		return list;
+	}
+
+	public List<Chat> GetChatList(long time) {
+		List<Chat> list = new List<Chat>();
+		for(int i = 0, max = Chats.Count; i < max; i++) {
+			Chat chat = Chats[i];
+			if(chat.TimeStamp > time) list.Add(chat);
+		}
+		return list;
+	}
+
+	public void Parse(JSONObject json, int chatType) {
+		if (JSONObject.IsValid(json))  {
+			int userId = UserData.GetUserId();
+			for (int i = 0, max = json.Count; i < max; i++) {
+				Chat chat = new Chat();
+				JSONObject chat_obj = json[i];
+				if (JSONObject.IsValid(chat_obj)) {
+					chat.ChatType = chatType;
+					chat.TimeStamp = chat_obj[0].n;
+					chat.SendUserId = (int)chat_obj[1].n;
+					chat.IsSelf = chat.SendUserId == userId;
+					chat.SendName = chat_obj[2].str;
+					chat.Text = chat_obj[3].str;
+					chat.GuildTag = chat_obj[4].str;
+					chat.ID = chat_obj[5].n;
+					chat.IsWishper = chat_obj[7].n == 1;
+					chat.WispherUserName = chat_obj[8].str;
+				}
+				if (EndTime < chat.TimeStamp) EndTime = chat.TimeStamp;
+				if (chat.IsSelf && SelfChatIDs.Contains(chat.ID)) {
+					int idx = SelfChatIDs.IndexOf(chat.ID);
+					SelfChatIDs.RemoveAt(idx);
+				}else{
+					Chats.Add(chat);
+					if (Chats.Count > Const.CachedChatMax){
+						Chats.RemoveAt(0);
+					}
+				}
+			}
+		}
+	}
+}
+
+public static class ChatModel {
+	private static long ChatEndTime = 0;
+	private static ChatDetail ChatGlobal = new ChatDetail();
+	private static ChatDetail ChatGuild = new ChatDetail();
+	private static int IntervalTime = 0;
+
+	public static int GetIntervalTime() {
+		return IntervalTime;
+	}
+
+	public static void SetMaxIntervalTime() {
+		IntervalTime = Const.ChatIntervalTime;
+	}
+
+	public static void SetMinIntervalTime() {
+		IntervalTime = Const.ChatPushIntervalTime;
+		MsgManager.Broadcast("data:svr_chat_change", new System.Collections.Hashtable());
+	}
+
+	public static void Initialize() {
+		ChatGlobal.Clear(); ChatGuild.Clear();
+		ChatEndTime = TimerManager.GameTime() * 1000000L;
+		IntervalTime = Const.ChatIntervalTime;
+		MsgManager.AddListener(MsgHelper.Action("system", "action_alliance_leave"), action_alliance_leave);
+	}
+
+	//离开联盟，清理联盟聊天
+	private static void action_alliance_leave(System.Collections.Hashtable data) {
+		ChatGuild.Clear();
+		MsgManager.Broadcast(MsgHelper.Action("data", "action_alliance_leave_update"), new System.Collections.Hashtable());
+	}
+
+	//获取聊天数据
+	public static List<Chat> GetPeekChatList(int chatType) {
+		if(chatType == 0) {
+			return ChatGlobal.GetPeekChatList();
+		}
+		else {
+			return ChatGuild.GetPeekChatList();
+		}
+	}
+
+	//获取聊天数据
+	public static List<Chat> GetChatList(int chatType, long time) {
+		if(chatType == 0) {
+			return ChatGlobal.GetChatList(time);
+		}
+		else {
+			return ChatGuild.GetChatList(time);
+		}
+	}
+
+	// 发送聊天消息
+	// error => 0:成功,  -1:发送过快,  -2:文字过长  -3: 屏蔽字,  -4: 普通聊天禁言等
+	public static int SendMessage(Chat chat) {
+		if (chat.ChatType == 0) {
+			ChatGlobal.SendSelf(chat);
+		} else {
+			ChatGuild.SendSelf(chat);
+		}
+		MsgManager.Broadcast(MsgHelper.Action("data", "action_chat_update"), new System.Collections.Hashtable());
+		MdNetParam param = RequestSendMessage(chat);
+		return NetProtocol.AsyncRequest(param);
+	}
+
+	//获取推送的数据
+	public static JSONObject GetPushListJson() {
+		JSONObject pushList = null;
+		DataTable info = DataManager.GetTable("svr_chat");
+		if (info != null) {
+			JSONObject json = info.Root;
+			pushList = json["push_list"];
+		}
+		return pushList;
+	}
+
+	//更新聊天数据
+	public static void UpdateChats() {
+		DataTable info = DataManager.GetTable("svr_chat");
+		if (info == null) {
+			return;
+		}
+		JSONObject json = info.Root;
+		//获取世界聊天
+		JSONObject global = json["global_list"];
+		JSONObject guild  = json["group_list"];
+		ChatGlobal.Parse(global, 0);
+		ChatGuild.Parse(guild, 1);
+		//获取推送信息 
+		JSONObject pushList = json["push_list"];
+		if(JSONObject.IsValid(pushList)) {
+			for (int i = 0, max = pushList.Count; i < max; i++) {
+				long time = pushList[i][0].n;
+				if(time > ChatEndTime) ChatEndTime = time;
+			}
+		}
+		MsgManager.Broadcast(MsgHelper.Action("data", "action_chat_update"), new System.Collections.Hashtable());
+	}
+
+	//请求聊天信息 error => 0:成功，-1:不能刷这么快
+	public static MdNetParam RequestGetMessage() {
+		MdNetParam param = new MdNetParam(Const.ChatLogicUrl, "chat", 8, true, false);
+		param.AddParam("cmd", 2);
+		param.AddParam("gtime", ChatGlobal.EndTime);
+		param.AddParam("atime", ChatGuild.EndTime);
+		param.AddParam("ttime", ChatEndTime);
+		param.AddParam("uin", UserData.GetUserName());
+		param.AddParam("op_en_flag", Const.DebugSocket ? 1 : 0);
+		return param;
+	}
+
+	//发送聊天消息 error => 0: 成功，-1: 发送过快， -2: 文字过长, -3: 屏蔽字， -4: 普通聊天禁言等
+	private static MdNetParam RequestSendMessage(Chat chat) {
+		MdNetParam param = new MdNetParam(Const.ChatLogicUrl, "chat", 9, false, false);
+		param.AddParam("cmd", 1);
+		param.AddParam("type", chat.ChatType);
+		param.AddParam("txt", chat.Text);
+		param.AddParam("uin", chat.SendName);
+		param.AddParam("aln", chat.GuildTag);
+		param.AddParam("wishper", chat.IsWishper ? 1 : 0);
+		param.AddParam("wishper_name", chat.WispherUserName);
+		param.AddParam("op_en_flag", Const.DebugSocket ? 1 : 0);
+		return param;
+	}
+}

@@ -1,0 +1,68 @@
+using System.Collections;
+using UnityEngine;
+
+public class NetProtocol
+{
+    public static int AsyncRequest(NetParam param)
+    {
+        MaintainInfo info = MaintainModel.GetMaintain();
+        if (info.status != 3 && info.status != 2)
+        {
+            if (!GuideModel.IsGuideing())
+            {
+                return NetProtoBase.AsyncRequest(param);
+            }
+            else
+            {
+                GuideModel.HandleRequest(param);
+                return 0;
+            }            
+        }
+        else
+		{
+			if (info.status == 2 && param.method == "update") 
+			{
+				return NetProtoBase.AsyncRequest (param);
+			}
+            else
+            {
+                return 0;
+            }
+		}           
+    }
+
+    public static IEnumerator SyncRequest(NetParam param, bool showmask = true)
+    {
+        MaintainInfo info = MaintainModel.GetMaintain();
+        if (info.status != 3 && info.status != 2)
+        {
+            if (showmask)
+            {
+                MsgManager.Broadcast(MsgHelper.Action("Mask", "action_open"), new Hashtable());
+            }
+            if (GuideModel.IsGuideing() && GuideModel.IsFinishRequest(param) == false)
+            {
+                GuideModel.HandleRequest(param);
+                if (showmask)
+                {
+                    MsgManager.Broadcast(MsgHelper.Action("Mask", "action_close"), new Hashtable());
+                }
+            }
+
+            else
+            {
+                yield return NetProtoBase.ins.StartCoroutine(NetProtoBase.SyncRequest(param, true));
+            }
+        }
+    }
+
+    public static float GetProgress(int sum)
+    {
+        return NetProtoBase.GetProgress(sum);
+    }
+
+    public static int GetErrCode(NetParam param, bool show = true)
+    {
+        return NetProtoBase.GetErrCode(param, show);
+    }
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+
+public class IapPromoteModel
+{
+    public static IapPromoteDetail GetIapProme()
+    {
+        JSONObject jo = OpData.GetIapPromoteData();
+        IapPromoteDetail ipd = ParseIapPromote(jo);
+        return ipd;
+    }
+
+    private static IapPromoteDetail ParseIapPromote(JSONObject jo)
+    {
+        IapPromoteDetail ipd = new IapPromoteDetail();
+        ipd.rewardList = new List<Reward>();
+        ipd.show_flag = false;
+        ipd.end_time = 0;
+        if (JSONObject.IsValid(jo))
+        {
+            ipd.instant_id = jo["instant_id"].n;
+            ipd.type = (int)(jo["type"].n);
+            ipd.beginTime = jo["begin_time"].n;
+            ipd.end_time = jo["end_time"].n;
+            ipd.finish = ((int)jo["finish"].n) != 0 ? true : false;
+            ipd.last_icon_name = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 15);
+            JSONObject gift = jo["gift"];
+            string key = gift.keys[0];
+            gift = gift[key];
+            ipd.ui_style = gift["base"]["ui_style"].str;
+
+            JSONObject loc = gift["base"]["localization"];
+            if (JSONObject.IsValid(loc) && loc.HasField("0"))
+            {
+                ipd.titleLoc = loc["0"][loc["0"].keys[0]].str;
+            }
+
+            JSONObject entryObj = gift["entry"];
+            key = entryObj.keys[0];
+            entryObj = entryObj[key];
+            ipd.product_count = (int)entryObj["iap"].n;
+            ipd.acquired_gems = ipd.product_count;
+            if(gift.HasField("left"))
+            {
+                ipd.left = (int)gift["left"].n;
+            }
+            else
+            {
+                ipd.left = 0;
+            }
+            JSONObject new_bonus = entryObj["new_bonus"][0];
+            ipd.new_bonus_val = (int)new_bonus["a0"].n;
+            ipd.rewardList = DataUtil.ParseRewardList(new_bonus["a1"]);
+
+            //客户端执行活动开启的判断逻辑(不在弹窗显示内)
+            if((ipd.end_time > TimerManager.GameTime())
+                && (ipd.beginTime < TimerManager.GameTime())
+                && !ipd.finish)
+            {
+                ipd.show_flag = true;
+            }
+
+            ipd.totalBouns = 0;
+            ipd.reward_extra = 0;
+
+            for (int i = 0; i < ipd.rewardList.Count; )
+            {
+                ipd.totalBouns += (ipd.rewardList[i].exchage_gems * ipd.rewardList[i].count);
+                if (ipd.rewardList[i].point == 1)
+                {
+                    ipd.bonusGamePart = ipd.rewardList[i];
+                    ipd.acquired_gems += ipd.rewardList[i].count;
+                    ipd.rewardList.RemoveAt(i);
+                }
+                else
+                {
+                    ipd.reward_extra += ipd.rewardList[i].exchage_gems * ipd.rewardList[i].count;
+                    i++;
+                }
+            }
+
+            if (IapUtil.IsProductListValide())
+            {
+                ProductInfo pInfo = IapUtil.GetProductByGems(ipd.product_count);
+                ipd.productDescription = pInfo.description;
+                ipd.productId = pInfo.platform_product_id;
+            }
+            else
+            {
+                ipd.productDescription = string.Empty;
+                ipd.productId = string.Empty;
+            }
+
+            ipd.base_gem_num = GetBaseGemNumById(ipd.productId);
+
+            //宝石最终价值
+
+            ipd.totalBouns += (ipd.product_count - ipd.base_gem_num);
+        }
+        return ipd;
+    }
+
+    public static bool HasIapPromote()
+    {
+        if (DataManager.isConnecting)
+        {
+            return false;
+        }
+
+        JSONObject jo = OpData.GetIapPromoteData();
+        IapPromoteDetail ipd = new IapPromoteDetail();
+
+        if(JSONObject.IsValid(jo))
+        {
+            if(jo["end_time"].n > TimerManager.GameTime() && (((int)jo["finish"].n) == 0))
+            {
+                return true;
+            }
+
+            if ((int)jo["type"].n == 5)
+            {
+                JSONObject gift = jo["gift"];
+                string key = gift.keys[0];
+                gift = gift[key];
+
+                JSONObject entryObj = gift["entry"];
+                key = entryObj.keys[0];
+                entryObj = entryObj[key];
+
+                if ((int)entryObj["left"].n <= 0)
+                {
+                    return false;
+                }
+            }
+        }
+        return false;
+    }
+
+    private static int GetBaseGemNumById(string p_id)
+    {
+        if(string.IsNullOrEmpty(p_id))
+        {
+            return 0;
+        }
+
+        var new_str = p_id.Split(new char[] {'g'})[0];
+
+        if(string.IsNullOrEmpty(new_str))
+        {
+            return 0;
+        }
+
+        switch(new_str)
+        {
+            case "10":
+                return 100;
+            case "50":
+                return 500;
+            case "100":
+                return 1000;
+            case "240":
+                return 2000;
+            case "375":
+                return 3000;
+            case "665":
+                return 5000;
+            case "1600":
+                return 10000;
+        }
+        return 0;
+    }
+
+    public static MdNetParam RequestIapPromote()
+    {
+        MdNetParam np = new MdNetParam(Const.REQUEST_IAP_PROMOTE_API, "iap_promote",
+                                    MdNetParam.REQUSET_QUIETY, false, false);
+        return np;
+    }
+}

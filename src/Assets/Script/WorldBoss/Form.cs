@@ -1,0 +1,7 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class Form : MonoBehaviour
+{
+
+}

@@ -1,0 +1,335 @@
+using UnityEngine;
+using System;
+
+public static class GameData
+{
+	public static JSONObject GetResearchList()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table == null) {
+			return null;
+		}
+		var researchList = table.ObjDataJSON["research"];
+		return researchList;
+	}
+
+	public static JSONObject GetResearchBuff()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table == null) {
+			return null;
+		}
+		var researchBuff = table.ObjDataJSON["research_factor"];
+		return researchBuff;
+	}
+
+	public static JSONObject GetBuildingList()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table == null)
+		{
+			return null;
+		}
+		var buildingList = table.ObjDataJSON["building"];
+		return buildingList;
+	}
+
+	public static JSONObject GetBuilding(int bType)
+	{
+		var wall = GetBuildingList();
+		if (wall == null)
+		{
+			return null;
+		}
+		return wall[bType.ToString()];
+	}
+
+	public static JSONObject GetItemList()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table == null)
+		{
+			Debug.LogError("data of item is null");
+			return null;
+		}
+		var itemList = table.ObjDataJSON["item"];
+		return itemList;
+	}
+
+	public static JSONObject GetChestList()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("chest"))
+		{
+			return table.ObjDataJSON.GetField("chest");
+		}
+		Debug.LogError("no chest data ");
+		return null;
+	}
+
+	public static JSONObject GetTroopList()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("troop"))
+		{
+			return table.ObjDataJSON.GetField("troop");
+		}
+		Debug.LogError("no troop data ");
+		return null;
+	}
+	
+	public static JSONObject GetTroopHealList()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("heal_troop"))
+		{
+			return table.ObjDataJSON.GetField("heal_troop");
+		}
+		Debug.LogError("no heal_troop data ");
+		return null;
+	}
+
+	public static JSONObject GetHeroExpList() 
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("hero_exp"))
+		{
+			return table.ObjDataJSON.GetField("hero_exp")["a0"];
+		}
+		Debug.LogError("no hero_exp data ");
+		return null;
+	}
+
+	public static int GetHeroItemMaxLevel()
+	{
+		var result = int.MaxValue;
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("hero_exp"))
+		{
+			var heroExpJson = table.ObjDataJSON.GetField("hero_exp");
+			result = (int)heroExpJson["a1"].i;
+		}
+		return result;
+	}
+
+	public static int GetHeroMaxLevel()
+	{
+		var result = int.MaxValue;
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("hero_exp"))
+		{
+			var heroExpJson = table.ObjDataJSON.GetField("hero_exp");
+			result = (int)heroExpJson["a2"].i;
+		}
+		return result;
+	}
+
+	public static JSONObject GetSpecialExpList() 
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("hero_exp"))
+		{
+			return table.ObjDataJSON.GetField("hero_exp")["a3"];
+		}
+		Debug.LogError("no hero_special_exp data ");
+		return null;
+	}
+
+	public static int GetHeroNextLevelExp(int curLevel)
+	{
+		int result = int.MaxValue;
+		var list = GetHeroExpList();
+		if (JSONObject.IsValid(list)
+			&& list.list.Count > 0
+			&& curLevel < GetHeroMaxLevel())
+		{
+			result = (int)list[curLevel + 1].i - (int)list[curLevel].i;
+		}
+		return result;
+	}
+
+	public static JSONObject GetHeroJson()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("hero"))
+		{
+			return table.ObjDataJSON.GetField("hero");
+		}
+		Debug.LogError("no hero data ");
+		return null;
+	}
+
+	public static JSONObject GetBuildFactor()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("build_factor"))
+		{
+			return table.ObjDataJSON.GetField("build_factor");
+		}
+		Debug.LogError("no factor data ");
+		return null;
+	}
+
+	public static int GetNextLevelExp(int level = 1)
+	{
+		int result = int.MaxValue;
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("exp") && level < table.ObjDataJSON.GetField("exp").list.Count)
+		{
+			result = (int)table.ObjDataJSON.GetField("exp")[level].i; 
+		}
+		return result;
+	}
+
+	public static int GetMaxLevelExp()
+	{
+		var result = int.MaxValue;
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("exp"))
+		{
+			var list = table.ObjDataJSON.GetField("exp");
+			return (int)list [list.list.Count - 1].i;
+		}
+		return result;
+	}
+
+	public static int GetMaxLevel()
+	{
+		var result = int.MaxValue;
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("exp"))
+		{
+			var list = table.ObjDataJSON.GetField("exp");
+			return list.list.Count - 1;
+		}
+		return result;
+	}
+
+	public static int GetBasicFactor(int index)
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("basic") && table.ObjDataJSON.GetField("basic").list.Count > index)
+		{
+			return (int)table.ObjDataJSON.GetField("basic")[index].i;
+		}
+		return 0;
+	}
+
+	public static int GetFreeInstantTime()
+	{
+		if (GuideModel.GetCurGuidStep() == (int)GUIDE_STEP.STEP_14_NATIONJUDGETECH)
+		{
+			return -1;
+		}
+		return DataUtil.GetBuildFactor((int)BUILD_FACTOR.FEE_INSTANT);
+	}
+
+	public static JSONObject GetMapJson()  
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("map"))
+		{
+			return table.ObjDataJSON.GetField("map");
+		}
+		return null;
+	}
+
+	public static int GetDefendPercentage()
+	{
+		return 2000;
+	}
+
+	public static int GetTotalTroopKind()
+	{
+		var list = GetTroopList();
+		return list.list.Count;
+	}
+
+	public static JSONObject GetCityRequireList()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("city"))
+		{
+			return table.ObjDataJSON.GetField("city");
+		}
+		return null;
+	}
+
+	public static JSONObject GetQuestList()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("quest"))
+		{
+			return table.ObjDataJSON.GetField("quest");
+		}
+		Debug.LogError("no quest data");
+		return null;
+	}
+
+	public static JSONObject GetQuestById(int id)
+	{
+		var list = GetQuestList();
+		if (JSONObject.IsValid(list) && list.HasField(id.ToString()))
+		{
+			return list[id.ToString()];
+		}
+		Debug.LogError("no data of this quest id  : " + id);
+		return null;
+	}
+
+	public static JSONObject GetBuffInfoList()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("buff_info"))
+		{
+			return table.ObjDataJSON.GetField("buff_info");
+		}
+		return null;
+	}
+
+	public static int GetDefaultResourceProduction(int type)
+	{
+		if (type > (int)BUILDING_TYPE.FARMLAND)
+		{
+			return 0;
+		}
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table!= null && table.ObjDataJSON.HasField("basic"))
+		{
+			return (int)table.ObjDataJSON.GetField("basic")[10 + type].i;
+		}
+		return 0;
+	}
+
+	public static int GetAllianceGiftIconId(int type) 
+	{
+		int id = 0;
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("al_gift")
+			&& table.ObjDataJSON.GetField("al_gift").GetField("pack").HasField(type.ToString()))
+		{
+			id = (int)table.ObjDataJSON.GetField("al_gift").GetField("pack").GetField(type.ToString()).GetField("icon_id").i;
+		}
+		return id;
+	}
+
+	public static JSONObject GetAllianceGiftPoint() 
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON.HasField("al_gift"))
+		{
+			return table.ObjDataJSON.GetField("al_gift").GetField("a0");
+		}
+		return null;
+	}
+
+	public static JSONObject GetSpaceOpenJson()
+	{
+		DataTable table = DataManager.GetTable("op_game_data");
+		if (table != null && table.ObjDataJSON != null)
+		{
+			return table.ObjDataJSON.GetField("space_open");
+		}
+		return null;
+	}
+}

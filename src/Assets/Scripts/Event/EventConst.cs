@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+using System.Collections.Generic;
+
+public class EventReward
+{
+    public int rank;
+    public int lv;
+    public List<Reward> Reward;
+}
+
+public class EventPlayer
+{
+    public int rank;
+    public int score;
+    public string serverId;
+    public string avatar;
+    public int level;
+    public int vip;
+    public List<Reward> reward;
+}
+
+public struct EventDetail
+{
+    public long time;
+    public int type;
+    public int subType;
+    public int state;
+    public string desc;
+    public string imageurl;
+    public string campaignUri;
+    public string campaignResourceUri;
+    public long campaignStartAt;
+    public long campaignEndAt;
+    public int rigBuddyPoint;
+    public bool topActionShowed;
+    public bool isPaid;
+    public long paidStartAt;
+    public int buddypoint;
+    public List<int> handle;
+    public List<EventReward> bestTroopReward;
+    public List<EventReward> bestTroopRankReward;
+    public List<EventPlayer> bestPlayerList;
+    public List<EventPlayer> eventPlayerList;
+    public EventPlayer mySelfInfo;
+    public List<EventScoreRule> scoreRuleList;
+    public List<Reward> ladderReward;
+    public static long HOUR_3_TIME = -1;
+}

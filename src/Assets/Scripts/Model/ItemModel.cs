@@ -1,0 +1,711 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ItemModel : MonoBehaviour
+{
+    static public List<Item> GetShopItemList(int type = 0)
+    {
+        
+        List<Item> result = new List<Item>();
+        JSONObject jsonItemList = GameData.GetItemList();
+        if (JSONObject.IsValid(jsonItemList))
+        {
+            if (type < 0 || type >= (int)CATEGORY.MAX)
+            {
+                return result;
+            }
+            for (int i = 0; i < jsonItemList.gsd.Count; i++)
+            {
+                string itemId = jsonItemList.gsd[i].ToString();
+                JSONObject itemInfo = jsonItemList[itemId];
+                
+                CATEGORY category = (CATEGORY)(int)itemInfo["a1"].n;
+                //是否需要加入列表
+                bool needAdd = Convert.ToBoolean((int)itemInfo["a3"].n);
+                if (category == (CATEGORY)type && needAdd)
+                {
+                    Item item = ParseItem(itemId, jsonItemList[itemId]);
+                    if (NeedShowInShop(item))
+                    {
+                        result.Add(item);
+                    }
+                }
+            }
+            result.Sort(
+            delegate(Item x, Item y)
+            {
+                if (x.Rank != y.Rank)
+                {
+                    return x.Rank.CompareTo(y.Rank);
+                }
+                return x.Type.CompareTo(y.Type);
+            });
+        }
+        return result;
+    }
+    //需要根据前置条件来取消显示Tag2/3
+    static bool NeedShowInShop(Item item)
+    {
+        switch (item.Type)
+        {
+            case (int)ITEM.BASE1:
+                return UserData.GetHasBaseNum() == 1;
+            case (int)ITEM.BASE2:
+                return UserData.GetHasBaseNum() == 2;
+            case (int)ITEM.BASE3:
+                return UserData.GetHasBaseNum() == 3;
+            case (int)ITEM.BASE4:
+                return UserData.GetHasBaseNum() == 4;
+            case (int)ITEM.BASE5:
+                return UserData.GetHasBaseNum() == 5;
+            case (int)ITEM.BASE6:
+                return UserData.GetHasBaseNum() == 6;
+            case (int)ITEM.BASE7:
+                return UserData.GetHasBaseNum() == 7;
+            case (int)ITEM.BASE8:
+                return UserData.GetHasBaseNum() == 8;
+            case (int)ITEM.BASE9:
+                return UserData.GetHasBaseNum() == 9;
+
+            case (int)ITEM.MIRACLE:
+                int level1 = BuildingModel.GetMaxLevel(0, (int)Const.buildingId.tmsj);
+                return level1 < (int)Const.eTempleLevel.TMSJ_LVL_2;
+            case (int)ITEM.MIRACLE2:
+                int level2 = BuildingModel.GetMaxLevel(0, (int)Const.buildingId.tmsj);
+                return level2 >= (int)Const.eTempleLevel.TMSJ_LVL_2 && level2 < (int)Const.eTempleLevel.TMSJ_LVL_4;
+            case (int)ITEM.MIRACLE3:
+                int level3 = BuildingModel.GetMaxLevel(0, (int)Const.buildingId.tmsj);
+                return level3 >= (int)Const.eTempleLevel.TMSJ_LVL_4 && level3 < GameData.GetBasicFactor((int)Const.eBasicFactor.SHOP_TEMPLE_MCX_LVL);
+
+            case (int)ITEM.TEMPLE_LEVEL_UP:
+                {
+                    List<int> levelListInAll = BuildingModel.GetLevelListInAll((int)Const.buildingId.tmsj);
+                    foreach (int templeLevel in levelListInAll)
+                    {
+                        if (templeLevel >= (int)Const.eTempleLevel.TMSJ_LVL_1 && templeLevel < (int)Const.eTempleLevel.TMSJ_LVL_2)
+                        {
+                            return true;
+                        }
+                    }
+                    return false;
+                }
+            case (int)ITEM.TEMPLE_LEVEL_UP2:
+                {
+                    List<int> levelListInAllTwo = BuildingModel.GetLevelListInAll((int)Const.buildingId.tmsj);
+                    foreach (int templeLevel in levelListInAllTwo)
+                    {
+                        if (templeLevel >= (int)Const.eTempleLevel.TMSJ_LVL_2 && templeLevel < (int)Const.eTempleLevel.TMSJ_LVL_4)
+                        {
+                            return true;
+                        }
+                    }
+                    return false;
+                }
+            case (int)ITEM.TEMPLE_LEVEL_UP3:
+                {
+                    List<int> levelListInAllThree = BuildingModel.GetLevelListInAll((int)Const.buildingId.tmsj);
+                    int maxTempleLevel = GameData.GetBasicFactor((int)Const.eBasicFactor.SHOP_TEMPLE_MCX_LVL);
+                    foreach (int templeLevel in levelListInAllThree)
+                    {
+                        if (templeLevel >= (int)Const.eTempleLevel.TMSJ_LVL_4 && templeLevel < maxTempleLevel)
+                        {
+                            return true;
+                        }
+                    }
+                    return false;
+                }
+            default:
+                return true;
+        }
+    }
+    static public List<PlayerItem> GetMyItemList(int type = 0)
+    {
+        List<PlayerItem> playerItemList = new List<PlayerItem>();
+        JSONObject userItems = UserData.GetUserItems();
+        JSONObject jsonUserItemList = null;
+        JSONObject jsonItemList = GameData.GetItemList();
+        int level = UserData.GetUserInfo().Lv;
+        if (JSONObject.IsValid(userItems))
+        {
+            jsonUserItemList = userItems["item_list"];
+        }
+        if (JSONObject.IsValid(jsonUserItemList) && JSONObject.IsValid(jsonItemList))
+        {
+            if (type < 0 || type >= (int)CATEGORY.MAX)
+            {
+                return playerItemList;
+            }
+            for (int i = 0; i < jsonUserItemList.gsd.Count; i++)
+            {
+                string itemId = jsonUserItemList.gsd[i].ToString();
+                JSONObject itemInfo = jsonItemList[itemId];
+                if (!JSONObject.IsValid(itemInfo))
+                {
+                    continue;
+                }
+
+                if ((int)itemInfo["a1"].n == type)
+                {
+                    PlayerItem playerItem = new PlayerItem();
+                    playerItem.ID = int.Parse(itemId);
+                    playerItem.Number = (int)jsonUserItemList[itemId].n;
+                    playerItem.Category = (int)itemInfo["a1"].n;
+                    playerItem.AllowUse = Convert.ToBoolean((int)itemInfo["a4"].n);
+                    if (playerItem.Category == 4
+                        && level < (int)itemInfo["a6"].n)
+                    {
+                        playerItem.AllowUse = false;
+                    }
+                    playerItem.Rank = (int)itemInfo["a7"].n;
+                    JSONObject itemDescInfo = GetItemDesc(playerItem.ID);
+                    playerItem.Name = itemDescInfo["name"].str;
+                    if (Const.GM)
+                    {
+                        playerItem.Name = playerItem.ID + "-" + playerItem.Name;
+                    }
+                    playerItem.Desc = itemDescInfo["desc"].str;
+                    playerItem.IconName = GetItemIconName(playerItem.ID);
+                    playerItemList.Add(playerItem);
+                }
+            }
+            playerItemList.Sort(
+            delegate(PlayerItem x, PlayerItem y)
+            {
+                if (x.Rank != y.Rank)
+                {
+                    return x.Rank.CompareTo(y.Rank);
+                }
+                return x.ID.CompareTo(y.ID);
+            });
+        }
+        return playerItemList;
+    }
+
+    static public Chest GetChestById(int id)
+    {
+        Chest chest = new Chest();
+        chest.RewardList = new List<Reward>();
+        JSONObject chestList = GameData.GetChestList();
+        if (JSONObject.IsValid(chestList) && chestList.HasField(id.ToString()))
+        {
+            JSONObject chestInfo = chestList[id.ToString()];
+            chest.TimeToLive = (int)chestInfo["a0"].n;
+            Item item = GetItemById(id);
+            chest.Name = item.Name;
+            JSONObject itemDescInfo = GetItemDesc(item.Type);
+            chest.Desc = itemDescInfo["chest_desc"].str;
+            chest.IconName = GetItemIconName(item.Type);
+            chest.Type = item.Type;
+            chest.canBuy = item.Sub;
+            chest.NowPrice = item.NowPrice;
+            chest.OriginPrice = item.OriginPrice;
+            chest.TimeLimit = item.Time;
+            chest.Own = GetItemOwn(id);
+            chest.isCanOpen = false;
+            if (item.isCanOpen && item.user_level <= UserData.GetUserInfo().Lv)
+            {
+                chest.isCanOpen = true;
+            }
+            //开箱子时展示
+            chest.RewardList = DataUtil.ParseRewardList(chestInfo["a1"]);
+        }
+        return chest;
+    }
+
+    static public Item GetItemById(int id)
+    {
+        Item item = new Item();
+        JSONObject itemList = GameData.GetItemList();
+        if (JSONObject.IsValid(itemList) && itemList.HasField(id.ToString()))
+        {
+            item = ParseItem(id.ToString(), itemList[id.ToString()]);
+        }
+        return item;
+    }
+
+    static public int GetItemNowPrice(int id)
+    {
+        Item item = GetItemById(id);
+        if (item.Sub)
+        {
+            return item.NowPrice;
+        }
+        return item.OriginPrice;
+    }
+
+    /// <summary>
+    /// 箱子总数
+    /// </summary>
+    /// <returns></returns>
+    static public int GetChestNum()
+    {
+        int num = 0;
+        List<PlayerItem> list = GetMyItemList((int)CATEGORY.CONSUME);
+        for (int i = 0; i < list.Count; i++)
+        {
+            if(list[i].AllowUse)
+            {
+                num += list[i].Number;
+            }
+        }
+        return num;
+    }
+
+    static private Item ParseItem(string itemId, JSONObject itemInfo)
+    {
+        Item item = new Item();
+        if (JSONObject.IsValid(itemInfo))
+        {
+            item.Type = int.Parse(itemId);
+
+            //增加字段-美术图标名称
+            item.IconName = GetItemIconName(item.Type);
+            
+            item.OriginPrice = (int)itemInfo["a0"].n;
+            item.Category = (int)itemInfo["a1"].n;
+            item.Function = (int)itemInfo["a2"].n;
+            item.canBuy = Convert.ToBoolean((int)itemInfo["a3"].n);
+            item.AllowUse = Convert.ToBoolean((int)itemInfo["a4"].n);
+            item.NowPrice = (int)itemInfo["a5"].n;
+            item.Sub = (item.NowPrice < item.OriginPrice ? true : false);
+            item.user_level = (int)itemInfo["a6"].n;
+            item.Rank = (int)itemInfo["a7"].n;
+            item.isShowTime = Convert.ToBoolean((int)itemInfo["a8"].n);
+            item.Time = (int)itemInfo["a9"].n; //时限
+            item.UseParam = (int)itemInfo["a10"].n;
+            item.GuideId = (int)itemInfo["a11"].n;
+            item.Coin = (int)itemInfo["a12"].n;
+            if (itemInfo["a16"].list.Count > 1)
+            {
+                item.ModuleId = (int)itemInfo["a16"][1].n;
+            }
+            if (itemInfo["a16"].list.Count > 2)
+            {
+                item.buildingId = (int)itemInfo["a16"][2].n;
+            }
+            item.isCanOpen = Convert.ToBoolean((int)itemInfo["a17"].n);
+            JSONObject itemDescInfo = GetItemDesc(item.Type);
+            if (!JSONObject.IsValid(itemDescInfo))
+            {
+                Debug.LogError("no item desc");
+                return item;
+            }
+            item.Name = itemDescInfo["name"].str;
+            if (Const.GM)
+            {
+                item.Name = item.Type + "-" + item.Name;
+            }
+            item.Desc = itemDescInfo["desc"].str;
+            item.Own = GetItemOwn(item.Type);
+        }
+        return item;
+    }
+
+    static public List<Item> GetItemsByFunction(int function, bool containsCanNotBeBought = false)
+    {
+        List<Item> items = new List<Item>();
+        JSONObject itemList = GameData.GetItemList();
+        if (JSONObject.IsValid(itemList))
+        {
+            for (int i = 0; i < itemList.gsd.Count; i++)
+            {
+                string itemId = itemList.gsd[i].ToString();
+                int id = -1;
+                if ((int)itemList[itemId]["a2"].n == function)
+                {
+                    if (Convert.ToBoolean((int)itemList[itemId]["a3"].n))
+                    {
+                        items.Add(ParseItem(itemId, itemList[itemId]));
+                    }
+                    else
+                    {
+                        if (containsCanNotBeBought && int.TryParse(itemId, out id))
+                        {
+                            if (GetItemOwn(id) > 0)
+                            {
+                                items.Add(ParseItem(itemId, itemList[itemId]));
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        return items;
+    }
+    static public List<Item> GetItemsByFunction(List<int> functionList)
+    {
+        List<Item> items = new List<Item>();
+        JSONObject itemList = GameData.GetItemList();
+        if (JSONObject.IsValid(itemList) && functionList != null)
+        {
+            for (int i = 0; i < itemList.gsd.Count; i++)
+            {
+                string itemId = itemList.gsd[i].ToString();
+                int function = (int)itemList[itemId]["a2"].n;
+                if (functionList.Contains(function))
+                {
+                    items.Add(ParseItem(itemId, itemList[itemId]));
+                }
+            }
+        }
+        return items;
+    }
+
+
+    
+
+ 
+
+    
+
+    
+
+    
+
+    
+
+    
+
+    
+
+    static public MdNetParam ItemBuy(int itemId)
+    {
+        MdNetParam param = new MdNetParam(Const.IP, "item_buy", 0, false, false);
+        param.AddParam("key0", itemId);
+        param.AddParam("key1", GetItemNowPrice(itemId));
+        return param;
+    }
+
+    static public MdNetParam ItemUse(int itemId,long objId=-1)
+    {
+        MdNetParam param = new MdNetParam(Const.IP, "item_use", 0, false, false);
+
+        param.AddParam("key0", itemId);
+        param.AddParam("key1", objId);
+        if (itemId == (int)ITEM.FLY || itemId == (int)ITEM.GRID_MOVE)
+        {
+            MapModel.Fresh(UserData.CityId());
+            param.OnComplete =
+                delegate(NetParam np)
+                {
+                    MsgManager.Broadcast("system:action_logic_get_map", new Hashtable());
+                    return;
+                };
+        }
+        return param;
+    }
+
+    static public MdNetParam ItemBuyUse(int itemId,int keyId, long objId = -1)
+    {
+        MdNetParam param = new MdNetParam(Const.IP, "item_buy_and_use", 0, false, false);
+
+        param.AddParam("key0", itemId);
+        param.AddParam("key1", objId);
+        param.AddParam("key2", keyId);
+
+        if (itemId == (int)ITEM.FLY || itemId == (int)ITEM.GRID_MOVE)
+        {
+            MapModel.Fresh(UserData.CityId());
+            param.OnComplete =
+                delegate(NetParam np)
+                {
+                    MsgManager.Broadcast("system:action_logic_get_map", new Hashtable());
+                    return;
+                };
+        }
+        return param;
+    }
+
+    //获得道具的拥有数
+    static public int GetItemOwn(int itemId)
+    {
+        JSONObject userItems = UserData.GetUserItems();
+        JSONObject jsonUserItemList = null;
+        if (JSONObject.IsValid(userItems))
+        {
+            jsonUserItemList = userItems["item_list"];
+            if (JSONObject.IsValid(jsonUserItemList) && jsonUserItemList.HasField(itemId.ToString()))
+            {
+                return (int)jsonUserItemList[itemId.ToString()].n;
+            }
+        }
+        return 0;
+    }
+
+
+    static public List<Item> GetAllItemList()
+    {
+        List<Item> items = new List<Item>();
+        JSONObject itemList = GameData.GetItemList();
+        if (JSONObject.IsValid(itemList))
+        {
+            for (int i = 0; i < itemList.gsd.Count; i++)
+            {
+                string itemId = itemList.gsd[i].ToString();
+                items.Add(ParseItem(itemId, itemList[itemId]));
+            }
+            items.Sort(CompareItemByCategoryAndId);
+        }
+        return items;
+    }
+
+    static public JSONObject GetItemDesc(int itemId)
+    {
+        JSONObject itemDescs = DocmData.GetItemDescList();
+        if (JSONObject.IsValid(itemDescs) && itemDescs.HasField(itemId.ToString()))
+        {
+            return itemDescs[itemId.ToString()];
+        }
+        Debug.LogError("no document of item");
+        return null;
+    }
+
+    static public Chest GetUseChestReward(int id)
+    {
+        Chest chest = GetChestById(id);
+        if (chest.TimeToLive != (int)CHEST.INFINITE)
+        {
+            chest.RewardList = DataUtil.ParseRewardList(UserData.GetChestResult());
+        }
+        return chest;
+    }
+
+    static public int GetAddResourcePercentageFunctionId(int buildingId)
+    {
+        return 0;
+    }
+
+    static public string GetItemIconName(int type)
+    {
+        string strIconName = string.Empty;
+        //时光城后继添加红利
+        if (type >= (int)ITEM.FEAST_1 && type <= (int)ITEM.FEAST_20)
+        {
+            strIconName = DataUtil.GetIconName(ICON_TYPE.ITEM, (int)ITEM.FEAST_1);
+        }
+        else
+        {
+            strIconName = DataUtil.GetIconName(ICON_TYPE.ITEM, type);
+        }
+        return strIconName;
+    }
+
+   
+
+    static public PlayerItem GetPlayerItemById(int itemId)
+    {
+        JSONObject jsonItemList = GameData.GetItemList();
+        JSONObject userItems = UserData.GetUserItems();
+        JSONObject jsonUserItemList = null;
+        PlayerItem playerItem = new PlayerItem();
+        if (JSONObject.IsValid(userItems))
+        {
+            jsonUserItemList = userItems["item_list"];
+        }
+        if (JSONObject.IsValid(jsonUserItemList) && JSONObject.IsValid(jsonItemList))
+        {
+            string activeItemId = itemId.ToString();
+            JSONObject itemInfo = jsonItemList[activeItemId];
+            if (!JSONObject.IsValid(itemInfo))
+            {
+                Debuger.LogError("Error Item Id:" + activeItemId);
+                return playerItem;
+            }
+            playerItem.ID = itemId;
+            playerItem.Category = (int)itemInfo["a1"].n;
+            playerItem.AllowUse = Convert.ToBoolean((int)itemInfo["a4"].n);
+            if (playerItem.Category == 4
+                && UserData.GetUserInfo().Lv < (int)itemInfo["a6"].n)
+            {
+                playerItem.AllowUse = false;
+            }
+            playerItem.Rank = (int)itemInfo["a7"].n;
+            JSONObject itemDescInfo = GetItemDesc(playerItem.ID);
+            playerItem.Name = itemDescInfo["name"].str;
+            if (Const.GM)
+            {
+                playerItem.Name = playerItem.ID + "-" + playerItem.Name;
+            }
+            playerItem.Desc = itemDescInfo["desc"].str;
+            playerItem.IconName = GetItemIconName(playerItem.ID);
+            JSONObject userItem = jsonUserItemList[activeItemId];
+            if (JSONObject.IsValid(userItem))
+            {
+                playerItem.Number = (int)userItem.n;
+            }
+            else
+            {
+                playerItem.Number = 0;
+            }            
+        }
+        return playerItem;
+    }
+
+   /// <summary>
+   /// 查看是否需要二次确认
+   /// </summary>
+   /// <returns>The confirm.</returns>
+   /// <param name="itemId">Item identifier.</param>
+   /// <param name="desc">Desc.</param>
+   static public bool NeedConfirm(int itemId, ref string desc)
+   {
+        switch (itemId)
+        {
+            case (int)ITEM.RELOCATION:
+                desc = DocmData.GetLabel(69);
+                return true;
+        }
+
+        //看是否在类型有buff中
+        Item item = GetItemById(itemId);
+        switch (item.Function)
+        {
+            case (int)ITEM_FUNCTION.WOOD_20:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.WOOD_40:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.WOOD_60:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.WOOD_100:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.STORE_30:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.STORE_50:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.STORE_70:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.METAL_30:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.METAL_20:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.METAL_40:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.STONE_30:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.STONE_40:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.STONE_50:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.FOOD_50:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+            case (int)ITEM_FUNCTION.FOOD_75:
+                desc = DocmData.GetErrorDesc(20116);
+                break;
+
+
+            default:
+                return false;
+        }
+
+        List<BuffInfoBrief> listBuff = BuffInfoModel.GetBuffBriefList();
+        BuffInfoBrief buff = new BuffInfoBrief();
+
+        foreach (BuffInfoBrief var in listBuff)
+        {
+            if (var.buffType.Contains(item.Function))
+            {
+                buff = var;
+            }
+        }
+
+        //不存在该类型的buff，无需弹窗..
+        if (buff.buffType.Count <= 0)
+        {
+            return false;
+        }
+
+        //该类型有buff,判断相等与不等
+        if (buff.isPostiveState && buff.param != item.ModuleId)
+        {
+            return true;
+        }
+
+        return false;
+   }
+
+    /// <summary>
+    /// 传送道具
+    /// </summary>
+    /// <param name="city_id">The target city id.</param>
+    static public MdNetParam GetMoveParam(long city_id)
+    {
+        MdNetParam netParam = new MdNetParam(Const.IP, "move_city", 0, false, false);
+        Item item = GetItemById((int)ITEM.FLY);
+        //用户有道具，则不需要金币
+        if (item.Own > 0)
+        {
+            netParam.AddParam("key1", 0);
+        }
+        else
+        {
+            netParam.AddParam("key1", item.NowPrice);
+        }
+        netParam.AddParam("key2", item.Type);
+        netParam.AddParam("key0", city_id);
+        MapModel.Fresh(UserData.CityId());
+        netParam.OnComplete =
+            delegate(NetParam np)
+            {
+                MsgManager.Broadcast("system:action_logic_get_map", new Hashtable());
+                return;
+            };
+        return netParam;
+    }
+
+    static private int CompareItemByCategoryAndId(Item x, Item y)
+    {
+        if (x.Rank != y.Rank)
+        {
+            return x.Rank.CompareTo(y.Rank);
+        }
+        return x.Type.CompareTo(y.Type);
+    }
+
+    static private int CompareItemByRankAndId(PlayerItem x, PlayerItem y)
+    {
+        if (x.Rank != y.Rank)
+        {
+            return x.Rank.CompareTo(y.Rank);
+        }
+        return x.ID.CompareTo(y.ID);
+    }
+
+    static private int CompareItemByCatgoryAndId(Item x, Item y)
+    {
+        if (x.Rank != y.Rank)
+        {
+            return x.Rank.CompareTo(y.Rank);
+        }
+        return x.Type.CompareTo(y.Type);
+    }
+}

@@ -1,0 +1,23 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Bucket;
+
+public class CommonBuildingCtl : BuildingDetailBaseCtl 
+{
+    public override IEnumerator action_open (Hashtable data)
+    {
+        yield return StartCoroutine(base.action_open(data));
+
+        var building_pos = (int)data["building_pos"];
+        _building_pos = building_pos;
+        _detail = BuildingModel.GetBuildingDetailByPos(building_pos);
+        AddParam("building_detail", _detail);
+    }
+
+    public IEnumerator action_create_building_close_button(Hashtable data)
+    {
+        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
+        yield break;
+    }
+}

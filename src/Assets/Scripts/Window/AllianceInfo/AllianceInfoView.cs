@@ -1,0 +1,80 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class AllianceInfoView : WindowBaseView
+{
+    UIPlayTween m_tween;
+    public AllianceInfoView() : base()
+	{
+
+	}
+
+    public override void view_init(Hashtable param)
+    {
+        base.view_init(param);
+
+        m_tween = m_trans.GetComponent<UIPlayTween>();
+
+        m_items.Prepare(new string[]{
+            "member_4_force_desc",
+            "member_3_member_desc",
+            "alliance_info_title",
+            "member_2_chancellor_desc",
+            "member_1_name_desc",
+            "language_desc_img",
+            "member_7_description",
+            "alliance_language_desc",
+            "alliance_join_button",
+            "alliance_mail_button"
+        });
+    }
+
+    public override IEnumerator view_open(Hashtable param)
+    {
+        Util.SetActive(m_trans,true);
+        m_tween.Play(true);
+
+        AllianceBrief alliance_brief = (AllianceBrief)param["alliance_brief"];
+
+        m_items["alliance_info_title"].text = alliance_brief.m_alliance_name;
+        m_items["member_1_name_desc"].text = alliance_brief.m_alliance_name;
+        m_items["member_2_chancellor_desc"].text = alliance_brief.m_alliance_chancellor;
+        m_items["member_3_member_desc"].text =  alliance_brief.m_member_count.ToString();
+        m_items["member_4_force_desc"].text = alliance_brief.m_fore_count.ToString();
+        m_items["alliance_language_desc"].text = DocmData.GetLanguageDesc(alliance_brief.m_utf16_name);
+        m_items["member_5_language_desc"].active = false;
+        m_items["member_5_language"].active = false;
+        m_items["member_5a_gift_desc"].text = alliance_brief.m_contribute_count.ToString();
+        m_items["language_desc_img"].icon = DataUtil.GetIconName(ICON_TYPE.LANGUAGE,alliance_brief.m_utf16_name);
+        m_items["member_7_description"].text = alliance_brief.m_mail_article;
+
+        if (!AllianceModel.HasJoin())
+        {
+            bool isApplied = UserData.GetUserInfo().m_applied_id == alliance_brief.m_alliance_id;
+            m_items["alliance_join_button"].active = !isApplied;
+            m_items["applied_button"].active = isApplied;
+        }
+        else
+        {
+            m_items["alliance_join_button"].active = false;
+            m_items["applied_button"].active = false;
+        }
+
+        m_items["alliance_mail_button"].active = !(UserData.GetUserId() == alliance_brief.m_target_id);
+
+        yield break;
+    }
+
+    public void SelectLanguageFinish(Hashtable param)
+    {
+    }
+
+
+    public override IEnumerator view_close(Hashtable param)
+    {
+        m_tween.Play(false);
+
+        yield break;
+    }
+}

@@ -1,0 +1,88 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class LoginCtl : WindowBaseCtl
+{
+	private Hashtable plugin_wait_list = new Hashtable();
+
+	public LoginCtl()
+	{
+	}
+
+	public static void Init()
+	{
+		string plugin_name = typeof(LoginCtl).ToString().Replace("Ctl", string.Empty);
+
+        //传入游戏加载完毕的消息
+		MsgManager.AddListener("system:game_load", MsgHelper.Action(plugin_name, "action_open"), true);
+		MsgManager.AddListener(MsgHelper.Action("system", "action_maintain_over"), MsgHelper.Action(plugin_name, "action_maintain_over"), false);
+	}
+	
+	public override System.Collections.IEnumerator action_init(System.Collections.Hashtable ht)
+	{
+		StartCoroutine(base.action_init(new Hashtable()));
+
+		yield return false;
+	}
+
+	public override System.Collections.IEnumerator action_close(System.Collections.Hashtable ht)
+	{
+		MusicManager.Stop(Enum_Music.start_music.ToString());
+		yield break;
+	}
+
+	public System.Collections.IEnumerator action_error_commit(System.Collections.Hashtable ht)
+	{
+		Debuger.LogWarning("action_error_commit --");
+
+		//重试认证
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_open"), new Hashtable());
+		yield return false;
+	}
+
+	private void SetErrorWindow(int errorCode)
+	{
+		Hashtable param = new Hashtable();
+		string codeTxt = DocmData.GetErrorDesc(errorCode);
+		if (string.IsNullOrEmpty(codeTxt))
+		{
+			codeTxt = "Network Error! Please check your network.";
+		}
+		param.Add("content", codeTxt);
+		param.Add("commit", MsgHelper.Action(typeof(LoginCtl).ToString().Replace("Ctl", string.Empty), "action_error_commit"));		
+		MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), param);
+	}
+
+	/** 加入等待的插件 */
+	private void AddWaitPlugin(string plugin_name)
+	{
+		plugin_wait_list.Add(plugin_name, false);
+		
+		MsgManager.AddListener(plugin_name + ":action_open:end", PluginInitCallBack);
+	}
+	
+	private void PluginInitCallBack(Hashtable ht)
+	{
+		string plugin_name = (string)ht["plugin"];
+		
+		Debuger.LogWarning(plugin_name + " init over ");
+
+		if (plugin_wait_list.ContainsKey(plugin_name))
+		{
+			plugin_wait_list.Remove(plugin_name);
+			plugin_wait_list.Add(plugin_name, true);
+			
+			MsgManager.RemoveListener(plugin_name + ":action_open:end", PluginInitCallBack);
+		}
+		
+	}
+
+
+	public void action_maintain_over(Hashtable ht)
+	{
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_open"), new Hashtable());
+	}
+
+
+}

@@ -1,0 +1,136 @@
+public class OpData {
+	/// <summary>
+	/// Gets the iap promote data.
+	/// </summary>
+	/// <returns>The iap promote data.</returns>
+	public static JSONObject GetIapPromoteData() {
+		var table = DataManager.GetTable("op_iap_sale");
+
+		if (table != null) {
+			return table.Data["promote"];
+		}
+
+		return null;
+	}
+
+	public static JSONObject GetIapData() {
+		var table = DataManager.GetTable("op_client_conf");
+
+		if (table != null) {
+			return table.Data;
+		}
+
+		return null;
+	}
+
+    #region base guide
+
+	public static JSONObject GetGuidConfig() {
+		var table = DataManager.GetTable("op_guide");
+
+		if (table != null && table.Data.HasField("guid_config")) {
+			return table.Data["guid_config"];
+		}
+
+		return null;
+	}
+
+    // the config of quest guide
+	public static JSONObject GetQuestGuideConfig() {
+		var table = DataManager.GetTable("op_guide");
+
+		if (table != null && table.Data.HasField("quest_guide_config")) {
+			return table.Data["quest_guide_config"];
+		}
+
+		return null;
+	}
+
+	public static JSONObject GetGuidRequirement() {
+		var table = DataManager.GetTable("op_guide");
+
+		if (table != null && table.Data.HasField("requirement")) {
+			return table.Data["requirement"];
+		}
+
+		return null;
+	}
+
+	public static JSONObject GetGuideTrigger() {
+		var table = DataManager.GetTable("op_guide");
+
+		if (table != null && table.Data.HasField("guide_trigger")) {
+			return table.Data["guide_trigger"];
+		}
+
+		return null;
+	}
+    #endregion
+
+    #region inspire guide 
+    // strengthen guide
+
+	public static JSONObject GetInspireConfig() {
+		var table = DataManager.GetTable("op_guide");
+
+		if (table != null && table.Data.HasField("inspire_config")) {
+			return table.Data["inspire_config"];
+		}
+
+		return null;
+	}
+
+	public static JSONObject GetInspireTrigger() {
+		var table = DataManager.GetTable("op_guide");
+
+		if (table != null && table.Data.HasField("inspire_trigger")) {
+			return table.Data["inspire_trigger"];
+		}
+
+		return null;
+	}
+    #endregion
+
+    /// <summary>
+    /// Gets the idfaAd
+    /// </summary>
+    public static IdfaAd GetIdfaAd() {
+		var idfa = new IdfaAd {
+			isValid = false
+		};
+
+		var table = DataManager.GetTable("op_svr_conf");
+
+		if (table != null) {
+			var json = table.Data;
+
+			if (JSONObject.IsValid(json)) {
+				var svrId = UserData.GetServerId();
+
+				json = json[svrId.ToString()];
+
+				if (JSONObject.IsValid(json)) {
+					json = json["ad"];
+
+					if (json.keys.Count > 0) {
+						json = json[json.keys[0]];
+
+						for (var i = 0; i < json.Count; i++) {
+							json = json[0];
+							idfa.icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 23);
+							idfa.rate = (int) json["a1"].f;
+							idfa.ad_message = json["a2"].str;
+							idfa.initInterval = json["a3"].f;
+							idfa.cacheTime = json["a4"].f;
+							idfa.isValid = true;
+							break;
+						}
+					}
+				}
+			}
+		}
+
+
+		return idfa;
+	}
+}

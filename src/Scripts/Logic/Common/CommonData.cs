@@ -1,0 +1,19 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public struct Reward {
+    public int id;
+    public int itemId;
+    public int type;
+    public int count;
+    public string title;
+    public string icon;
+    public int quality;
+    public string desc;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+enum REWARD_GET_TYPE{
+    ALL,
+    PART,
+    ONLY_ONE
+}

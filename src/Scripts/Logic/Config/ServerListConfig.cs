@@ -1,0 +1,27 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public struct Server {
+    //server id
+    public int id;
+    //server name
+    public string name;
+    //server short name
+    public string server_name;
+    //Is hot or not
+    public bool is_hot;
+    //Is recommend
+    public bool is_recommend;
+    //Open time
+    public long open_timestamp;
+    // server status, according to SERVER_STATUS
+    public int status;
+    // is old server
+    public bool is_old_version;
+}

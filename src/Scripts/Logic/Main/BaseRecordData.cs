@@ -1,0 +1,31 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public enum GAME_BASIC_FACTOR {
+    ALLIANCE_HELP_BONUS_FUND = 0,
+    FIRST_JOIN_ALLIACNCE_GEM = 5,
+    FUEL_BASE_PRODUCTION = 10,
+    OIL_BASE_PRODUCTION,
+    IRON_BASE_PRODUCTION,
+    CASH_BASE_PRODUCTION,
+    URANIUM_BASE_PRODUCTION,
+    TITANNIUM_BASE_PRODUCTION,
+    EXP_PER_BUILDING_TIME,
+    EXP_PER_TRAIN_TIME,
+    RESOURCE_PER_GEM,
+    MAX_BUILIDNG_LEVEL = 20, 
+    MAX_RESEARCH_LEVEL,
+    WAR_DEFENSE_FACTOR,
+    DEFAULT_TROOP_SIZE,
+    DEFAULT_TROOP_NUM,
+    ALLIANCE_CREATE_CASTLE_LEVEL,
+    PEACE_TIME_LAST,
+    SHOW_GUIDE_BTN = 31,
+    SHOW_QUEST_GUIDE
+}

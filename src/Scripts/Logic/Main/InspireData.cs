@@ -1,0 +1,22 @@
+using UnityEngine;
+using Debuger;
+
+public enum INSPIRE_LEVEL {
+    LOW,
+    MIDDLE,
+    ADV,
+    LEVEL_UP
+}
+
+public enum INSPIRE_TYPE {
+    SPECIAL_INSPIRE,
+    BUILD_COMPLETE,
+    BUILD_CHOOSE,
+    MAINSCENE_ITEM_CHOOSE,
+    WORLDMAP_CHOOSE,
+    TRAIN_TROOPS,
+    PRODUCTION,
+    HERO_GET,
+    QUEST_CLAIM,
+    QUEST_COMPLETE
+}

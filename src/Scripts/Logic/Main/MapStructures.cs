@@ -1,0 +1,44 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public enum TILE_BELONG_TYPE {
+    SELF,
+    ALLIANCE,
+    OTHER,
+    NORMAL
+}
+
+public enum TILE_CONTENT_TYPE {
+    RESOURCE,
+    ITEMS = 2
+}
+
+public struct MapArea {
+    public int minX;
+    public int maxX;
+    public int minY;
+    public int maxY;
+}
+
+public struct MarchBaseBrief {
+    public BaseBasic leader;
+    public string allianceName;
+    public double distance;
+    public long moveTime;
+    public long marchTime;
+    public int troopsNum;
+}
+
+public struct MapCacheNode {
+    public long globalId;
+    public Hashtable data;
+    public List<long> childrenIds;
+}

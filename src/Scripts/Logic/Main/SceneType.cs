@@ -1,0 +1,7 @@
+using UnityEngine;
+using Debuger;
+
+public enum SCENE_TYPE {
+    MAIN,
+    WORLD_MAP
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public struct HeroBrief {
+    public int type;
+    public string name;
+    public int heroLevel;
+    public string icon;
+}
+
+public struct HeroDetail {
+    public int heroId;
+    public string name;
+    public int type;
+    public int heroLevel;
+    public int heroExp;
+    public int quality;
+    public int heroHp;
+    public int posId;
+    public string posIcon;
+    public long reviveTime;
+    public int skillPoint;
+    public bool isInHospital;
+}

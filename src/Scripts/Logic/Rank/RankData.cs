@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public struct Rank {
+    public int rank;
+    public int heroLevel;
+    public int vipLevel;
+    public string icon;
+    public string name;
+    public int headFrame;
+    public long score;
+    public int id;
+}
+
+public struct RankPlayerInfo {
+    public string name;
+    public int heroLevel;
+    public int vipLevel;
+    public string icon;
+    public int headFrame;
+    public int headBg;
+    public int heroIcon;
+}
+
+public struct RankBrief {
+    public Rank rankInfo;
+    public string serverName;
+    public long updateTime;
+}
+
+public struct RankDetail {
+    public long updateTime;
+    public string nextUpdateTime;
+    public string tips;
+    public Rank myRank;
+    public int currentIndex;
+    public List<Rank> top100s;
+}

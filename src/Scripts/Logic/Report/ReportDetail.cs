@@ -1,0 +1,51 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public struct ReportDetail {
+	public long uid;
+	public long date;
+	public int result;
+    public string name;
+    public string title;
+    public bool rebelged;
+	public int hero;
+	public int armyCount;
+    public int troopCount;
+	public Coord coord;
+	public int level;
+	public int playerLevel;
+	public int remainCount;
+    public string playerName;
+	public string playerIcon;
+    public string territoryLevel;
+    public int hurtResult;
+    public int status;
+    public Coord playerCoord;
+    public int attackerFithingForce;
+    public int attackerTotalFithingForce;
+    public int beneficiaryTotalFithingForce;
+    public string icon;
+    public string dersc;
+    public string allianceName;
+    /// <summary>
+    /// 是否有侦查数据
+    /// </summary>
+    public int scoutInfoEnable;
+
+    public const long INVALID_UID = -1;
+    /// <summary>
+    /// 为了向下依赖，(target 需要为 ReportScoutParam、ReportAggressionParam)
+    /// </summary>
+    public object target;
+    /// <summary>
+    /// ReportScoutParam
+    /// -1 普通侦查 0 搜索气味
+    /// </summary>
+    public string assistType;
+}

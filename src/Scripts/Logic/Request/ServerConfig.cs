@@ -1,0 +1,14 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public struct MysteryGift {
+    public bool openOrNot;
+    public long validEndTime;
+    public Reward mysteryGift;
+}

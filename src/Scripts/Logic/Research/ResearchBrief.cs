@@ -1,0 +1,13 @@
+using UnityEngine;
+using Debuger;
+
+public struct ResearchBrief {
+    public int researchId;
+    public int level;
+    public int status;
+    public string name;
+    public string iconUrl;
+    public bool canResearch;
+    public string desc;
+    public int categoryId;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public enum RESEARCH_TYPE {
+    ECONOMY,
+    TROOP_STRENGTHEN,
+    TROOP_TYPE,
+    OTHER
+}

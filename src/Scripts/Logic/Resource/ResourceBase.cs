@@ -1,0 +1,24 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public enum RESOURCE_ID {
+    FUEL = 0,
+    OIL,
+    IRON,
+    CASH,
+    UPANIUM,
+    TITANNIUM
+}
+
+public struct Resource {
+    public int resourceId;
+    public string name;
+    public long count;
+    public string iconUrl;
+}

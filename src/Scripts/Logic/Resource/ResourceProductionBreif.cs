@@ -1,0 +1,15 @@
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public struct ResourceProductionBreif {
+    public int taskId;
+    public string reason;
+    public string content;
+    public int productivity;
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Debuger;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
+using DG.Tweening.Core.Enums;
+using DG.Tweening.Plugins;
+using DG.Tweening.Plugins.Options;
+
+public struct ResourceTypeDetail {
+    public ResourceItemBrief resourceTypeInfo;
+    public List<Item> items;
+}

@@ -1,0 +1,10 @@
+public struct TimeQuest {
+	public long remainTime;
+	public TimeQuestList timeQuestData;
+
+	public void Init() {
+		remainTime = 0;
+		timeQuestData = default(TimeQuestList);
+		timeQuestData.Init();
+	}
+}

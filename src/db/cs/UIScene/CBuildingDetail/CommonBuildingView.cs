@@ -1,0 +1,43 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using ARPG.UI;
+
+public class CommonBuildingView : BuildingDetailBaseView
+{
+	private UIPlayTween m_tween;
+
+	public override void view_init(Hashtable param)
+	{
+		base.view_init (param);
+		uiNodesDic.Prepare("items_gem_button", "create_building_title", "building_detail_content");
+		m_tween = m_trans.GetComponent<UIPlayTween>();
+	}
+
+    public override IEnumerator view_open(Hashtable param)
+    {
+		Util.SetActive(m_trans, true);
+		m_tween.Play(true);
+		BuildingDetail building_detail = (BuildingDetail)param["building_detail"];
+		if (building_detail.level > 0)
+		{
+			uiNodesDic["create_building_title"].text = DocmData.GetEscLabel(0, building_detail.name + "&" + building_detail.level.ToString());
+		}
+		else
+		{
+			uiNodesDic["create_building_title"].text = building_detail.name;
+		}
+        SetBuildingDetail(building_detail);
+        yield break;
+    }
+
+	public void view_create_building_close_button(Hashtable param)
+	{
+	}
+
+    public override IEnumerator view_close(Hashtable param)
+    {
+        m_tween.Play(false);
+        yield break;
+    }
+}

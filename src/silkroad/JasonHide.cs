@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+public class JasonHide : MonoBehaviour
+{
+    void OnEnable()
+    {
+        if (Application.isPlaying)
+        {
+        }
+    }
+}
