@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
-using U3D_Render;
-using U3D_Render.Common;
 
 public class CastleCtl : BuildingDetailBaseCtl {
     public CastleCtl() {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DeviceForm;
 
 public class AllianceAdvantageCtl : WindowBaseCtl
 {

@@ -1,4 +1,3 @@
-using Debuger;
 
 public enum MATEvent{
     /// <summary>

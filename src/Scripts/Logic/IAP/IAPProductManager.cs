@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debuger;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Core.Easing;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debuger;
 
 public struct PlayerItem {
     public int itemId;

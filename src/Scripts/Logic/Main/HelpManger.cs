@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Debuger;
 
 public struct HelpInfo {
     public string name;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debuger;
 
 public enum INSPIRE_LEVEL {
     LOW,

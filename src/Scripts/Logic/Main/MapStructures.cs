@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Debuger;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Core.Easing;

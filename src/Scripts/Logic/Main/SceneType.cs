@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debuger;
 
 public enum SCENE_TYPE {
     MAIN,

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debuger;
 
 public enum MARCH_AVAILABLE {
     OK,

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Debuger;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Core.Easing;

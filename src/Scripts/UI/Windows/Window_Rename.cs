@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debuger;
 
 public enum EnumErrType {
     name_short_err = 1,

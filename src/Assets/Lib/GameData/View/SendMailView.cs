@@ -2,8 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
-using HordeWar;
-using Solnofen;
 
 public class SendMailView : WindowBaseView
 {

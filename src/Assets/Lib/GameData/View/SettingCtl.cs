@@ -1,8 +1,6 @@
 using System.Collections;
 using System;
 using UnityEngine;
-using HordeWar;
-using Solnofen;
 using DG.Tweening;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debuger;
 
 public enum Enum_Music {
     main_scene1 = 1,

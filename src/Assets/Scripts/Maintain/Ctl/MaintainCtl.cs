@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using System;
-using GamePlayer.CtlData;
 
 /// <summary>
 /// 服务端维护中ctl

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using GamePlayer;
-using GamePlayer.CtlData;
 
 public class MaintainView : WindowBaseView
 {

@@ -1,5 +1,4 @@
 using System;
-using UIWidgets;
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;

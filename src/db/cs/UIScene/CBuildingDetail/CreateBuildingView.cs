@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Data;
-using DataCenter;
-using ARPG.UI.Building;
 
 public class CreateBuildingView : BuildingDetailBaseView
 {

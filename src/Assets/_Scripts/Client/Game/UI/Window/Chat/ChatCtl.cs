@@ -3,18 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using day = DayReset;
-using pl = Payload;
-using ps = PayState;
-using ca = ConstAltar;
-using cp = ConstParam;
-using pe = POINT_EFFECT;
-using pd = POINT_EFFECT_DATA;
-using tc = TbCommon;
-using no = NetObject;
-using cl = ConstLauncher;
-using csv = CheckSecondVipLevel;
-using csn = CheckSecondNormalLevel;
 
 //聊天
 public class ChatCtl : WindowBaseCtl
