@@ -7,7 +7,7 @@ using System.Linq;
 using UnityEngine;
 
 public static class Commands {
-    public const string Help = "commands: tap <name or path> | wait <frames> | wait <seconds>s | show | background | foreground | quit";
+    public const string Help = "commands: tap <name or path> | type <input name or path> <text> | wait <frames> | wait <seconds>s | show | background | foreground | quit";
 
     // Creates the start object with GameStart, as the start scene does, and runs the first frame.
     public static bool StartGame(TextWriter output) {
@@ -36,6 +36,9 @@ public static class Commands {
                 break;
             case "tap":
                 Tap(arg, output);
+                break;
+            case "type":
+                TypeInto(arg, output);
                 break;
             case "show":
                 Show(output);
@@ -81,26 +84,50 @@ public static class Commands {
         return path;
     }
 
-    // A tap: the finger goes down and up on the object, which then gets the click.
+    // A tap: the finger goes down and up on the object, as NGUI's camera delivers it.
     static void Tap(string target, TextWriter output) {
         GameObject go = Find(target);
         if (go == null) {
             output.WriteLine("nothing active is named " + target);
             return;
         }
-        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        UICamera.Tap(go);
         Engine.Frame();
     }
 
-    // What the screen shows: the active objects, as a tree.
+    // Typing: tap the input, type the text on the keyboard in place of what it held, and close the keyboard,
+    // which submits it.
+    static void TypeInto(string arg, TextWriter output) {
+        string[] parts = arg.Split(new[] { ' ' }, 2);
+        GameObject go = Find(parts[0]);
+        UIInput input = go == null ? null : go.GetComponent<UIInput>();
+        if (input == null) {
+            output.WriteLine("no active input is named " + parts[0]);
+            return;
+        }
+        UICamera.Tap(go);
+        input.value = string.Empty;
+        input.Insert(parts.Length > 1 ? parts[1] : string.Empty);
+        input.Submit();
+        UICamera.selectedObject = null;
+        Engine.Frame();
+    }
+
+    // What the screen shows: the active objects as a tree, with the texts of their labels and inputs and the
+    // names of their sprites.
     public static void Show(TextWriter output) {
         foreach (GameObject root in Engine.Roots.Where(r => r.activeInHierarchy)) Show(root.transform, 0, output);
     }
 
     static void Show(Transform t, int depth, TextWriter output) {
-        output.WriteLine(new string(' ', depth * 2) + t.name);
+        string line = new string(' ', depth * 2) + t.name;
+        UILabel label = t.GetComponent<UILabel>();
+        if (label != null && label.enabled && label.text.Length > 0) line += " \"" + label.text + "\"";
+        UISprite sprite = t.GetComponent<UISprite>();
+        if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) line += " [" + sprite.spriteName + "]";
+        UIInput input = t.GetComponent<UIInput>();
+        if (input != null) line += " <" + input.value + ">";
+        output.WriteLine(line);
         foreach (Transform child in t) {
             if (child.gameObject.activeInHierarchy) Show(child, depth + 1, output);
         }

@@ -24,7 +24,10 @@ namespace UnityEngine {
         }
     }
 
+    // A blank texture of one pixel.
     public class Texture : Object {
+        public int width = 1;
+        public int height = 1;
     }
 
     public class Font : Object {

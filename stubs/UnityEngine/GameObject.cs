@@ -187,7 +187,10 @@ namespace UnityEngine {
                 Engine.ApplyActiveChanges(before);
             }
             foreach (GameObject go in Engine.Subtree(this)) {
-                foreach (Component c in go.m_components.ToArray()) c.DestroyNow();
+                foreach (Component c in go.m_components.ToArray()) {
+                    if (c is Transform) c.m_destroyed = true;
+                    else c.DestroyNow();
+                }
                 go.m_destroyed = true;
             }
             Transform parent = m_transform.m_parent;

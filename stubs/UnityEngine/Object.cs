@@ -93,6 +93,7 @@ namespace UnityEngine {
         public static GameObject CloneTree(GameObject original) {
             var map = new Dictionary<Object, Object>();
             GameObject root = CopyObjects(original, map);
+            foreach (GameObject go in Engine.Subtree(root)) go.m_in_scene = true;
             foreach (var pair in map) {
                 if (pair.Key is Component src && !(src is Transform)) CopyFields(src, pair.Value, map);
             }

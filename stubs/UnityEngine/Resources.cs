@@ -110,8 +110,12 @@ namespace UnityEngine {
 
         static object Convert(JsonElement v, Type type) {
             if (type.IsEnum) return Enum.Parse(type, v.GetString());
-            if (type == typeof(Vector3)) return new Vector3(v[0].GetSingle(), v[1].GetSingle(), v.GetArrayLength() > 2 ? v[2].GetSingle() : 0f);
-            return JsonSerializer.Deserialize(v.GetRawText(), type);
+            if (v.ValueKind != JsonValueKind.Array || !type.IsValueType) return JsonSerializer.Deserialize(v.GetRawText(), type);
+            // A vector or colour is an array of its numbers, in the order of its fields.
+            object value = Activator.CreateInstance(type);
+            FieldInfo[] fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
+            for (int i = 0; i < fields.Length && i < v.GetArrayLength(); i++) fields[i].SetValue(value, v[i].GetSingle());
+            return value;
         }
 
         static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
