@@ -27,7 +27,6 @@ namespace UnityEngine {
 
     public enum LogType {
         Error,
-        Assert,
         Warning,
         Log,
         Exception

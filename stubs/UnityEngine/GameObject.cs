@@ -87,13 +87,6 @@ namespace UnityEngine {
             return null;
         }
 
-        public Component GetComponent(string type) {
-            foreach (Component c in m_components) {
-                if (!c.m_destroyed && c.GetType().Name == type) return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>() {
             var list = new List<T>();
             foreach (Component c in m_components) {
@@ -148,14 +141,6 @@ namespace UnityEngine {
         public void SendMessage(string methodName, object value, SendMessageOptions options) {
             if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver) {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) {
-            bool received = false;
-            foreach (GameObject go in Engine.Subtree(this)) received |= Messages.Send(go, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver) {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
             }
         }
 

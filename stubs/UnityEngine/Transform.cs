@@ -72,10 +72,6 @@ namespace UnityEngine {
             set { SetParent(value, true); }
         }
 
-        public Transform root {
-            get { return m_parent == null ? this : m_parent.root; }
-        }
-
         public void SetParent(Transform p) {
             SetParent(p, true);
         }
@@ -125,10 +121,6 @@ namespace UnityEngine {
                 t = next;
             }
             return t;
-        }
-
-        public Transform FindChild(string path) {
-            return Find(path);
         }
 
         public IEnumerator GetEnumerator() {
