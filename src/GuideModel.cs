@@ -26,7 +26,7 @@ public class GuideModel : MonoBehaviour {
 			DataManager.SetTable("svr_al_p_action_list", new JSONObject(JSONObject.Type.ARRAY));
 			DataManager.SetTable("svr_p_action_list", new JSONObject(JSONObject.Type.ARRAY));
 
-			JSONObject json = DataManager.GetTable("svr_display_action").dentity;
+			JSONObject json = DataManager.GetTable("svr_display_action").json;
 			json.SetField("1", new JSONObject(JSONObject.Type.ARRAY));
 			json.SetField("2", new JSONObject(JSONObject.Type.ARRAY));
 			json.SetField("3", new JSONObject(JSONObject.Type.ARRAY));
@@ -83,7 +83,7 @@ public class GuideModel : MonoBehaviour {
 
 	public static void HandleLoginGet()
 	{
-		JSONObject alList = DataManager.GetTable("svr_action_list").dentity;
+		JSONObject alList = DataManager.GetTable("svr_action_list").json;
 
 		if ( JSONObject.IsValid(alList) && alList.Count > 0 ) {
 			JSONObject item = alList[0];
@@ -110,7 +110,7 @@ public class GuideModel : MonoBehaviour {
 			DataManager.UpdateTable("svr_login");
 		}
 
-		Debug.LogError ("svr_action_list:" + DataManager.GetTable ("svr_action_list").dentity.ToString ());
+		Debug.LogError ("svr_action_list:" + DataManager.GetTable ("svr_action_list").json.ToString ());
 		
 	
 	}
@@ -119,10 +119,10 @@ public class GuideModel : MonoBehaviour {
 	{
 		MdNetParam mdParam;
 		if (step == 1) {
-			mdParam = new MdNetParam (Const.gif, "guide_finish", NetParamType.Cache);
+			mdParam = new MdNetParam (Const.s_x_request_url, "guide_finish", NetParamType.Cache);
 			mdParam.SetIsLogin ();
 		} else {
-			mdParam = new MdNetParam (Const.gif, "guide_finish_stage", NetParamType.Cache);
+			mdParam = new MdNetParam (Const.s_x_request_url, "guide_finish_stage", NetParamType.Cache);
 			mdParam.AddParam ("key0", step);			
 		}
 		return mdParam;
@@ -194,19 +194,19 @@ public class GuideModel : MonoBehaviour {
 		JSONObject toplist;
 		if (buildingType.ToString () == "3") {
 			dataTable = DataManager.GetTable("svr_quest");
-            json = dataTable.dentity;
-			toplist = dataTable.dentity ["top_quest_list"];			
+            json = dataTable.json;
+			toplist = dataTable.json ["top_quest_list"];			
             toplist.Add(new JSONObject(40));
 		} else if (buildingType.ToString () == "0") {
 			dataTable = DataManager.GetTable("svr_quest");
-			json = dataTable.dentity;
-			toplist = dataTable.dentity ["top_quest_list"];
+			json = dataTable.json;
+			toplist = dataTable.json ["top_quest_list"];
 			toplist.Add(new JSONObject(40));
 			toplist.Add(new JSONObject(Const.IndexZero));
 		} else if (buildingType.ToString () == "10") {
 			dataTable = DataManager.GetTable("svr_quest");
-			json = dataTable.dentity;
-			toplist = dataTable.dentity ["top_quest_list"];
+			json = dataTable.json;
+			toplist = dataTable.json ["top_quest_list"];
 			toplist.Add(new JSONObject(40));
 			toplist.Add(new JSONObject(Const.IndexZero));
 			toplist.Add(new JSONObject(43));
@@ -218,7 +218,7 @@ public class GuideModel : MonoBehaviour {
 		HandleDesRequirResource (reqs);
 
 		// 调整展示队列为服务器时间
-		JSONObject da = DataManager.GetTable ("svr_display_action").dentity;
+		JSONObject da = DataManager.GetTable ("svr_display_action").json;
 		JSONObject act = new JSONObject (JSONObject.Type.ARRAY);
 		act.Add (new JSONObject (0));
 		da.SetField ("1", act);
@@ -229,7 +229,7 @@ public class GuideModel : MonoBehaviour {
 		DataManager.UpdateTable("svr_display_action");
 		DataManager.UpdateTable ("svr_city_list");
 		DataManager.UpdateTable("svr_action_list");
-		Debug.LogError ("svr_action_list:" + DataManager.GetTable ("svr_action_list").dentity.ToString ());
+		Debug.LogError ("svr_action_list:" + DataManager.GetTable ("svr_action_list").json.ToString ());
 	}
 
 	/// <summary>
@@ -288,7 +288,7 @@ public class GuideModel : MonoBehaviour {
 		HandleDesRequirResource (reqs);
 
 		// 调整展示队列为服务器时间
-		JSONObject da = DataManager.GetTable ("svr_display_action").dentity;
+		JSONObject da = DataManager.GetTable ("svr_display_action").json;
 		JSONObject act = new JSONObject (JSONObject.Type.ARRAY);
 		act.Add (new JSONObject (2222));
 		da.SetField ("3", act);
@@ -353,7 +353,7 @@ public class GuideModel : MonoBehaviour {
 		HandleDesRequirResource (reqs);
 
 		// 调整展示队列为服务器时间
-		JSONObject da = DataManager.GetTable ("svr_display_action").dentity;
+		JSONObject da = DataManager.GetTable ("svr_display_action").json;
 		JSONObject act = new JSONObject (JSONObject.Type.ARRAY);
 		act.Add (new JSONObject (Const.IndexZero));
 		da.SetField ("1", act);
@@ -371,7 +371,7 @@ public class GuideModel : MonoBehaviour {
 	/// </summary>
 	private static void HandFreeSpeedUp(MdNetParam net)
 	{
-		JSONObject alList = DataManager.GetTable("svr_action_list").dentity;
+		JSONObject alList = DataManager.GetTable("svr_action_list").json;
 
 		if ( alList.Count > 0 ) {
 			JSONObject newList = new JSONObject(JSONObject.Type.ARRAY);
@@ -382,7 +382,7 @@ public class GuideModel : MonoBehaviour {
 			DataManager.SetTable ("svr_action_list", newList);
 
 			// 调整展示队列为服务器时间
-			JSONObject da = DataManager.GetTable ("svr_display_action").dentity;
+			JSONObject da = DataManager.GetTable ("svr_display_action").json;
 			da.SetField ("1", new JSONObject(JSONObject.Type.ARRAY));
 			DataManager.SetTable("svr_display_action", da);
 
@@ -390,9 +390,9 @@ public class GuideModel : MonoBehaviour {
 			DataTable dataTable = DataManager.GetTable ("svr_quest");
 			JSONObject json;
 			JSONObject toplist;
-			if (dataTable != null && dataTable.dentity.HasField("top_quest_list") ) {
-				json = dataTable.dentity;
-				toplist = dataTable.dentity ["top_quest_list"];
+			if (dataTable != null && dataTable.json.HasField("top_quest_list") ) {
+				json = dataTable.json;
+				toplist = dataTable.json ["top_quest_list"];
 			} else {
 				json = new JSONObject (JSONObject.Type.OBJECT);
 				toplist = new JSONObject (JSONObject.Type.ARRAY);
@@ -415,7 +415,7 @@ public class GuideModel : MonoBehaviour {
 			DataManager.UpdateTable ("svr_login");
 			DataManager.UpdateTable("svr_action_list");
 			DataManager.UpdateTable ("svr_display_action");
-			Debug.LogError ("svr_action_list:" + DataManager.GetTable ("svr_action_list").dentity.ToString ());
+			Debug.LogError ("svr_action_list:" + DataManager.GetTable ("svr_action_list").json.ToString ());
 		}
 
 	}
@@ -430,7 +430,7 @@ public class GuideModel : MonoBehaviour {
 
 		Item item = ItemModel.GetItemById (itemId);
 		if (item.function == (int)ItemFuncType.FastenActionTime) {
-			JSONObject alList = DataManager.GetTable("svr_action_list").dentity;
+			JSONObject alList = DataManager.GetTable("svr_action_list").json;
 
 			// 缩短指定的时间
 			if ( alList.Count > 0 ) {
@@ -466,7 +466,7 @@ public class GuideModel : MonoBehaviour {
 
 	private static void DescGem(int num)
 	{
-		JSONObject data = DataManager.GetTable("svr_login").dentity;
+		JSONObject data = DataManager.GetTable("svr_login").json;
 		num = (int)(data ["gem"].number) - num;
 		data.SetField ("gem", new JSONObject(num));
 		DataManager.SetTable("svr_login", data);
@@ -474,7 +474,7 @@ public class GuideModel : MonoBehaviour {
 
 	private static void DescItem(int itemId, int count = 1)
 	{
-		JSONObject data = DataManager.GetTable ("svr_bag").dentity;
+		JSONObject data = DataManager.GetTable ("svr_bag").json;
 		count = (int)(data["item_list"][itemId.ToString()].number) - count;
 
 		JSONObject json = data["item_list"];
@@ -489,7 +489,7 @@ public class GuideModel : MonoBehaviour {
 	/// </summary>
 	private static void DecreaseResource(int resType, int num)
 	{
-		JSONObject data = DataManager.GetTable ("svr_city_list").dentity;
+		JSONObject data = DataManager.GetTable ("svr_city_list").json;
 		int baseId = CityModel.CurrentBase ();
 		JSONObject json = data [baseId] ["resource"];
 		num = (int)(json [resType].number) - num;
@@ -507,7 +507,7 @@ public class GuideModel : MonoBehaviour {
 	/// </summary>
 	private static void HandleDesRequirResource(List<Requirement> reqs)
 	{
-		JSONObject data = DataManager.GetTable ("svr_city_list").dentity;
+		JSONObject data = DataManager.GetTable ("svr_city_list").json;
 		int baseId = CityModel.CurrentBase ();
 		JSONObject json = data [baseId] ["resource"];
 
@@ -536,7 +536,7 @@ public class GuideModel : MonoBehaviour {
 	public static void SetBuildLevel(int buildSlot, int buildType, int level)
 	{
 		int baseId = CityModel.CurrentBase ();
-		JSONObject data = DataManager.GetTable ("svr_city_list").dentity;
+		JSONObject data = DataManager.GetTable ("svr_city_list").json;
 		JSONObject cityData = data [baseId];
 
 		JSONObject buildInfo = data [baseId] ["building"];
@@ -556,11 +556,11 @@ public class GuideModel : MonoBehaviour {
 		JSONObject svrlogin = new JSONObject(JSONObject.Type.OBJECT);
 		DataTable tmp = DataManager.GetTable ("svr_login");
 		if (tmp != null) {
-			svrlogin = tmp.dentity;
+			svrlogin = tmp.json;
 		}
-		JSONObject bag = DataManager.GetTable("svr_bag").dentity;
-		JSONObject city = DataManager.GetTable ("svr_city_list").dentity;
-		JSONObject player = DataManager.GetTable ("svr_player").dentity;;
+		JSONObject bag = DataManager.GetTable("svr_bag").json;
+		JSONObject city = DataManager.GetTable ("svr_city_list").json;
+		JSONObject player = DataManager.GetTable ("svr_player").json;;
 		int baseId = CityModel.CurrentBase ();
 		string key;
 

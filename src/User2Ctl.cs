@@ -12,7 +12,7 @@ public class User2Ctl : WindowBaseCtl
             this.gameObject.SetActive(true);
         }
 
-        MdNetParam param = new MdNetParam(Const.url, "login_get", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "login_get", 0, false, false);
         param.SetIsLogin();
         yield return StartCoroutine(NetProtocol.SyncRequest(param, true));
         int errCode = NetProtocol.GetErrCode(param, true);

@@ -131,7 +131,7 @@ public class UserView : WindowBaseView
 
             //倒计时结束后向窗口内的动作控制脚本(与窗口脚本同级的action)广播消息，将事件传给action操作
             CancelInvoke("RefreshTimeLeft");
-            MsgManager.Broadcast(MsgHelper.Action(this.m_trans.name.Replace(WindowManager.params_suc_ed, string.Empty), "action_Tab_1"), new Hashtable());
+            MsgManager.Broadcast(MsgHelper.Action(this.m_trans.name.Replace(WindowManager.s_name_suffix, string.Empty), "action_Tab_1"), new Hashtable());
             return;
         }
         UiUtil.SetLabel(m_needTrans.GetTrans("left_time"), Util.SecToHMS(m_leftTime));

@@ -127,13 +127,6 @@ public enum CAPTIONSTATUS : int
     SHOWOKSTYLE = 2
 }
 
-public delegate void Callback();
-public delegate K Callback2<K>();
-public delegate K Callback2<K, T>(T p0);
-public delegate void Callback<T>(T p0);
-public delegate void Callback<T, U>(T p0, U p1);
-public delegate void Callback<T, U, V>(T p0, U p1, V p2);
-
 /**
  * @brief 聊天类型
  */
@@ -201,19 +194,6 @@ public struct Chest
     public bool startTime;
     public string iconID;
     public List<Reward> list;
-};
-
-public enum ConfigType : int
-{
-    REMOTE_NOTIFICATION,
-    SOUND,
-    MUSIC,
-    CITY_PUSH,
-    MARCH_PUSH,
-    BASE_PUSH,
-    GIFT_PUSH,
-    SELF_WAR_PUSH,
-    ALLIANCE_WAR_PUSH
 };
 
 public enum DATA_ERROR

@@ -177,7 +177,7 @@ public class IapPurchase
 
 	static MdNetParam PostPurchase(IapLocalBrief iap_local)
 	{
-		MdNetParam param = new MdNetParam(Const.BASE_NEW_API, "operate_gem_recharge", RequestFlag.DEFAULT, false, false);
+		MdNetParam param = new MdNetParam(Const.s_purchase_url, "operate_gem_recharge", RequestFlag.DEFAULT, false, false);
 		FillNetParam(ref param, iap_local);
 		return param;
 	}
@@ -262,7 +262,7 @@ public class IapPurchase
 	{
 		Debug.LogError("[IAP_TRACK]ServerPurchase");
 
-		MdNetParam param = new MdNetParam(Const.BASE_NEW_API, "gem_recharge", RequestFlag.DEFAULT, false, false);
+		MdNetParam param = new MdNetParam(Const.s_purchase_url, "gem_recharge", RequestFlag.DEFAULT, false, false);
 		FillNetParam(ref param, iap_local);
 		Debug.LogError("[IAP_TRACK]]"+param.ToString());
 		return param;

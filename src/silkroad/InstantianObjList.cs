@@ -176,7 +176,7 @@ public class InstantianObjList
 
     public void GopInstantiate(int num, ref List<Transform> trans_list, bool autoRepos = true, bool canReturnCamera = false)  //直接复制且根据m_width高度生成ui
     {
-        if (m_camera_obj.camera_priority != 0)
+        if (m_camera_obj.m_PreDepth != 0)
         {
             UICameraManeger.GetInstance().ReturnCamera(m_camera_obj);
         }
@@ -317,7 +317,7 @@ public class InstantianObjList
 
     public void GopInstantiate(int num, ref List<Transform> trans_list, int group_idx, bool needClear = true, bool autoRepos = true, bool canReturnCamera = false)  //直接复制且根据m_width高度生成ui
     {
-        if (m_camera_obj.camera_priority != 0)
+        if (m_camera_obj.m_PreDepth != 0)
         {
             UICameraManeger.GetInstance().ReturnCamera(m_camera_obj);
         }
@@ -466,7 +466,7 @@ public class InstantianObjList
 
     public void GopInstantiate(int num, ref List<List<List<Transform>>> trans_lists, List<List<int>> idx_List, bool autoRepos = true, bool canReturnCamera = false)  //多行实例化
     {
-        if (m_camera_obj.camera_priority != 0)
+        if (m_camera_obj.m_PreDepth != 0)
         {
             UICameraManeger.GetInstance().ReturnCamera(m_camera_obj);
         }
@@ -669,7 +669,7 @@ public class InstantianObjList
 
         m_layer_max_idx = num;
         // 生成摄像机
-        if (m_camera_obj.camera_priority != 0)
+        if (m_camera_obj.m_PreDepth != 0)
         {
             UICameraManeger.GetInstance().ReturnCamera(m_camera_obj);
         }

@@ -353,7 +353,7 @@ public class LogUtil
 {
 	public static void OperateLog(string str)
 	{
-		MdNetParam param = new MdNetParam(Const.g_apiUrl, "operate_log", 12, false, false);
+		MdNetParam param = new MdNetParam(Const.s_common_request_url, "operate_log", 12, false, false);
 		param.TimeOutSeconds = 15;
 		param.AddParam("key0", str);
 		NetProtocol.AsyncRequest(param);

@@ -28,6 +28,11 @@ namespace UnityEngine {
             }
         }
 
+        // Files that ship beside the player.
+        public static string streamingAssetsPath {
+            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
+        }
+
         // No browser here: the link is written to the log.
         public static void OpenURL(string url) {
             Debug.Log("OpenURL " + url);

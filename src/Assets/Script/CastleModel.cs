@@ -275,7 +275,7 @@ public static class ChatModel {
 		JSONObject pushList = null;
 		DataTable info = DataManager.GetTable("svr_chat");
 		if (info != null) {
-			JSONObject json = info.Root;
+			JSONObject json = info.json;
 			pushList = json["push_list"];
 		}
 		return pushList;
@@ -287,7 +287,7 @@ public static class ChatModel {
 		if (info == null) {
 			return;
 		}
-		JSONObject json = info.Root;
+		JSONObject json = info.json;
 		//获取世界聊天
 		JSONObject global = json["global_list"];
 		JSONObject guild  = json["group_list"];
@@ -306,7 +306,7 @@ public static class ChatModel {
 
 	//请求聊天信息 error => 0:成功，-1:不能刷这么快
 	public static MdNetParam RequestGetMessage() {
-		MdNetParam param = new MdNetParam(Const.ChatLogicUrl, "chat", 8, true, false);
+		MdNetParam param = new MdNetParam(Const.s_chat_x_request_url, "chat", 8, true, false);
 		param.AddParam("cmd", 2);
 		param.AddParam("gtime", ChatGlobal.EndTime);
 		param.AddParam("atime", ChatGuild.EndTime);
@@ -318,7 +318,7 @@ public static class ChatModel {
 
 	//发送聊天消息 error => 0: 成功，-1: 发送过快， -2: 文字过长, -3: 屏蔽字， -4: 普通聊天禁言等
 	private static MdNetParam RequestSendMessage(Chat chat) {
-		MdNetParam param = new MdNetParam(Const.ChatLogicUrl, "chat", 9, false, false);
+		MdNetParam param = new MdNetParam(Const.s_chat_x_request_url, "chat", 9, false, false);
 		param.AddParam("cmd", 1);
 		param.AddParam("type", chat.ChatType);
 		param.AddParam("txt", chat.Text);

@@ -13,12 +13,12 @@ public class MaintainModel
         {
             return default(MaintainInfo);
         }
-        if(current_version >= table.current_version)
+        if(current_version >= table.updateTime)
         {
             return maintain;
         }
-        current_version = table.current_version;
-        JSONObject data = table.data;
+        current_version = table.updateTime;
+        JSONObject data = table.json;
         int update_status = UpdateStatus();
         int maintain_status = (int)data["global"]["status"].n;
         maintain.begin_time = (long)data["global"]["begin"].i;
@@ -60,7 +60,7 @@ public class MaintainModel
         {
             return 0;
         }
-        JSONObject data = table.data;
+        JSONObject data = table.json;
         float max_ver = (float)data["global"]["max_ver"].n;
         float min_ver = (float)data["global"]["min_ver"].n;
         float version = Const.APP_VERSION;

@@ -107,7 +107,7 @@ public class MapModel
         }
 
         DataTable data = DataManager.GetTable(UserData.GetServerId()+ "_lake_bytes_map");
-        if (data == null || data.data == null)
+        if (data == null || data.json == null)
         {
             int random_type = UnityEngine.Random.Range(0, 6);
             random_type = NormalTypeToSvrType(random_type);
@@ -119,8 +119,8 @@ public class MapModel
         x = x < 0 ? 0 : x;
         y = y < 0 ? 0 : y;
 
-        int map_type = ((int)data.data["x_s"][x].i 
-                     +(int)data.data["y_s"][y].i 
+        int map_type = ((int)data.json["x_s"][x].i 
+                     +(int)data.json["y_s"][y].i 
                      + x + y) % 6;
         map_type = NormalTypeToSvrType(map_type);
         return map_type;
@@ -164,7 +164,7 @@ public class MapModel
     public static int GetTileLocalSubType(Coord coord, int top)
     {
         DataTable data = DataManager.GetTable(UserData.GetServerId()+ "_lake_bytes_map");
-        if (data == null || data.data == null)
+        if (data == null || data.json == null)
         {
             return UserData.GetServerId() % top + 1;
         }
@@ -173,8 +173,8 @@ public class MapModel
         int y = coord.y >= 799 ? 799 : coord.y-1;
         x = x < 0 ? 0 : x;
         y = y < 0 ? 0 : y;
-        return (System.Math.Abs(((int)data.data["x_s"][x].i 
-                             - (int)data.data["y_s"][y].i) 
+        return (System.Math.Abs(((int)data.json["x_s"][x].i 
+                             - (int)data.json["y_s"][y].i) 
                              + UserData.GetServerId()) % top) + 1;
     }
 
@@ -228,7 +228,7 @@ public class MapModel
 
         if (location != string.Empty)
         {
-            MdNetParam param = new MdNetParam(Const.HK0008, "map_get", 4, false, true);
+            MdNetParam param = new MdNetParam(Const.s_x_request_url, "map_get", 4, false, true);
             param.AddParam("key0", location);
 
             param.error_callback = new Callback<NetParam>(FailCallBack);

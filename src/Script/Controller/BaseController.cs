@@ -35,7 +35,7 @@ public abstract class BaseController : MonoBehaviour
 
         if (!param.Contains("module"))
         {
-            param.Add("module", transform.name.Replace(WindowManager.WindowName, string.Empty));
+            param.Add("module", transform.name.Replace(WindowManager.s_name_suffix, string.Empty));
         }
         if (!MsgManager.Broadcast(transform.name + ":" + action + ":begin", param))
         {

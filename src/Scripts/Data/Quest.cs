@@ -454,7 +454,7 @@ public class QuestModel
 
     public static MdNetParam PlayerLevelUp()
     {
-        MdNetParam param = new MdNetParam(Const.CMD_QUEST, "player_level_up", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "player_level_up", 0, false, false);
 
         int nextLevel = UserData.GetUserInfo().level + 1;
         int questId = 1000 + nextLevel - 2;
@@ -672,7 +672,7 @@ public class QuestModel
 
     public static MdNetParam StartTimeQuest(int qid, int type)
     {
-        MdNetParam param = new MdNetParam(Const.CMD_QUEST, "quest_start", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "quest_start", 0, false, false);
         param.AddParam("key0", qid); // id
         param.AddParam("key1", type); // 日常或者是联盟时间任务
 
@@ -681,7 +681,7 @@ public class QuestModel
 
     public static MdNetParam CollectTimeQuest(int qid, int type)
     {
-        MdNetParam param = new MdNetParam(Const.CMD_QUEST, "quest_reward_collect", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "quest_reward_collect", 0, false, false);
         param.AddParam("key0", qid); // id
         param.AddParam("key1", type); // 任务类型
         return param;
@@ -689,7 +689,7 @@ public class QuestModel
 
     public static MdNetParam RefreshTimeQuest(int qid, int type, int status)
     {
-        MdNetParam param = new MdNetParam(Const.CMD_QUEST, "refresh_time_quest", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "refresh_time_quest", 0, false, false);
         param.AddParam("key0", qid); // id
         param.AddParam("key1", type); // 任务类型
         param.AddParam("key2", status);
@@ -698,7 +698,7 @@ public class QuestModel
 
     public static MdNetParam TopQuestToClaim(int questId)
     {
-        MdNetParam param = new MdNetParam(Const.CMD_QUEST, "quest_claim", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "quest_claim", 0, false, false);
         param.AddParam("key0", questId);
         return param;
     }

@@ -11,7 +11,7 @@ public class RankModel
 
     public static MdNetParam Request(int type, int rankClass, string param = "")
     {
-        MdNetParam md = new MdNetParam(Const.CMD_RANK, "rank", 0, false, false);
+        MdNetParam md = new MdNetParam(Const.s_rank_request_url, "rank", 0, false, false);
         md.type = rankClass;
 
         md.AddParam("key0", type);

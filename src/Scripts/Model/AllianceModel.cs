@@ -653,7 +653,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestCreate(string name, string brief, int language)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_create", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_create", 0);
         param.AddParam("key0", name);   // alliance name
         param.AddParam("key1", brief);  // alliance brief
         param.AddParam("key2", language);   // alliance language type
@@ -665,7 +665,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestJoin(int allianceId, bool enforce)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_join", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_join", 0);
         param.AddParam("key0", allianceId); // alliance id
         param.AddParam("key1", (enforce ? 1 : 0));  // enforce is force join tag
         return param;
@@ -676,7 +676,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestLeave()
     {
-        var param = new MdNetParam(Const.SocketAll, "al_leave", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_leave", 0);
         return param;
     }
 
@@ -685,7 +685,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestKick(int memberId)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_kick", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_kick", 0);
         param.AddParam("key0", memberId);
         return param;
     }
@@ -695,7 +695,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestGetApply()
     {
-        var param = new MdNetParam(Const.SocketAll, "al_request_get", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_request_get", 0);
         return param;
     }
 
@@ -704,7 +704,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestAcceptJoin(List<int> uids)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_allow_join", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_allow_join", 0);
         string msg = string.Empty;
         foreach (int uid in uids)
         {
@@ -720,7 +720,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestRejectJoin(List<int> uids)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_reject_join", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_reject_join", 0);
         string msg = string.Empty;
         foreach (int uid in uids)
         {
@@ -736,7 +736,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestMembers()
     {
-        var param = new MdNetParam(Const.SocketAll, "al_member_get", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_member_get", 0);
         return param;
     }
 
@@ -745,7 +745,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestMemberPosition(int memberId, int position, int type)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_pos_change", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_pos_change", 0);
         param.AddParam("key0", memberId);
         param.AddParam("key1", position);
         param.AddParam("key2", type);
@@ -757,7 +757,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestChangeApplyMethod(bool policy)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_policy_change", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_policy_change", 0);
         param.AddParam("key0", policy ? 0 : 1);
         return param;
     }
@@ -767,7 +767,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestChangeBrief(string brief)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_desc_change", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_desc_change", 0);
         param.AddParam("key0", DataUtil.FormatString(brief));
         return param;
     }
@@ -777,7 +777,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestChangeNotice(string notice)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_notice_change", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_notice_change", 0);
         param.AddParam("key0", DataUtil.FormatString(notice));
         return param;
     }
@@ -787,7 +787,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestChangeLanguage(int language)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_lang_change", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_lang_change", 0);
         param.AddParam("key0", language);
         return param;
     }
@@ -797,7 +797,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestMessageWallAdd(string message)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_wall_msg_add", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_wall_msg_add", 0);
         param.AddParam("key0", message);
         return param;
     }
@@ -807,7 +807,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestMessageWallGet()
     {
-        var param = new MdNetParam(Const.SocketAll, "al_wall_msg_get", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_wall_msg_get", 0);
         return param;
     }
 
@@ -816,7 +816,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestMessageWallDelete(long id)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_wall_msg_del", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_wall_msg_del", 0);
         param.AddParam("key0", id);
         return param;
     }
@@ -826,7 +826,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestHelpSelf(long actionId)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_request_help", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_request_help", 0);
         param.AddParam("key0", actionId);
         return param;
     }
@@ -836,7 +836,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestHelpFriend(long actionId)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_help", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_help", 0);
         param.AddParam("key0", actionId);
         return param;
     }
@@ -846,7 +846,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestHelpAllFriend()
     {
-        var param = new MdNetParam(Const.SocketAll, "al_help_all", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_help_all", 0);
         return param;
     }
 
@@ -855,7 +855,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestSearch(int searchType = (int)ALLIANCE_SEARCH_TYPE.FORCE, int page = 1, string param = "")
     {
-        var request = new MdNetParam(Const.SocketNo, "al_list_get", 0);
+        var request = new MdNetParam(Const.s_x_request_url, "al_list_get", 0);
         request.AddParam("key0", searchType);
         if (!string.IsNullOrEmpty(param))
         {
@@ -870,7 +870,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestRecommend()
     {
-        var param = new MdNetParam(Const.SocketNo, "al_recommend_get", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_recommend_get", 0);
         return param;
     }
 
@@ -879,7 +879,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestReport(int repType = 0, int page = 1)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_report_get", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_report_get", 0);
         param.AddParam("key0", repType);
         param.pageNumber = page;
         return param;
@@ -890,7 +890,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestAllianceInfo(int allianceId)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_info_get", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_info_get", 0);
         param.AddParam("key0", allianceId);
         return param;
     }
@@ -900,7 +900,7 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestClearGift(long giftID)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_gift_clear", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_gift_clear", 0);
         param.AddParam("key0", giftID);
         return param;
     }
@@ -910,13 +910,13 @@ public class AllianceModel
     /// </summary>
     public static MdNetParam RequestClearAllGift()
     {
-        var param = new MdNetParam(Const.SocketAll, "al_gift_clear_all", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_gift_clear_all", 0);
         return param;
     }
 
     public static MdNetParam RequestCollectGift(long giftId)
     {
-        var param = new MdNetParam(Const.SocketAll, "al_gift_open", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "al_gift_open", 0);
         param.AddParam("key0",giftId);
         return param;
     }

@@ -171,7 +171,7 @@ public class AltarModel
     /// </summary>
     public static MdNetParam TroopRevive(long id)
     {
-        var param = new MdNetParam(Const.SocketAll, "altar_troop_revive", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "altar_troop_revive", 0);
         TroopDiedBrief item = GetDiedBrief(id);
         param.AddParam("key0", item.id);
         param.AddParam("key1", item.rebuildCost);
@@ -183,7 +183,7 @@ public class AltarModel
     /// </summary>
     public static MdNetParam TroopAbandon(long diedID)
     {
-        var param = new MdNetParam(Const.SocketAll, "altar_troop_abandon", 0);
+        var param = new MdNetParam(Const.s_x_request_url, "altar_troop_abandon", 0);
         param.AddParam("key0", diedID);
         return param;
     }

@@ -11,7 +11,7 @@ public class UserCtl : WindowBaseCtl
 		{
 			this.gameObject.SetActive(true);
 		}
-		MdNetParam protocal_login_get = new MdNetParam(Const.login_get, "login_get", 0, false, false);
+		MdNetParam protocal_login_get = new MdNetParam(Const.s_x_request_url, "login_get", 0, false, false);
 		protocal_login_get.SetIsLogin();
 		
 		yield return StartCoroutine(NetProtocol.SyncRequest(protocal_login_get, true));

@@ -255,7 +255,7 @@ public class ResearchModel
 		int exp = DataUtil.BuildingTimeToExp (baseUpgradingTimeUsed);
 		
 		//instant get 
-		MdNetParam param = new MdNetParam (Const.CITY_EVENT_PROC_URL, "research_upgrade", 0, false);
+		MdNetParam param = new MdNetParam (Const.s_x_request_url, "research_upgrade", 0, false);
 		param.AddParam ("key0", speedUpType);		
 		param.AddParam ("key1", researchType);
 		param.AddParam ("key2", researchDetail.nextLevel);

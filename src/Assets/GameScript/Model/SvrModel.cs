@@ -32,7 +32,7 @@ public class SvrModel
 	public static MdNetParam Request ()
 	{
 		//receiver, action, timeout, beForce, needEncript
-		MdNetParam param = new MdNetParam (Const.CITY_EVENT_PROC_URL, "svr_get", 0, false);
+		MdNetParam param = new MdNetParam (Const.s_x_request_url, "svr_get", 0, false);
 		
 		return param;
 	}

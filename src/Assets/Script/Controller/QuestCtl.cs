@@ -406,7 +406,7 @@ public class QuestCtl : WindowBaseCtl
 	}
 
 	IEnumerator action_login_get(Hashtable p){
-		MdNetParam api_param = new MdNetParam (Const.gif, "login_get", 0, false, false);
+		MdNetParam api_param = new MdNetParam (Const.s_x_request_url, "login_get", 0, false, false);
 		yield return StartCoroutine(NetProtocol.SyncRequest(api_param));
 		int err_code = NetProtocol.GetErrCode(api_param);
 		if (err_code != 0) {

@@ -42,10 +42,10 @@ public class OnClickHandle : MonoBehaviour
                 senderName = obj.name.Replace(WindowManager.s_name_suffix, string.Empty);
                 break;
             }
-            else if (ancestor.name.EndsWith(SceneManager.s_name_suffix))
+            else if (ancestor.name.EndsWith(SceneManager.SceneSign))
             {
                 obj = ancestor.gameObject;
-                senderName = obj.name.Replace(SceneManager.s_name_suffix, string.Empty);
+                senderName = obj.name.Replace(SceneManager.SceneSign, string.Empty);
                 break;
             }
 

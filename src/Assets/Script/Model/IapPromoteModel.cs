@@ -172,7 +172,7 @@ public class IapPromoteModel
 
     public static MdNetParam RequestIapPromote()
     {
-        MdNetParam np = new MdNetParam(Const.REQUEST_IAP_PROMOTE_API, "iap_promote",
+        MdNetParam np = new MdNetParam(Const.s_common_request_url, "iap_promote",
                                     MdNetParam.REQUSET_QUIETY, false, false);
         return np;
     }

@@ -411,7 +411,7 @@ public class InspireModel
 
     public static MdNetParam RequestFinish(int tutorialId)
     {
-        MdNetParam np = new MdNetParam(Const.REQUEST_GUIDE_API, "set_guide_flag",
+        MdNetParam np = new MdNetParam(Const.s_x_request_url, "set_guide_flag",
                                     MdNetParam.REQUSET_NORMAL, false, false);
         np.AddParam("key0", tutorialId);
         return np;

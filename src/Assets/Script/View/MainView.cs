@@ -113,7 +113,7 @@ public class MainView:WindowBaseView{
 		progress_param.Add("force_close",true);
 		MsgManager.Broadcast(MsgHelper.Action("Main","action_refresh_progress_status"),progress_param);
 
-		MsgManager.Broadcast(m_trans.name.Replace(WindowManager.WINDOW_PREFIX,string.Empty)+":action_open:end",new Hashtable());
+		MsgManager.Broadcast(m_trans.name.Replace(WindowManager.s_name_suffix,string.Empty)+":action_open:end",new Hashtable());
 
 		m_Components["top_quest_ani_root"].active = false;
 		yield break;
@@ -124,7 +124,7 @@ public class MainView:WindowBaseView{
 		ClearParam();
 		m_ActionDetailList.Clear();
 		
-		MsgManager.Broadcast(m_trans.name.Replace(WindowManager.WINDOW_PREFIX,string.Empty)+":action_close:end",new Hashtable());
+		MsgManager.Broadcast(m_trans.name.Replace(WindowManager.s_name_suffix,string.Empty)+":action_close:end",new Hashtable());
 		
 		yield break;
 	}

@@ -38,7 +38,7 @@ public class GameStart : MonoBehaviour
         if (Application.platform == RuntimePlatform.OSXEditor)
         {
             DataManager.s_use_ab = true;
-            Const.USE_ENCRYPT = false;
+            Const.IS_ENCRYPT = false;
         }
 
         Manager.ManagerInit();
@@ -83,6 +83,15 @@ public class GameStart : MonoBehaviour
                 Const.s_chat_x_request_url = "http://test-server.example:16000/?";
             }
         }
+
+        // GAME_SERVER_URL points every host at one server (the server stand-in on this machine).
+        string server_url = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        if (string.IsNullOrEmpty(server_url))
+        {
+            server_url = "http://127.0.0.1:9090/?";
+        }
+        Const.s_x_request_url = Const.s_rank_request_url = Const.s_common_request_url = server_url;
+        Const.s_purchase_url = Const.s_chat_x_request_url = server_url;
     }
 
     void OnApplicationPause(bool pause)

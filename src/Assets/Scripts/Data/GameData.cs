@@ -9,7 +9,7 @@ public static class GameData
 		if (table == null) {
 			return null;
 		}
-		var researchList = table.ObjDataJSON["research"];
+		var researchList = table.json["research"];
 		return researchList;
 	}
 
@@ -19,7 +19,7 @@ public static class GameData
 		if (table == null) {
 			return null;
 		}
-		var researchBuff = table.ObjDataJSON["research_factor"];
+		var researchBuff = table.json["research_factor"];
 		return researchBuff;
 	}
 
@@ -30,7 +30,7 @@ public static class GameData
 		{
 			return null;
 		}
-		var buildingList = table.ObjDataJSON["building"];
+		var buildingList = table.json["building"];
 		return buildingList;
 	}
 
@@ -52,16 +52,16 @@ public static class GameData
 			Debug.LogError("data of item is null");
 			return null;
 		}
-		var itemList = table.ObjDataJSON["item"];
+		var itemList = table.json["item"];
 		return itemList;
 	}
 
 	public static JSONObject GetChestList()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("chest"))
+		if (table != null && table.json.HasField("chest"))
 		{
-			return table.ObjDataJSON.GetField("chest");
+			return table.json.GetField("chest");
 		}
 		Debug.LogError("no chest data ");
 		return null;
@@ -70,9 +70,9 @@ public static class GameData
 	public static JSONObject GetTroopList()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("troop"))
+		if (table != null && table.json.HasField("troop"))
 		{
-			return table.ObjDataJSON.GetField("troop");
+			return table.json.GetField("troop");
 		}
 		Debug.LogError("no troop data ");
 		return null;
@@ -81,9 +81,9 @@ public static class GameData
 	public static JSONObject GetTroopHealList()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("heal_troop"))
+		if (table != null && table.json.HasField("heal_troop"))
 		{
-			return table.ObjDataJSON.GetField("heal_troop");
+			return table.json.GetField("heal_troop");
 		}
 		Debug.LogError("no heal_troop data ");
 		return null;
@@ -92,9 +92,9 @@ public static class GameData
 	public static JSONObject GetHeroExpList() 
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("hero_exp"))
+		if (table != null && table.json.HasField("hero_exp"))
 		{
-			return table.ObjDataJSON.GetField("hero_exp")["a0"];
+			return table.json.GetField("hero_exp")["a0"];
 		}
 		Debug.LogError("no hero_exp data ");
 		return null;
@@ -104,9 +104,9 @@ public static class GameData
 	{
 		var result = int.MaxValue;
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("hero_exp"))
+		if (table != null && table.json.HasField("hero_exp"))
 		{
-			var heroExpJson = table.ObjDataJSON.GetField("hero_exp");
+			var heroExpJson = table.json.GetField("hero_exp");
 			result = (int)heroExpJson["a1"].i;
 		}
 		return result;
@@ -116,9 +116,9 @@ public static class GameData
 	{
 		var result = int.MaxValue;
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("hero_exp"))
+		if (table != null && table.json.HasField("hero_exp"))
 		{
-			var heroExpJson = table.ObjDataJSON.GetField("hero_exp");
+			var heroExpJson = table.json.GetField("hero_exp");
 			result = (int)heroExpJson["a2"].i;
 		}
 		return result;
@@ -127,9 +127,9 @@ public static class GameData
 	public static JSONObject GetSpecialExpList() 
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("hero_exp"))
+		if (table != null && table.json.HasField("hero_exp"))
 		{
-			return table.ObjDataJSON.GetField("hero_exp")["a3"];
+			return table.json.GetField("hero_exp")["a3"];
 		}
 		Debug.LogError("no hero_special_exp data ");
 		return null;
@@ -151,9 +151,9 @@ public static class GameData
 	public static JSONObject GetHeroJson()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("hero"))
+		if (table != null && table.json.HasField("hero"))
 		{
-			return table.ObjDataJSON.GetField("hero");
+			return table.json.GetField("hero");
 		}
 		Debug.LogError("no hero data ");
 		return null;
@@ -162,9 +162,9 @@ public static class GameData
 	public static JSONObject GetBuildFactor()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("build_factor"))
+		if (table != null && table.json.HasField("build_factor"))
 		{
-			return table.ObjDataJSON.GetField("build_factor");
+			return table.json.GetField("build_factor");
 		}
 		Debug.LogError("no factor data ");
 		return null;
@@ -174,9 +174,9 @@ public static class GameData
 	{
 		int result = int.MaxValue;
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("exp") && level < table.ObjDataJSON.GetField("exp").list.Count)
+		if (table != null && table.json.HasField("exp") && level < table.json.GetField("exp").list.Count)
 		{
-			result = (int)table.ObjDataJSON.GetField("exp")[level].i; 
+			result = (int)table.json.GetField("exp")[level].i; 
 		}
 		return result;
 	}
@@ -185,9 +185,9 @@ public static class GameData
 	{
 		var result = int.MaxValue;
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("exp"))
+		if (table != null && table.json.HasField("exp"))
 		{
-			var list = table.ObjDataJSON.GetField("exp");
+			var list = table.json.GetField("exp");
 			return (int)list [list.list.Count - 1].i;
 		}
 		return result;
@@ -197,9 +197,9 @@ public static class GameData
 	{
 		var result = int.MaxValue;
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("exp"))
+		if (table != null && table.json.HasField("exp"))
 		{
-			var list = table.ObjDataJSON.GetField("exp");
+			var list = table.json.GetField("exp");
 			return list.list.Count - 1;
 		}
 		return result;
@@ -208,9 +208,9 @@ public static class GameData
 	public static int GetBasicFactor(int index)
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("basic") && table.ObjDataJSON.GetField("basic").list.Count > index)
+		if (table != null && table.json.HasField("basic") && table.json.GetField("basic").list.Count > index)
 		{
-			return (int)table.ObjDataJSON.GetField("basic")[index].i;
+			return (int)table.json.GetField("basic")[index].i;
 		}
 		return 0;
 	}
@@ -227,9 +227,9 @@ public static class GameData
 	public static JSONObject GetMapJson()  
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("map"))
+		if (table != null && table.json.HasField("map"))
 		{
-			return table.ObjDataJSON.GetField("map");
+			return table.json.GetField("map");
 		}
 		return null;
 	}
@@ -248,9 +248,9 @@ public static class GameData
 	public static JSONObject GetCityRequireList()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("city"))
+		if (table != null && table.json.HasField("city"))
 		{
-			return table.ObjDataJSON.GetField("city");
+			return table.json.GetField("city");
 		}
 		return null;
 	}
@@ -258,9 +258,9 @@ public static class GameData
 	public static JSONObject GetQuestList()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("quest"))
+		if (table != null && table.json.HasField("quest"))
 		{
-			return table.ObjDataJSON.GetField("quest");
+			return table.json.GetField("quest");
 		}
 		Debug.LogError("no quest data");
 		return null;
@@ -280,9 +280,9 @@ public static class GameData
 	public static JSONObject GetBuffInfoList()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("buff_info"))
+		if (table != null && table.json.HasField("buff_info"))
 		{
-			return table.ObjDataJSON.GetField("buff_info");
+			return table.json.GetField("buff_info");
 		}
 		return null;
 	}
@@ -294,9 +294,9 @@ public static class GameData
 			return 0;
 		}
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table!= null && table.ObjDataJSON.HasField("basic"))
+		if (table!= null && table.json.HasField("basic"))
 		{
-			return (int)table.ObjDataJSON.GetField("basic")[10 + type].i;
+			return (int)table.json.GetField("basic")[10 + type].i;
 		}
 		return 0;
 	}
@@ -305,10 +305,10 @@ public static class GameData
 	{
 		int id = 0;
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("al_gift")
-			&& table.ObjDataJSON.GetField("al_gift").GetField("pack").HasField(type.ToString()))
+		if (table != null && table.json.HasField("al_gift")
+			&& table.json.GetField("al_gift").GetField("pack").HasField(type.ToString()))
 		{
-			id = (int)table.ObjDataJSON.GetField("al_gift").GetField("pack").GetField(type.ToString()).GetField("icon_id").i;
+			id = (int)table.json.GetField("al_gift").GetField("pack").GetField(type.ToString()).GetField("icon_id").i;
 		}
 		return id;
 	}
@@ -316,9 +316,9 @@ public static class GameData
 	public static JSONObject GetAllianceGiftPoint() 
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON.HasField("al_gift"))
+		if (table != null && table.json.HasField("al_gift"))
 		{
-			return table.ObjDataJSON.GetField("al_gift").GetField("a0");
+			return table.json.GetField("al_gift").GetField("a0");
 		}
 		return null;
 	}
@@ -326,9 +326,9 @@ public static class GameData
 	public static JSONObject GetSpaceOpenJson()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
-		if (table != null && table.ObjDataJSON != null)
+		if (table != null && table.json != null)
 		{
-			return table.ObjDataJSON.GetField("space_open");
+			return table.json.GetField("space_open");
 		}
 		return null;
 	}

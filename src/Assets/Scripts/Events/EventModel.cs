@@ -40,7 +40,7 @@ public static class EventModel
         DataTable eventDataTable = DataManager.GetTable("op_event");
         if (eventDataTable == null) { return; }
 
-        var eventListJson = eventDataTable.ObjDataJSON["event_list"];
+        var eventListJson = eventDataTable.json["event_list"];
         if (!JSONObject.IsValid(eventListJson)) { return; }
 
         for (int i = 0, max = eventListJson.keys.Count; i < max; i++)
@@ -798,13 +798,13 @@ public static class EventModel
 
     public static MdNetParam RequestGetEvent()
     {
-        MdNetParam param = new MdNetParam(Const.URL, "get_event", 10, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "get_event", 10, false, false);
         return param;
     }
 
     public static MdNetParam RequestClaimEvent(long inEventId, int inBoard)
     {
-        MdNetParam param = new MdNetParam(Const.URL, "event_claim", 10, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "event_claim", 10, false, false);
         param.AddParam("eid", inEventId);
 
         string boardCliStr = string.Empty;

@@ -75,7 +75,7 @@ public class DataRefreshCtl
     //base已移到登录
     static void RefreshBase(System.Collections.Hashtable msg)
     {
-        MdNetParam net_param = new MdNetParam(Const.SERVER_URL,
+        MdNetParam net_param = new MdNetParam(Const.s_x_request_url,
                                               "login_get",
                                               0,
                                               true,
@@ -85,7 +85,7 @@ public class DataRefreshCtl
     //update设定
     static void RefreshUpdate(System.Collections.Hashtable msg)
     {
-        MdNetParam net_param = new MdNetParam(Const.MENTAIN_URL,
+        MdNetParam net_param = new MdNetParam(Const.s_common_request_url,
                                               "update",
                                               6,
                                               true,
@@ -97,7 +97,7 @@ public class DataRefreshCtl
     //促销设定
     static void RefreshIapPromote(System.Collections.Hashtable msg)
     {
-        MdNetParam net_param = new MdNetParam(Const.MENTAIN_URL, "iap_promote", 7, true, false);
+        MdNetParam net_param = new MdNetParam(Const.s_common_request_url, "iap_promote", 7, true, false);
         NetProtocol.AsyncRequest(net_param);
     }
 
@@ -178,7 +178,7 @@ public class DataRefreshCtl
         DataTable data_table = DataManager.GetTable("svr_stat");
         if (data_table != null)
         {
-            JSONObject data_json = data_table.data;
+            JSONObject data_json = data_table.json;
             if (JSONObject.IsValid(data_json))
             {
                 if (data_json["has_mail"].long_value > 0)
@@ -189,7 +189,7 @@ public class DataRefreshCtl
                         DataTable receive_data_table = DataManager.GetTable("svr_mail_list");
                         if (receive_data_table != null)
                         {
-                            int count = MailModel.SaveReceiveMail(receive_data_table.data);
+                            int count = MailModel.SaveReceiveMail(receive_data_table.json);
                             if (count > 0)
                             {
                                 //受信した時に音楽流れる
@@ -210,7 +210,7 @@ public class DataRefreshCtl
                         DataTable receive_data_table = DataManager.GetTable("svr_report_list");
                         if (receive_data_table != null)
                         {
-                            int count = ReportModel.Save(receive_data_table.data);
+                            int count = ReportModel.Save(receive_data_table.json);
                             if (count > 0)
                             {
                                 //受信した時に音楽流れる
@@ -279,7 +279,7 @@ public class DataRefreshCtl
         {
             NetParam param = (NetParam)msg["svr_map"];
             Debuger.LogWarning("m_seq_num: " + param.seq_num);
-            MapModel.Save(param, data_table.data);
+            MapModel.Save(param, data_table.json);
 
             MsgManager.Broadcast("data:action_svr_map_tip_update", new System.Collections.Hashtable());
             MsgManager.Broadcast("data:action_svr_map_action_update", new System.Collections.Hashtable());
@@ -364,7 +364,7 @@ public class DataRefreshCtl
         DataTable receive_data_table = DataManager.GetTable("svr_mail_list");
         if (receive_data_table != null)
         {
-            int count = MailModel.SaveReceiveMail(receive_data_table.data);
+            int count = MailModel.SaveReceiveMail(receive_data_table.json);
             if (count > 0)
             {
                 //受信した時に音楽流れる
@@ -380,7 +380,7 @@ public class DataRefreshCtl
         DataTable receive_data_table = DataManager.GetTable("svr_report_list");
         if (receive_data_table != null)
         {
-            int count = ReportModel.Save(receive_data_table.data);
+            int count = ReportModel.Save(receive_data_table.json);
             if (count > 0)
             {
                 //受信した時に音楽流れる

@@ -372,7 +372,7 @@ public class ItemModel : MonoBehaviour
 
     static public MdNetParam ItemBuy(int itemId)
     {
-        MdNetParam param = new MdNetParam(Const.IP, "item_buy", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "item_buy", 0, false, false);
         param.AddParam("key0", itemId);
         param.AddParam("key1", GetItemNowPrice(itemId));
         return param;
@@ -380,7 +380,7 @@ public class ItemModel : MonoBehaviour
 
     static public MdNetParam ItemUse(int itemId,long objId=-1)
     {
-        MdNetParam param = new MdNetParam(Const.IP, "item_use", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "item_use", 0, false, false);
 
         param.AddParam("key0", itemId);
         param.AddParam("key1", objId);
@@ -399,7 +399,7 @@ public class ItemModel : MonoBehaviour
 
     static public MdNetParam ItemBuyUse(int itemId,int keyId, long objId = -1)
     {
-        MdNetParam param = new MdNetParam(Const.IP, "item_buy_and_use", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "item_buy_and_use", 0, false, false);
 
         param.AddParam("key0", itemId);
         param.AddParam("key1", objId);
@@ -659,7 +659,7 @@ public class ItemModel : MonoBehaviour
     /// <param name="city_id">The target city id.</param>
     static public MdNetParam GetMoveParam(long city_id)
     {
-        MdNetParam netParam = new MdNetParam(Const.IP, "move_city", 0, false, false);
+        MdNetParam netParam = new MdNetParam(Const.s_x_request_url, "move_city", 0, false, false);
         Item item = GetItemById((int)ITEM.FLY);
         //用户有道具，则不需要金币
         if (item.Own > 0)

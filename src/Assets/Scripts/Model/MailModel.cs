@@ -82,7 +82,7 @@ public class MailModel
 
     static public MdNetParam RequestLatestMail()
     {
-        MdNetParam param = new MdNetParam(Const.IP, "mail_get", 3, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "mail_get", 3, false, false);
         
         
         return param;
@@ -308,7 +308,7 @@ public class MailModel
     //发送
     static public MdNetParam RequestSendMail(SendMail mail)
     {
-        MdNetParam param = new MdNetParam(Const.IP, "mail_send", (int)MAIL_TYPE.SYSTEM, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "mail_send", (int)MAIL_TYPE.SYSTEM, false, false);
         param.AddParam("key0", mail.sendType);
         param.AddParam("key2", mail.title);
         param.AddParam("key3", DataUtil.FormatString(mail.content));

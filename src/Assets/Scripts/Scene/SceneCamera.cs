@@ -47,9 +47,9 @@ public class SceneCamera : MonoBehaviour
         }
         for (Transform t = thisTransform; t != null; t = t.parent)
         {
-            if (t.name.EndsWith(SceneManager.Name))
+            if (t.name.EndsWith(SceneManager.SceneSign))
             {
-                pluginName = t.name.Replace(SceneManager.Name, string.Empty);
+                pluginName = t.name.Replace(SceneManager.SceneSign, string.Empty);
                 break;
             }
         }

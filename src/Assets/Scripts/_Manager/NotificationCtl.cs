@@ -25,7 +25,7 @@ public class NotificationCtl
     {
         string apToken = token;
 
-        MdNetParam param = new MdNetParam(Const.gif, "apns_update", 11, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "apns_update", 11, false, false);
         param.AddParam("key0", apToken);
         param.AddParam("key1", UserData.GetPushNotificationFlag());
         param.AddParam("key2", UserData.GetUserId());

@@ -132,7 +132,7 @@ public class MapCreater {
     }
     public static void RequestLake(Coord req_pos) {
         if (!ContainLake(req_pos)) {
-            MdNetParam param = new MdNetParam(Const.REQUEST_HOST, "lake", 5, true, true);
+            MdNetParam param = new MdNetParam(Const.s_x_request_url, "lake", 5, true, true);
             string file_path = (UserData.GetServerId() + "_lake_bytes_" + GetBlockIdByCoord(req_pos.x, req_pos.y));
 
             Debuger.Log("begin load lake:" + Time.realtimeSinceStartup + "," + req_pos.x + ", " + req_pos.y + " , " + file_path);
@@ -584,7 +584,7 @@ public class MdNetParam : NetParam {
             finalUrlBuilder.Append('=');
             finalUrlBuilder.Append(WWW.EscapeURL(element.Value.ToString()));
         }
-        if (Const.isEncrypt && needEncrypt) {
+        if (Const.IS_ENCRYPT && needEncrypt) {
             Debuger.LogWarning("[MdNetParam ToUrl]: \n" + finalUrlBuilder.ToString());
             Debuger.LogWarning("[MdNetParam ToUrl]: \n" + finalUrlBuilder.ToString());
             ExternalLib.EncryptUrl(finalUrlBuilder, encryptUrlBuilder, 4 * Const.ERROR_LENGTH);

@@ -229,7 +229,7 @@ public class MarchModel : MonoBehaviour {
 
 	private static MdNetParam GetMarchParamBase(int baseId, int marchType, Coord target, Hashtable tbTroop) {
 		var url = GetCommand(marchType);
-		var p = new MdNetParam(Const.MARCH_GIF, url, 0, false);
+		var p = new MdNetParam(Const.s_x_request_url, url, 0, false);
 		p.AddParam("key0", baseId);
 		p.AddParam("key1", CalMarchTime(tbTroop, target, baseId, marchType));
 		p.AddParam("key2", DataUtil.CoordToId(target));

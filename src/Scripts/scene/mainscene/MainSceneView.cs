@@ -153,8 +153,8 @@ public class MainSceneView : SceneBaseView
 
         CityModel.SetSceneBaseId();
         Hashtable tmpParam = new Hashtable();
-        tmpParam.Add("plugin", m_trans.name.Replace(SceneManager.k_main, string.Empty));
-        MsgManager.Broadcast(m_trans.name.Replace(SceneManager.k_main, string.Empty) + ":action_open:end", tmpParam);
+        tmpParam.Add("plugin", m_trans.name.Replace(SceneManager.SceneSign, string.Empty));
+        MsgManager.Broadcast(m_trans.name.Replace(SceneManager.SceneSign, string.Empty) + ":action_open:end", tmpParam);
         yield return false;
     }
 
@@ -173,8 +173,8 @@ public class MainSceneView : SceneBaseView
 
         ui.root.selfActive = false;
         Hashtable tmpParam = new Hashtable();
-        tmpParam.Add("plugin", m_trans.name.Replace(SceneManager.k_main, string.Empty));
-        MsgManager.Broadcast(m_trans.name.Replace(SceneManager.k_main, string.Empty) + ":action_close:end", tmpParam);
+        tmpParam.Add("plugin", m_trans.name.Replace(SceneManager.SceneSign, string.Empty));
+        MsgManager.Broadcast(m_trans.name.Replace(SceneManager.SceneSign, string.Empty) + ":action_close:end", tmpParam);
         Debuger.LogWarning(m_trans.name + ": view_close");
         yield return false;
     }

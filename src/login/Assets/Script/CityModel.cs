@@ -185,7 +185,7 @@ public class CityModel {
 				spaceInfo.LockState = 0;
 				return spaceInfo;
 			}
-			JSONObject json = info.Root;
+			JSONObject json = info.json;
 			JSONObject city = json["buildings"];
 			for(int j = 0; j < city.Count; j++) {
 				JSONObject city_base = city[j];

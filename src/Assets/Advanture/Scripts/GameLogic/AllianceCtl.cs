@@ -60,7 +60,7 @@ public class AllianceCtl : WindowBaseCtl
         {
             if (status == 1)
             {
-                MdNetParam request = new MdNetParam(Const.REQ_URL, "login_get", 0, false, false);
+                MdNetParam request = new MdNetParam(Const.s_x_request_url, "login_get", 0, false, false);
                 yield return StartCoroutine(NetProtocol.SyncRequest(request, true));
                 isError = NetProtocol.GetErrCode(request, true) != 0;
 
@@ -370,7 +370,7 @@ public class AllianceCtl : WindowBaseCtl
         int code = NetProtocol.GetErrCode(request, true);
         if (code == 0)
         {
-            request = new MdNetParam(Const.REQ_URL, "login_get", 0, false, false);
+            request = new MdNetParam(Const.s_x_request_url, "login_get", 0, false, false);
             NetProtocol.AsyncRequest(request);
 
             List<AllianceWallMsg> wall_msg_list = AllianceModel.GetWallMsgList();
@@ -393,7 +393,7 @@ public class AllianceCtl : WindowBaseCtl
 
 	public IEnumerator action_alliance_function_help_button(Hashtable p_params)
 	{
-        MdNetParam request = new MdNetParam(Const.REQ_URL, "login_get", 0, false, false);
+        MdNetParam request = new MdNetParam(Const.s_x_request_url, "login_get", 0, false, false);
         yield return StartCoroutine(NetProtocol.SyncRequest(request, true));
         if (NetProtocol.GetErrCode(request, true) == 0)
         {
@@ -1019,7 +1019,7 @@ public class AllianceCtl : WindowBaseCtl
             code = NetProtocol.GetErrCode(request, true);
             if (code == 0)
             {
-                request = new MdNetParam(Const.REQ_URL, "login_get", 0, false, false);
+                request = new MdNetParam(Const.s_x_request_url, "login_get", 0, false, false);
                 NetProtocol.AsyncRequest(request);
             }
         }

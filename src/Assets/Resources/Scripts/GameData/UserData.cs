@@ -32,7 +32,7 @@ public class UserData
             return userInfo;
         }
 
-        JSONObject user = svr_player.jsonObject;
+        JSONObject user = svr_player.json;
         userInfo.ServerId = (int)user["sid"].n;
         userInfo.UserId = (int) user["uid"].n;
         userInfo.UserName = user["name"].str;
@@ -95,7 +95,7 @@ public class UserData
     public static JSONObject GetUserItems(){
         DataTable svr_items = DataManager.GetTable("svr_bag");
         if (svr_items != null) {
-            return svr_items.jsonObject;
+            return svr_items.json;
         }
 
         return null;
@@ -108,7 +108,7 @@ public class UserData
         
         if (svr_city_list != null) {
 
-            JSONObject city_list = svr_city_list.jsonObject;
+            JSONObject city_list = svr_city_list.json;
          
 
             for (int n = 0; n < city_list.list.Count; n++) {
@@ -129,8 +129,8 @@ public class UserData
             cityIndex = CityModel.CurrentBase();
         }
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
-        if (svr_city_list != null && svr_city_list.jsonObject.list.Count > cityIndex){
-            bb = UserData.ParseBaseBasic (svr_city_list.jsonObject [cityIndex]["basic"]);         
+        if (svr_city_list != null && svr_city_list.json.list.Count > cityIndex){
+            bb = UserData.ParseBaseBasic (svr_city_list.json [cityIndex]["basic"]);         
         }       
 
         return bb;
@@ -141,13 +141,13 @@ public class UserData
             cityIndex = CityModel.CurrentBase();
         }
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
-        if (svr_city_list != null && svr_city_list.jsonObject.list.Count > cityIndex){
-            JSONObject arr = svr_city_list.jsonObject [cityIndex] ["troop"];
+        if (svr_city_list != null && svr_city_list.json.list.Count > cityIndex){
+            JSONObject arr = svr_city_list.json [cityIndex] ["troop"];
             if(JSONObject.IsValid(arr) && arr.list.Count > troopId){
                 troop = (int)arr[troopId].n;
             }
 
-            arr = svr_city_list.jsonObject [cityIndex] ["hide_troop"];
+            arr = svr_city_list.json [cityIndex] ["hide_troop"];
             if(JSONObject.IsValid(arr) && arr.list.Count > troopId){
                 troop += (int)arr[troopId].n;
             }
@@ -160,30 +160,30 @@ public class UserData
 
     public static JSONObject GetTroopWoundedList(){
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
-        if (svr_city_list != null && svr_city_list.jsonObject.list.Count > 0){
-            return svr_city_list.jsonObject [0]["hos_troop"];
+        if (svr_city_list != null && svr_city_list.json.list.Count > 0){
+            return svr_city_list.json [0]["hos_troop"];
         }
         return null;
     }
 
     public static JSONObject GetTroopDiedList(){
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
-        if (svr_city_list != null && svr_city_list.jsonObject.list.Count > 0){
-            return svr_city_list.jsonObject [0]["altar_troop"];
+        if (svr_city_list != null && svr_city_list.json.list.Count > 0){
+            return svr_city_list.json [0]["altar_troop"];
         }
         return null;
     }
     public static JSONObject GetAllianceSearchList(){
         DataTable svr_al = DataManager.GetTable ("svr_alliance_list");
         if (svr_al != null) {
-            return svr_al.jsonObject;
+            return svr_al.json;
         }
         return null;
     }
     public static JSONObject GetAllianceRecommendList(){
         DataTable svr_al = DataManager.GetTable ("svr_alliance_recommended");
         if (svr_al != null) {
-            return svr_al.jsonObject;
+            return svr_al.json;
         }
         return null;
     }
@@ -191,14 +191,14 @@ public class UserData
     
         DataTable svr_al_info = DataManager.GetTable("svr_al_info");
         if (svr_al_info != null) {
-            return svr_al_info.jsonObject;
+            return svr_al_info.json;
         }
         return null;
     }
     public static int GetGems(){
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return (int)svr_login.jsonObject["gem"].n;
+            return (int)svr_login.json["gem"].n;
         }
         return 0;
     }
@@ -206,7 +206,7 @@ public class UserData
     public static long GetGemSeq(){
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return svr_login.jsonObject["gem_seq"].n;
+            return svr_login.json["gem_seq"].n;
         }
         return 0;
     }
@@ -214,7 +214,7 @@ public class UserData
     public static bool IsFirstJoinAlliance(){
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return svr_login.jsonObject["first_al_time"].n == 0;
+            return svr_login.json["first_al_time"].n == 0;
         }
         return false;
     }
@@ -227,7 +227,7 @@ public class UserData
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
 
         if (svr_city_list != null) {
-            JSONObject cities = svr_city_list.jsonObject;
+            JSONObject cities = svr_city_list.json;
             if(currentCityIndex == -1){
                 currentCityIndex = CityModel.CurrentBase();
             }
@@ -246,7 +246,7 @@ public class UserData
         int centerIndex = 0;
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");       
         if (svr_city_list != null) {
-            JSONObject center_resource = svr_city_list.jsonObject [centerIndex] ["center_resource"];
+            JSONObject center_resource = svr_city_list.json [centerIndex] ["center_resource"];
             JSONObject jsonList = DocmData.GetResourceDescList ();
             if(JSONObject.IsValid(center_resource)){
                 for(int i=0; i < center_resource.list.Count; i++){
@@ -268,7 +268,7 @@ public class UserData
             
         DataTable svr_chest = DataManager.GetTable ("svr_lottery_result");
         if (svr_chest != null) {
-            return svr_chest.jsonObject;
+            return svr_chest.json;
         }
         return null;
         
@@ -279,7 +279,7 @@ public class UserData
 
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
         if (svr_city_list != null) {
-            JSONObject arr=svr_city_list.jsonObject;
+            JSONObject arr=svr_city_list.json;
             for(int i=0; i < arr.list.Count; i++){
                 BaseBrief bb;
                 bb = new BaseBrief();
@@ -305,7 +305,7 @@ public class UserData
     public static JSONObject GetBaseJson(int cityIndex = 0){
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
         if (svr_city_list != null) {
-            return svr_city_list.jsonObject[cityIndex];
+            return svr_city_list.json[cityIndex];
         }
         return null;
         
@@ -314,7 +314,7 @@ public class UserData
     public static JSONObject GetBasiesJson(){
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
         if (svr_city_list != null) {
-            return svr_city_list.jsonObject;
+            return svr_city_list.json;
         }
         return null;
 
@@ -327,7 +327,7 @@ public class UserData
         if (svr_city_list == null) {
             return 0;
         }
-        JSONObject city_list = svr_city_list.jsonObject;
+        JSONObject city_list = svr_city_list.json;
         
         return (int)city_list[basePos]["basic"][1].n;
         
@@ -361,7 +361,7 @@ public class UserData
         
         if (svr_client_show_flag != null) {
 
-            JSONObject objs = svr_client_show_flag.jsonObject;
+            JSONObject objs = svr_client_show_flag.json;
             if(JSONObject.IsValid(objs)){
                 if(objs.list.Count > 0) {
                         flag = (int)objs[3].n;
@@ -373,7 +373,7 @@ public class UserData
 
     public static MdNetParam ChangeBaseName (int id, string name){
         MdNetParam p;
-        p = new MdNetParam (Const.HOME_URL, "base_name_change", 0, false, false);
+        p = new MdNetParam (Const.s_x_request_url, "base_name_change", 0, false, false);
         p.AddParam ("key0", name);
         Item item = ItemModel.GetItemById(119);
         if (item.itemCount > 0) {
@@ -390,7 +390,7 @@ public class UserData
     }
     public static MdNetParam ChangePlayerName(string name,  int modifyFirst = 0){
         MdNetParam p;
-        p = new MdNetParam(Const.HOME_URL, "player_name_change", 0, false, false);
+        p = new MdNetParam(Const.s_x_request_url, "player_name_change", 0, false, false);
         p.AddParam("key0", name);
         
         if (modifyFirst == -1){
@@ -417,9 +417,9 @@ public class UserData
             cityIndex = CityModel.CurrentBase();
         }
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
-        if (svr_city_list != null && svr_city_list.jsonObject.list.Count > cityIndex){
-            JSONObject arr = svr_city_list.jsonObject [cityIndex] ["troop"];
-            JSONObject arr2 = svr_city_list.jsonObject [cityIndex] ["hide_troop"];
+        if (svr_city_list != null && svr_city_list.json.list.Count > cityIndex){
+            JSONObject arr = svr_city_list.json [cityIndex] ["troop"];
+            JSONObject arr2 = svr_city_list.json [cityIndex] ["hide_troop"];
 
 
             for(int m = 0; m < arr.list.Count; m++){
@@ -437,7 +437,7 @@ public class UserData
     public static JSONObject GetAllianceJson(){
         DataTable svr_alliance = DataManager.GetTable("svr_alliance");
         if (svr_alliance != null) {
-            return svr_alliance.jsonObject;
+            return svr_alliance.json;
         }
         return null;
     }
@@ -445,7 +445,7 @@ public class UserData
     public static JSONObject GetMapJson( ){
         DataTable svr_map = DataManager.GetTable("svr_map");
         if (svr_map != null) {
-            return svr_map.jsonObject;
+            return svr_map.json;
         }
         return null;
     }
@@ -453,7 +453,7 @@ public class UserData
     public static JSONObject GetHeroListJson(){
         DataTable svr_hero_list = DataManager.GetTable ("svr_hero_list");
         if (svr_hero_list != null) {
-            return svr_hero_list.jsonObject;
+            return svr_hero_list.json;
         }
         return null;
     }
@@ -463,8 +463,8 @@ public class UserData
             cityIndex = CityModel.CurrentBase();
         }
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
-        if (svr_city_list != null && svr_city_list.jsonObject.list.Count > cityIndex){
-            return svr_city_list.jsonObject [cityIndex] ["production"];
+        if (svr_city_list != null && svr_city_list.json.list.Count > cityIndex){
+            return svr_city_list.json [cityIndex] ["production"];
         }
         return null;
     }
@@ -474,8 +474,8 @@ public class UserData
             cityIndex = CityModel.CurrentBase();
         }
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
-        if (svr_city_list != null && svr_city_list.jsonObject.list.Count > cityIndex){
-            return svr_city_list.jsonObject [cityIndex] ["wild_bonus_ifo"];
+        if (svr_city_list != null && svr_city_list.json.list.Count > cityIndex){
+            return svr_city_list.json [cityIndex] ["wild_bonus_ifo"];
         }
         return null;
     }
@@ -483,7 +483,7 @@ public class UserData
     public static int GetHasBaseNum(){
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
         if (svr_city_list != null) {
-            return svr_city_list.jsonObject.list.Count;
+            return svr_city_list.json.list.Count;
         }
         return 0;
     }
@@ -491,28 +491,28 @@ public class UserData
     public static JSONObject GetAllianceMemberList(){
         DataTable svr_al_member_list = DataManager.GetTable("svr_al_member_list");
         if (svr_al_member_list != null) {
-            return svr_al_member_list.jsonObject;
+            return svr_al_member_list.json;
         }
         return null;
     }
     public static JSONObject GetAllianceApplyList(){
         DataTable svr_al_request_list = DataManager.GetTable("svr_al_request_list");
         if (svr_al_request_list != null) {
-            return svr_al_request_list.jsonObject;
+            return svr_al_request_list.json;
         }
         return null;
     }
     public static JSONObject GetAllianceWallMsgList(){
         DataTable svr_wall_msg = DataManager.GetTable("svr_wall_msg");
         if (svr_wall_msg != null) {
-            return svr_wall_msg.jsonObject;
+            return svr_wall_msg.json;
         }
         return null;
     }
     public static JSONObject GetAllianceReportList(){
         DataTable svr_al_report_list = DataManager.GetTable("svr_al_report_list");
         if (svr_al_report_list != null) {
-            return svr_al_report_list.jsonObject;
+            return svr_al_report_list.json;
         }
         return null;
     }
@@ -520,9 +520,9 @@ public class UserData
     public static int GetBaseIdByCoord(int cityid){
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
         if (svr_city_list != null) {
-            for(int i=0; i<svr_city_list.jsonObject.list.Count; i++){
-                if(svr_city_list.jsonObject[i] ["basic"][1].n == cityid){
-                    return (int) svr_city_list.jsonObject[i]["basic"][0].n;
+            for(int i=0; i<svr_city_list.json.list.Count; i++){
+                if(svr_city_list.json[i] ["basic"][1].n == cityid){
+                    return (int) svr_city_list.json[i]["basic"][0].n;
                 }
             }            
         }
@@ -532,8 +532,8 @@ public class UserData
     public static JSONObject GetTopQuestList()
     {
         DataTable svr_quest = DataManager.GetTable("svr_quest");
-        if (svr_quest != null && svr_quest.jsonObject.HasField("top_quest_list")){
-            return svr_quest.jsonObject["top_quest_list"];
+        if (svr_quest != null && svr_quest.json.HasField("top_quest_list")){
+            return svr_quest.json["top_quest_list"];
         }
 
         Debug.LogError("no top quest list data");
@@ -543,8 +543,8 @@ public class UserData
     public static JSONObject GetTopQuestListToClaim()
     {
         DataTable svr_quest = DataManager.GetTable("svr_quest");
-        if (svr_quest != null && svr_quest.jsonObject.HasField("top_quest_list_to_claim")){
-            return svr_quest.jsonObject["top_quest_list_to_claim"];
+        if (svr_quest != null && svr_quest.json.HasField("top_quest_list_to_claim")){
+            return svr_quest.json["top_quest_list_to_claim"];
         }
         
         Debug.LogError("no top quest to claim list data");
@@ -554,8 +554,8 @@ public class UserData
     public static JSONObject GetDailyQuestBrief()
     {
         DataTable svr_time_quest = DataManager.GetTable("svr_time_quest");
-        if (svr_time_quest != null && svr_time_quest.jsonObject.HasField("daily")){
-            return svr_time_quest.jsonObject["daily"];
+        if (svr_time_quest != null && svr_time_quest.json.HasField("daily")){
+            return svr_time_quest.json["daily"];
         }
         
         Debug.LogError("no daily quest list data");
@@ -565,8 +565,8 @@ public class UserData
     public static JSONObject GetAllianceQuestBrief()
     {
         DataTable svr_time_quest = DataManager.GetTable("svr_time_quest");
-        if (svr_time_quest != null && svr_time_quest.jsonObject.HasField("alliance")){
-            return svr_time_quest.jsonObject["alliance"];
+        if (svr_time_quest != null && svr_time_quest.json.HasField("alliance")){
+            return svr_time_quest.json["alliance"];
         }
         
         Debug.LogError("no alliance quest list data");
@@ -581,7 +581,7 @@ public class UserData
         }
         DataTable svr_champion = DataManager.GetTable(tableName);
         if (svr_champion != null) {
-            return svr_champion.jsonObject;
+            return svr_champion.json;
         }
         return null;
     }
@@ -593,7 +593,7 @@ public class UserData
         }
         DataTable svr_player_rank = DataManager.GetTable(tableName);
         if (svr_player_rank != null) {
-            return svr_player_rank.jsonObject;
+            return svr_player_rank.json;
         }
         
         return null;
@@ -603,7 +603,7 @@ public class UserData
     public static JSONObject GetGuidJson( ){
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return svr_login.jsonObject["guide_flag"];
+            return svr_login.json["guide_flag"];
         }
         return null;
     }
@@ -611,7 +611,7 @@ public class UserData
     public static JSONObject GetShowJson( ){
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return svr_login.jsonObject["show_flag"];
+            return svr_login.json["show_flag"];
         }
         return null;
     }
@@ -619,7 +619,7 @@ public class UserData
     public static JSONObject GetSvrListJson(){
         DataTable svr_list = DataManager.GetTable("svr_list");
         if (svr_list != null) {
-            return svr_list.jsonObject;
+            return svr_list.json;
         }
         return null;
     }
@@ -627,7 +627,7 @@ public class UserData
     public static JSONObject GetSvrCityListJson(){
         DataTable svr_list = DataManager.GetTable("svr_city_list");
         if (svr_list != null) {
-            return svr_list.jsonObject;
+            return svr_list.json;
         }
         return null;
     }
@@ -635,7 +635,7 @@ public class UserData
     public static JSONObject GetSvrTipsJson(){
         DataTable svr_tips = DataManager.GetTable("svr_tips");
         if (svr_tips != null) {
-            return svr_tips.jsonObject;
+            return svr_tips.json;
         }
         return null;
     }
@@ -647,8 +647,8 @@ public class UserData
         DataTable svr_player = DataManager.GetTable ("svr_player");
         
         if(svr_player != null){
-            if(svr_player.jsonObject.HasField("new_protect_end")){
-                return  svr_player.jsonObject["new_protect_end"].n;
+            if(svr_player.json.HasField("new_protect_end")){
+                return  svr_player.json["new_protect_end"].n;
             }
         }
 
@@ -661,15 +661,15 @@ public class UserData
             cityIndex = CityModel.CurrentBase();
         }
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
-        if (svr_city_list != null && svr_city_list.jsonObject.list.Count > cityIndex){
-            JSONObject arr = svr_city_list.jsonObject [cityIndex] ["troop"];
+        if (svr_city_list != null && svr_city_list.json.list.Count > cityIndex){
+            JSONObject arr = svr_city_list.json [cityIndex] ["troop"];
             if(JSONObject.IsValid(arr)){
                 for(int i=0; i < arr.list.Count; i++){
                     total += arr[i].n;
                 }
             }
 
-            arr = svr_city_list.jsonObject [cityIndex] ["hide_troop"];
+            arr = svr_city_list.json [cityIndex] ["hide_troop"];
             if(JSONObject.IsValid(arr)){
                 for(int i=0; i < arr.list.Count; i++){
                     total += arr[i].n;
@@ -685,14 +685,14 @@ public class UserData
 
     public static MdNetParam RequestUserInfo(int playerId){
         MdNetParam p;
-        p = new MdNetParam (Const.HOME_URL, "player_info_get", 0, false, false);
+        p = new MdNetParam (Const.s_x_request_url, "player_info_get", 0, false, false);
         p.AddParam ("key0", (int)playerId);
         return p;
     }
 
     public static MdNetParam RequestGetMystery(){
         MdNetParam p;
-        p = new MdNetParam (Const.HOME_URL, "mistery_gift_collect", 0, false, false);
+        p = new MdNetParam (Const.s_x_request_url, "mistery_gift_collect", 0, false, false);
 
         return p;
     }
@@ -703,7 +703,7 @@ public class UserData
 
         DataTable svr_player_info_list = DataManager.GetTable("svr_player_info_list");
         if (svr_player_info_list != null) {
-            JSONObject playerInfoJson = svr_player_info_list.jsonObject;
+            JSONObject playerInfoJson = svr_player_info_list.json;
 
             if(playerInfoJson.list.Count > 0){
                 info = AllianceModel.ParseAllianceMemberDetail(playerInfoJson[0]);
@@ -719,7 +719,7 @@ public class UserData
         giftObj.validGift = false;
         DataTable svr_time_quest = DataManager.GetTable("svr_time_quest");
         if (svr_time_quest != null) {
-            JSONObject eventObj = svr_time_quest.jsonObject["mistery_gift"];
+            JSONObject eventObj = svr_time_quest.json["mistery_gift"];
             giftObj.endtime = eventObj["end_time"].n;
             List<Reward> rList = DataUtil.ParseRewardList(eventObj["reward"]);
             if(rList.Count > 0){
@@ -737,7 +737,7 @@ public class UserData
 
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return (int)svr_login.jsonObject["apns_switch"].n;
+            return (int)svr_login.json["apns_switch"].n;
         }
 
         return flag;
@@ -749,7 +749,7 @@ public class UserData
         {
             DataTable svr_login = DataManager.GetTable("svr_operate_info");
             if (svr_login != null) {
-                return svr_login.jsonObject["id"].n.ToString();
+                return svr_login.json["id"].n.ToString();
             }
         }
 

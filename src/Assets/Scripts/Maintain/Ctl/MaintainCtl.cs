@@ -108,7 +108,7 @@ public class MaintainCtl : WindowBaseCtl
 
     static void RefreshUpdate()
     {
-        MdNetParam param = new MdNetParam(Const.UPDATE_URL, "update", (int)EnumServerType.LOGIN_SERVER, true, false);
+        MdNetParam param = new MdNetParam(Const.s_common_request_url, "update", (int)EnumServerType.LOGIN_SERVER, true, false);
         NetProtocol.AsyncRequest(param);
     }
 }

@@ -17,7 +17,7 @@ public class ReportModel  {
 	public static void FakeLoad()
 	{
 		DataTable dt = DataManager.GetTable("svr_report_list");
-		Save(dt.mXrefFile);
+		Save(dt.json);
 	}
 
 
@@ -926,7 +926,7 @@ public class ReportModel  {
 
     public static MdNetParam RequestReport()
     {
-        MdNetParam net_param = new MdNetParam(Const.MD_ReportGetList, "report_get", 3, false, false);
+        MdNetParam net_param = new MdNetParam(Const.s_x_request_url, "report_get", 3, false, false);
 
         return net_param;
 

@@ -38,7 +38,7 @@ public abstract class WindowBaseView : BaseView {
             UICameraManeger.GetInstance().ReturnWindowCamera(m_CameraQueueObj);
         }
         m_CameraQueueObj = UICameraManeger.GetInstance().GetCamera(m_trans, true, m_camera_type);//重新获取
-        Util.SetLayer(m_trans.gameObject, m_CameraQueueObj.layer);
+        Util.SetLayer(m_trans.gameObject, m_CameraQueueObj.m_Queue);
     }
 
     public virtual void OnDisable() {

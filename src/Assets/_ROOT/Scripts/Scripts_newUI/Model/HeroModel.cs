@@ -530,7 +530,7 @@ public class HeroModel
 
     public static MdNetParam AssignHero(int cat, int id)
     {
-        MdNetParam param = new MdNetParam(Const.PHP_SOCKET, "hero_assign", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "hero_assign", 0, false, false);
         param.AddParam("key0", cat);
         param.AddParam("key1", id);
         return param;
@@ -538,7 +538,7 @@ public class HeroModel
 
     public static MdNetParam UnAssignHero(int id)
     {
-        MdNetParam param = new MdNetParam(Const.PHP_SOCKET, "hero_assign", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "hero_assign", 0, false, false);
         param.AddParam("key0", id);
         param.AddParam("key1", (int)HeroWay.STATE_UNASSIGN_NORMAL);
         return param;
@@ -546,7 +546,7 @@ public class HeroModel
 
     public static MdNetParam ReviveHero(int nHeroId)
     {
-        MdNetParam param = new MdNetParam(Const.PHP_SOCKET, "hero_revive", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "hero_revive", 0, false, false);
         param.AddParam("key0", nHeroId);
         DeadHeroDetail drhd = GetDeadHero(nHeroId);
         long overTime = drhd.nReviveTime;

@@ -193,7 +193,7 @@ public class HospitalModel
 
     public static MdNetParam TroopHeal(int nTroopId, int nNum)
     {
-        MdNetParam param = new MdNetParam(Const.PHP_SOCKET, "troop_heal", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "troop_heal", 0, false, false);
         int overTime = GetRealTrainTime(nTroopId, nNum);
         param.AddParam("key0", nTroopId);
         param.AddParam("key1", nNum);
@@ -204,7 +204,7 @@ public class HospitalModel
 
     public static MdNetParam TroopAbandon(int nId, int nNum)
     {
-        MdNetParam param = new MdNetParam(Const.PHP_SOCKET, "hospital_troop_abandon", 0, false, false);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "hospital_troop_abandon", 0, false, false);
         param.AddParam("key0", nId);
         param.AddParam("key1", nNum);
         return param;

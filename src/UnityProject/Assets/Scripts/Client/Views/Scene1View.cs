@@ -25,7 +25,7 @@ public class Scene1View : SceneBaseView
 		Debuger.LogWarning(m_trans.name + ": view_open");
 
 		ClearParam();
-		AddParam("plugin", m_trans.name.Replace(SceneManager.CUR_SCENE_NAME, string.Empty));
+		AddParam("plugin", m_trans.name.Replace(SceneManager.SceneSign, string.Empty));
 		MsgManager.Broadcast("system:plugin_init:end", m_param);
 
         yield return false;

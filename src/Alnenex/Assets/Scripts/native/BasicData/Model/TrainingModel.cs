@@ -160,7 +160,7 @@ public class TrainingModel
 
     public static MdNetParam TrainTroop(int troopIndex, int trainNum)
     {
-        MdNetParam model = new MdNetParam(Const.CONTROL_TROOP, "troop_train");
+        MdNetParam model = new MdNetParam(Const.s_x_request_url, "troop_train");
         int time = TrainingModel.GetRealTrainTime(troopIndex, trainNum);
         model.AddParam("key0", troopIndex);
         model.AddParam("key1", trainNum);
@@ -171,7 +171,7 @@ public class TrainingModel
 
     public static MdNetParam DismissTroop(int troopIndex, int num)
     {
-        MdNetParam model = new MdNetParam(Const.CONTROL_TROOP, "troop_dismiss");
+        MdNetParam model = new MdNetParam(Const.s_x_request_url, "troop_dismiss");
         model.AddParam("key0", troopIndex);
         model.AddParam("key1", num);
         return model;

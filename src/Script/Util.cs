@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// Helpers shared by the windows: widgets by type or name, activity and layers, the parameters carried in a
+// button's name ("<value>_d_" before the name), and the device and paths sent with each request.
+public class Util
+{
+    public const string PARAM_SIGN = "_d_";
+
+    public static string AddParam(object value)
+    {
+        return value + PARAM_SIGN;
+    }
+
+    public static List<string> GetParamList(string name)
+    {
+        List<string> list = new List<string>(name.Split(new string[] { PARAM_SIGN }, System.StringSplitOptions.None));
+        list.RemoveAt(list.Count - 1);
+        return list;
+    }
+
+    // "3_d_place" is the button "_d_place" carrying 3.
+    public static string RemoveParam(string name)
+    {
+        string[] parts = name.Split(new string[] { PARAM_SIGN }, System.StringSplitOptions.None);
+        return string.Concat(System.Linq.Enumerable.Repeat(PARAM_SIGN, parts.Length - 1)) + parts[parts.Length - 1];
+    }
+
+    public static void SetActive(Transform trans, bool active)
+    {
+        if (trans != null)
+        {
+            trans.gameObject.SetActive(active);
+        }
+    }
+
+    public static bool GetActive(GameObject obj)
+    {
+        return obj != null && obj.activeInHierarchy;
+    }
+
+    public static void SetLayer(GameObject obj, int layer)
+    {
+        obj.layer = layer;
+        foreach (Transform child in obj.transform)
+        {
+            SetLayer(child.gameObject, layer);
+        }
+    }
+
+    public static Transform GetTrans(Transform trans, string name)
+    {
+        if (trans == null)
+        {
+            return null;
+        }
+        if (trans.name == name)
+        {
+            return trans;
+        }
+        foreach (Transform child in trans)
+        {
+            Transform found = GetTrans(child, name);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    public static T GetOneWidget<T>(Transform trans) where T : Component
+    {
+        return trans == null ? null : trans.gameObject.GetComponentInChildren<T>(true);
+    }
+
+    public static void GetAllWidget<T>(Transform trans, ref List<T> list) where T : Component
+    {
+        list.AddRange(trans.GetComponentsInChildren<T>(true));
+    }
+
+    // Whether CFileUtil may keep files in the data path.
+    public static bool EnableSaveFile = true;
+
+    public static string GetAssetPath()
+    {
+        return Application.streamingAssetsPath;
+    }
+
+    public static byte[] LoadAssetBundle(string path, string name)
+    {
+        string file = System.IO.Path.Combine(path, name);
+        return System.IO.File.Exists(file) ? System.IO.File.ReadAllBytes(file) : null;
+    }
+
+    public static string GetPersistentDataPath()
+    {
+        return Application.persistentDataPath + "/";
+    }
+
+    // Where DebugJson's local answers (<protocol_id>.json) are kept.
+    public static string GetProtocolPath()
+    {
+        return GetPersistentDataPath() + "protocol/";
+    }
+
+    public static string GetOS()
+    {
+        return SystemInfo.operatingSystem;
+    }
+
+    public static string GetDevice()
+    {
+        return SystemInfo.deviceModel;
+    }
+
+    public static string GetDeviceId()
+    {
+        return SystemInfo.deviceUniqueIdentifier;
+    }
+
+    public static string GetAdvertiseId()
+    {
+        return string.Empty;
+    }
+}
