@@ -33,7 +33,7 @@ public class DataRefreshCtl
         NetParam net_param = (NetParam)msg["net_param"];
         if (net_param != null)
         {
-            int msg_type = net_param.msg_type;
+            int msg_type = net_param.protocol_id;
             switch (msg_type)
             {
                 case 0:
@@ -62,7 +62,7 @@ public class DataRefreshCtl
         NetParam net_param = (NetParam)msg["net_param"];
         if (net_param != null)
         {
-            int msg_type = net_param.msg_type;
+            int msg_type = net_param.protocol_id;
             switch (msg_type)
             {
                 case 0:
@@ -184,7 +184,7 @@ public class DataRefreshCtl
                 if (data_json["has_mail"].long_value > 0)
                 {
                     MdNetParam net_param = MailModel.RequestLatestMail();
-                    net_param.cb = delegate(NetParam result_param)
+                    net_param.callback = delegate(NetParam result_param)
                     {
                         DataTable receive_data_table = DataManager.GetTable("svr_mail_list");
                         if (receive_data_table != null)
@@ -205,7 +205,7 @@ public class DataRefreshCtl
                 if (data_json["has_report"].long_value > 0)
                 {
                     MdNetParam net_param = ReportModel.RequestReport();
-                    net_param.cb = (NetParam result_param) =>
+                    net_param.callback = (NetParam result_param) =>
                     {
                         DataTable receive_data_table = DataManager.GetTable("svr_report_list");
                         if (receive_data_table != null)

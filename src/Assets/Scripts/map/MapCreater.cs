@@ -137,7 +137,7 @@ public class MapCreater {
 
             Debuger.Log("begin load lake:" + Time.realtimeSinceStartup + "," + req_pos.x + ", " + req_pos.y + " , " + file_path);
             param.AddParam("key0", file_path);
-            param.callbackParam = Parse;
+            param.callback = Parse;
             NetProtocol.AsyncRequest(param);
         }
     }
@@ -147,7 +147,7 @@ public class MapCreater {
     /// <param name="param"></param>
     public static void Parse(NetParam param) {
         string fileName = string.Empty;
-        foreach (DictionaryEntry keyValuePair in param.parameters) {
+        foreach (DictionaryEntry keyValuePair in param.path_param) {
             fileName = keyValuePair.Value.ToString();
         }
         string blockId = GetBlockIdByFileName(fileName);
@@ -549,116 +549,6 @@ public class MapCreater {
         CFileUtil.WriteBinary("Assets/Resources/config", "selectd_lake.bytes", byteList);
     }
    #endregion
-}
-
-public class MdNetParam : NetParam {
-    public MdNetParam(string _host, string _file, int cmd = 0,
-        bool flash = false, bool iscache = false) {
-        Init(_host, _file, cmd, flash, iscache);
-    }
-    private bool needEncrypt = true;
-    private string http_encrypt_prefix = "request";
-    private static StringBuilder baseUrlBuilder = new StringBuilder(Const.ERROR_LENGTH);
-    private static StringBuilder finalUrlBuilder = new StringBuilder(Const.ERROR_LENGTH);
-    private static StringBuilder encryptUrlBuilder = new StringBuilder(Const.ERROR_LENGTH * 4);
-    public override string ToUrl() {
-        if (host == string.Empty) {
-            Debuger.LogError("[MdNetParam error]: host empty.");
-            return string.Empty;
-        }
-        baseUrlBuilder.Length = 0;
-        baseUrlBuilder.Append(host);
-        if (baseUrlBuilder[baseUrlBuilder.Length - 1] != '?') {
-            baseUrlBuilder.Append('?');
-        }
-        if (!string.IsNullOrEmpty(http_encrypt_prefix)) {
-            baseUrlBuilder.Append(http_encrypt_prefix);
-            baseUrlBuilder.Append('=');
-        }
-        finalUrlBuilder.Length = 0;
-        AddBaseParam(finalUrlBuilder);
-        encryptUrlBuilder.Length = 0;
-        foreach (DictionaryEntry element in parameters) {
-            finalUrlBuilder.Append('&');
-            finalUrlBuilder.Append(element.Key);
-            finalUrlBuilder.Append('=');
-            finalUrlBuilder.Append(WWW.EscapeURL(element.Value.ToString()));
-        }
-        if (Const.IS_ENCRYPT && needEncrypt) {
-            Debuger.LogWarning("[MdNetParam ToUrl]: \n" + finalUrlBuilder.ToString());
-            Debuger.LogWarning("[MdNetParam ToUrl]: \n" + finalUrlBuilder.ToString());
-            ExternalLib.EncryptUrl(finalUrlBuilder, encryptUrlBuilder, 4 * Const.ERROR_LENGTH);
-        } else {
-            encryptUrlBuilder.Append(finalUrlBuilder);
-        }
-        baseUrlBuilder.Append(encryptUrlBuilder);
-        return baseUrlBuilder.ToString();
-    }
-    public void SetNeedEncryp(bool e) {
-        needEncrypt = e;
-    }
-    public void SetEncrypPrefix(string e) {
-        this.http_encrypt_prefix = e;
-    }
-    public void AddBaseParam(StringBuilder urlBuilder) {
-        urlBuilder.Append("lrct=");
-        urlBuilder.Append(10);
-        urlBuilder.Append("&reqno=");
-        urlBuilder.Append(cur_reqno);
-        urlBuilder.Append("&time=");
-        urlBuilder.Append(TimerManager.GameTime());
-        urlBuilder.Append("&vs=");
-        urlBuilder.Append(Const.version.ToString("0.0"));
-        urlBuilder.Append("&sy=");
-        urlBuilder.Append(Util.GetOS());
-        urlBuilder.Append("&dt=");
-        urlBuilder.Append(Util.GetDevice());
-        urlBuilder.Append("&did=");
-        urlBuilder.Append(Util.GetDeviceId());
-        urlBuilder.Append("&pid=");
-        urlBuilder.Append(Const.PAY_CHANNEL_ID);
-        urlBuilder.Append("&lg=");
-        urlBuilder.Append(cur_lrct);
-        urlBuilder.Append("&idfa=");
-        urlBuilder.Append(Util.GetAdvertiseId());
-        urlBuilder.Append("&sid=");
-        urlBuilder.Append(UserData.GetServerId());
-        urlBuilder.Append("&uid=");
-        urlBuilder.Append(UserData.GetUserId());
-        if (Const.div_gamecenter)
-        {
-            urlBuilder.Append("&gid=");
-            urlBuilder.Append(CGameCenter.GetLocalUser());
-        }
-        urlBuilder.Append("&cidx=");
-        urlBuilder.Append(CityModel.CurrentBase());
-        urlBuilder.Append("&aid=");
-        urlBuilder.Append(UserData.GetAllianceId());
-        urlBuilder.Append("&sn=");
-        urlBuilder.Append(cur_reqno);
-        urlBuilder.Append("&pg=");
-        urlBuilder.Append(src_pagekey);
-        urlBuilder.Append("&pp=");
-        urlBuilder.Append(Const.promoter_code);
-        urlBuilder.Append("&mid=");
-        urlBuilder.Append(MailModel.GetMaxMailId(cur_lrct));
-        urlBuilder.Append("&rid=");
-        urlBuilder.Append(ReportModel.GetMaxReportId(cur_lrct));
-        urlBuilder.Append("&lang=");
-        urlBuilder.Append("0");
-        urlBuilder.Append("&npc=");
-        urlBuilder.Append("0");
-        urlBuilder.Append("&sbox=");
-        urlBuilder.Append(0);
-        urlBuilder.Append("&command=");
-        urlBuilder.Append(urlCommandKey);
-        urlBuilder.Append("&platform=");
-#if UNITY_ANDROID
-        urlBuilder.Append("Android");
-#else
-       urlBuilder.Append("IPhonePlayer");
-#endif
-    }
 }
 
 #region my progress

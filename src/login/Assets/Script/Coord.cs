@@ -1,0 +1,12 @@
+public struct Coord {
+	public int x;
+	public int y;
+	public Coord(int cX, int cY) {
+		x = cX;
+		y = cY;
+	}
+	public Coord(Coord src) {
+		x = src.x;
+		y = src.y;
+	}
+}
