@@ -26,6 +26,15 @@ public class Util
         return string.Concat(System.Linq.Enumerable.Repeat(PARAM_SIGN, parts.Length - 1)) + parts[parts.Length - 1];
     }
 
+    // The runs of digits in the text, in order ("frame_12" gives "12").
+    public static void SkipAndGetNumStr(string text, ref List<string> list)
+    {
+        foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(text, "[0-9]+"))
+        {
+            list.Add(match.Value);
+        }
+    }
+
     public static void SetActive(Transform trans, bool active)
     {
         if (trans != null)

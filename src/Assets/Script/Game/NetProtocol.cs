@@ -51,7 +51,7 @@ public class NetProtocol
 
             else
             {
-                yield return NetProtoBase.ins.StartCoroutine(NetProtoBase.SyncRequest(param, true));
+                yield return NetProtoBase.net_protocol_helper.StartCoroutine(NetProtoBase.SyncRequest(param, true));
             }
         }
     }

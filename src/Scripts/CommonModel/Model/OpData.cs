@@ -7,7 +7,7 @@ public class OpData {
 		var table = DataManager.GetTable("op_iap_sale");
 
 		if (table != null) {
-			return table.Data["promote"];
+			return table.json["promote"];
 		}
 
 		return null;
@@ -17,7 +17,7 @@ public class OpData {
 		var table = DataManager.GetTable("op_client_conf");
 
 		if (table != null) {
-			return table.Data;
+			return table.json;
 		}
 
 		return null;
@@ -28,8 +28,8 @@ public class OpData {
 	public static JSONObject GetGuidConfig() {
 		var table = DataManager.GetTable("op_guide");
 
-		if (table != null && table.Data.HasField("guid_config")) {
-			return table.Data["guid_config"];
+		if (table != null && table.json.HasField("guid_config")) {
+			return table.json["guid_config"];
 		}
 
 		return null;
@@ -39,8 +39,8 @@ public class OpData {
 	public static JSONObject GetQuestGuideConfig() {
 		var table = DataManager.GetTable("op_guide");
 
-		if (table != null && table.Data.HasField("quest_guide_config")) {
-			return table.Data["quest_guide_config"];
+		if (table != null && table.json.HasField("quest_guide_config")) {
+			return table.json["quest_guide_config"];
 		}
 
 		return null;
@@ -49,8 +49,8 @@ public class OpData {
 	public static JSONObject GetGuidRequirement() {
 		var table = DataManager.GetTable("op_guide");
 
-		if (table != null && table.Data.HasField("requirement")) {
-			return table.Data["requirement"];
+		if (table != null && table.json.HasField("requirement")) {
+			return table.json["requirement"];
 		}
 
 		return null;
@@ -59,8 +59,8 @@ public class OpData {
 	public static JSONObject GetGuideTrigger() {
 		var table = DataManager.GetTable("op_guide");
 
-		if (table != null && table.Data.HasField("guide_trigger")) {
-			return table.Data["guide_trigger"];
+		if (table != null && table.json.HasField("guide_trigger")) {
+			return table.json["guide_trigger"];
 		}
 
 		return null;
@@ -73,8 +73,8 @@ public class OpData {
 	public static JSONObject GetInspireConfig() {
 		var table = DataManager.GetTable("op_guide");
 
-		if (table != null && table.Data.HasField("inspire_config")) {
-			return table.Data["inspire_config"];
+		if (table != null && table.json.HasField("inspire_config")) {
+			return table.json["inspire_config"];
 		}
 
 		return null;
@@ -83,8 +83,8 @@ public class OpData {
 	public static JSONObject GetInspireTrigger() {
 		var table = DataManager.GetTable("op_guide");
 
-		if (table != null && table.Data.HasField("inspire_trigger")) {
-			return table.Data["inspire_trigger"];
+		if (table != null && table.json.HasField("inspire_trigger")) {
+			return table.json["inspire_trigger"];
 		}
 
 		return null;
@@ -102,7 +102,7 @@ public class OpData {
 		var table = DataManager.GetTable("op_svr_conf");
 
 		if (table != null) {
-			var json = table.Data;
+			var json = table.json;
 
 			if (JSONObject.IsValid(json)) {
 				var svrId = UserData.GetServerId();
