@@ -16,12 +16,12 @@ public class LoginView : WindowBaseView
 
 	public override void view_init(Hashtable evt)
 	{
-		refs.Prepare(new string[]{"loading_progress"});
-		refs["loading_progress"].sliderValue = 0.0f;
-        refs["login_bg_sp"].icon = "200-0";
-        refs["login_logo_sp"].icon = "201-0";
-        refs["login_logo_sp"].MakePixelPerfect();
-        refs["login_logo_sp"].tex_size_float = 0.8f;
+		uit.Prepare(new string[]{"loading_progress"});
+		uit["loading_progress"].sliderValue = 0.0f;
+        uit["login_bg_sp"].icon = "200-0";
+        uit["login_logo_sp"].icon = "201-0";
+        uit["login_logo_sp"].MakePixelPerfect();
+        uit["login_logo_sp"].tex_size_float = 0.8f;
 
         string loading_desc = LoginModel.GetRandomLoginLoadingDesc();
         if (loading_desc == null)
@@ -32,7 +32,7 @@ public class LoginView : WindowBaseView
                 loading_desc += ".";
             }
         }
-        refs["lb_root"]["loading_lb"].text = loading_desc;
+        uit["lb_root"]["loading_lb"].text = loading_desc;
 		view_open_frame_num = 90;
 	}
 
@@ -76,8 +76,8 @@ public class LoginView : WindowBaseView
         }
         progress = Mathf.Min(progress, max_progress);
 
-        float local_progress = refs["loading_progress"].sliderValue;
-        if (local_progress < progress) refs["loading_progress"].sliderValue = progress;
+        float local_progress = uit["loading_progress"].sliderValue;
+        if (local_progress < progress) uit["loading_progress"].sliderValue = progress;
         else progress = local_progress;
     }
 }
