@@ -50,7 +50,11 @@ public class UICameraManeger
         }
         obj.m_PreDepth = ++m_priority;
         obj.m_gameObj = GetUICamera().transform;
-        m_lent[trans] = obj;
+        if (!is_window)
+        {
+            // kept only for ReturnScrollCamera; windows hand theirs back by ReturnWindowCamera.
+            m_lent[trans] = obj;
+        }
         return obj;
     }
 

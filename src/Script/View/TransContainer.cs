@@ -22,7 +22,7 @@ public class TransContainer
     {
         foreach (string name in names)
         {
-            UITransform found = this[name];
+            _ = this[name];
         }
     }
 

@@ -148,9 +148,10 @@ public class UITransform
         }
         set
         {
-            if (Widget<UITexture>() != null)
+            UITexture tex = Widget<UITexture>();
+            if (tex != null)
             {
-                ResourceManager.LoadIcon(Widget<UITexture>().transform, value);
+                ResourceManager.LoadIcon(tex.transform, value);
             }
             else
             {
