@@ -49,7 +49,7 @@ public class GuideModel : MonoBehaviour {
 		bool isHandle = true;
 		MdNetParam mdParam = (MdNetParam)net;
 
-		string requestKey = mdParam.Request;
+		string requestKey = mdParam.param_data;
 		if (requestKey != null) {
 			switch (requestKey) {
 			case "item_use":
@@ -85,13 +85,13 @@ public class GuideModel : MonoBehaviour {
 	{
 		JSONObject alList = DataManager.GetTable("svr_action_list").json;
 
-		if ( JSONObject.IsValid(alList) && alList.Count > 0 ) {
+		if ( JSONObject.IsValid(alList) && alList.list.Count > 0 ) {
 			JSONObject item = alList[0];
 
 			JSONObject basic = item["basic"];
-			long finishTime = basic[(int)Action_basic.Finish_time].number;
-			long createTime = basic[(int)Action_basic.Create_time].number;
-			long intervalTime = basic[(int)Action_basic.Interval_time].number;
+			long finishTime = (long)basic[(int)Action_basic.Finish_time].number;
+			long createTime = (long)basic[(int)Action_basic.Create_time].number;
+			long intervalTime = (long)basic[(int)Action_basic.Interval_time].number;
 
 			if(finishTime <= TimerManager.GameTime ()){
 				createTime = TimerManager.GameTime ();
@@ -133,10 +133,10 @@ public class GuideModel : MonoBehaviour {
 	/// </summary>
 	public static void HandleBuild(MdNetParam net)
 	{
-		int baseId = (int) net.parames ["key1"];
-		int buildingType = (int) net.parames ["key2"];
-		int currLevel = (int) net.parames ["key3"];
-		int intervalTime = (int) net.parames ["key4"];
+		int baseId = (int) net.path_param ["key1"];
+		int buildingType = (int) net.path_param ["key2"];
+		int currLevel = (int) net.path_param ["key3"];
+		int intervalTime = (int) net.path_param ["key4"];
 
 		// 该行为将会消耗的行为时间大于免费时间，则改为免费时间减1秒
 		if (intervalTime > GameData.GetFreeInstantTime () && GetCurGuidStep () == 1)
@@ -158,7 +158,7 @@ public class GuideModel : MonoBehaviour {
 		basic.Add (new JSONObject (createTime));
 		basic.Add (new JSONObject (intervalTime));
 		basic.Add (new JSONObject (createTime + intervalTime));
-		basic.Add (new JSONObject ((int)ActionType.Build));
+		basic.Add (new JSONObject ((int)ACTION_MAIN.BUILD));
 		basic.Add (new JSONObject (0L));
 		basic.Add (new JSONObject (0L));
 		basic.Add (new JSONObject (0L));
@@ -214,7 +214,7 @@ public class GuideModel : MonoBehaviour {
 
 		// 根据需求扣除资源
 		List<Requirement> reqs = new List<Requirement> ();
-		reqs = BuildingModel.GetBuildingDetail (buildingType, currLevel, baseId).requirementList;
+		reqs = BuildingModel.GetBuildingDetail (buildingType, currLevel, baseId).reqList;
 		HandleDesRequirResource (reqs);
 
 		// 调整展示队列为服务器时间
@@ -237,9 +237,9 @@ public class GuideModel : MonoBehaviour {
 	/// </summary>
 	public static void HandleTrain(MdNetParam net)
 	{
-		int baseId = (int) net.parames ["key0"];
-		int trainType = (int) net.parames ["key1"];
-		int intervalTime = (int) net.parames ["key2"];
+		int baseId = (int) net.path_param ["key0"];
+		int trainType = (int) net.path_param ["key1"];
+		int intervalTime = (int) net.path_param ["key2"];
 
 		JSONObject behaviorData = new JSONObject (JSONObject.Type.OBJECT);
 		JSONObject basic = new JSONObject (JSONObject.Type.ARRAY);
@@ -254,7 +254,7 @@ public class GuideModel : MonoBehaviour {
 		basic.Add(new JSONObject(createTime));
 		basic.Add(new JSONObject(intervalTime));
 		basic.Add(new JSONObject(createTime + intervalTime));
-		basic.Add(new JSONObject((int)ActionType.Train));
+		basic.Add(new JSONObject((int)ACTION_MAIN.TRAIN));
 		basic.Add(new JSONObject(0L));
 		basic.Add(new JSONObject(0L));
 		basic.Add(new JSONObject(0L));
@@ -284,7 +284,7 @@ public class GuideModel : MonoBehaviour {
 
 		// 扣除资源
 		List<Requirement> reqs = new List<Requirement> ();
-		reqs = TrainingModel.GetTroopDetail (baseId).reqList;
+		reqs = TrainingModel.GetTroopDetail (baseId).requireList;
 		HandleDesRequirResource (reqs);
 
 		// 调整展示队列为服务器时间
@@ -302,9 +302,9 @@ public class GuideModel : MonoBehaviour {
 	/// </summary>
 	public static void HandleResearch(MdNetParam net)
 	{
-		int researchType = (int) net.parames ["key1"];
-		int currLevel = (int) net.parames ["key2"];
-		int intervalTime = (int) net.parames ["key3"];
+		int researchType = (int) net.path_param ["key1"];
+		int currLevel = (int) net.path_param ["key2"];
+		int intervalTime = (int) net.path_param ["key3"];
 
 		JSONObject behaviorData = new JSONObject (JSONObject.Type.OBJECT);
 		JSONObject basic = new JSONObject (JSONObject.Type.ARRAY);
@@ -319,7 +319,7 @@ public class GuideModel : MonoBehaviour {
 		basic.Add (new JSONObject (createTime));
 		basic.Add (new JSONObject (intervalTime));
 		basic.Add (new JSONObject (createTime + intervalTime));
-		basic.Add (new JSONObject ((int)ActionType.Research));
+		basic.Add (new JSONObject ((int)ACTION_MAIN.SCIENCE));
 		basic.Add (new JSONObject (0L));
 		basic.Add (new JSONObject (0L));
 		basic.Add (new JSONObject (0L));
@@ -349,7 +349,7 @@ public class GuideModel : MonoBehaviour {
 
 		// 根据需求扣除资源
 		List<Requirement> reqs = new List<Requirement> ();
-		reqs = ResearchModel.GetResearchDetail (researchType).reqList;
+		reqs = ResearchModel.GetResearchDetail (researchType).require;
 		HandleDesRequirResource (reqs);
 
 		// 调整展示队列为服务器时间
@@ -373,7 +373,7 @@ public class GuideModel : MonoBehaviour {
 	{
 		JSONObject alList = DataManager.GetTable("svr_action_list").json;
 
-		if ( alList.Count > 0 ) {
+		if ( alList.list.Count > 0 ) {
 			JSONObject newList = new JSONObject(JSONObject.Type.ARRAY);
 			JSONObject item = alList[0];
 
@@ -405,7 +405,7 @@ public class GuideModel : MonoBehaviour {
 			// 更新建筑数据，防止更新Resource时，建筑点错位置
 			ActionDetail detal = ActionModel.ParseActionDetail (item);
 
-			if (detal.actionType == (int)ActionType.Build) {
+			if (detal.category == (int)ACTION_MAIN.BUILD) {
 				ActionParamBuild buildParam = (ActionParamBuild) detal.actionParam;
 				SetBuildLevel (buildParam.baseId, buildParam.buildingType, buildParam.level);
 				DataManager.UpdateTable ("svr_city_list");
@@ -423,22 +423,22 @@ public class GuideModel : MonoBehaviour {
 	private static void HandleUseItem(MdNetParam net)
 	{
 		// 扣除行为加速道具的个数
-		int itemId = (int)net.parames ["key0"];
-		long createTime = (long)net.parames ["key1"];
+		int itemId = (int)net.path_param ["key0"];
+		long createTime = (long)net.path_param ["key1"];
 
 		DescItem (itemId);
 
 		Item item = ItemModel.GetItemById (itemId);
-		if (item.function == (int)ItemFuncType.FastenActionTime) {
+		if (item.Function == (int)ITEM_FUNCTION.SPEED_UP_ACTION_TIME_NUM) {
 			JSONObject alList = DataManager.GetTable("svr_action_list").json;
 
 			// 缩短指定的时间
-			if ( alList.Count > 0 ) {
+			if ( alList.list.Count > 0 ) {
 				JSONObject newList = new JSONObject(JSONObject.Type.ARRAY);
 				JSONObject item1 = alList[0];
 
-				long finishTime = item1["basic"][(int)Action_basic.Finish_time].number;
-				finishTime -= item.time;
+				long finishTime = (long)item1["basic"][(int)Action_basic.Finish_time].number;
+				finishTime -= item.Time;
 
 				JSONObject basic = item1["basic"];
 
@@ -512,14 +512,14 @@ public class GuideModel : MonoBehaviour {
 		JSONObject json = data [baseId] ["resource"];
 
 		for (int i = 0; i < reqs.Count; i++) {
-			if (reqs [i].reqType == (int)ReqirementType.Resource) {
+			if (reqs [i].type == (int)ReqirementType.Resource) {
 
-				int resType = reqs [i].reqTarget;
+				int resType = reqs [i].id;
 				int num = (int)(json [resType].number) - reqs [i].num;
 				json.SetField (resType, new JSONObject (num));
 
-			}else if (reqs [i].reqType == (int)ReqirementType.Item) {
-				DescItem (reqs [i].reqTarget, reqs [i].num);
+			}else if (reqs [i].type == (int)ReqirementType.Item) {
+				DescItem (reqs [i].id, reqs [i].num);
 			}
 		}
 
@@ -575,7 +575,7 @@ public class GuideModel : MonoBehaviour {
 
 				JSONObject basedata = city [baseId];
 
-				for (int i = 0; i < dataItem.Count; i++) {
+				for (int i = 0; i < dataItem.list.Count; i++) {
 					count = (int)(dataItem [i].number);
 					jResource.SetField (i, new JSONObject(count));
 				}
@@ -653,10 +653,10 @@ public class GuideModel : MonoBehaviour {
 
 			switch (step) {
 			case 3:
-				buildingType = (int)BuildingType.Barrack;
+				buildingType = (int)BUILDING_ID.FACTORY;
 				break;
 			case 2:
-				buildingType = (int)BuildingType.Wall;
+				buildingType = (int)BUILDING_ID.WALL;
 				break;
 			}
 
@@ -688,8 +688,8 @@ public class GuideModel : MonoBehaviour {
 	/// </summary>
 	public static bool IsFinishRequest(NetParam net)
 	{
-		if (!string.IsNullOrEmpty (net.Request))
-			return net.Request.Contains ("guide_finish") || net.Request.Contains ("guide_finish_stage");
+		if (!string.IsNullOrEmpty (net.param_data))
+			return net.param_data.Contains ("guide_finish") || net.param_data.Contains ("guide_finish_stage");
 		
 		return false;
 	}
@@ -705,7 +705,7 @@ public class GuideModel : MonoBehaviour {
 
 		JSONObject guidTrigger = OpData.GetGuideTrigger();
 		if (JSONObject.IsValid(guidTrigger)) {
-			for (int i = 0, end = guidTrigger.Count; i < end; i++) {
+			for (int i = 0, end = guidTrigger.list.Count; i < end; i++) {
 
 				int guidId = (int)guidTrigger[i]["id"].number;
 				int type = (int)guidTrigger[i]["type"].number;
@@ -728,7 +728,7 @@ public class GuideModel : MonoBehaviour {
 	{
 		JSONObject svrIntData = UserData.GetGuidJson();
 		if (JSONObject.IsValid(svrIntData)) {
-			for (int i = 0, end = svrIntData.Count; i < end; i++) {
+			for (int i = 0, end = svrIntData.list.Count; i < end; i++) {
 				if (NoviceId == (int)(svrIntData [i].number))
 					return true;
 			}
@@ -745,13 +745,13 @@ public class GuideModel : MonoBehaviour {
 		bool ret = false;
 
 		JSONObject guidTrigger = OpData.GetGuideTrigger();
-		if (JSONObject.IsValid(guidTrigger) && guidTrigger.Count > NoviceId) {
+		if (JSONObject.IsValid(guidTrigger) && guidTrigger.list.Count > NoviceId) {
 
 			guidTrigger = guidTrigger [NoviceId];
 
-			int type = (int)guidTrigger ["type"].f;
-			int action = (int)guidTrigger ["o"] ["a0"].f;
-			int num = (int)guidTrigger ["o"] ["a1"].f;
+			int type = (int)guidTrigger ["type"].number;
+			int action = (int)guidTrigger ["o"] ["a0"].number;
+			int num = (int)guidTrigger ["o"] ["a1"].number;
 			int level = -1;
 
 			// 类型为加速引导时，直接判断可以触发
@@ -762,16 +762,16 @@ public class GuideModel : MonoBehaviour {
 			// 查找判断条件对应的建筑物的最大等级
 			switch(type){
 			case (int)GuidType.BarrackGuid:
-				level = BuildingModel.GetMaxLevel ((int)BuildingType.Barrack, Const.CurrBase);
+				level = BuildingModel.GetMaxLevel ((int)BUILDING_ID.FACTORY, Const.CURRENT_BASE);
 				// 判断该建筑是否处于升级状态
-				if (level == Const.IndexZero && BuildingModel.HasBuildingUpgrading ((int)BuildingType.Barrack)) {
+				if (level == Const.IndexZero && BuildingModel.HasBuildingUpgrading ((int)BUILDING_ID.FACTORY)) {
 					level = 1;
 				}
 				break;
 			case (int)GuidType.WallGuid:
-				level = BuildingModel.GetMaxLevel((int)BuildingType.Wall, Const.CurrBase);
+				level = BuildingModel.GetMaxLevel((int)BUILDING_ID.WALL, Const.CURRENT_BASE);
 				// 判断该建筑是否处于升级状态
-				if (level == Const.IndexZero && BuildingModel.HasBuildingUpgrading ((int)BuildingType.Wall)) {
+				if (level == Const.IndexZero && BuildingModel.HasBuildingUpgrading ((int)BUILDING_ID.WALL)) {
 					level = 1;
 				}
 				break;

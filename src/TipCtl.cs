@@ -27,7 +27,7 @@ public class TipCtl : WindowBaseCtl
     private IEnumerator action_tips_close_root(Hashtable param)
     {
         ClearParam();
-        TipHelper.last_show_time = Time.realtimeSinceStartup - 1.5f;
+        TipHelper.s_last_show_time = Time.realtimeSinceStartup - 1.5f;
         yield break;
     }
     #endregion

@@ -12,6 +12,15 @@ public struct QuestList {
 	public List<Quest> teaching3;
 
 	public List<Quest> teaching4;
+	public List<Quest> economicList;
+	public List<Quest> militaryList;
+	public List<Quest> researchList;
+	public List<Quest> allianceList;
+	public List<Quest> buildingList;
+	public List<Quest> finishedList;
+	public List<Quest> claimableList;
+	public Quest recommendedQuest;
+	public bool hasRecommended;
 
 	public void NewList() {
 		mainlineList = new List<Quest>();
@@ -21,5 +30,12 @@ public struct QuestList {
 		teachingItem = new List<Quest>();
 		teaching3 = new List<Quest>();
 		teaching4 = new List<Quest>();
+		economicList = new List<Quest>();
+		militaryList = new List<Quest>();
+		researchList = new List<Quest>();
+		allianceList = new List<Quest>();
+		buildingList = new List<Quest>();
+		finishedList = new List<Quest>();
+		claimableList = new List<Quest>();
 	}
 }

@@ -6,6 +6,8 @@ public struct BaseBrief
     public string cityName;
     public BaseBasic basic;
     public List<string> cityMarkArr;
+    public string mainIcon;
+    public int maxCnt;
 };
 
 
@@ -52,6 +54,9 @@ public struct BuffInfo
     public int valid_time;
     public int remain_time;
     public int buff_type;
+    public int buff_slot;
+    public int buff_level;
+    public int buff_owner_id;
 }
 
 public struct BuffInfoBrief
@@ -66,6 +71,8 @@ public struct BuffInfoBrief
     public int buffID;
     public int buff_value;
     public List<int> buffEffectIDList;
+    public bool isPostiveState;
+    public int param;
 }
 
 public struct BuffinfoDetail
@@ -79,6 +86,7 @@ public struct BuildingBasic{
     public int building_id;
     public string desp_id;
     public string icon_id;
+    public string name;
 }
 
 public struct BuildingBrief{
@@ -163,6 +171,7 @@ public enum CLNT_WILD_TYPE : int
     NORMAL              =   100,
     CITY                =   101,
     CAMP                =   102,
+    OLDLAND             =   103,
 };
 
 public struct Chat
@@ -178,6 +187,9 @@ public struct Chat
     public bool is_gm;
     public string message;
     public int vip_lvl;
+    public bool IsSelf;
+    public bool IsWishper;
+    public string WispherUserName;
 }
 
 public struct Chest
@@ -194,6 +206,11 @@ public struct Chest
     public bool startTime;
     public string iconID;
     public List<Reward> list;
+    public int TimeToLive;
+    public bool canBuy;
+    public int NowPrice;
+    public int OriginPrice;
+    public int TimeLimit;
 };
 
 public enum DATA_ERROR
@@ -216,6 +233,10 @@ public struct DeadHeroDetail
     public bool showMagicBtn;
     public string itemID;
     public List<Requirement> requireList;
+    public int nId;
+    public string sHeroName;
+    public string sIconName;
+    public bool isResEnough;
 };
 enum ENUM_GAMECENTER_OPERATOR
 {
@@ -469,7 +490,8 @@ public enum EVENT_STAT_TYPE
 public enum EVENT_TYPE
 {
     LIMIT = 0,      //限定活动
-    SOLO //个人
+    SOLO, //个人
+    ACLE //不发排名奖励
 };
 
 public struct EnCampBrief

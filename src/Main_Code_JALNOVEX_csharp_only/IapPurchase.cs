@@ -455,18 +455,18 @@ public class IapPurchase
 		{
 			try
 			{
-				localData.localTS = (long)json["game_time"].n;
-				localData.userId = (int)json["user_id"].n;
-				localData.seqNo = (long)json["seq_no"].n;
-				localData.gemNum = (int)json["gem_num"].n;
+				localData.localTS = (long)json["game_time"].number;
+				localData.userId = (int)json["user_id"].number;
+				localData.seqNo = (long)json["seq_no"].number;
+				localData.gemNum = (int)json["gem_num"].number;
 				
 				localData.itemId = json["product_id"].str;
 				localData.transactionId = json["transaction_id"].str;
 				localData.receipt = json["receipt"].str;
 				localData.pkgId = json["pkg_id"].str;
-				localData.errorCode = (int)json["error_code"].n;
-				localData.step = (int)json["step"].n;
-				localData.retry = json["retry"].b;
+				localData.errorCode = (int)json["error_code"].number;
+				localData.step = (int)json["step"].number;
+				localData.retry = json["retry"].boolean;
 				return true;
 			}
 			catch(Exception)

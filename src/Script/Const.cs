@@ -26,4 +26,73 @@ public class Const
     public const int MAX_URL_LEN = 4 * ERROR_LENGTH;
     // seconds in the background after which the game logs in again.
     public const float INS_BACK_TIME = 600f;
+
+    // flags of the developer builds: GM items, debug requests, research ids in names.
+    public static bool GM = false;
+    public static bool DebugSocket = false;
+    public static bool isRelease = true;
+
+    // list positions of JSON arrays.
+    public const int IndexZero = 0;
+    public const int IndexOne = 1;
+
+    // base indexes: the main (online) base is the first; -1 asks for the current base.
+    public const int ONLINE_BASE_INDEX = 0;
+    public const int CURRENT_BASE = -1;
+    public const int ALL_BASE = -2;
+    public const int MAX_BASE_NUM = 9;
+    public const int BASE_DAMAGED = 0;
+    public const int BASE_CAMP = 0;
+    public const int ARMY_FOR_KING = 0;
+
+    // resource ids (RESOURCE_ID); population is the main one of the resource list.
+    public const int WOOD = 0;
+    public const int SILVER = 1;
+    public const int IRON = 2;
+    public const int STONE = 3;
+    public const int POPULATION = 4;
+    public const int FOOD = 5;
+    public const int ShowResourceListPopularityTotal = POPULATION;
+
+    // warnings of a resource house.
+    public const int NORMAL = 0;
+    public const int WARN_FULL = 1;
+    public const int WARN_BURST = 2;
+    public const int WARN_FINE = 3;
+    public const int WARN_HUNGRY = 4;
+    public const int WARN_NOT_WORKING = 5;
+    public const float FULL_CARBIN = 1f;
+
+    // research_upgrade key0: 0 researches in time, 1 at once for gems.
+    public const int INSTANT_TYPE_TIME = 0;
+
+    // list pages and caches.
+    public const int LIST_MAX_COUNT = 10;
+    public const int etK = 10;
+    public const int MAIL_LIST_NUMBER_PER_PAGE = 10;
+    public const int MAILMAXCOUNT = 200;
+    public const int CachedChatMax = 100;
+    public const int ChatIntervalTime = 10;
+    public const int ChatPushIntervalTime = 3;
+    public const int MAP_LIVE_TIME = 300;
+    public const int MAX_MAP_CASH = 50;
+    public const int DOBACK_URL = 1;
+
+    // op_basic_factor ids.
+    public const int BASIC_FACOTR_ID_31 = 31;
+    public const int BASIC_FACOTR_ID_32 = 32;
+    public enum eBasicFactor { SHOP_TEMPLE_MCX_LVL = 33 }
+
+    // the temple and its levels that open the shop's temple items.
+    public enum buildingId { tmsj = 20 }
+    public enum eTempleLevel { TMSJ_LVL_1 = 1, TMSJ_LVL_2 = 2, TMSJ_LVL_4 = 4 }
+
+    // action icons of a base in the base list.
+    public enum LOCATION_ACTION { LOCATION_ACTION_MAX = 3 }
+
+    // seconds between the regular base (login_get) and promotion refreshes, and between maintenance checks (update).
+    public const int MIN_INTERVAL = 60;
+    public const int MENTAIN_INTERVAL = 300;
+    // server list status (gsc) of a server that can't be entered; such servers are left out of the list.
+    public const int SERVER_UNAVAILABLE = 0;
 }

@@ -53,12 +53,13 @@ public class Manager : MonoBehaviour
         }
     }
 
-    // Each <Name>Ctl of the program is a plugin: windows, scenes, and the system controllers.
+    // Each <Name>Ctl of the program is a plugin: windows, scenes, and the system controllers;
+    // the <Kind>BaseCtl classes they derive from are not.
     private static void RegistPlugins()
     {
         foreach (Type tt in typeof(Manager).Assembly.GetTypes())
         {
-            if (tt.IsAbstract || tt.IsNested || !tt.Name.EndsWith(Plugin.s_controller))
+            if (tt.IsAbstract || tt.IsNested || !tt.Name.EndsWith(Plugin.s_controller) || tt.Name.EndsWith("Base" + Plugin.s_controller))
             {
                 continue;
             }

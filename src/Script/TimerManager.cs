@@ -10,6 +10,7 @@ public class TimerInfo
 	public long id;	// tag
 	public Callback<Hashtable> func;
 	public Hashtable param;
+	public long max_delayed_time;	// 最多可以推迟多少秒触发
 
 	public TimerInfo(long dy, Callback<Hashtable> f = null, long num = -1)
 	{

@@ -132,4 +132,10 @@ public class Util
     {
         return string.Empty;
     }
+
+    // The hour and minute ("21:05") of a server time in seconds, in the device's time zone.
+    public static string GetHourTime(long time)
+    {
+        return System.DateTimeOffset.FromUnixTimeSeconds(time).ToLocalTime().ToString("HH:mm");
+    }
 }

@@ -336,9 +336,9 @@ public class InstantianObjList
             m_group_obj_used.Clear();
             foreach (var each in m_group_obj_list)
             {
-                foreach (var tran in each.Value)
+                foreach (var obj in each.Value)
                 {
-                    Util.SetActive(tran, false);
+                    Util.SetActive(obj, false);
                 }
             }
             m_add_height = 0;

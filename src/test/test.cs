@@ -41,8 +41,8 @@ public class IapUtil : MonoBehaviour
 			{
 				return new ProductInfo
 				{
-					str_price = item.price, 
-					product_id = item.productId
+					ProductShortDesc = item.price, 
+					ProductId = item.productId
 				};
 			}
 		}
@@ -58,8 +58,8 @@ public class IapUtil : MonoBehaviour
 			{
 				return new ProductInfo
 				{
-					str_price = item.price, 
-					product_id = item.productId
+					ProductShortDesc = item.price, 
+					ProductId = item.productId
 				};
 			}
 		}
@@ -354,7 +354,7 @@ public class LogUtil
 	public static void OperateLog(string str)
 	{
 		MdNetParam param = new MdNetParam(Const.s_common_request_url, "operate_log", 12, false, false);
-		param.TimeOutSeconds = 15;
+		param.time_out = 15;
 		param.AddParam("key0", str);
 		NetProtocol.AsyncRequest(param);
 	}
@@ -400,7 +400,7 @@ public class MailStream
 		for (int i = 0; i < this.jsonlist.Count; i++)
 		{
 			JSONObject jSONObject = this.jsonlist[i];
-			long index = jSONObject["id"].i;
+			long index = jSONObject["id"].longNumber;
 			if (this.idtoindex.ContainsKey(index))
 			{
 				this.idtoindex.Remove(index);
@@ -425,8 +425,8 @@ public class MailStream
 	
 	public static int SortById(JSONObject a, JSONObject b)
 	{
-		long i = a["id"].i;
-		long i2 = b["id"].i;
+		long i = a["id"].longNumber;
+		long i2 = b["id"].longNumber;
 		return i.CompareTo(i2);
 	}
 	
@@ -510,7 +510,7 @@ public class MailStream
 					}
 					else
 					{
-						bool b = jSONObject["has_read"].b;
+						bool b = jSONObject["has_read"].boolean;
 						if (!b)
 						{
 							num2++;
@@ -536,7 +536,7 @@ public class MailStream
 		}
 		else
 		{
-			int num5 = (int)this.indexJson["read_max_id"].n;
+			int num5 = (int)this.indexJson["read_max_id"].number;
 			if (num5 <= num3)
 			{
 				num5 = num3;
@@ -548,12 +548,12 @@ public class MailStream
 	
 	public int GetNum()
 	{
-		return (int)this.indexJson["num"].n;
+		return (int)this.indexJson["num"].number;
 	}
 	
 	public int GetUnreadNum()
 	{
-		return (int)this.indexJson["unread_num"].n;
+		return (int)this.indexJson["unread_num"].number;
 	}
 	
 	public bool HasRead(long id)
@@ -563,7 +563,7 @@ public class MailStream
 		{
 			int index = (int)this.idtoindex[id];
 			JSONObject jSONObject = this.jsonlist[index];
-			result = jSONObject["has_read"].b;
+			result = jSONObject["has_read"].boolean;
 		}
 		return result;
 	}
@@ -701,7 +701,7 @@ public class MailStream
 		{
 			return null;
 		}
-		long id = this.jsonlist[index]["id"].i;
+		long id = this.jsonlist[index]["id"].longNumber;
 		JSONObject jSONObject = null;
 		try
 		{
@@ -719,7 +719,7 @@ public class MailStream
 	
 	public void DeleteByIndex(int index)
 	{
-		long id = this.jsonlist[index]["id"].i;
+		long id = this.jsonlist[index]["id"].longNumber;
 		this.Delete(id);
 	}
 	
@@ -763,7 +763,7 @@ public class MailStream
 		}
 		while (this.idtoindex.Count >= Const.MAILMAXCOUNT)
 		{
-			this.Delete(this.jsonlist[0]["id"].i);
+			this.Delete(this.jsonlist[0]["id"].longNumber);
 		}
 		this.IncreaseNum(1);
 		int num = this.jsonlist.Count;
@@ -780,7 +780,7 @@ public class MailStream
 			this.IncreaseUnreadNum(1);
 		}
 		json2.AddField("has_read", new JSONObject(val));
-		json2.AddField("version", JSONObject.StringJson(Const.CLIENT_VERSION.ToString("0.0")));
+		json2.AddField("version", JSONObject.StringJson(Const.version.ToString("0.0")));
 		if (others != null)
 		{
 			foreach (DictionaryEntry dictionaryEntry in others)
@@ -801,14 +801,14 @@ public class MailStream
 		long result = -1L;
 		if (this.jsonlist.Count > index)
 		{
-			result = this.jsonlist[index]["id"].i;
+			result = this.jsonlist[index]["id"].longNumber;
 		}
 		return result;
 	}
 	
 	private void IncreaseNum(int spin)
 	{
-		int num = (int)this.indexJson["num"].n;
+		int num = (int)this.indexJson["num"].number;
 		if (num + spin < 0)
 		{
 			num = 0;
@@ -822,7 +822,7 @@ public class MailStream
 	
 	private void IncreaseUnreadNum(int spin)
 	{
-		int num = (int)this.indexJson["unread_num"].n;
+		int num = (int)this.indexJson["unread_num"].number;
 		if (num + spin < 0)
 		{
 			num = 0;
@@ -914,7 +914,7 @@ public class MailStream
 		{
 			return 0;
 		}
-		int result = (int)jSONObject["read_max_id"].n;
+		int result = (int)jSONObject["read_max_id"].number;
 		return result;
 	}
 	
@@ -937,7 +937,7 @@ public class MailStream
 		}
 		else
 		{
-			long num = jSONObject["read_max_id"].i;
+			long num = jSONObject["read_max_id"].longNumber;
 			if (num <= id)
 			{
 				num = id;

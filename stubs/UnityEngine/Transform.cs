@@ -59,6 +59,13 @@ namespace UnityEngine {
             return new Vector3(Divide(local.x, s.x), Divide(local.y, s.y), Divide(local.z, s.z));
         }
 
+        // A direction with its length from world to local space: rotation and scale, not position.
+        public Vector3 InverseTransformVector(Vector3 v) {
+            Vector3 local = Inverse(rotation) * v;
+            Vector3 s = lossyScale;
+            return new Vector3(Divide(local.x, s.x), Divide(local.y, s.y), Divide(local.z, s.z));
+        }
+
         static float Divide(float a, float b) {
             return b == 0f ? 0f : a / b;
         }

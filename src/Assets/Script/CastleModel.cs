@@ -15,30 +15,30 @@ public class CastleModel : UnityEngine.MonoBehaviour {
 	/// </summary>
 	public static ResourceListBrief GetResourceBrief() {
 		ResourceListBrief info = new ResourceListBrief();
-		info.Items = new List<ResourceItemBrief>();
+		info.resourceInfos = new List<ResourceItemBrief>();
 		JSONObject baseInfo = UserData.GetBaseJson(CityModel.CurrentBase());
 		JSONObject descList	= DocmData.GetResourceDescList();			
 		if (JSONObject.IsValid(baseInfo) && JSONObject.IsValid(descList)) {
 			JSONObject centerArray	= baseInfo["center_resource"];
 			JSONObject resourceArray= baseInfo["resource"];
 			JSONObject destArray	= baseInfo["production"];
-			for (int i = 0, count = resourceArray.Count; i < count; i++) {
+			for (int i = 0, count = resourceArray.list.Count; i < count; i++) {
 				JSONObject num	= resourceArray[i];
 				JSONObject ext	= centerArray[i];
 				JSONObject speed= destArray[i.ToString()];
 				ResourceItemBrief resbrief = new ResourceItemBrief();
-				resbrief.ResType	= i;
-				resbrief.ResName	= descList[i]["name"].str;
-				resbrief.ResIcon	= DataUtil.GetIconName(ICON_TYPE.RESOURCE, resbrief.ResType);
-				resbrief.Speed		= (int)speed[1].n;			//每小时生产速度
-				resbrief.MaxNum		= (int)speed[3].n;			//资源产量上限
+				resbrief.type	= i;
+				resbrief.resourceName	= descList[i]["name"].str;
+				resbrief.iconUrl	= DataUtil.GetIconName(ICON_TYPE.RESOURCE, resbrief.type);
+				resbrief.resourceProduction		= (int)speed[1].number;			//每小时生产速度
+				resbrief.resourceUpkeep		= (int)speed[3].number;			//资源产量上限
 
 				float time = TimerManager.DeltaTime();
-				int resourceDayTimer = (int)((resbrief.Speed - resbrief.MaxNum) * time / 3600f);
-				resbrief.Num		= num.n + ext.n + resourceDayTimer;
+				int resourceDayTimer = (int)((resbrief.resourceProduction - resbrief.resourceUpkeep) * time / 3600f);
+				resbrief.resourceTotalAmount		= (long)num.number + (long)ext.number + resourceDayTimer;
 
-				resbrief.HasMax		= resbrief.ResType == 0;
-				info.Items.Add(resbrief);
+				resbrief.HasMax		= resbrief.type == 0;
+				info.resourceInfos.Add(resbrief);
 			}
 		}
 		return info;
@@ -48,37 +48,37 @@ public class CastleModel : UnityEngine.MonoBehaviour {
 	/// </summary>
 	public static ResourceBonusDetail GetResourceBonusDetailById(int resourceType, int baseId = -1) {
 		ResourceBonusDetail info = new ResourceBonusDetail();
-		info.ResItem		= new Resource();
+		info.baseProject		= new Resource();
 		JSONObject baseInfo	= UserData.GetProductionJson(baseId);
 		JSONObject wildType	= UserData.GetWildBonus(); 
 		if(JSONObject.IsValid(baseInfo) && baseInfo.HasField(resourceType.ToString())) {
 			JSONObject bonusInfo= baseInfo[resourceType.ToString()];
-			info.ResItem.ResType = resourceType;
-			info.ResItem.ResIcon = DataUtil.GetIconName(ICON_TYPE.RESOURCE, resourceType);
-			info.ResItem.ResName = DocmData.GetResourceName(resourceType);
-			info.BaseProduction	= (int)bonusInfo[0].n;		//基础产量
-			info.RealProduction	= (int)bonusInfo[1].n;		//实际产量
+			info.baseProject.resourceId = resourceType;
+			info.baseProject.iconUrl = DataUtil.GetIconName(ICON_TYPE.RESOURCE, resourceType);
+			info.baseProject.name = DocmData.GetResourceName(resourceType);
+			info.BaseProduction	= (int)bonusInfo[0].number;		//基础产量
+			info.RealProduction	= (int)bonusInfo[1].number;		//实际产量
 
-			info.ResBonus		= bonusInfo[4].n / 100f;	//资源加成
-			info.TotalBonus		= bonusInfo[5].n / 100f;	//总计加成
+			info.ResBonus		= (float)bonusInfo[4].number / 100f;	//资源加成
+			info.TotalBonus		= (float)bonusInfo[5].number / 100f;	//总计加成
 			ResourceTypeDetail resTypeInfo = ResourceModel.GetResourceTypeDetail(resourceType);
 			info.TypeUID		= resTypeInfo.Tag.ID;		//地块ID
-			info.TypeBonus		= bonusInfo[6].n / 100f;	//地块加成
-			info.BuildBonus		= bonusInfo[7].n / 100f;	//建筑加成
-			info.HeroLevelBonus	= (float)bonusInfo[8].n;	//军师天赋加成
-			info.KnightBonus	= bonusInfo[9].n / 100f;	//骑士天赋加成
+			info.TypeBonus		= (float)bonusInfo[6].number / 100f;	//地块加成
+			info.BuildBonus		= (float)bonusInfo[7].number / 100f;	//建筑加成
+			info.HeroLevelBonus	= (float)bonusInfo[8].number;	//军师天赋加成
+			info.KnightBonus	= (float)bonusInfo[9].number / 100f;	//骑士天赋加成
 			info.BaseAdd		= Mathf.FloorToInt(info.ResBonus * info.BaseProduction / 100f);	//基础产量增加
 
 			info.ActiveWild = false;
 			if(JSONObject.IsValid(wildType)){
-				info.WildType = (int)wildType[0].n;
+				info.WildType = (int)wildType[0].number;
 				if(info.WildType == GetWildType(resourceType)){
 					info.ActiveWild		= true;
-					info.WildBonus		= wildType[1].n;
-					info.WildTime		= wildType[2].n;
-					info.WildPoint		= wildType[3].n;
-					info.WildSpeed		= wildType[4].n;
-					info.WildRes		= (int)wildType[5].n;
+					info.WildBonus		= (float)wildType[1].number;
+					info.WildTime		= (float)wildType[2].number;
+					info.WildPoint		= (float)wildType[3].number;
+					info.WildSpeed		= (float)wildType[4].number;
+					info.WildRes		= (int)wildType[5].number;
 				}
 			}
 		}
@@ -101,7 +101,7 @@ public class CastleModel : UnityEngine.MonoBehaviour {
 	private static long GetItemFunctionLeftTime(int itemId) {
 		List<ActionDetail> actionList = ActionModel.GetActionDetailList(4);
 		for(int i = 0; i < actionList.Count; i++) {
-			ActionParamItem par = (ActionParamItem)actionList[i].ActionParam;
+			ActionParamItem par = (ActionParamItem)actionList[i].actionParam;
 			if (par.ItemId == itemId) {
 				return par.LeftTime;
 			}
@@ -150,7 +150,7 @@ public struct ChatDetail {
 
 	public void SendSelf(Chat chat) {
 		Chats.Add(chat);
-		SelfChatIDs.Add(chat.ID);
+		SelfChatIDs.Add(chat.chat_id);
 	}
 
 	public List<Chat> GetPeekChatList() {
@@ -167,7 +167,7 @@ public struct ChatDetail {
 		List<Chat> list = new List<Chat>();
 		for(int i = 0, max = Chats.Count; i < max; i++) {
 			Chat chat = Chats[i];
-			if(chat.TimeStamp > time) list.Add(chat);
+			if(chat.timestamp > time) list.Add(chat);
 		}
 		return list;
 	}
@@ -175,24 +175,24 @@ public struct ChatDetail {
 	public void Parse(JSONObject json, int chatType) {
 		if (JSONObject.IsValid(json))  {
 			int userId = UserData.GetUserId();
-			for (int i = 0, max = json.Count; i < max; i++) {
+			for (int i = 0, max = json.list.Count; i < max; i++) {
 				Chat chat = new Chat();
 				JSONObject chat_obj = json[i];
 				if (JSONObject.IsValid(chat_obj)) {
-					chat.ChatType = chatType;
-					chat.TimeStamp = chat_obj[0].n;
-					chat.SendUserId = (int)chat_obj[1].n;
-					chat.IsSelf = chat.SendUserId == userId;
-					chat.SendName = chat_obj[2].str;
-					chat.Text = chat_obj[3].str;
-					chat.GuildTag = chat_obj[4].str;
-					chat.ID = chat_obj[5].n;
-					chat.IsWishper = chat_obj[7].n == 1;
+					chat.category = chatType;
+					chat.timestamp = (long)chat_obj[0].number;
+					chat.palyer_game_id = (int)chat_obj[1].number;
+					chat.IsSelf = chat.palyer_game_id == userId;
+					chat.player_name = chat_obj[2].str;
+					chat.message = chat_obj[3].str;
+					chat.alliance_tag = chat_obj[4].str;
+					chat.chat_id = (long)chat_obj[5].number;
+					chat.IsWishper = chat_obj[7].number == 1;
 					chat.WispherUserName = chat_obj[8].str;
 				}
-				if (EndTime < chat.TimeStamp) EndTime = chat.TimeStamp;
-				if (chat.IsSelf && SelfChatIDs.Contains(chat.ID)) {
-					int idx = SelfChatIDs.IndexOf(chat.ID);
+				if (EndTime < chat.timestamp) EndTime = chat.timestamp;
+				if (chat.IsSelf && SelfChatIDs.Contains(chat.chat_id)) {
+					int idx = SelfChatIDs.IndexOf(chat.chat_id);
 					SelfChatIDs.RemoveAt(idx);
 				}else{
 					Chats.Add(chat);
@@ -260,7 +260,7 @@ public static class ChatModel {
 	// 发送聊天消息
 	// error => 0:成功,  -1:发送过快,  -2:文字过长  -3: 屏蔽字,  -4: 普通聊天禁言等
 	public static int SendMessage(Chat chat) {
-		if (chat.ChatType == 0) {
+		if (chat.category == 0) {
 			ChatGlobal.SendSelf(chat);
 		} else {
 			ChatGuild.SendSelf(chat);
@@ -296,8 +296,8 @@ public static class ChatModel {
 		//获取推送信息 
 		JSONObject pushList = json["push_list"];
 		if(JSONObject.IsValid(pushList)) {
-			for (int i = 0, max = pushList.Count; i < max; i++) {
-				long time = pushList[i][0].n;
+			for (int i = 0, max = pushList.list.Count; i < max; i++) {
+				long time = (long)pushList[i][0].number;
 				if(time > ChatEndTime) ChatEndTime = time;
 			}
 		}
@@ -320,10 +320,10 @@ public static class ChatModel {
 	private static MdNetParam RequestSendMessage(Chat chat) {
 		MdNetParam param = new MdNetParam(Const.s_chat_x_request_url, "chat", 9, false, false);
 		param.AddParam("cmd", 1);
-		param.AddParam("type", chat.ChatType);
-		param.AddParam("txt", chat.Text);
-		param.AddParam("uin", chat.SendName);
-		param.AddParam("aln", chat.GuildTag);
+		param.AddParam("type", chat.category);
+		param.AddParam("txt", chat.message);
+		param.AddParam("uin", chat.player_name);
+		param.AddParam("aln", chat.alliance_tag);
 		param.AddParam("wishper", chat.IsWishper ? 1 : 0);
 		param.AddParam("wishper_name", chat.WispherUserName);
 		param.AddParam("op_en_flag", Const.DebugSocket ? 1 : 0);

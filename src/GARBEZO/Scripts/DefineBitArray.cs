@@ -109,6 +109,7 @@ public enum BUILDING_ID : int
     ALTAR           =   16, //祭坛
     INN             =   17, //驿站
     HERO_HALL       =   18, //英雄厅，标记领主技能
+    WALL            =   19, //城墙
     NUM             =   25,
 
     SUB_FACTORY     = 117,

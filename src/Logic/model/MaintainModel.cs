@@ -20,34 +20,34 @@ public class MaintainModel
         current_version = table.updateTime;
         JSONObject data = table.json;
         int update_status = UpdateStatus();
-        int maintain_status = (int)data["global"]["status"].n;
-        maintain.begin_time = (long)data["global"]["begin"].i;
-        maintain.end_time = (long)data["global"]["end"].i;
+        int maintain_status = (int)data["global"]["status"].number;
+        maintain.startTime = (long)data["global"]["begin"].longNumber;
+        maintain.endTime = (long)data["global"]["end"].longNumber;
         if(update_status == 3)
         {
-            maintain.maintain_status = 3;
-            maintain.maintain_info = data["base"]["update_info"].str;
+            maintain.type = 3;
+            maintain.desc = data["base"]["update_info"].str;
         }
         else if(maintain_status == 2)
         {
-            maintain.maintain_status = 2;
-            maintain.maintain_info = data["base"]["maintain_info"].str;
-            maintain.maintain_info = maintain.maintain_info.Replace("STRING0",Util.GetHourTime(maintain.end_time));
+            maintain.type = 2;
+            maintain.desc = data["base"]["maintain_info"].str;
+            maintain.desc = maintain.desc.Replace("STRING0",Util.GetHourTime(maintain.endTime));
         }
         else if(maintain_status == 1)
         {
-            maintain.maintain_status = 1;
-            maintain.maintain_info = data["base"]["to_maintain"].str;
-            maintain.maintain_info = maintain.maintain_info.Replace("STRING0",Util.GetHourTime(maintain.begin_time));
+            maintain.type = 1;
+            maintain.desc = data["base"]["to_maintain"].str;
+            maintain.desc = maintain.desc.Replace("STRING0",Util.GetHourTime(maintain.startTime));
         }
         else if(update_status == 4)
         {
-            maintain.maintain_status = 4;
-            maintain.maintain_info = data["base"]["update_info"].str;
+            maintain.type = 4;
+            maintain.desc = data["base"]["update_info"].str;
         }
         else
         {
-            maintain.maintain_status = 0;
+            maintain.type = 0;
         }
         maintain.url = data["global"]["url"].str;
         return maintain;
@@ -61,9 +61,9 @@ public class MaintainModel
             return 0;
         }
         JSONObject data = table.json;
-        float max_ver = (float)data["global"]["max_ver"].n;
-        float min_ver = (float)data["global"]["min_ver"].n;
-        float version = Const.APP_VERSION;
+        float max_ver = (float)data["global"]["max_ver"].number;
+        float min_ver = (float)data["global"]["min_ver"].number;
+        float version = Const.version;
         if(version < min_ver)
         {
             return 3;

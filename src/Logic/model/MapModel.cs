@@ -119,8 +119,8 @@ public class MapModel
         x = x < 0 ? 0 : x;
         y = y < 0 ? 0 : y;
 
-        int map_type = ((int)data.json["x_s"][x].i 
-                     +(int)data.json["y_s"][y].i 
+        int map_type = ((int)data.json["x_s"][x].longNumber 
+                     +(int)data.json["y_s"][y].longNumber 
                      + x + y) % 6;
         map_type = NormalTypeToSvrType(map_type);
         return map_type;
@@ -132,28 +132,28 @@ public class MapModel
         {
             case 0:
                 {
-                    type = (int)SVR_WILD_TYPE.WILD_TYPE_WET;
+                    type = (int)SVR_WILD_TYPE.GLASSLAND;
                     break;
                 }
             case 1:
             case 2:
                 {
-                    type = (int)SVR_WILD_TYPE.WILD_TYPE_PLAIN;
+                    type = (int)SVR_WILD_TYPE.PLAIN;
                     break;
                 }
             case 3:
                 {
-                    type = (int)SVR_WILD_TYPE.WILD_TYPE_HILL;
+                    type = (int)SVR_WILD_TYPE.HILL;
                     break;
                 }
             case 4:
                 {
-                    type = (int)SVR_WILD_TYPE.WILD_TYPE_FOREST;
+                    type = (int)SVR_WILD_TYPE.WOOD;
                     break;
                 }
             case 5:
                 {
-                    type = (int)SVR_WILD_TYPE.WILD_TYPE_LAND;
+                    type = (int)SVR_WILD_TYPE.MOUNTAIN;
                     break;
                 }
         }
@@ -173,8 +173,8 @@ public class MapModel
         int y = coord.y >= 799 ? 799 : coord.y-1;
         x = x < 0 ? 0 : x;
         y = y < 0 ? 0 : y;
-        return (System.Math.Abs(((int)data.json["x_s"][x].i 
-                             - (int)data.json["y_s"][y].i) 
+        return (System.Math.Abs(((int)data.json["x_s"][x].longNumber 
+                             - (int)data.json["y_s"][y].longNumber) 
                              + UserData.GetServerId()) % top) + 1;
     }
 
@@ -231,9 +231,9 @@ public class MapModel
             MdNetParam param = new MdNetParam(Const.s_x_request_url, "map_get", 4, false, true);
             param.AddParam("key0", location);
 
-            param.error_callback = new Callback<NetParam>(FailCallBack);
-            param.abandon_handler = new Callback<NetParam>(AbabdonCallBack);
-            wait_req_block.Add(param.version, req_blocks);
+            param.over_callback = new Callback<NetParam>(FailCallBack);
+            param.abandon_callback = new Callback<NetParam>(AbabdonCallBack);
+            wait_req_block.Add(param.session_id, req_blocks);
             NetProtocol.AsyncRequest(param);
         }
 
@@ -294,9 +294,9 @@ public class MapModel
 
     static void RequestOver(NetParam param)
     {
-        if (wait_req_block.ContainsKey(param.version))
+        if (wait_req_block.ContainsKey(param.session_id))
         {
-            wait_req_block.Remove(param.version);
+            wait_req_block.Remove(param.session_id);
         }
     }
 
@@ -307,7 +307,7 @@ public class MapModel
         if(data.HasField("map_action_list"))
         {
             JSONObject action_list = data["map_action_list"];
-            for(int i = 0;i < action_list.Count;i++)
+            for(int i = 0;i < action_list.list.Count;i++)
             {
                 if((int)action_list[i].type == 0)
                 {
@@ -343,9 +343,9 @@ public class MapModel
         DeleteTask();
 
         // 保存地图块信息
-        if (wait_req_block.ContainsKey(param.version))
+        if (wait_req_block.ContainsKey(param.session_id))
         {
-            List<int> blocks = wait_req_block[param.version];
+            List<int> blocks = wait_req_block[param.session_id];
             int block;
             for (int i = 0; i < blocks.Count; i++)
             {
@@ -356,7 +356,7 @@ public class MapModel
                 }
                 map_req_time.Add(block, TimerManager.GameTime());
             }
-            wait_req_block.Remove(param.version);
+            wait_req_block.Remove(param.session_id);
         }
 
         // 保存瓦片信息
@@ -368,9 +368,9 @@ public class MapModel
         Coord max_change = new Coord(0,0);
 
         int count = 0;
-        count = (int)list.Count;
+        count = (int)list.list.Count;
         map_changed_tile.Clear();
-        for (int i = 0; i < list.Count;i++ )
+        for (int i = 0; i < list.list.Count;i++ )
         {
             if ((int)list[i].type == 0)
             {
@@ -450,7 +450,7 @@ public class MapModel
         {
             JSONObject action_list = data["map_action_list"];
 
-            for(int i = 0;i < action_list.Count;i++)
+            for(int i = 0;i < action_list.list.Count;i++)
             {
                 if((int)action_list[i].type == 0)
                 {
@@ -475,9 +475,9 @@ public class MapModel
                         {
                             map_task.Remove(action.action_id);
                         }
-                        TimerInfo timer = new TimerInfo(action.show_time, null, -1);
+                        TimerInfo timer = new TimerInfo(action.finishTime, null, -1);
                         timer.max_delayed_time = 4;
-                        timer.callback = DeleteTaskCallBack;
+                        timer.func = DeleteTaskCallBack;
                         timer.AddParam(action.action_id,action);
                         TimerManager.AddTimer(timer);
                         map_task.Add(action.action_id,action);
@@ -784,19 +784,19 @@ public class MapModel
         // 基本信息
         tile_data.tile_id = CityModel.CoordToId(coord);
         tile_data.coord = coord;
-        tile_data.wild_type = (int)CLNT_WILD_TYPE.CWT_NORMAL;
+        tile_data.wild_type = (int)CLNT_WILD_TYPE.NORMAL;
         
         tile_data.tile_type = GetTileTypeByPos(coord.x, coord.y);
         tile_data.province_id = CityModel.CoordToProvince(tile_data.coord);
         tile_data.age_icon = DocmData.Province(tile_data.province_id);
         // 拥有者信息
-        tile_data.owner_type = (int)OWENER_TYPE.OT_OTHER;  // 系统
+        tile_data.owner_type = (int)TILE_BELONG_TYPE.NORMAL;  // 系统
 
         tile_data.player_level = GetRequireLevel(DataUtil.IdToCoord(tile_data.tile_id));
         tile_data.locale_sub_type = 0;
         tile_data.tile_name = DocmData.TileName(tile_data.tile_type);
         tile_data.forlog_name_key = DocmData.TileDesc(tile_data.wild_type, tile_data.locale_sub_type);
-        if(tile_data.tile_type != (int)SVR_WILD_TYPE.WILD_TYPE_LAND)
+        if(tile_data.tile_type != (int)SVR_WILD_TYPE.MOUNTAIN)
         {
             tile_data.is_valid = true;
         }
@@ -811,61 +811,61 @@ public class MapModel
         // 解析
         if (JSONObject.IsValid(basic))
         {
-            tile_base.tile_id          = (int)basic[0].i;
+            tile_base.tile_id          = (int)basic[0].longNumber;
             tile_base.coord            = CityModel.IdToCoord(tile_base.tile_id);
             tile_base.province_id = CityModel.CoordToProvince(tile_base.coord);
             tile_base.age_icon = DocmData.Province(tile_base.province_id);
-            tile_base.tile_type        = (int)basic[2].i;
-            tile_base.locale_sub_type  = (int)basic[3].i;
-            tile_base.fortress_type    = (int)basic[4].i;
-            tile_base.morale    = (int)basic[5].i;
-            tile_base.alliance_whiteflag_stype    = (int)basic[6].i;
+            tile_base.tile_type        = (int)basic[2].longNumber;
+            tile_base.locale_sub_type  = (int)basic[3].longNumber;
+            tile_base.fortress_type    = (int)basic[4].longNumber;
+            tile_base.morale    = (int)basic[5].longNumber;
+            tile_base.alliance_whiteflag_stype    = (int)basic[6].longNumber;
             if(tile_base.alliance_whiteflag_stype > 0)
             {
-                tile_base.alliance_key = (int)basic[7].i;
+                tile_base.alliance_key = (int)basic[7].longNumber;
                 tile_base.alliance_name = basic[8].str;
-                tile_base.url_key = (int)basic[11].i;
-                if(tile_base.tile_type == (int)SVR_WILD_TYPE.WILD_TYPE_OLDLAND)
+                tile_base.url_key = (int)basic[11].longNumber;
+                if(tile_base.tile_type == (int)SVR_WILD_TYPE.OLDLAND)
                 {
-                    tile_base.wild_type = (int)CLNT_WILD_TYPE.CWT_OLDLAND;//特殊资源地
+                    tile_base.wild_type = (int)CLNT_WILD_TYPE.OLDLAND;//特殊资源地
                     if(tile_base.url_key > 0)
                     {
-                        tile_base.tile_type = (int)SVR_WILD_TYPE.WILD_TYPE_OLDLAND_URL;
+                        tile_base.tile_type = (int)SVR_WILD_TYPE.OLDLAND_URL;
                     }
                 }
             }
-            tile_base.owner_alliance_key = (int)basic[9].i;
+            tile_base.owner_alliance_key = (int)basic[9].longNumber;
             if(tile_base.owner_alliance_key > 0)
             {
                 tile_base.owner_alliance_code = basic[10].str;
             }
-            tile_base.icon_res         = (long)basic[12].i;
-            tile_base.resource_type    = (int)basic[13].i;   
-            tile_base.res_left_amount  = (long)basic[14].i;
-            tile_base.res_total_amount = (long)basic[15].i;
-            tile_base.end_time         = (long)basic[16].i;
-            tile_base.speed            = (long)basic[17].i;
-            tile_base.alliance_hornor             = (long)basic[20].i;
+            tile_base.icon_res         = (long)basic[12].longNumber;
+            tile_base.resource_type    = (int)basic[13].longNumber;   
+            tile_base.res_left_amount  = (long)basic[14].longNumber;
+            tile_base.res_total_amount = (long)basic[15].longNumber;
+            tile_base.end_time         = (long)basic[16].longNumber;
+            tile_base.speed            = (long)basic[17].longNumber;
+            tile_base.alliance_hornor             = (long)basic[20].longNumber;
 
-            tile_base.owner_type       = (int)OWENER_TYPE.OT_OTHER;  // 系统
+            tile_base.owner_type       = (int)TILE_BELONG_TYPE.NORMAL;  // 系统
             if (tile_base.alliance_whiteflag_stype == UserData.GetUserId())
             {
-                tile_base.owner_type = (int)(OWENER_TYPE.OT_SELF);  // 自己
+                tile_base.owner_type = (int)(TILE_BELONG_TYPE.SELF);  // 自己
             }
             else if (AllianceModel.HasJoin() && tile_base.owner_alliance_key == AllianceModel.AllianceId())
             {
-                tile_base.owner_type = (int)(OWENER_TYPE.OT_ALLANCE);
+                tile_base.owner_type = (int)(TILE_BELONG_TYPE.ALLIANCE);
             }
             else if (tile_base.alliance_whiteflag_stype > 0)
             {
-                tile_base.owner_type = (int)(OWENER_TYPE.OT_ENEMY);
+                tile_base.owner_type = (int)(TILE_BELONG_TYPE.OTHER);
             }
 
             tile_base.is_resource_tile = IsResourceTile(tile_base.resource_type); 
             tile_base.owner_lord = (tile_base.alliance_whiteflag_stype > 0) && true;
             tile_base.player_level     = GetRequireLevel(DataUtil.IdToCoord(tile_base.tile_id));
            
-            if (tile_base.wild_type == (int)CLNT_WILD_TYPE.CWT_OLDLAND)
+            if (tile_base.wild_type == (int)CLNT_WILD_TYPE.OLDLAND)
             {
                 tile_base.tile_name = basic[18].str;
             }
@@ -876,9 +876,9 @@ public class MapModel
             }
 
             tile_base.is_valid = true;
-            if(basic.Count > 19)
+            if(basic.list.Count > 19)
             {
-                tile_base.ext_value    = (int)basic[19].i;
+                tile_base.ext_value    = (int)basic[19].longNumber;
             }
         } 
         
@@ -934,28 +934,28 @@ public class MapModel
                     tile_base.resource_name = DocmData.GetResourceName(tile_base.tile_type);
                     break;
                 }
-            case (int)SVR_WILD_TYPE.WILD_TYPE_OLDLAND:
-            case (int)SVR_WILD_TYPE.WILD_TYPE_OLDLAND_URL:
+            case (int)SVR_WILD_TYPE.OLDLAND:
+            case (int)SVR_WILD_TYPE.OLDLAND_URL:
                 tile_base.forlog_name_key = DocmData.GetLabel(6);
                 tile_base.icon_name = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON, tile_base.resource_type);
                 tile_base.resource_name = DocmData.GetResourceName(tile_base.resource_type);
                 break;
-            case (int)SVR_WILD_TYPE.WILD_TYPE_WET:
+            case (int)SVR_WILD_TYPE.GLASSLAND:
                 tile_base.forlog_name_key = DocmData.GetLabel(0);
                 break;
-            case (int)SVR_WILD_TYPE.WILD_TYPE_WATER:
+            case (int)SVR_WILD_TYPE.LAKE:
                 tile_base.forlog_name_key = DocmData.GetLabel(1);
                 break;
-            case (int)SVR_WILD_TYPE.WILD_TYPE_PLAIN:
+            case (int)SVR_WILD_TYPE.PLAIN:
                 tile_base.forlog_name_key = DocmData.GetLabel(2);
                 break;
-            case (int)SVR_WILD_TYPE.WILD_TYPE_HILL:
+            case (int)SVR_WILD_TYPE.HILL:
                 tile_base.forlog_name_key = DocmData.GetLabel(3);
                 break;
-            case (int)SVR_WILD_TYPE.WILD_TYPE_FOREST:
+            case (int)SVR_WILD_TYPE.WOOD:
                 tile_base.forlog_name_key = DocmData.GetLabel(4);
                 break;
-            case (int)SVR_WILD_TYPE.WILD_TYPE_LAND:
+            case (int)SVR_WILD_TYPE.MOUNTAIN:
                 tile_base.forlog_name_key = DocmData.GetLabel(5);
                 break;
             default:
@@ -975,19 +975,19 @@ public class MapModel
             {
                 return wild_base;
             }
-            wild_base.base_id = (int)data["basic"]["a0"].i;
-            wild_base.final_time       = (int)data["basic"]["a1"].i;
-            wild_base.start_time       = (int)data["basic"]["a2"].i;
-            wild_base.open_time        = (int)data["basic"]["a3"].i;
+            wild_base.base_id = (int)data["basic"]["a0"].longNumber;
+            wild_base.final_time       = (int)data["basic"]["a1"].longNumber;
+            wild_base.start_time       = (int)data["basic"]["a2"].longNumber;
+            wild_base.open_time        = (int)data["basic"]["a3"].longNumber;
 
             wild_base.reward         = DataUtil.ParseRewardList(data["reward"]);   
             wild_base.buffs          = new List<BuffInfo>();
 
             if (JSONObject.IsValid(data["buffer"]))
             {
-                wild_base.final_cd_time = (int)data["buffer"]["a1"].i;
-                wild_base.start_cd_time = (int)data["buffer"]["a2"].i;
-                wild_base.bstate = (int)data["buffer"]["a3"].i;
+                wild_base.final_cd_time = (int)data["buffer"]["a1"].longNumber;
+                wild_base.start_cd_time = (int)data["buffer"]["a2"].longNumber;
+                wild_base.bstate = (int)data["buffer"]["a3"].longNumber;
                 if(wild_base.final_cd_time == -1)
                 {
                     wild_base.bstate = 3;
@@ -996,13 +996,13 @@ public class MapModel
                 {
                     BuffInfo buff = new BuffInfo();
                     string buff_id = data["buffer"]["a0"].keys[i];
-                    buff.buff_id = int.Parse(buff_id);
-                    buff.buff_slot  = (int)data["buffer"]["a0"][buff_id].i;
-                    buff.buff_level = (int)data["buffer"]["a1"].i;
-                    buff.buff_owner_id = (int)data["buffer"]["a2"].i;
+                    buff.buff_type = int.Parse(buff_id);
+                    buff.buff_slot  = (int)data["buffer"]["a0"][buff_id].longNumber;
+                    buff.buff_level = (int)data["buffer"]["a1"].longNumber;
+                    buff.buff_owner_id = (int)data["buffer"]["a2"].longNumber;
                     wild_base.buffs.Add(buff);
                     
-                    wild_base.buff_state = (int)data["buffer"]["a0"][buff_id].i;
+                    wild_base.buff_state = (int)data["buffer"]["a0"][buff_id].longNumber;
                 }
             }
 
@@ -1019,14 +1019,14 @@ public class MapModel
         JSONObject data = GameData.GetMapJson();
         if (JSONObject.IsValid(data))
         {
-            for (int i = 0; i < data.Count;i++ )
+            for (int i = 0; i < data.list.Count;i++ )
             {
                 JSONObject area = data[i]["a0"];
                 List<Vector2> vectors = new List<Vector2>();
 
                 for (int j = 0; j < 4;j++ )
                 {
-                    vectors.Add(new Vector2((int)area[j].i, (int)area[j + 4].i));
+                    vectors.Add(new Vector2((int)area[j].longNumber, (int)area[j + 4].longNumber));
                 }
 
                 vectors.Sort(cmp);
@@ -1034,7 +1034,7 @@ public class MapModel
                 if (IsCoordInRect(vectors[0], vectors[3], coord)
                     && !IsCoordInRect(vectors[1], vectors[2], coord))
                 {
-                    return (int)data[i]["a1"].i;
+                    return (int)data[i]["a1"].longNumber;
                 }
             }
         }
@@ -1044,7 +1044,7 @@ public class MapModel
 
     static bool IsResourceTile(int tile_id)
     {
-        if (tile_id >= (int)CWT_RESOURCE.CWT_WATER && tile_id <= (int)CWT_RESOURCE.CWT_STONE)
+        if (tile_id >= (int)RESOURCE_ID.FUEL && tile_id <= (int)RESOURCE_ID.TITANNIUM)
         {
             return true;
         }

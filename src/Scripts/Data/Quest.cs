@@ -33,7 +33,7 @@ public class QuestModel
         questList.NewList();
 
         JSONObject questData = GameData.GetQuestList();
-        for (int i = 0; i < questData.len; i++)
+        for (int i = 0; i < questData.list.Count; i++)
         {
             Quest quest = new Quest();
 
@@ -41,36 +41,36 @@ public class QuestModel
             JSONObject questDetail = questData[key];
 
             quest.id = int.Parse(key);
-            int categoryType = (int)questDetail["a"]["a3"].i;
+            int categoryType = (int)questDetail["a"]["a3"].longNumber;
             quest.name = DocmData.GetQuestName(quest.id);
             quest.status = CalcStatus(quest.id);
-            quest.sort = (int)questDetail["a"]["a0"].i;
+            quest.sort = (int)questDetail["a"]["a0"].longNumber;
 
-            int rewardType = (int)questDetail["o"]["a0"].i;
-            int subType = (int)questDetail["o"]["a1"].i;
+            int rewardType = (int)questDetail["o"]["a0"].longNumber;
+            int subType = (int)questDetail["o"]["a1"].longNumber;
             quest.iconName = GetIconName(rewardType, subType);
 
-            if (quest.status == QuestConst.STATUS_ONGONING)
+            if (quest.status == (int)QUEST_STATUS.ONGOING)
             {
                 switch (categoryType)
                 {
-                    case QuestConst.CATEGORY_ECONOMIC:
+                    case (int)QUEST_CATEGORY.ECONOMY:
                         questList.economicList.Add(quest);
                         break;
 
-                    case QuestConst.CATEGORY_ARMY:
+                    case (int)QUEST_CATEGORY.ARMY:
                         questList.militaryList.Add(quest);
                         break;
 
-                    case QuestConst.CATEGORY_RESEARCH:
+                    case (int)QUEST_CATEGORY.RESEARCH:
                         questList.researchList.Add(quest);
                         break;
 
-                    case QuestConst.CATEGORY_ALLIANCE:
+                    case (int)QUEST_CATEGORY.ALLIANCE:
                         questList.allianceList.Add(quest);
                         break;
 
-                    case QuestConst.CATEGORY_BUILDING:
+                    case (int)QUEST_CATEGORY.BUILDING:
                         questList.buildingList.Add(quest);
                         break;
                     default:
@@ -78,11 +78,11 @@ public class QuestModel
                         break;
                 }
             }
-            else if (quest.status == QuestConst.STATUS_CLAIMED)
+            else if (quest.status == (int)QUEST_STATUS.CLAIMED)
             {
                 questList.finishedList.Add(quest);
             }
-            else if (quest.status == QuestConst.STATUS_AVAILABLE && IsClaimedPreQuest(quest.id))
+            else if (quest.status == (int)QUEST_STATUS.FINISHED && IsClaimedPreQuest(quest.id))
             {
                 questList.claimableList.Add(quest);
             }
@@ -237,21 +237,21 @@ public class QuestModel
         if (!IsAvailable(id))
         {
             // LOCKED
-            return QuestConst.STATUS_LOCKED;
+            return (int)QUEST_STATUS.UNAVAILABLE;
         }
         else if (IsClaimed(id))
         {
             // FINISHED
-            return QuestConst.STATUS_CLAIMED;
+            return (int)QUEST_STATUS.CLAIMED;
         }
         else if (IsFinish(id))
         {
             // CLAIMABLE
-            return QuestConst.STATUS_AVAILABLE;
+            return (int)QUEST_STATUS.FINISHED;
         }
 
         // ONGOING
-        return QuestConst.STATUS_ONGONING;
+        return (int)QUEST_STATUS.ONGOING;
     }
 
     public static bool IsFinish(int questId)
@@ -262,7 +262,7 @@ public class QuestModel
         {
             for (int i = 0; i < topQuestList.list.Count; i++)
             {
-                if ((int)topQuestList[i].i == questId)
+                if ((int)topQuestList[i].longNumber == questId)
                 {
                     return true;
                 }
@@ -278,7 +278,7 @@ public class QuestModel
     static bool IsAvailable(int id)
     {
         JSONObject questData = GameData.GetQuestById(id);
-        int pre = (int)questData["a"]["a1"].i;
+        int pre = (int)questData["a"]["a1"].longNumber;
 
         if (IsClaimed(pre) || IsFinish(pre))
         {
@@ -291,7 +291,7 @@ public class QuestModel
     static bool IsClaimedPreQuest(int questId)
     {
         JSONObject questData = GameData.GetQuestById(questId);
-        int pre = (int)questData["a"]["a1"].i;
+        int pre = (int)questData["a"]["a1"].longNumber;
 
         return IsClaimed(pre);
     }
@@ -311,7 +311,7 @@ public class QuestModel
             int temp;
             for (int i = 0; i < claimedList.list.Count; i++)
             {
-                temp = (int)claimedList[i].i;
+                temp = (int)claimedList[i].longNumber;
                 if (temp == questId)
                 {
                     return true;
@@ -348,22 +348,22 @@ public class QuestModel
         }
 
         questDetail.id = id;
-        int categoryType = (int)data["a"]["a3"].i;
+        int categoryType = (int)data["a"]["a3"].longNumber;
         JSONObject desc = GetQuestDesc(id);
         questDetail.shortDesc = desc["short_desc"].str;
-        questDetail.desc = desc["desc"].str;
-        questDetail.questName = desc["name"].str;
+        questDetail.content = desc["desc"].str;
+        questDetail.title = desc["name"].str;
         int.TryParse(desc["character"].str, out questDetail.characterId);
 
-        int rewardType = (int)data["o"]["a0"].i;
+        int rewardType = (int)data["o"]["a0"].longNumber;
         questDetail.rewardType = rewardType;
-        questDetail.rewardSubType = (int)data["o"]["a1"].i;
-        questDetail.rewardNum = (int)data["o"]["a2"].i;
+        questDetail.rewardSubType = (int)data["o"]["a1"].longNumber;
+        questDetail.rewardNum = (int)data["o"]["a2"].longNumber;
         questDetail.iconName = GetIconName(questDetail.rewardType, questDetail.rewardSubType);
 
         questDetail.status = CalcStatus(questDetail.id);
-        questDetail.target = (int)data["r"]["a0"].i;
-        questDetail.rewardList = DataUtil.ParseRewardList(data["r"]["a1"]);
+        questDetail.target = (int)data["r"]["a0"].longNumber;
+        questDetail.awards = DataUtil.ParseRewardList(data["r"]["a1"]);
 
         return questDetail;
     }
@@ -425,12 +425,12 @@ public class QuestModel
         User user = UserData.GetUserInfo();
         // 是否有足够的经验，所在等级是否为最高等级，是否有下一等级
         // exp not enough max level  has next level
-        if (user.exp >= GameData.GetMaxLevelExp())
+        if (user.Exp >= GameData.GetMaxLevelExp())
         {
-            return user.level < GameData.GetMaxLevel();
+            return user.Level < GameData.GetMaxLevel();
         }
 
-        if (user.exp >= user.levelExp)
+        if (user.Exp >= user.NextLevelExp)
         {
             return true;
         }
@@ -440,23 +440,23 @@ public class QuestModel
 
     public static List<Reward> GetLevelUpReward()
     {
-        int nextLevel = UserData.GetUserInfo().level + 1;
+        int nextLevel = UserData.GetUserInfo().Level + 1;
         int questId = 1000 + nextLevel - 2;
         QuestDetail quest = GetQuestDetailById(questId);
-        if (quest.rewardList == null)
+        if (quest.awards == null)
         {
             Debuger.LogError("quest not exist: " + questId);
             return null;
         }
 
-        return quest.rewardList;
+        return quest.awards;
     }
 
     public static MdNetParam PlayerLevelUp()
     {
         MdNetParam param = new MdNetParam(Const.s_x_request_url, "player_level_up", 0, false, false);
 
-        int nextLevel = UserData.GetUserInfo().level + 1;
+        int nextLevel = UserData.GetUserInfo().Level + 1;
         int questId = 1000 + nextLevel - 2;
         param.AddParam("key0", questId);
 
@@ -503,10 +503,10 @@ public class QuestModel
         long val = -1;
 
         TimeQuest timeQuest = GetTimeQuest(type);
-        if (timeQuest.todayIndex.doingList.Count > 0)
+        if (timeQuest.timeQuestData.doingList.Count > 0)
         {
             // running quest only has one.
-            TimeQuestBrief quest = timeQuest.todayIndex.doingList[0];
+            TimeQuestBrief quest = timeQuest.timeQuestData.doingList[0];
             val = quest.begTime + quest.costTime;
         }
 
@@ -519,11 +519,11 @@ public class QuestModel
         TimeQuest timeQuest = new TimeQuest();
         timeQuest.Init();
 
-        if (type == QuestConst.QUEST_TIME_DAILY)
+        if (type == (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_DAILY)
         {
             questJson = UserData.GetDailyQuestBrief();
         }
-        else if (type == QuestConst.QUEST_TIME_ALLIANCE)
+        else if (type == (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_ALLIANCE)
         {
             questJson = UserData.GetAllianceQuestBrief();
         }
@@ -534,7 +534,7 @@ public class QuestModel
 
         if (questJson != null && questJson.HasField("refresh_time"))
         {
-            timeQuest.refreshTime = questJson["refresh_time"].i;
+            timeQuest.remainTime = questJson["refresh_time"].longNumber;
             JSONObject list = questJson["quest_list"];
             if (JSONObject.IsValid(list))
             {
@@ -544,44 +544,44 @@ public class QuestModel
                     JSONObject brief = list[i];
 
                     quest.id = i;
-                    quest.costTime = (int)brief["cost_time"].i;
-                    quest.status = (int)brief["status"].i;
-                    quest.lv = (int)brief["lv"].i;
+                    quest.costTime = (int)brief["cost_time"].longNumber;
+                    quest.status = (int)brief["status"].longNumber;
+                    quest.lv = (int)brief["lv"].longNumber;
 
-                    if (type == QuestConst.QUEST_TIME_DAILY)
+                    if (type == (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_DAILY)
                     {
                         quest.name = DocmData.GetDailyQuestName(quest.lv);
                         quest.shortDesc = DocmData.GetDailyQuestShortDesc(quest.lv);
                     }
-                    else if (type == QuestConst.QUEST_TIME_ALLIANCE)
+                    else if (type == (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_ALLIANCE)
                     {
                         quest.name = DocmData.GetAllianceQuestName(quest.lv);
                         quest.shortDesc = DocmData.GetAllianceQuestShortDesc(quest.lv);
                     }
                     
                     quest.iconName = DataUtil.GetIconName(ICON_TYPE.QUEST_DEFAULT, quest.lv - 1);
-                    quest.begTime = brief["begin_time"].i;
+                    quest.begTime = brief["begin_time"].longNumber;
 
                     switch (quest.status)
                     {
                         case 0:
-                            timeQuest.todayIndex.rewardCollectableList.Add(quest);
+                            timeQuest.timeQuestData.rewardCollectableList.Add(quest);
                             break;
 
                         case 1:
-                            timeQuest.todayIndex.waitingList.Add(quest);
+                            timeQuest.timeQuestData.waitingList.Add(quest);
                             break;
 
                         case 2:
-                            timeQuest.todayIndex.doingList.Add(quest);
+                            timeQuest.timeQuestData.doingList.Add(quest);
                             break;
 
                         case 3:
-                            timeQuest.todayIndex.finishedList.Add(quest);
+                            timeQuest.timeQuestData.finishedList.Add(quest);
                             break;
 
                         case 4:
-                            timeQuest.todayIndex.expiredList.Add(quest);
+                            timeQuest.timeQuestData.expiredList.Add(quest);
                             break;
                     }
                 }
@@ -596,11 +596,11 @@ public class QuestModel
         JSONObject questJson = new JSONObject();
         TimeQuestDetail timeQuest = new TimeQuestDetail();
 
-        if (type == QuestConst.QUEST_TIME_DAILY)
+        if (type == (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_DAILY)
         {
             questJson = UserData.GetDailyQuestBrief();
         }
-        else if (type == QuestConst.QUEST_TIME_ALLIANCE)
+        else if (type == (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_ALLIANCE)
         {
             questJson = UserData.GetAllianceQuestBrief();
         }
@@ -610,25 +610,25 @@ public class QuestModel
             JSONObject detail = questJson["quest_list"][index];
 
             timeQuest.index = index;
-            timeQuest.costTime = (int)detail["cost_time"].i;
-            timeQuest.status = (int)detail["status"].i;
-            timeQuest.lv = (int)detail["lv"].i;
+            timeQuest.costTime = (int)detail["cost_time"].longNumber;
+            timeQuest.status = (int)detail["status"].longNumber;
+            timeQuest.lv = (int)detail["lv"].longNumber;
 
-            if (type == QuestConst.QUEST_TIME_DAILY)
+            if (type == (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_DAILY)
             {
                 timeQuest.name = DocmData.GetDailyQuestName(timeQuest.lv);
-                timeQuest.shortDese = DocmData.GetDailyQuestShortDesc(timeQuest.lv);
+                timeQuest.shortDesc = DocmData.GetDailyQuestShortDesc(timeQuest.lv);
                 timeQuest.desc = DocmData.GetDailyQuestDesc(timeQuest.lv);
             }
-            else if (type == QuestConst.QUEST_TIME_ALLIANCE)
+            else if (type == (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_ALLIANCE)
             {
                 timeQuest.name = DocmData.GetAllianceQuestName(timeQuest.lv);
-                timeQuest.shortDese = DocmData.GetAllianceQuestShortDesc(timeQuest.lv);
+                timeQuest.shortDesc = DocmData.GetAllianceQuestShortDesc(timeQuest.lv);
                 timeQuest.desc = DocmData.GetAllianceQuestDesc(timeQuest.lv);
             }
             
             timeQuest.iconName = DataUtil.GetIconName(ICON_TYPE.QUEST_DEFAULT, timeQuest.lv - 1);
-            timeQuest.begTime = detail["begin_time"].i;
+            timeQuest.begTime = detail["begin_time"].longNumber;
 
             timeQuest.rewardList = DataUtil.ParseRewardList(detail["reward"]);
         }
@@ -639,8 +639,8 @@ public class QuestModel
     public static int GetCanStartQuestCount()
     {
         int sum = 0;
-        TimeQuestList daily = GetTimeQuest(1).todayIndex;
-        TimeQuestList alliance = GetTimeQuest(2).todayIndex;
+        TimeQuestList daily = GetTimeQuest(1).timeQuestData;
+        TimeQuestList alliance = GetTimeQuest(2).timeQuestData;
         bool append = true;
 
         if (daily.doingList.Count > 0)

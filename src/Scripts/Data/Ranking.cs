@@ -34,7 +34,7 @@ public class RankModel
         JSONObject champion = UserData.GetChampionRank(rankClass);
         if (JSONObject.IsValid(champion) && champion.HasField("rank_list"))
         {
-            long updateTime = champion["compute_time"].i;
+            long updateTime = champion["compute_time"].longNumber;
             for (int i = 0; i < champion["rank_list"].list.Count; i++)
             {
                 RankBrief rb = new RankBrief();
@@ -57,10 +57,10 @@ public class RankModel
         JSONObject hall = UserData.GetRankByClass(rankClass);
         if (JSONObject.IsValid(hall) && hall.HasField("rank_list"))
         {
-            detail.updateTime = hall["compute_time"].i;
+            detail.updateTime = hall["compute_time"].longNumber;
             detail.self = ParseRank(hall["self_rank"]);
             detail.list = ParseRankList(hall["rank_list"]);
-            detail.size = (int)hall["total_num"].i;
+            detail.size = (int)hall["total_num"].longNumber;
 
             detail.rewardDesc = GetRankDescByType(rType)["desc"].str;
             detail.type = GetRankDescByType(rType)["name"].str;
@@ -90,14 +90,14 @@ public class RankModel
 
         if (JSONObject.IsValid(json))
         {
-            rank.type = (int)json["type"].i;
-            rank.rank = (int)json["rank"].i;
-            rank.value = (int)json["value"].i;
+            rank.type = (int)json["type"].longNumber;
+            rank.rank = (int)json["rank"].longNumber;
+            rank.value = (int)json["value"].longNumber;
 
             json = json["extra_info"];
             if (json.HasField("uid"))
             {
-                rank.playerId = (int)json["uid"].i;
+                rank.playerId = (int)json["uid"].longNumber;
             }
             if (json.HasField("uname"))
             {
@@ -106,10 +106,10 @@ public class RankModel
 
             if (json.HasField("ulevel"))
             {
-                rank.playerLevel = (int)json["ulevel"].i;
+                rank.playerLevel = (int)json["ulevel"].longNumber;
             }
 
-            rank.allianceId = (int)json["aid"].i;
+            rank.allianceId = (int)json["aid"].longNumber;
             rank.alliancelName = json["alname"].str;
         }
 
@@ -190,15 +190,15 @@ public class RankModel
             for (int i = 0; i < ranks.list.Count; ++i)
             {
                 JSONObject rank = ranks.list[i]["extra_info"];
-                if ((int)rank["uid"].i == playerId)
+                if ((int)rank["uid"].longNumber == playerId)
                 {
-                    info.uid = (int)rank["uid"].i;
+                    info.uid = (int)rank["uid"].longNumber;
                     info.uname = rank["uname"].str;
-                    info.ulevel = (int)rank["ulevel"].i;
+                    info.ulevel = (int)rank["ulevel"].longNumber;
                     info.alname = rank["alname"].str;
-                    info.alposition = (int)rank["alposition"].i;
-                    info.uforce = (int)rank["force"].i;
-                    info.aid = (int)rank["aid"].i;
+                    info.alposition = (int)rank["alposition"].longNumber;
+                    info.uforce = (int)rank["force"].longNumber;
+                    info.aid = (int)rank["aid"].longNumber;
                     break;
                 }
             }

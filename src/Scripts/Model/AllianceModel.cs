@@ -44,11 +44,11 @@ public class AllianceModel
         if (JSONObject.IsValid(obj) && JSONObject.IsValid(giftPoint))
         {
             //alliance id
-            data.allianceId = (int)obj["base"][0].n;
+            data.allianceId = (int)obj["base"][0].number;
             //alliance name 
             data.allianceName = obj["base"][1].str;
             //member number
-            data.member = (int)obj["base"][2].n;
+            data.member = (int)obj["base"][2].number;
             //current rank
             data.rank = obj["base"][3].str;
             //brief
@@ -56,55 +56,55 @@ public class AllianceModel
             //notice
             data.notice = DataUtil.ReFormatString(obj["base"][5].str);
             //gift point
-            data.contribution = (int)obj["base"][6].n;
+            data.contribution = (int)obj["base"][6].number;
             //force
-            data.force = (int)obj["base"][7].n;
+            data.force = (int)obj["base"][7].number;
             //policy
-            data.policy = (obj["base"][8].n == 0);
+            data.policy = (obj["base"][8].number == 0);
             //gift level
-            data.giftLevel = (int)obj["base"][9].n;
+            data.giftLevel = (int)obj["base"][9].number;
             //join request number
-            data.joinRequestNumber = (int)obj["al_join_req_num"].n;
+            data.joinRequestNumber = (int)obj["al_join_req_num"].number;
             //can help action number
-            data.canHelpActionNumber = (int)obj["can_help_action_num"].n;
+            data.canHelpActionNumber = (int)obj["can_help_action_num"].number;
             //message number
-            data.messageNumber = (int)obj["wall_msg_num"].n;
-            long gift = obj["base"][11].n;
+            data.messageNumber = (int)obj["wall_msg_num"].number;
+            long gift = (long)obj["base"][11].number;
             data.levelUpInfo.isUp = true;
-            data.levelUpInfo.levelUpCost = giftPoint.Count;
-            for (int i = 0, imax = giftPoint.Count; i < imax; ++i)
+            data.levelUpInfo.levelUpCost = giftPoint.list.Count;
+            for (int i = 0, imax = giftPoint.list.Count; i < imax; ++i)
             {
-                if (gift < giftPoint[i].n)
+                if (gift < giftPoint[i].number)
                 {
                     data.levelUpInfo.levelUpCost = i;
-                    data.levelUpInfo.levelUpNeedContribution = giftPoint[i].n;
+                    data.levelUpInfo.levelUpNeedContribution = giftPoint[i].number;
                     data.levelUpInfo.levelUpCurrentContribution = gift;
                     if (i > 0)
                     {
-                        data.levelUpInfo.levelUpCurrentContribution -= giftPoint[i - 1].n;
-                        data.levelUpInfo.levelUpNeedContribution -= giftPoint[i - 1].n;
+                        data.levelUpInfo.levelUpCurrentContribution -= giftPoint[i - 1].number;
+                        data.levelUpInfo.levelUpNeedContribution -= giftPoint[i - 1].number;
                     }
                     data.levelUpInfo.isUp = false;
                     break;
                 }
             }
-            data.giftCanOpenNumber = (int)obj["al_gift_can_open_num"].n;
+            data.giftCanOpenNumber = (int)obj["al_gift_can_open_num"].number;
             JSONObject giftObj = obj["al_gift_list"];
-            for (int i = 0; i < giftObj.Count; i++)
+            for (int i = 0; i < giftObj.list.Count; i++)
             {
                 JSONObject gift1 = giftObj[i];
                 var giftItem = new AllianceGift();
                 //gift id
-                giftItem.id = gift1[0].n;
+                giftItem.id = gift1[0].number;
                 //gift config id
-                giftItem.configId = (int)gift1[1].n;
+                giftItem.configId = (int)gift1[1].number;
                 //expired time
-                giftItem.expiredTime = gift1[2].n;
+                giftItem.expiredTime = gift1[2].number;
                 giftItem.isExpired = giftItem.expiredTime <= TimerManager.GameTime();
                 //if can open
-                giftItem.isCanOpen = gift1[3].n == 1;
+                giftItem.isCanOpen = gift1[3].number == 1;
                 //user id
-                giftItem.userId = (int)gift1[4].n;
+                giftItem.userId = (int)gift1[4].number;
                 //reward
                 var reward = DataUtil.ParseRewardList(gift1[5]);
                 reward.Add(new Reward());
@@ -131,17 +131,17 @@ public class AllianceModel
         JSONObject obj = UserData.GetAllianceWallMsgList();
         if (JSONObject.IsValid(obj))
         {
-            for (int i = 0, imax = obj.Count; i < imax; ++i)
+            for (int i = 0, imax = obj.list.Count; i < imax; ++i)
             {
                 JSONObject data = obj[i];
                 var item = new AllianceWallMsg();
-                item.id = data[0].n;
+                item.id = data[0].number;
                 //user id
-                item.authorId = data[1].n;
+                item.authorId = data[1].number;
                 //force
-                item.force = (int)data[3].n;
+                item.force = (int)data[3].number;
                 //level
-                item.level = (int)data[4].n;
+                item.level = (int)data[4].number;
                 //name
                 item.name = data[5].str;
                 //message
@@ -162,11 +162,11 @@ public class AllianceModel
         if (JSONObject.IsValid(obj) && obj.HasField("can_help_action_list"))
         {
             JSONObject helpListJson = obj["can_help_action_list"];
-            for (int i = 0, imax = helpListJson.Count; i < imax; ++i)
+            for (int i = 0, imax = helpListJson.list.Count; i < imax; ++i)
             {
-                long actionId = helpListJson[i].n;
+                long actionId = (long)helpListJson[i].number;
                 var action = ActionModel.GetActionDetail(actionId);
-                if (action.state != ActionDetail.ACTION_STATE_END)
+                if (action.status != ActionDetail.ACTION_STATE_END)
                 {
                     result.Add(action);
                 }
@@ -197,7 +197,7 @@ public class AllianceModel
         if (JSONObject.IsValid(obj))
         {
             obj = obj["list"];
-            for (int i = 0, imax = obj.Count; i < imax; ++i)
+            for (int i = 0, imax = obj.list.Count; i < imax; ++i)
             {
                 var item = ParseAllianceBrief(obj[i]);
                 result.Add(item);
@@ -216,9 +216,9 @@ public class AllianceModel
         if (JSONObject.IsValid(obj))
         {
             obj = obj["list"];
-            for (int i = 0, imax = obj.Count; i < imax; ++i)
+            for (int i = 0, imax = obj.list.Count; i < imax; ++i)
             {
-                if (obj[i]["aid"].n == allianceId)
+                if (obj[i]["aid"].number == allianceId)
                 {
                     result = ParseAllianceBrief(obj[i]);
                 }
@@ -237,7 +237,7 @@ public class AllianceModel
         if (JSONObject.IsValid(obj))
         {
             obj = obj["list"];
-            for (int i = 0, imax = obj.Count; i < imax; ++i)
+            for (int i = 0, imax = obj.list.Count; i < imax; ++i)
             {
                 var item = ParseAllianceBrief(obj[i]);
                 item.rank = (curPage - 1) * Const.LIST_MAX_COUNT + i + 1;
@@ -256,7 +256,7 @@ public class AllianceModel
         JSONObject searchList = UserData.GetAllianceSearchList();
         if (JSONObject.IsValid(searchList))
         {
-            totalPage = (int)searchList["total_page_num"].n;
+            totalPage = (int)searchList["total_page_num"].number;
         }
         return totalPage;
     }
@@ -271,9 +271,9 @@ public class AllianceModel
         if (JSONObject.IsValid(searchList))
         {
             searchList = searchList["list"];
-            for (int i = 0, imax = searchList.Count; i < imax; ++i)
+            for (int i = 0, imax = searchList.list.Count; i < imax; ++i)
             {
-                if (searchList[i]["aid"].n == allianceId)
+                if (searchList[i]["aid"].number == allianceId)
                 {
                     result = ParseAllianceBrief(searchList[i]);
                 }
@@ -301,7 +301,7 @@ public class AllianceModel
     /// </summary>
     public static int GetFirstJoinFreeGems()
     {
-        return GameData.GetBasicFactor((int)BasicFactor.ALLIANCE_FIRST_JOIN_GEM);
+        return GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.FIRST_JOIN_ALLIACNCE_GEM);
     }
     #endregion
 
@@ -316,10 +316,10 @@ public class AllianceModel
         JSONObject memberList = UserData.GetAllianceMemberList();
         if (JSONObject.IsValid(memberList))
         {
-            for (int i = 0; i < memberList.Count; ++i)
+            for (int i = 0; i < memberList.list.Count; ++i)
             {
                 JSONObject memberJson = memberList[i];
-                if ((int)memberJson["uid"].n == memberId)
+                if ((int)memberJson["uid"].number == memberId)
                 {
                     result = ParseAllianceMemberDetail(memberJson);
                     break;
@@ -338,7 +338,7 @@ public class AllianceModel
         JSONObject memberList = UserData.GetAllianceMemberList();
         if (JSONObject.IsValid(memberList))
         {
-            for (int i = 0, imax = memberList.Count; i < imax; ++i)
+            for (int i = 0, imax = memberList.list.Count; i < imax; ++i)
             {
                 JSONObject memberJson = memberList[i];
                 string username = memberJson["uname"].str;
@@ -413,7 +413,7 @@ public class AllianceModel
         JSONObject memberList = UserData.GetAllianceMemberList();
         if (JSONObject.IsValid(memberList))
         {
-            for (int i = 0, imax = memberList.Count; i < imax; ++i)
+            for (int i = 0, imax = memberList.list.Count; i < imax; ++i)
             {
                 JSONObject memberJson = memberList[i];
                 string username = memberJson["uname"].str;
@@ -436,7 +436,7 @@ public class AllianceModel
         if (JSONObject.IsValid(applyList))
         {
             int listBegin = (curPage - 1) * Const.LIST_MAX_COUNT;
-            int listCount = applyList.Count;
+            int listCount = applyList.list.Count;
             int endIndex = UnityEngine.Mathf.Min(listCount, listBegin + Const.LIST_MAX_COUNT);
             for (int i = listBegin; i < endIndex; ++i)
             {
@@ -457,7 +457,7 @@ public class AllianceModel
         JSONObject applyList = UserData.GetAllianceApplyList();
         if (JSONObject.IsValid(applyList))
         {
-            pageNumber = (applyList.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
+            pageNumber = (applyList.list.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
             if (pageNumber == 0)
             {
                 pageNumber = 1;
@@ -471,7 +471,7 @@ public class AllianceModel
     /// </summary>
     public static bool CanManageAlliance()
     {
-        int cfy = UserData.GetUserInfo().cfy;
+        int cfy = UserData.GetUserInfo().AlliancePosition;
         return cfy == (int)ALLIANCE_POSITION.PRESIDENT || cfy == (int)ALLIANCE_POSITION.CHANCELLOR;
     }
 
@@ -480,7 +480,7 @@ public class AllianceModel
     /// </summary>
     public static bool IsAllianceChampions()
     {
-        int cfy = UserData.GetUserInfo().cfy;
+        int cfy = UserData.GetUserInfo().AlliancePosition;
         return cfy == (int)ALLIANCE_POSITION.PRESIDENT;
     }
     #endregion
@@ -496,7 +496,7 @@ public class AllianceModel
         JSONObject report = UserData.GetAllianceReportList();
         if (JSONObject.IsValid(report))
         {
-            totalPage = (int)report["total_page_num"].n;
+            totalPage = (int)report["total_page_num"].number;
         }
         return totalPage;
     }
@@ -511,14 +511,14 @@ public class AllianceModel
         if (JSONObject.IsValid(reportListJson))
         {
             reportListJson = reportListJson["list"];
-            for (int i = 0, imax = reportListJson.Count; i < imax; ++i)
+            for (int i = 0, imax = reportListJson.list.Count; i < imax; ++i)
             {
                 JSONObject reportJson = reportListJson[i];
-                int reportType = (int)reportJson["base"][2].n;
-                if (reportType == (int)ATTACK_TYPE.Conquer ||
-                    reportType == (int)ATTACK_TYPE.Attack ||
-                    reportType == (int)ATTACK_TYPE.Scout ||
-                    reportType == (int)ATTACK_TYPE.Troop)
+                int reportType = (int)reportJson["base"][2].number;
+                if (reportType == (int)REPORT_TYPE.KICK ||
+                    reportType == (int)REPORT_TYPE.ROB ||
+                    reportType == (int)REPORT_TYPE.SCOUT ||
+                    reportType == (int)REPORT_TYPE.SLAUGHTER)
                 {
                     var item = new ReportDetail();
                     ReportModel.ParseReportDetail(reportListJson[i], ref item);
@@ -539,10 +539,10 @@ public class AllianceModel
         if (JSONObject.IsValid(reportListJson))
         {
             reportListJson = reportListJson["list"];
-            for (int i = 0, imax = reportListJson.Count; i < imax; ++i)
+            for (int i = 0, imax = reportListJson.list.Count; i < imax; ++i)
             {
                 JSONObject reportJson = reportListJson[i];
-                long id = reportJson["base"][0].n;
+                long id = (long)reportJson["base"][0].number;
                 if (id == reportId)
                 {
                     bool res = ReportModel.ParseReportDetail(reportJson, ref result);
@@ -564,16 +564,16 @@ public class AllianceModel
         var result = new AllianceBrief();
         if (JSONObject.IsValid(allianceJson))
         {
-            result.allianceId = (int)allianceJson["aid"].n;
+            result.allianceId = (int)allianceJson["aid"].number;
             result.allianceName = allianceJson["alname"].str;
-            result.presidentId = (int)allianceJson["oid"].n;
+            result.presidentId = (int)allianceJson["oid"].number;
             result.presidentName = allianceJson["oname"].str;
-            result.memberNum = (int)allianceJson["member"].n;
-            result.policy = (int)allianceJson["policy"].n == 0;
-            result.totalForce = allianceJson["force"].n;
+            result.memberNum = (int)allianceJson["member"].number;
+            result.policy = (int)allianceJson["policy"].number == 0;
+            result.totalForce = allianceJson["force"].number;
             result.desc = DataUtil.ReFormatString(allianceJson["desc"].str);
-            result.lang = (int)allianceJson["lang"].n;
-            result.giftLevel = GetGiftLevelByPoint(allianceJson["gift_point"].n);
+            result.lang = (int)allianceJson["lang"].number;
+            result.giftLevel = GetGiftLevelByPoint((long)allianceJson["gift_point"].number);
         }
         return result;
     }
@@ -583,14 +583,14 @@ public class AllianceModel
         JSONObject gift = GameData.GetAllianceGiftPoint();
         if (JSONObject.IsValid(gift))
         {
-            for (int i = 0, imax = gift.Count; i < imax; ++i)
+            for (int i = 0, imax = gift.list.Count; i < imax; ++i)
             {
-                if (giftPoint < gift[i].n)
+                if (giftPoint < gift[i].number)
                 {
                     return i;
                 }
             }
-            return gift.Count;
+            return gift.list.Count;
         }
         return 1;
     }
@@ -603,20 +603,20 @@ public class AllianceModel
         var result = new AllianceMemberDetail();
         if (JSONObject.IsValid(userJson))
         {
-            result.memberId = (int)userJson["uid"].n;
-            result.allianceId = (int)userJson["aid"].n;
+            result.memberId = (int)userJson["uid"].number;
+            result.allianceId = (int)userJson["aid"].number;
             result.name = userJson["uname"].str;
             result.allianceName = userJson["alname"].str;
-            result.position = (int)userJson["alpos"].n;
-            result.lastTime = userJson["utime"].n;
-            result.level = (int)userJson["level"].n;
-            result.contribution = (int)userJson["contribution"].n;
-            result.force = userJson["force"].n;
-            result.cityNumber = (int)userJson["city_num"].n;
-            result.reinforcePoint = userJson["reinforce_point"].n;
-            result.cityPoints = userJson["res_point"].n;
-            result.resource = userJson["res"].n;
-            result.reinforcements = userJson["reinforce"].n;
+            result.position = (int)userJson["alpos"].number;
+            result.lastTime = userJson["utime"].number;
+            result.level = (int)userJson["level"].number;
+            result.contribution = (int)userJson["contribution"].number;
+            result.force = userJson["force"].number;
+            result.cityNumber = (int)userJson["city_num"].number;
+            result.reinforcePoint = userJson["reinforce_point"].number;
+            result.cityPoints = userJson["res_point"].number;
+            result.resource = userJson["res"].number;
+            result.reinforcements = userJson["reinforce"].number;
             if (result.contribution >= 30000)
             {
                 result.reinforcementsLevel = 5;
@@ -861,7 +861,7 @@ public class AllianceModel
         {
             request.AddParam("key1", param);
         }
-        request.pageNumber = page;
+        request.src_pagekey = page;
         return request;
     }
 
@@ -881,7 +881,7 @@ public class AllianceModel
     {
         var param = new MdNetParam(Const.s_x_request_url, "al_report_get", 0);
         param.AddParam("key0", repType);
-        param.pageNumber = page;
+        param.src_pagekey = page;
         return param;
     }
 

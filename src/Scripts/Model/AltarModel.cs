@@ -15,7 +15,7 @@ public class AltarModel
         JSONObject diedList = UserData.GetTroopDiedList();
         if (JSONObject.IsValid(diedList))
         {
-            return diedList.Count > 0;
+            return diedList.list.Count > 0;
         }
         return false;
     }
@@ -30,39 +30,39 @@ public class AltarModel
         JSONObject diedListJson = UserData.GetTroopDiedList();
         if (JSONObject.IsValid(diedListJson) && JSONObject.IsValid(troopConfigJson))
         {
-            for (int i = 0, imax = diedListJson.Count; i < imax; ++i)
+            for (int i = 0, imax = diedListJson.list.Count; i < imax; ++i)
             {
                 JSONObject diedJson = diedListJson[i];
                 var item = new TroopDiedBrief();
-                item.id = diedJson["id"].n; //died id
-                item.cidx = (int)diedJson["cidx"].n;    //city idx
-                item.joinTime = diedJson["jointime"].n; //join time
-                item.deadTime = diedJson["deadtime"].n; //died time
-                int pos = (int)diedJson["pos"].n;   //died pos
+                item.id = (long)diedJson["id"].number; //died id
+                item.cidx = (int)diedJson["cidx"].number;    //city idx
+                item.joinTime = (long)diedJson["jointime"].number; //join time
+                item.deadTime = (long)diedJson["deadtime"].number; //died time
+                int pos = (int)diedJson["pos"].number;   //died pos
                 item.pos = DataUtil.IdToCoord(pos);
-                item.resurgenceType = DocmData.GetTroopDiedTypeDesc((int)diedJson["type"].n);
+                item.resurgenceType = DocmData.GetTroopDiedTypeDesc((int)diedJson["type"].number);
                 if (item.cidx == Const.BASE_CAMP)
                 {
                     item.iconName = DataUtil.GetIconName(ICON_TYPE.BASE_ICON, (int)BUILDING_ID.ALTAR);
                 }
                 else
                 {
-                    item.iconName = DataUtil.GetIconName(ICON_TYPE.BASE_ICON, (int)BUILDING_ID.ARSENAL);
+                    item.iconName = DataUtil.GetIconName(ICON_TYPE.BASE_ICON, (int)BUILDING_ID.FACTORY);
                 }
                 item.totalForce = 0;
                 int rebuildTime = 0;
                 JSONObject troopJson = diedJson["troop"];
-                for (int j = 0, jmax = troopJson.Count; j < jmax; ++j)
+                for (int j = 0, jmax = troopJson.list.Count; j < jmax; ++j)
                 {
                     JSONObject troopIsJson = troopJson[j];
-                    int troopLender = (int)troopIsJson.n;
+                    int troopLender = (int)troopIsJson.number;
                     if (troopLender > 0)
                     {
-                        item.totalForce += troopLender * (int)troopConfigJson[j]["a"]["a4"].n;
+                        item.totalForce += troopLender * (int)troopConfigJson[j]["a"]["a4"].number;
                         rebuildTime += GetRealTrainTime(j, troopLender);
                     }
                 }
-                item.rebuildCost = Mathf.CeilToInt(DataUtil.TimeToGem(rebuildTime) * (1 - (float)DataUtil.GetBuildFactor((int)TALENT_ID.SOLDIERS_REINCARNATION) * 0.0001f));
+                item.rebuildCost = Mathf.CeilToInt(DataUtil.TimeToGem(rebuildTime) * (1 - (float)DataUtil.GetBuildFactor((int)BUILD_FACTOR.DECREASE_REVIVE_GEM) * 0.0001f));
                 result.Add(item);
             }
         }
@@ -105,9 +105,9 @@ public class AltarModel
         if (JSONObject.IsValid(diedListJson) && JSONObject.IsValid(troopConfigJson))
         {
             JSONObject died = null;
-            for (int i = 0, imax = diedListJson.Count; i < imax; ++i)
+            for (int i = 0, imax = diedListJson.list.Count; i < imax; ++i)
             {
-                if (diedListJson[i]["id"].n == id)
+                if (diedListJson[i]["id"].number == id)
                 {
                     died = diedListJson[i];
                     break;
@@ -118,35 +118,35 @@ public class AltarModel
                 Debuger.LogError("died id not exist! :" + id);
                 return result;
             }
-            result.diedId = died["id"].n;
-            result.castleIdx = (int)died["cidx"].n;
-            result.joinTime = died["jointime"].n;
-            result.diedTime = died["deadtime"].n;
-            int pos = (int)died["pos"].n;
+            result.diedId = (long)died["id"].number;
+            result.castleIdx = (int)died["cidx"].number;
+            result.joinTime = (long)died["jointime"].number;
+            result.diedTime = (long)died["deadtime"].number;
+            int pos = (int)died["pos"].number;
             result.pos = DataUtil.IdToCoord(pos);
-            result.typeDesc = DocmData.GetTroopDiedTypeDesc((int)died["type"].n);
+            result.typeDesc = DocmData.GetTroopDiedTypeDesc((int)died["type"].number);
             result.totalForce = 0;
             result.troopNumber = 0;
             int rebuildTime = 0;
             JSONObject troopJson = died["troop"];
-            for (int j = 0, jmax = troopJson.Count; j < jmax; ++j)
+            for (int j = 0, jmax = troopJson.list.Count; j < jmax; ++j)
             {
                 JSONObject troopIsJson = troopJson[j];
-                int troopLender = (int)troopIsJson.n;
+                int troopLender = (int)troopIsJson.number;
                 if (troopLender > 0)
                 {
-                    result.totalForce += troopLender * (int)troopConfigJson[j]["a"]["a4"].n;
+                    result.totalForce += troopLender * (int)troopConfigJson[j]["a"]["a4"].number;
                     result.troopNumber += troopLender;
                     rebuildTime += GetRealTrainTime(j, troopLender);
                     var troopIs = new TroopBrief();
                     JSONObject troopConfig = troopConfigJson[j]["a"];
-                    troopIs.id = (int)troopConfig["a0"].n;
-                    troopIs.iconName = DataUtil.GetIconName(ICON_TYPE.TROOP, troopIs.id);
-                    troopIs.skillType = (int)troopConfig["a11"].n;
-                    troopIs.troopType = (int)troopConfig["a12"].n;
-                    troopIs.troopTier = (int)troopConfig["a1"].n;
-                    troopIs.troopNumber = troopLender;
-                    JSONObject docm = DocmData.GetTroopDesc(troopIs.id);
+                    troopIs.troopId = (int)troopConfig["a0"].number;
+                    troopIs.icon = DataUtil.GetIconName(ICON_TYPE.TROOP, troopIs.troopId);
+                    troopIs.grade = (int)troopConfig["a11"].number;
+                    troopIs.troopType = (int)troopConfig["a12"].number;
+                    troopIs.troopTier = (int)troopConfig["a1"].number;
+                    troopIs.num = troopLender;
+                    JSONObject docm = DocmData.GetTroopDesc(troopIs.troopId);
                     if (JSONObject.IsValid(docm))
                     {
                         troopIs.troopName = docm["name"].str;
@@ -155,7 +155,7 @@ public class AltarModel
                     result.troopList.Add(troopIs);
                 }
             }
-            result.recuitCostGems = Mathf.CeilToInt(DataUtil.TimeToGem(rebuildTime) * (1 - (float)DataUtil.GetBuildFactor((int)TALENT_ID.SOLDIERS_REINCARNATION) * 0.0001f));
+            result.recuitCostGems = Mathf.CeilToInt(DataUtil.TimeToGem(rebuildTime) * (1 - (float)DataUtil.GetBuildFactor((int)BUILD_FACTOR.DECREASE_REVIVE_GEM) * 0.0001f));
         }
         return result;
     }

@@ -8,7 +8,7 @@ public class MdNetParam : NetParam {
         Init(_host, _file, cmd, flash, iscache);
     }
     private bool needEncrypt = true;
-    private int src_pagekey = 0;
+    public int src_pagekey = 0;
     private string http_encrypt_prefix = "request";
     private static StringBuilder baseUrlBuilder = new StringBuilder(Const.ERROR_LENGTH);
     private static StringBuilder finalUrlBuilder = new StringBuilder(Const.ERROR_LENGTH);

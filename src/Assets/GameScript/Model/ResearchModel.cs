@@ -20,7 +20,7 @@ public class ResearchModel
 		if (!JSONObject.IsValid (domResearchList)) {
 			return 0;
 		}
-		return (int)domResearchList [id] ["a"] ["a2"].n;
+		return (int)domResearchList [id] ["a"] ["a2"].number;
 	}
 	
 	public static ResearchBrief GetResearchBrief (int researchId)
@@ -38,20 +38,20 @@ public class ResearchModel
 		
 		JSONObject researchDesc = researchDescList [researchId];	
 		
-		brief.researchID = researchId;
-		brief.researchName = researchDesc ["name"].str;
+		brief.researchId = researchId;
+		brief.name = researchDesc ["name"].str;
 		if (!Const.isRelease) {			
-			brief.researchName = brief.researchID+"-"+brief.researchName;	
+			brief.name = brief.researchId+"-"+brief.name;	
 		}
-		brief.researchLevel = UserData.GetResearchLevel (researchId);
+		brief.level = UserData.GetResearchLevel (researchId);
 		
-		brief.researchShortDesc = researchDesc ["short_desc"].str;
-		brief.logicOrder = (int)research ["a"] ["a1"].n;
-		brief.researchType = (int)research ["a"] ["a2"].n;
-		brief.researchIconName = DataUtil.GetIconName (ICON_TYPE.RESEARCH, researchId);
+		brief.desc = researchDesc ["short_desc"].str;
+		brief.logicOrder = (int)research ["a"] ["a1"].number;
+		brief.categoryId = (int)research ["a"] ["a2"].number;
+		brief.iconUrl = DataUtil.GetIconName (ICON_TYPE.RESEARCH, researchId);
 		
-		int status = DataUtil.ParseRequireList (research ["r"] , brief.researchLevel).status;		
-		brief.canResearch = (status != Const.NOT_READY);				
+		int status = DataUtil.ParseRequireList (research ["r"] , brief.level).checkResult;		
+		brief.canResearch = (status != (int)REQUIREMENT_STATUS.LACK_PRECONDITION);				
 				
 		return brief;
 	}
@@ -64,9 +64,9 @@ public class ResearchModel
 		if (!JSONObject.IsValid (researchList)) {
 			return list;
 		}
-		for (int researchId = 0; researchId < researchList.Count; researchId++) {
-			if (researchType == researchList [researchId] ["a"] ["a2"].n &&
-				researchList [researchId] ["a"] ["a3"].n == 1) {
+		for (int researchId = 0; researchId < researchList.list.Count; researchId++) {
+			if (researchType == researchList [researchId] ["a"] ["a2"].number &&
+				researchList [researchId] ["a"] ["a3"].number == 1) {
 				list.Add (GetResearchBrief (researchId));
 			}
 		}
@@ -81,7 +81,7 @@ public class ResearchModel
 	
 	public static bool HasCanResearch ()
 	{
-		List<int> researchLevelList = UserData.GetUserInfo ().researchLevelList;
+		List<int> researchLevelList = UserData.GetUserInfo ().Research;
 		JSONObject researchList = GameData.GetResearchList ();
 		
 		if (!JSONObject.IsValid (researchList)) {
@@ -90,11 +90,11 @@ public class ResearchModel
 		
 		for (int id = 0; id < researchLevelList.Count; id++) {
 			JSONObject research = researchList [id];
-			if (research ["a"] ["a3"].n == 0) {
+			if (research ["a"] ["a3"].number == 0) {
 				continue;
 			}
-			int status = DataUtil.ParseRequireList (research ["r"], researchLevelList [id]).status;					
-			if (status != Const.NOT_READY) {
+			int status = DataUtil.ParseRequireList (research ["r"], researchLevelList [id]).checkResult;					
+			if (status != (int)REQUIREMENT_STATUS.LACK_PRECONDITION) {
 				return true;
 			}
 		}
@@ -107,7 +107,7 @@ public class ResearchModel
 		
 		int k = 0;
 		for (k = 0; k < list.Count; k++) {
-			if (list [k].researchID == id) {
+			if (list [k].researchId == id) {
 				break;
 			}
 		}		
@@ -136,35 +136,35 @@ public class ResearchModel
 						
 		ResearchBrief brief = GetResearchBrief (researchId);
 		
-		researchDetail.researchID = brief.researchID;
-		researchDetail.researchType = brief.researchType;
-		researchDetail.researchName = brief.researchName;
+		researchDetail.researchId = brief.researchId;
+		researchDetail.categoryId = brief.categoryId;
+		researchDetail.name = brief.name;
 		
-		researchDetail.researchDesc = researchDesc ["desc"].str;
-		researchDetail.currentLevel = brief.researchLevel;
-		researchDetail.finalLevel = GameData.GetBasicFactor (21);
+		researchDetail.desc = researchDesc ["desc"].str;
+		researchDetail.level = brief.level;
+		researchDetail.maxLevel = GameData.GetBasicFactor (21);
 
 		int nextLevel;
 		
-		if (researchDetail.currentLevel == researchDetail.finalLevel) {
-			nextLevel = researchDetail.finalLevel;
+		if (researchDetail.level == researchDetail.maxLevel) {
+			nextLevel = researchDetail.maxLevel;
 		} else {
-			nextLevel = researchDetail.currentLevel + 1;
+			nextLevel = researchDetail.level + 1;
 		}
 		
 		researchDetail.nextLevel = nextLevel;
 		
 		researchDetail.nextLevelDesc = researchDesc ["level_desc"] [researchDetail.nextLevel - 1].str;
 		
-		researchDetail.duration = CalcBounsedTime ((int)research ["r"] ["r0"] [researchDetail.nextLevel - 1] ["a0"].n);
+		researchDetail.buildTime = CalcBounsedTime ((int)research ["r"] ["r0"] [researchDetail.nextLevel - 1] ["a0"].number);
 		
-		researchDetail.iconName = brief.researchIconName;		
+		researchDetail.iconUrl = brief.iconUrl;		
 		
 		researchDetail.status = ActionDetail.STATUS_IDEL;
 		
-		CheckRequirement req = DataUtil.ParseRequireList (research ["r"], researchDetail.currentLevel);
+		CheckRequirement req = DataUtil.ParseRequireList (research ["r"], researchDetail.level);
 		
-		researchDetail.resourceType = req.resourceType;
+		researchDetail.require = req.Requirements;
 		
 		//check if the researching action exists
 		List<ActionDetail> actionDetailList = ActionModel.GetActionDetailList (ACTION_MAIN.SCIENCE, 0, Const.CURRENT_BASE);
@@ -176,7 +176,7 @@ public class ResearchModel
 			
 			researchDetail.finishTime = action.finishTime;
 			
-			if (((ActionParamResearch)action.actionParam).researchId == researchDetail.researchID) {
+			if (((ActionParamResearch)action.actionParam).researchId == researchDetail.researchId) {
 				researchDetail.instantCost = 1;				//instant button show finishing 
 				researchDetail.status = action.status;						
 				bFind = true;				
@@ -185,21 +185,21 @@ public class ResearchModel
 		
 		//if not, set status according to the requriements		
 		if (!bFind) {
-			switch (req.status) {
-			case Const.NOT_READY:
+			switch (req.checkResult) {
+			case (int)REQUIREMENT_STATUS.LACK_PRECONDITION:
 				researchDetail.instantCost = 7;			//instant buttion hide
 				break;		
-			case Const.READY_FOR_GEMS:
+			case (int)REQUIREMENT_STATUS.LACK_ITEM:
 				researchDetail.instantCost = 6;
 				break;
-			case Const.READY_FOR_ALL:
-				int acceleratedTime = researchDetail.duration - GameData.GetFreeInstantTime ();
+			case (int)REQUIREMENT_STATUS.LACK_RESOURCE:
+				int acceleratedTime = researchDetail.buildTime - GameData.GetFreeInstantTime ();
 			
 				if (acceleratedTime <= 0) {
 					acceleratedTime = 1;	//research always should cost time, as rule
 				}
 
-				researchDetail.instantGem = DataUtil.TimeToGem (acceleratedTime) + DataUtil.ResourceToGem (researchDetail.resourceType);
+				researchDetail.instantGem = DataUtil.TimeToGem (acceleratedTime) + DataUtil.ResourceToGem (researchDetail.require);
 				if (actionDetailList.Count > 0) {	//Can start research
 
 					ActionDetail action = actionDetailList [0];
@@ -209,8 +209,8 @@ public class ResearchModel
 					researchDetail.instantCost = 5;
 				}
 				break;
-			case Const.READY:
-				int acceleratedTime2 = researchDetail.duration - GameData.GetFreeInstantTime ();
+			case (int)REQUIREMENT_STATUS.OK:
+				int acceleratedTime2 = researchDetail.buildTime - GameData.GetFreeInstantTime ();
 			
 				if (acceleratedTime2 <= 0) {
 					acceleratedTime2 = 1;	//research always should cost time, as rule
@@ -249,7 +249,7 @@ public class ResearchModel
 		//upgrading time, before applying any bonus
 		int baseUpgradingTimeUsed = 0;
 		if (JSONObject.IsValid (research)) {
-			baseUpgradingTimeUsed = (int)research ["r"] ["r0"] [researchDetail.nextLevel - 1] ["a0"].n;
+			baseUpgradingTimeUsed = (int)research ["r"] ["r0"] [researchDetail.nextLevel - 1] ["a0"].number;
 		}
 		
 		int exp = DataUtil.BuildingTimeToExp (baseUpgradingTimeUsed);
@@ -261,7 +261,7 @@ public class ResearchModel
 		param.AddParam ("key2", researchDetail.nextLevel);
 		
 		param.AddParam ("key3", 
-			speedUpType == Const.INSTANT_TYPE_TIME ? researchDetail.duration : researchDetail.instantGem);
+			speedUpType == Const.INSTANT_TYPE_TIME ? researchDetail.buildTime : researchDetail.instantGem);
         
 		param.AddParam ("key4", exp);
 		param.AddParam ("key5", SoundConst.SOUND_UI_NORMAL);	
@@ -274,7 +274,7 @@ public class ResearchModel
 	{
 		
 		
-		float bonusValue = BuffModel.GetTotalBuff ((int)BUFF_TYPE.BUFF_SPEED_INCREASE_RESEARCH);
+		float bonusValue = BuffModel.GetTotalBuff ((int)BUFF_TYPE.RESEARCH_SPEED);
 				
 		return Mathf.CeilToInt(originTime / (1 + bonusValue));
 	}			

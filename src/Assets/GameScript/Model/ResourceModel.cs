@@ -12,7 +12,7 @@ public class ResourceModel
 	public static ResourceListBrief GetResourceListBrief ()
 	{		
 		ResourceListBrief resourceListBrief = new ResourceListBrief ();
-		resourceListBrief.resourceItemList = new List<ResourceItemBrief> ();
+		resourceListBrief.resourceInfos = new List<ResourceItemBrief> ();
 				
 		JSONObject baseJson = UserData.GetBaseJson (CityModel.CurrentBase ());
 		
@@ -25,33 +25,33 @@ public class ResourceModel
 				.GetActionDetailList (ACTION_MAIN.ITEM, 
 					0, Const.ALL_BASE);
 			
-			resourceListBrief.totalCitizens = (int)baseJson ["basic"] [5].n;
-			resourceListBrief.currentCitizens = (int)baseJson ["basic"][7].n;
-			resourceListBrief.totalPopLimit = (int)baseJson ["basic"] [8].n;		
+			resourceListBrief.totalCitizens = (int)baseJson ["basic"] [5].number;
+			resourceListBrief.currentCitizens = (int)baseJson ["basic"][7].number;
+			resourceListBrief.totalPopLimit = (int)baseJson ["basic"] [8].number;		
 			
 			//遍历“城堡”列表中的所有资源项			
 			JSONObject centerResources = baseJson ["center_resource"];
 			JSONObject resources = baseJson ["resource"];
 			JSONObject producitonAll = baseJson ["production"];
-			for (int i = 0; i < resources.Count; ++i) {	
+			for (int i = 0; i < resources.list.Count; ++i) {	
 				JSONObject productionCur = producitonAll [i.ToString ()];
 				
 				//数据填充
 				ResourceItemBrief resourceItemBrief = new ResourceItemBrief ();
-				resourceItemBrief.resourceID = i;
+				resourceItemBrief.type = i;
 				resourceItemBrief.resourceName = resourceDescList [i] ["name"].str;
-				resourceItemBrief.resourceIconName = DataUtil.GetIconName (ICON_TYPE.RESOURCE, resourceItemBrief.resourceID);
-				resourceItemBrief.resourceProduction = (int)productionCur [1].n;					
+				resourceItemBrief.iconUrl = DataUtil.GetIconName (ICON_TYPE.RESOURCE, resourceItemBrief.type);
+				resourceItemBrief.resourceProduction = (int)productionCur [1].number;					
 				float deltaTime = TimerManager.DeltaTime ();
 				float workTime = 3600.0f;
 				int deltaResource = (int)(resourceItemBrief.resourceProduction * deltaTime / workTime);
-				resourceItemBrief.resourceTotalAmount = resources [i].n + centerResources [i].n +
+				resourceItemBrief.resourceTotalAmount = (long)resources [i].number + (long)centerResources [i].number +
 										 deltaResource;
-				resourceItemBrief.resourceUpkeep = (int)productionCur [3].n;
-				resourceItemBrief.isMain = (resourceItemBrief.resourceID == Const.ShowResourceListPopularityTotal);
-				resourceItemBrief.resourceCapacity = (int)productionCur [2].n;	
+				resourceItemBrief.resourceUpkeep = (int)productionCur [3].number;
+				resourceItemBrief.isMain = (resourceItemBrief.type == Const.ShowResourceListPopularityTotal);
+				resourceItemBrief.resourceCapacity = (int)productionCur [2].number;	
 				
-				ActionDetail actionDetail = GetResourceAction (resourceItemBrief.resourceID);
+				ActionDetail actionDetail = GetResourceAction (resourceItemBrief.type);
 				
 				if (actionDetail.status != ActionDetail.STATUS_IDEL && actionDetail.finishTime > TimerManager.GameTime())
 				{
@@ -62,12 +62,12 @@ public class ResourceModel
 				
 				if(resourceItemBrief.isBounded)
 				{
-					resourceItemBrief.buffID = actionDetail.actionID;
+					resourceItemBrief.buffID = actionDetail.action_id;
 					resourceItemBrief.finishTime = actionDetail.finishTime;
 					
 				}
-				resourceItemBrief.normalAmount = (int)resources [i].n;	
-				resourceListBrief.resourceItemList.Add (resourceItemBrief);
+				resourceItemBrief.normalAmount = (int)resources [i].number;	
+				resourceListBrief.resourceInfos.Add (resourceItemBrief);
 			}
 		}
         
@@ -108,8 +108,8 @@ public class ResourceModel
 		int totalPopulationLimit = 0;
 		JSONObject basiesJson = UserData.GetBasiesJson ();
 		if (JSONObject.IsValid (basiesJson)) {
-			for (int i = 0; i < basiesJson.Count; i++) {
-				totalPopulationLimit += (int)basiesJson [i] ["basic"] [8].n;
+			for (int i = 0; i < basiesJson.list.Count; i++) {
+				totalPopulationLimit += (int)basiesJson [i] ["basic"] [8].number;
 			}
 		}
 		
@@ -120,15 +120,15 @@ public class ResourceModel
 	{
 		ResourceHouseBrief resHouBrief = new ResourceHouseBrief ();
 
-		resHouBrief.resType = resourceId;
+		resHouBrief.resourceType = resourceId;
 
 		ResourceTypeDetail resTypeDetail = GetResourceTypeDetail (resourceId);
-		resHouBrief.resName = resTypeDetail.resItem.resourceName;
+		resHouBrief.name = resTypeDetail.resourceTypeInfo.resourceName;
 		
 		ResourceTypeDetail resItemDetail = GetResourceTypeDetail (resourceId);
-		resHouBrief.resIcon = resItemDetail.resItem.resourceIconName;
+		resHouBrief.iconUrl = resItemDetail.resourceTypeInfo.iconUrl;
 
-		resHouBrief.currentStorage = -1L;		
+		resHouBrief.count = -1L;		
 		
 		//for other cities may use this method
 		if (baseIndex == -1) {
@@ -141,27 +141,27 @@ public class ResourceModel
 				resourceId, baseIndex);
 		
 		resHouBrief.totalCapacity = resBonus.totalCapacity;
-		resHouBrief.currentLoad = resBonus.loadPercent;
+		resHouBrief.capacityPercent = resBonus.loadPercent;
         
 		JSONObject baseJson = UserData.GetBaseJson (baseIndex);
 		if (JSONObject.IsValid (baseJson)) {
-			resHouBrief.currentStorage = baseJson ["resource"] [resourceId].n;
+			resHouBrief.count = (long)baseJson ["resource"] [resourceId].number;
 			
-			resHouBrief.currentCapacity = baseJson["production"] [resourceId.ToString()] [2].n;
+			resHouBrief.maxCount = (long)baseJson["production"] [resourceId.ToString()] [2].number;
 				
 		}
 		
-		if (resHouBrief.currentStorage != -1) {
-			resHouBrief.warningType = Const.NORMAL;		
+		if (resHouBrief.count != -1) {
+			resHouBrief.activeStatus = Const.NORMAL;		
 			
-			if (resHouBrief.currentLoad < Const.FULL_CARBIN) {    //full load					
-				resHouBrief.warningType = Const.WARN_FULL;
+			if (resHouBrief.capacityPercent < Const.FULL_CARBIN) {    //full load					
+				resHouBrief.activeStatus = Const.WARN_FULL;
 			}
-			if (resHouBrief.currentStorage >= resHouBrief.currentCapacity) {					
-				resHouBrief.warningType = Const.WARN_BURST;	
+			if (resHouBrief.count >= resHouBrief.maxCount) {					
+				resHouBrief.activeStatus = Const.WARN_BURST;	
 			}
 			if (resHouBrief.totalCapacity == 0) {				
-				resHouBrief.warningType = Const.WARN_FINE;
+				resHouBrief.activeStatus = Const.WARN_FINE;
 			}
 			
 			if (resourceId == Const.FOOD || resourceId == Const.POPULATION) //foods population warning check
@@ -175,19 +175,19 @@ public class ResourceModel
 						if(resBonus.remainResource <= 0)
 						{
 							//Hungry
-							resHouBrief.warningType = Const.WARN_HUNGRY;
+							resHouBrief.activeStatus = Const.WARN_HUNGRY;
 						}
 					}else if(resBonus.maxLoad == 0)
 					{
 						if(resBonus.currentStorage == 0)
 						{
 							//hungry
-							resHouBrief.warningType = Const.WARN_HUNGRY;
+							resHouBrief.activeStatus = Const.WARN_HUNGRY;
 						}
 					}
 			} else {
 					//not working
-					resHouBrief.warningType = Const.WARN_NOT_WORKING;
+					resHouBrief.activeStatus = Const.WARN_NOT_WORKING;
 				}
 			}
 			
@@ -201,17 +201,17 @@ public class ResourceModel
 	{
 		ResourceHouseBrief resHouBrief = new ResourceHouseBrief ();
 		
-		resHouBrief.resType = kindId;
+		resHouBrief.resourceType = kindId;
 		
 		ResourceTypeDetail resTypeDetail = GetResourceTypeDetail (kindId);
-		resHouBrief.resName = resTypeDetail.resItem.resourceName;
+		resHouBrief.name = resTypeDetail.resourceTypeInfo.resourceName;
 		
 		ResourceTypeDetail resItemDetail = GetResourceTypeDetail (kindId);
-		resHouBrief.resIcon = resItemDetail.resItem.resourceIconName;
+		resHouBrief.iconUrl = resItemDetail.resourceTypeInfo.iconUrl;
 		
-		resHouBrief.currentStorage = 0L;
+		resHouBrief.count = 0L;
             
-		resHouBrief.currentCapacity = 0L;
+		resHouBrief.maxCount = 0L;
 			
 		//get Resource Bonus for a base
 		ResourceBonusDetail resBonus = CastleModel
@@ -219,9 +219,9 @@ public class ResourceModel
 				kindId, -1);
 		
 		resHouBrief.totalCapacity = resBonus.totalCapacity;
-		resHouBrief.currentLoad = resBonus.loadPercent;
+		resHouBrief.capacityPercent = resBonus.loadPercent;
 				
-		resHouBrief.warningType = Const.NORMAL;		
+		resHouBrief.activeStatus = Const.NORMAL;		
 						
 		return resHouBrief;
 	}
@@ -243,12 +243,12 @@ public class ResourceModel
 			JSONObject baseListJson = data.json;
 			float deltaTime = TimerManager.DeltaTime ();
 			
-			centerPoint = baseListJson [0] ["center_resource"] [resourceId].n;
+			centerPoint = (long)baseListJson [0] ["center_resource"] [resourceId].number;
 			//calculate all basic resource on all cities, exclude the explict autputs, include only base resouce(including nature)
             
-			for (int i = 0; i < baseListJson.Count; ++i) {
-				if (baseListJson [i].HasField ("resource") &&  baseListJson[i]["resource"].Count > resourceId) {
-					resourceList [i] = baseListJson [i] ["resource"] [resourceId].n;
+			for (int i = 0; i < baseListJson.list.Count; ++i) {
+				if (baseListJson [i].HasField ("resource") &&  baseListJson[i]["resource"].list.Count > resourceId) {
+					resourceList [i] = (long)baseListJson [i] ["resource"] [resourceId].number;
 					
 					resourceTotalAmount += resourceList [i];
 					
@@ -256,23 +256,23 @@ public class ResourceModel
 			}			
 			
             
-			for (int i = 0; i < baseListJson.Count; ++i) {
+			for (int i = 0; i < baseListJson.list.Count; ++i) {
 				remainTotalAmount = resourceTotalAmount;
 				resourceTotalAmount = 0;
 				
 				JSONObject producitonCur = baseListJson [i] ["production"];
 				
 				//calculate residual resource after unloading				
-				resourceList [i] += (long)(producitonCur [resourceId] [1].n * deltaTime / 3600d);
+				resourceList [i] += (long)(producitonCur [resourceId] [1].number * deltaTime / 3600d);
 				
 				//check bounds out
-				long resouceCapacity = producitonCur [resourceId] [2].n;
+				long resouceCapacity = (long)producitonCur [resourceId] [2].number;
 				if (resourceList [i] > resouceCapacity) {
 					resourceList [i] = resouceCapacity;
 				} 
 				
 				//check resource eaten
-				long resourceUpkeep = (long)(producitonCur [resourceId] [3].n * deltaTime / 3600d);				
+				long resourceUpkeep = (long)(producitonCur [resourceId] [3].number * deltaTime / 3600d);				
 				long resourceOutput = 0;
 				resourceList [i] -= resourceUpkeep;				
 				remainTotalAmount -= (long)Mathf.Min (resourceList [i], resourceUpkeep);
@@ -290,7 +290,7 @@ public class ResourceModel
 					if (centerPoint < 0) {						
 						resourceOutput = -centerPoint;
 						centerPoint = 0;
-						for (int k = 0; k < baseListJson.Count; k++) {
+						for (int k = 0; k < baseListJson.list.Count; k++) {
 							if (k != i && remainTotalAmount != 0) {
 								resourceList [k] -= (resourceList [k] * resourceOutput 
 									                 / remainTotalAmount);					
@@ -315,7 +315,7 @@ public class ResourceModel
 	public static ResourceTypeDetail GetResourceTypeDetail (int resourceType)
 	{
 		ResourceTypeDetail resourceTypeDetail = new ResourceTypeDetail ();
-		resourceTypeDetail.resItemList = new List<Item> ();
+		resourceTypeDetail.items = new List<Item> ();
 				
 		JSONObject baseJson = UserData.GetBaseJson (0);
 		
@@ -323,27 +323,27 @@ public class ResourceModel
 		JSONObject resourceDescList = DocmData.GetResourceDescList ();
 				
 		if (JSONObject.IsValid (baseJson) && JSONObject.IsValid (resourceDescList)) {
-			resourceTypeDetail.resItem.resourceID = resourceType;
-			resourceTypeDetail.resItem.resourceName = resourceDescList [resourceTypeDetail.resItem.resourceID] ["name"].str;
-			resourceTypeDetail.resItem.resourceIconName = DataUtil.GetIconName (ICON_TYPE.RESOURCE, resourceTypeDetail.resItem.resourceID);
-			resourceTypeDetail.resItem.resourceProduction = GetTotalProduction (resourceTypeDetail.resItem.resourceID);
-			resourceTypeDetail.resItem.resourceTotalAmount = GetTotalResourceById (resourceTypeDetail.resItem.resourceID);
-			resourceTypeDetail.resItem.resourceUpkeep = GetTotalUpkeep (resourceTypeDetail.resItem.resourceID);
-			resourceTypeDetail.resItem.isMain = (resourceTypeDetail.resItem.resourceID == Const.ShowResourceListPopularityTotal);
-			resourceTypeDetail.resItem.resourceCapacity =GetTotalCapacity(resourceTypeDetail.resItem.resourceID);	
+			resourceTypeDetail.resourceTypeInfo.type = resourceType;
+			resourceTypeDetail.resourceTypeInfo.resourceName = resourceDescList [resourceTypeDetail.resourceTypeInfo.type] ["name"].str;
+			resourceTypeDetail.resourceTypeInfo.iconUrl = DataUtil.GetIconName (ICON_TYPE.RESOURCE, resourceTypeDetail.resourceTypeInfo.type);
+			resourceTypeDetail.resourceTypeInfo.resourceProduction = GetTotalProduction (resourceTypeDetail.resourceTypeInfo.type);
+			resourceTypeDetail.resourceTypeInfo.resourceTotalAmount = GetTotalResourceById (resourceTypeDetail.resourceTypeInfo.type);
+			resourceTypeDetail.resourceTypeInfo.resourceUpkeep = GetTotalUpkeep (resourceTypeDetail.resourceTypeInfo.type);
+			resourceTypeDetail.resourceTypeInfo.isMain = (resourceTypeDetail.resourceTypeInfo.type == Const.ShowResourceListPopularityTotal);
+			resourceTypeDetail.resourceTypeInfo.resourceCapacity =GetTotalCapacity(resourceTypeDetail.resourceTypeInfo.type);	
 			
 			ActionDetail actionDetail = GetResourceAction (resourceType);
 			
 			if (actionDetail.status != ActionDetail.STATUS_IDEL && actionDetail.finishTime > TimerManager.GameTime())
 			{
-				resourceTypeDetail.resItem.isBounded = true;
+				resourceTypeDetail.resourceTypeInfo.isBounded = true;
 			} else {
-				resourceTypeDetail.resItem.isBounded = false;
+				resourceTypeDetail.resourceTypeInfo.isBounded = false;
 			}
 			
-			if (resourceTypeDetail.resItem.isBounded) {
-				resourceTypeDetail.resItem.buffID = actionDetail.actionID;
-				resourceTypeDetail.resItem.finishTime = actionDetail.finishTime;
+			if (resourceTypeDetail.resourceTypeInfo.isBounded) {
+				resourceTypeDetail.resourceTypeInfo.buffID = actionDetail.action_id;
+				resourceTypeDetail.resourceTypeInfo.finishTime = actionDetail.finishTime;
 			}
 			
 			//for resource and special resource
@@ -352,36 +352,36 @@ public class ResourceModel
 			
 			switch (resourceType) {
 			case Const.WOOD:
-				resType = ITEM_FUNCTION.SHEAR_RESOURCE;
-				resTypeSpecial = ITEM_FUNCTION.SHEAR_SPECIAL_RESOURCE;
+				resType = (int)ITEM_FUNCTION.SHEAR_RESOURCE;
+				resTypeSpecial = (int)ITEM_FUNCTION.SHEAR_SPECIAL_RESOURCE;
 				break;
 			case Const.SILVER:
-				resType = ITEM_FUNCTION.GATHERING_RESOURCE;
-				resTypeSpecial = ITEM_FUNCTION.GATHERING_SPECIAL_RESOURCE;
+				resType = (int)ITEM_FUNCTION.GATHERING_RESOURCE;
+				resTypeSpecial = (int)ITEM_FUNCTION.GATHERING_SPECIAL_RESOURCE;
 				break;
 			case Const.IRON:
-				resType = ITEM_FUNCTION.CULTURE_RESOURCE;
-				resTypeSpecial = ITEM_FUNCTION.CULTURE_SPECIAL_RESOURCE;
+				resType = (int)ITEM_FUNCTION.CULTURE_RESOURCE;
+				resTypeSpecial = (int)ITEM_FUNCTION.CULTURE_SPECIAL_RESOURCE;
 				break;
 			case Const.STONE:
-				resType = ITEM_FUNCTION.MINING_RESOURCE;
-				resTypeSpecial = ITEM_FUNCTION.MINING_SPECIAL_RESOURCE;
+				resType = (int)ITEM_FUNCTION.MINING_RESOURCE;
+				resTypeSpecial = (int)ITEM_FUNCTION.MINING_SPECIAL_RESOURCE;
 				break;
 			case Const.POPULATION:
-				resType = ITEM_FUNCTION.POPULATION_RESOURCE;				
+				resType = (int)ITEM_FUNCTION.POPULATION_RESOURCE;				
 				resTypeSpecial = 204;
 				break;
 			case Const.FOOD:
-				resType = ITEM_FUNCTION.FOOD_RESOURCE;				
+				resType = (int)ITEM_FUNCTION.FOOD_RESOURCE;				
 				resTypeSpecial = 205;
 				break;
 			}
 			
 			if (resType >= 0) {
-				resourceTypeDetail.resItemList = ItemModel.GetItemsByFunction (resType, true);
+				resourceTypeDetail.items = ItemModel.GetItemsByFunction (resType, true);
 			}
 			if (resTypeSpecial != -1) {
-				resourceTypeDetail.resItemList.AddRange (ItemModel.GetItemsByFunction (resTypeSpecial, true));	
+				resourceTypeDetail.items.AddRange (ItemModel.GetItemsByFunction (resTypeSpecial, true));	
 			}
 		}
         
@@ -395,12 +395,12 @@ public class ResourceModel
 		JSONObject basiesJson = UserData.GetBasiesJson ();
 		
 		if (JSONObject.IsValid (basiesJson)) {
-			for (int i = 0; i < basiesJson.Count; ++i) {
+			for (int i = 0; i < basiesJson.list.Count; ++i) {
 				ResourceProductionBreif prodBreif = new ResourceProductionBreif ();
 				prodBreif.baseIndex = i;
 				prodBreif.baseIconName = DataUtil.GetIconName (ICON_TYPE.BASE_ID, i + 1);
 				prodBreif.baseName = basiesJson [i] ["basic"] [2].str;				
-				prodBreif.productionPerHour = (int)basiesJson [i] ["production"] [resourceType.ToString ()] [1].n;
+				prodBreif.productivity = (int)basiesJson [i] ["production"] [resourceType.ToString ()] [1].number;
 				productionList.Add (prodBreif);
 			}
 		}
@@ -420,8 +420,8 @@ public class ResourceModel
 		JSONObject basiesJson = UserData.GetBasiesJson ();
 		
 		if (JSONObject.IsValid (basiesJson)) {
-			for (int i = 0; i < basiesJson.Count; ++i) {				
-				totalProduction += (int)basiesJson [i] ["production"] [resourceType.ToString ()] [1].n;
+			for (int i = 0; i < basiesJson.list.Count; ++i) {				
+				totalProduction += (int)basiesJson [i] ["production"] [resourceType.ToString ()] [1].number;
 			}
 		}
 		
@@ -435,8 +435,8 @@ public class ResourceModel
 		JSONObject basiesJson = UserData.GetBasiesJson ();
 		
 		if (JSONObject.IsValid (basiesJson)) {
-			for (int i = 0; i < basiesJson.Count; ++i) {				
-				totalCapacity += (int)basiesJson [i] ["production"] [resourceType.ToString ()] [2].n;
+			for (int i = 0; i < basiesJson.list.Count; ++i) {				
+				totalCapacity += (int)basiesJson [i] ["production"] [resourceType.ToString ()] [2].number;
 			}
 		}
 		
@@ -448,8 +448,8 @@ public class ResourceModel
 		int totalUpkeep = 0;			
 		JSONObject basiesJson = UserData.GetBasiesJson ();		
 		if (JSONObject.IsValid (basiesJson)) {
-			for (int i = 0; i < basiesJson.Count; ++i) {				
-				totalUpkeep += (int)basiesJson [i] ["production"] [resourceType.ToString ()] [3].n;
+			for (int i = 0; i < basiesJson.list.Count; ++i) {				
+				totalUpkeep += (int)basiesJson [i] ["production"] [resourceType.ToString ()] [3].number;
 			}
 		}		
 		return totalUpkeep;
@@ -459,7 +459,7 @@ public class ResourceModel
 	{
 		ResourceListBrief resourceListBrief = new ResourceListBrief ();
 		
-		resourceListBrief.resourceItemList = new List<ResourceItemBrief> ();
+		resourceListBrief.resourceInfos = new List<ResourceItemBrief> ();
 				
 		JSONObject baseJson = UserData.GetBaseJson (CityModel.CurrentBase ());
 		
@@ -468,25 +468,25 @@ public class ResourceModel
 		
 		if (JSONObject.IsValid (baseJson) && JSONObject.IsValid (resourceDescList)) {						
 			
-			resourceListBrief.totalCitizens = (int)baseJson ["basic"] [5].n;
-			resourceListBrief.currentCitizens = (int)baseJson ["basic"][7].n;
+			resourceListBrief.totalCitizens = (int)baseJson ["basic"] [5].number;
+			resourceListBrief.currentCitizens = (int)baseJson ["basic"][7].number;
 			resourceListBrief.totalPopLimit = GetTotalPopulationLimit ();
 			
 			//遍历“城堡”列表中的所有资源项			
 			JSONObject resources = baseJson ["resource"];
-			for (int i = 0; i < resources.Count; ++i) {				
+			for (int i = 0; i < resources.list.Count; ++i) {				
 				//数据填充
 				ResourceItemBrief resourceItemBrief = new ResourceItemBrief ();
-				resourceItemBrief.resourceID = i;
+				resourceItemBrief.type = i;
 				resourceItemBrief.resourceName = resourceDescList [i] ["name"].str;
-				resourceItemBrief.resourceIconName = DataUtil.GetIconName (ICON_TYPE.RESOURCE, resourceItemBrief.resourceID);
-				resourceItemBrief.resourceProduction = GetTotalProduction (resourceItemBrief.resourceID);
-				resourceItemBrief.resourceTotalAmount = GetTotalResourceById (resourceItemBrief.resourceID);
-				resourceItemBrief.resourceUpkeep = GetTotalUpkeep (resourceItemBrief.resourceID);
-				resourceItemBrief.isMain = (resourceItemBrief.resourceID == Const.ShowResourceListPopularityTotal);
-				resourceItemBrief.resourceCapacity =GetTotalCapacity(resourceItemBrief.resourceID);	
+				resourceItemBrief.iconUrl = DataUtil.GetIconName (ICON_TYPE.RESOURCE, resourceItemBrief.type);
+				resourceItemBrief.resourceProduction = GetTotalProduction (resourceItemBrief.type);
+				resourceItemBrief.resourceTotalAmount = GetTotalResourceById (resourceItemBrief.type);
+				resourceItemBrief.resourceUpkeep = GetTotalUpkeep (resourceItemBrief.type);
+				resourceItemBrief.isMain = (resourceItemBrief.type == Const.ShowResourceListPopularityTotal);
+				resourceItemBrief.resourceCapacity =GetTotalCapacity(resourceItemBrief.type);	
 				
-				ActionDetail actionDetail = GetResourceAction (resourceItemBrief.resourceID);
+				ActionDetail actionDetail = GetResourceAction (resourceItemBrief.type);
 				
 				if (actionDetail.status != ActionDetail.STATUS_IDEL && actionDetail.finishTime > TimerManager.GameTime())
 				{
@@ -497,11 +497,11 @@ public class ResourceModel
 				
 				if(resourceItemBrief.isBounded)
 				{
-					resourceItemBrief.buffID = actionDetail.actionID;
+					resourceItemBrief.buffID = actionDetail.action_id;
 					resourceItemBrief.finishTime = actionDetail.finishTime;
 					
 				}				
-				resourceListBrief.resourceItemList.Add (resourceItemBrief);
+				resourceListBrief.resourceInfos.Add (resourceItemBrief);
 			}
 		}
         

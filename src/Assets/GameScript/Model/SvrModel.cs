@@ -13,9 +13,9 @@ public class SvrModel
 		
 		JSONObject jsonObj = UserData.GetSvrListJson ();
 		if (JSONObject.IsValid (jsonObj)) {
-			for (int i = 0; i < jsonObj.Count; i++) {
+			for (int i = 0; i < jsonObj.list.Count; i++) {
 				
-				if ((int)jsonObj [i] ["gsc"].n == Const.SERVER_UNAVAILABLE) {
+				if ((int)jsonObj [i] ["gsc"].number == Const.SERVER_UNAVAILABLE) {
 					continue;
 				}
 				
@@ -45,13 +45,13 @@ public class SvrModel
 		
 		Server svrData = new Server ();
 		JSONObject jsonObj = obj ["s"];
-		svrData.svrId = (int)jsonObj [0].n;
-		svrData.svrName = DocmData.GetServerName (svrData.svrId);
-		svrData.goi = jsonObj [3].n;
-		svrData.mo = (int)jsonObj [4].n;
-		svrData.gnf = (int)jsonObj [5].n == 1 ? true : false;
-		svrData.gef = (int)jsonObj [6].n == 1 ? true : false;
-		svrData.isMo = (int)jsonObj[8].n == 1 ? true : false;	
+		svrData.id = (int)jsonObj [0].number;
+		svrData.name = DocmData.GetServerName (svrData.id);
+		svrData.goi = jsonObj [3].number;
+		svrData.mo = (int)jsonObj [4].number;
+		svrData.gnf = (int)jsonObj [5].number == 1 ? true : false;
+		svrData.gef = (int)jsonObj [6].number == 1 ? true : false;
+		svrData.isMo = (int)jsonObj[8].number == 1 ? true : false;	
 		return svrData;
 	}
 }

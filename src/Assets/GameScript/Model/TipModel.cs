@@ -5,6 +5,9 @@ public class TipDetail
 	public string tipName;
 	public int tipType;
 	public int tipWeight;
+	public string type_icon;
+	public int type_bgicon_index;
+	public int msg_bgicon_index;
 	public TipDetail ()
 	{
 		tipId = -1;

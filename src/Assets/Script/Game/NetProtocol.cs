@@ -6,7 +6,7 @@ public class NetProtocol
     public static int AsyncRequest(NetParam param)
     {
         MaintainInfo info = MaintainModel.GetMaintain();
-        if (info.status != 3 && info.status != 2)
+        if (info.type != 3 && info.type != 2)
         {
             if (!GuideModel.IsGuideing())
             {
@@ -20,7 +20,7 @@ public class NetProtocol
         }
         else
 		{
-			if (info.status == 2 && param.method == "update") 
+			if (info.type == 2 && param.method == "update") 
 			{
 				return NetProtoBase.AsyncRequest (param);
 			}
@@ -34,7 +34,7 @@ public class NetProtocol
     public static IEnumerator SyncRequest(NetParam param, bool showmask = true)
     {
         MaintainInfo info = MaintainModel.GetMaintain();
-        if (info.status != 3 && info.status != 2)
+        if (info.type != 3 && info.type != 2)
         {
             if (showmask)
             {

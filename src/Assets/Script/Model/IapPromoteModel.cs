@@ -3,6 +3,11 @@ using System.Collections.Generic;
 
 public class IapPromoteModel
 {
+    /// <summary>
+    /// 内购推广的请求队列 (NetParam.protocol_id), 与DataRefreshCtl的iap_promote刷新同一队列
+    /// </summary>
+    private const int REQUSET_QUIETY = 7;
+
     public static IapPromoteDetail GetIapProme()
     {
         JSONObject jo = OpData.GetIapPromoteData();
@@ -13,16 +18,16 @@ public class IapPromoteModel
     private static IapPromoteDetail ParseIapPromote(JSONObject jo)
     {
         IapPromoteDetail ipd = new IapPromoteDetail();
-        ipd.rewardList = new List<Reward>();
-        ipd.show_flag = false;
-        ipd.end_time = 0;
+        ipd.rewards = new List<Reward>();
+        ipd.activation = false;
+        ipd.endTime = 0;
         if (JSONObject.IsValid(jo))
         {
-            ipd.instant_id = jo["instant_id"].n;
-            ipd.type = (int)(jo["type"].n);
-            ipd.beginTime = jo["begin_time"].n;
-            ipd.end_time = jo["end_time"].n;
-            ipd.finish = ((int)jo["finish"].n) != 0 ? true : false;
+            ipd.promoteId = (int)jo["instant_id"].number;
+            ipd.type = (int)(jo["type"].number);
+            ipd.startTime = jo["begin_time"].longNumber;
+            ipd.endTime = jo["end_time"].longNumber;
+            ipd.finish = ((int)jo["finish"].number) != 0 ? true : false;
             ipd.last_icon_name = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 15);
             JSONObject gift = jo["gift"];
             string key = gift.keys[0];
@@ -32,49 +37,49 @@ public class IapPromoteModel
             JSONObject loc = gift["base"]["localization"];
             if (JSONObject.IsValid(loc) && loc.HasField("0"))
             {
-                ipd.titleLoc = loc["0"][loc["0"].keys[0]].str;
+                ipd.promoteName = loc["0"][loc["0"].keys[0]].str;
             }
 
             JSONObject entryObj = gift["entry"];
             key = entryObj.keys[0];
             entryObj = entryObj[key];
-            ipd.product_count = (int)entryObj["iap"].n;
+            ipd.product_count = (int)entryObj["iap"].number;
             ipd.acquired_gems = ipd.product_count;
             if(gift.HasField("left"))
             {
-                ipd.left = (int)gift["left"].n;
+                ipd.left = (int)gift["left"].number;
             }
             else
             {
                 ipd.left = 0;
             }
             JSONObject new_bonus = entryObj["new_bonus"][0];
-            ipd.new_bonus_val = (int)new_bonus["a0"].n;
-            ipd.rewardList = DataUtil.ParseRewardList(new_bonus["a1"]);
+            ipd.new_bonus_val = (int)new_bonus["a0"].number;
+            ipd.rewards = DataUtil.ParseRewardList(new_bonus["a1"]);
 
             //客户端执行活动开启的判断逻辑(不在弹窗显示内)
-            if((ipd.end_time > TimerManager.GameTime())
-                && (ipd.beginTime < TimerManager.GameTime())
+            if((ipd.endTime > TimerManager.GameTime())
+                && (ipd.startTime < TimerManager.GameTime())
                 && !ipd.finish)
             {
-                ipd.show_flag = true;
+                ipd.activation = true;
             }
 
             ipd.totalBouns = 0;
             ipd.reward_extra = 0;
 
-            for (int i = 0; i < ipd.rewardList.Count; )
+            for (int i = 0; i < ipd.rewards.Count; )
             {
-                ipd.totalBouns += (ipd.rewardList[i].exchage_gems * ipd.rewardList[i].count);
-                if (ipd.rewardList[i].point == 1)
+                ipd.totalBouns += (ipd.rewards[i].num2 * ipd.rewards[i].count);
+                if (ipd.rewards[i].num3 == 1)
                 {
-                    ipd.bonusGamePart = ipd.rewardList[i];
-                    ipd.acquired_gems += ipd.rewardList[i].count;
-                    ipd.rewardList.RemoveAt(i);
+                    ipd.bonusGamePart = ipd.rewards[i];
+                    ipd.acquired_gems += ipd.rewards[i].count;
+                    ipd.rewards.RemoveAt(i);
                 }
                 else
                 {
-                    ipd.reward_extra += ipd.rewardList[i].exchage_gems * ipd.rewardList[i].count;
+                    ipd.reward_extra += ipd.rewards[i].num2 * ipd.rewards[i].count;
                     i++;
                 }
             }
@@ -82,16 +87,16 @@ public class IapPromoteModel
             if (IapUtil.IsProductListValide())
             {
                 ProductInfo pInfo = IapUtil.GetProductByGems(ipd.product_count);
-                ipd.productDescription = pInfo.description;
-                ipd.productId = pInfo.platform_product_id;
+                ipd.productDescription = pInfo.ProductShortDesc;
+                ipd.relateIap = pInfo.ProductId;
             }
             else
             {
                 ipd.productDescription = string.Empty;
-                ipd.productId = string.Empty;
+                ipd.relateIap = string.Empty;
             }
 
-            ipd.base_gem_num = GetBaseGemNumById(ipd.productId);
+            ipd.base_gem_num = GetBaseGemNumById(ipd.relateIap);
 
             //宝石最终价值
 
@@ -112,12 +117,12 @@ public class IapPromoteModel
 
         if(JSONObject.IsValid(jo))
         {
-            if(jo["end_time"].n > TimerManager.GameTime() && (((int)jo["finish"].n) == 0))
+            if(jo["end_time"].number > TimerManager.GameTime() && (((int)jo["finish"].number) == 0))
             {
                 return true;
             }
 
-            if ((int)jo["type"].n == 5)
+            if ((int)jo["type"].number == 5)
             {
                 JSONObject gift = jo["gift"];
                 string key = gift.keys[0];
@@ -127,7 +132,7 @@ public class IapPromoteModel
                 key = entryObj.keys[0];
                 entryObj = entryObj[key];
 
-                if ((int)entryObj["left"].n <= 0)
+                if ((int)entryObj["left"].number <= 0)
                 {
                     return false;
                 }
@@ -173,7 +178,7 @@ public class IapPromoteModel
     public static MdNetParam RequestIapPromote()
     {
         MdNetParam np = new MdNetParam(Const.s_common_request_url, "iap_promote",
-                                    MdNetParam.REQUSET_QUIETY, false, false);
+                                    REQUSET_QUIETY, false, false);
         return np;
     }
 }

@@ -69,14 +69,14 @@ public class InspireModel
                 continue;
             }
 
-            insD.level = (int)intemJo["level"].n;
-            insD.icon_type = (int)intemJo["type"].n;
+            insD.level = (int)intemJo["level"].number;
+            insD.icon_type = (int)intemJo["type"].number;
 
             insD.label_ids = new List<int>();
 
             for (int j = 0; j < intemJo["label_id"].Count; j++)
             {
-                insD.label_ids.Add((int)intemJo["label_id"][j].n);
+                insD.label_ids.Add((int)intemJo["label_id"][j].number);
             }
 
             inspireGuideConfigs.Add(insD);
@@ -118,14 +118,14 @@ public class InspireModel
                 continue;
             }
 
-            insD.level = (int)intemJo["level"].n;
-            insD.icon_type = (int)intemJo["type"].n;
+            insD.level = (int)intemJo["level"].number;
+            insD.icon_type = (int)intemJo["type"].number;
 
             insD.label_ids = new List<int>();
 
             for (int j = 0; j < intemJo["label_id"].Count; j++)
             {
-                insD.label_ids.Add((int)intemJo["label_id"][j].n);
+                insD.label_ids.Add((int)intemJo["label_id"][j].number);
             }
 
             inspireGuideConfigs.Add(insD);
@@ -155,7 +155,7 @@ public class InspireModel
 
             JSONObject targetIdList = intemJo["target_id"];
 
-            insTri.type = (int)intemJo["type"].n;
+            insTri.type = (int)intemJo["type"].number;
             insTri.target_ids = new List<object>();
 
             for (int j = 0; j < targetIdList.Count; j++)
@@ -164,7 +164,7 @@ public class InspireModel
                 insTri.target_ids.Add(obj);
             }
 
-            insTri.target_num = (int)intemJo["target_num"].n;
+            insTri.target_num = (int)intemJo["target_num"].number;
 
             inspireTriggers.Add(insTri);
         }
@@ -205,7 +205,7 @@ public class InspireModel
 
             JSONObject targetIdList = intemJo["target_id"];
 
-            insTri.type = (int)intemJo["type"].n;
+            insTri.type = (int)intemJo["type"].number;
             insTri.target_ids = new List<object>();
 
             for (int j = 0; j < targetIdList.Count; j++)
@@ -214,7 +214,7 @@ public class InspireModel
                 insTri.target_ids.Add(obj);
             }
 
-            insTri.target_num = (int)intemJo["target_num"].n;
+            insTri.target_num = (int)intemJo["target_num"].number;
 
             inspireTriggers.Add(insTri);
         }
@@ -440,7 +440,7 @@ public class InspireModel
         }
         for (int i = 0, cnt = ja.Count; i < cnt; i++)
         {
-            int id = (int)(ja[i].n);
+            int id = (int)(ja[i].number);
             AddInspireDetail(id);
         }
     }

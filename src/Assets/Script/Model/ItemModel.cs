@@ -22,4 +22,15 @@ public class Item
     public int sub_type;
     public int sort_index;
     public bool is_draw_icon;
+    public int Category;
+    public int Function;
+    public int user_level;
+    public bool isShowTime;
+    public int Time;
+    public int UseParam;
+    public int GuideId;
+    public int Coin;
+    public int ModuleId;
+    public int buildingId;
+    public bool isCanOpen;
 }

@@ -3,6 +3,8 @@ using System;
 
 public static class GameData
 {
+	public const int TIME_HOUR_TO_SECOND = 3600;
+
 	public static JSONObject GetResearchList()
 	{
 		DataTable table = DataManager.GetTable("op_game_data");
@@ -107,7 +109,7 @@ public static class GameData
 		if (table != null && table.json.HasField("hero_exp"))
 		{
 			var heroExpJson = table.json.GetField("hero_exp");
-			result = (int)heroExpJson["a1"].i;
+			result = (int)heroExpJson["a1"].longNumber;
 		}
 		return result;
 	}
@@ -119,7 +121,7 @@ public static class GameData
 		if (table != null && table.json.HasField("hero_exp"))
 		{
 			var heroExpJson = table.json.GetField("hero_exp");
-			result = (int)heroExpJson["a2"].i;
+			result = (int)heroExpJson["a2"].longNumber;
 		}
 		return result;
 	}
@@ -143,7 +145,7 @@ public static class GameData
 			&& list.list.Count > 0
 			&& curLevel < GetHeroMaxLevel())
 		{
-			result = (int)list[curLevel + 1].i - (int)list[curLevel].i;
+			result = (int)list[curLevel + 1].longNumber - (int)list[curLevel].longNumber;
 		}
 		return result;
 	}
@@ -176,7 +178,7 @@ public static class GameData
 		DataTable table = DataManager.GetTable("op_game_data");
 		if (table != null && table.json.HasField("exp") && level < table.json.GetField("exp").list.Count)
 		{
-			result = (int)table.json.GetField("exp")[level].i; 
+			result = (int)table.json.GetField("exp")[level].longNumber; 
 		}
 		return result;
 	}
@@ -188,7 +190,7 @@ public static class GameData
 		if (table != null && table.json.HasField("exp"))
 		{
 			var list = table.json.GetField("exp");
-			return (int)list [list.list.Count - 1].i;
+			return (int)list [list.list.Count - 1].longNumber;
 		}
 		return result;
 	}
@@ -210,7 +212,7 @@ public static class GameData
 		DataTable table = DataManager.GetTable("op_game_data");
 		if (table != null && table.json.HasField("basic") && table.json.GetField("basic").list.Count > index)
 		{
-			return (int)table.json.GetField("basic")[index].i;
+			return (int)table.json.GetField("basic")[index].longNumber;
 		}
 		return 0;
 	}
@@ -221,7 +223,7 @@ public static class GameData
 		{
 			return -1;
 		}
-		return DataUtil.GetBuildFactor((int)BUILD_FACTOR.FEE_INSTANT);
+		return DataUtil.GetBuildFactor((int)BUILD_FACTOR.FREE_TIME);
 	}
 
 	public static JSONObject GetMapJson()  
@@ -296,7 +298,7 @@ public static class GameData
 		DataTable table = DataManager.GetTable("op_game_data");
 		if (table!= null && table.json.HasField("basic"))
 		{
-			return (int)table.json.GetField("basic")[10 + type].i;
+			return (int)table.json.GetField("basic")[10 + type].longNumber;
 		}
 		return 0;
 	}
@@ -308,7 +310,7 @@ public static class GameData
 		if (table != null && table.json.HasField("al_gift")
 			&& table.json.GetField("al_gift").GetField("pack").HasField(type.ToString()))
 		{
-			id = (int)table.json.GetField("al_gift").GetField("pack").GetField(type.ToString()).GetField("icon_id").i;
+			id = (int)table.json.GetField("al_gift").GetField("pack").GetField(type.ToString()).GetField("icon_id").longNumber;
 		}
 		return id;
 	}

@@ -25,7 +25,7 @@ public class DocmData
         JSONObject lableJson = json["label"];
         if (JSONObject.IsValid(lableJson) && lableJson.HasField(labelKey))
         {
-            label = lableJson[labelKey]["info"].stringValue;
+            label = lableJson[labelKey]["info"].str;
         }
         return DataUtil.ReFormatString(label);
     }
@@ -47,9 +47,9 @@ public class DocmData
         {
             for (int i = 0; i < notiJson.list.Count; i++)
             {
-                if (notiJson[i]["id"].stringValue == id.ToString())
+                if (notiJson[i]["id"].str == id.ToString())
                 {
-                    return notiJson[i]["name"].stringValue;
+                    return notiJson[i]["name"].str;
                 }
             }
         }
@@ -73,9 +73,9 @@ public class DocmData
         {
             for (int i = 0; i < notiJson.list.Count; i++)
             {
-                if (notiJson[i]["id"].stringValue == id.ToString())
+                if (notiJson[i]["id"].str == id.ToString())
                 {
-                    return notiJson[i]["name"].stringValue;
+                    return notiJson[i]["name"].str;
                 }
             }
         }
@@ -114,7 +114,7 @@ public class DocmData
         JSONObject lableJson = json["guide"];
         if (JSONObject.IsValid(lableJson) && lableJson.HasField(labelKey.ToString()))
         {
-            label = lableJson[labelKey.ToString()].stringValue;
+            label = lableJson[labelKey.ToString()].str;
         }
         return label;
     }
@@ -129,12 +129,12 @@ public class DocmData
             {
                 if (json.list.Count > index)
                 {
-                    name = json[index]["name"].stringValue;
+                    name = json[index]["name"].str;
                 }
             }
             else if (json.type == JSONObject.Type.OBJECT && json.HasField(index.ToString()))
             {
-                name = json[index.ToString()]["name"].stringValue;
+                name = json[index.ToString()]["name"].str;
             }
         }
 
@@ -150,12 +150,12 @@ public class DocmData
             {
                 if (json.list.Count > index)
                 {
-                    name = json[index]["desc"].stringValue;
+                    name = json[index]["desc"].str;
                 }
             }
             else if (json.type == JSONObject.Type.OBJECT && json.HasField(index.ToString()))
             {
-                name = json[index.ToString()]["desc"].stringValue;
+                name = json[index.ToString()]["desc"].str;
             }
         }
 
@@ -290,10 +290,10 @@ public class DocmData
             {
                 if (json.HasField(index.ToString()))
                 {
-                    return json[index.ToString()]["info"].stringValue;
+                    return json[index.ToString()]["info"].str;
                 }
 
-                return json["1000"]["info"].stringValue;
+                return json["1000"]["info"].str;
             }
         }
         Debug.LogError("no err_info desc data");
@@ -361,7 +361,7 @@ public class DocmData
         DataTable dt = DataManager.GetTable("op_doc_data");
         if (dt != null && dt.json["province"].list.Count > index)
         {
-            return dt.json["province"][index]["name"].stringValue;
+            return dt.json["province"][index]["name"].str;
         }
 
         return "fake_province";
@@ -372,7 +372,7 @@ public class DocmData
         JSONObject json = Tile(tileType);
 
         return json == null ? "fake_tile_name" :
-            json["name"].stringValue;
+            json["name"].str;
     }
 
     public static string TileDesc(int tileType, int tileLv)
@@ -388,7 +388,7 @@ public class DocmData
         if (JSONObject.IsValid(descJson))
         {
             return tileLv < descJson.list.Count ?
-            descJson[tileLv].stringValue : "fake_tile_desc";
+            descJson[tileLv].str : "fake_tile_desc";
         }
         return "fake_tile_desc";
     }
@@ -502,7 +502,7 @@ public class DocmData
                 }
                 if (json[index].HasField("a0"))
                 {
-                    address = json[index]["a0"].stringValue;
+                    address = json[index]["a0"].str;
                 }
             }
         }
@@ -524,7 +524,7 @@ public class DocmData
                 }
                 if (json[index].HasField("a1"))
                 {
-                    address = json[index]["a1"].stringValue;
+                    address = json[index]["a1"].str;
                 }
             }
         }
@@ -538,8 +538,8 @@ public class DocmData
         if (dt != null && dt.json.HasField("support_mail_body"))
         {
             JSONObject json = dt.json["support_mail_body"]["0"];
-            helpItem.title = json["title"].stringValue;
-            helpItem.content = DataUtil.ReFormatString(json["content"].stringValue);
+            helpItem.question = json["title"].str;
+            helpItem.answer = DataUtil.ReFormatString(json["content"].str);
         }
         return helpItem;
     }
@@ -551,8 +551,8 @@ public class DocmData
         if (dt != null && dt.json.HasField("support_mail_body"))
         {
             JSONObject json = dt.json["support_mail_body"]["1"];
-            helpItem.title = json["title"].stringValue;
-            helpItem.content = DataUtil.ReFormatString(json["content"].stringValue);
+            helpItem.question = json["title"].str;
+            helpItem.answer = DataUtil.ReFormatString(json["content"].str);
         }
         return helpItem;
     }
@@ -565,7 +565,7 @@ public class DocmData
         if (dt != null && dt.json.HasField("daily_quest"))
         {
             JSONObject json = dt.json["daily_quest"][type.ToString()];
-            name = json["name"].stringValue;
+            name = json["name"].str;
         }
 
         return name;
@@ -579,7 +579,7 @@ public class DocmData
         if (dt != null && dt.json.HasField("daily_quest"))
         {
             JSONObject json = dt.json["daily_quest"][type.ToString()];
-            desc = json["short_desc"].stringValue;
+            desc = json["short_desc"].str;
         }
 
 
@@ -594,7 +594,7 @@ public class DocmData
         if (dt != null && dt.json.HasField("daily_quest"))
         {
             JSONObject json = dt.json["daily_quest"][type.ToString()];
-            desc = json["desc"].stringValue;
+            desc = json["desc"].str;
         }
 
         return desc;
@@ -608,7 +608,7 @@ public class DocmData
         if (dt != null && dt.json.HasField("alliance_quest"))
         {
             JSONObject json = dt.json["alliance_quest"][type.ToString()];
-            name = json["name"].stringValue;
+            name = json["name"].str;
         }
 
         return name;
@@ -622,7 +622,7 @@ public class DocmData
         if (dt != null && dt.json.HasField("alliance_quest"))
         {
             JSONObject json = dt.json["alliance_quest"][type.ToString()];
-            desc = json["short_desc"].stringValue;
+            desc = json["short_desc"].str;
         }
 
 
@@ -637,7 +637,7 @@ public class DocmData
         if (dt != null && dt.json.HasField("alliance_quest"))
         {
             JSONObject json = dt.json["alliance_quest"][type.ToString()];
-            desc = json["desc"].stringValue;
+            desc = json["desc"].str;
         }
 
         return desc;
@@ -671,7 +671,7 @@ public class DocmData
         DataTable dt = DataManager.GetTable("op_doc_data");
         if (dt != null && dt.json.HasField("world"))
         {
-            str = dt.json["world"][index.ToString()].stringValue;
+            str = dt.json["world"][index.ToString()].str;
         }
         return str;
     }

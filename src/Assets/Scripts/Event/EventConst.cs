@@ -7,6 +7,8 @@ public class EventReward
     public int rank;
     public int lv;
     public List<Reward> Reward;
+    public int beginIndex;
+    public int endIndex;
 }
 
 public class EventPlayer
@@ -18,6 +20,10 @@ public class EventPlayer
     public int level;
     public int vip;
     public List<Reward> reward;
+    public int uid;
+    public string playerName;
+    public int sid;
+    public string svrName;
 }
 
 public struct EventDetail
@@ -46,4 +52,21 @@ public struct EventDetail
     public List<EventScoreRule> scoreRuleList;
     public List<Reward> ladderReward;
     public static long HOUR_3_TIME = -1;
+    public long id;
+    public int svrId;
+    public int eventType;
+    public string iconName;
+    public string titleDes;
+    public string briefDes;
+    public bool isCrossSvr;
+    public bool isAlliance;
+    public long updateTime;
+    public List<EventReward> goalRewards;
+    public List<EventReward> rankRewards;
+    public List<EventPlayer> rankResult;
+    public List<EventPlayer> allianceResult;
+    public List<Reward> topRewards;
+    public int selfStatus;
+    public List<int> goalStatus;
+    public static long INVALID_EVENT_ID = -1;
 }

@@ -7,6 +7,11 @@ using UnityEngine;
 public static class EventModel
 {
     /// <summary>
+    /// 活动轮询的最长间隔时间(秒)
+    /// </summary>
+    private const int EVENT_POLLING_MAX_TIME = 600;
+
+    /// <summary>
     /// 活动类型 => 活动列表dictionary.
     /// </summary>
     private static Dictionary<int, List<EventDetail>> eventsHash = new Dictionary<int, List<EventDetail>>();
@@ -97,7 +102,7 @@ public static class EventModel
         List<Reward> result = new List<Reward>();
         foreach (var reward in list)
         {
-            if (reward.rewardType == (int)RewardType.ALLIANCE_CONTRIBUTION)
+            if (reward.type == (int)RewardType.ALLIANCE_CONTRIBUTION)
             {
                 result.Add(reward);
             }
@@ -117,7 +122,7 @@ public static class EventModel
         {
             if (actEvent.goalStatus[i] == (int)EVENT_RESULT_STATUS.NOT_CLAIM)
             {
-                rewards.AddRange(GetSelfReward(actEvent.goalRewards[i].rewards));
+                rewards.AddRange(GetSelfReward(actEvent.goalRewards[i].Reward));
             }
         }
         if (actEvent.selfStatus == (int)EVENT_RESULT_STATUS.NOT_CLAIM)
@@ -132,7 +137,7 @@ public static class EventModel
         List<Reward> result = new List<Reward>();
         foreach (var reward in list)
         {
-            if (reward.rewardType != (int)RewardType.ALLIANCE_CONTRIBUTION)
+            if (reward.type != (int)RewardType.ALLIANCE_CONTRIBUTION)
             {
                 result.Add(reward);
             }
@@ -153,10 +158,10 @@ public static class EventModel
             for (int i = 0; i < result.Count; i++)
             {
                 Reward item = result[i];
-                if (item.rewardType == reward.rewardType && item.id == reward.id)
+                if (item.type == reward.type && item.id == reward.id)
                 {
                     result.RemoveAt(i);
-                    item.amount += reward.amount;
+                    item.count += reward.count;
                     result.Insert(i, item);
                     isMerged = true;
                     break;
@@ -186,8 +191,8 @@ public static class EventModel
                 List<EventDetail> events = item.Value;
                 foreach (EventDetail eventDetail in events)
                 {
-                    if (eventDetail.status == (int)EVENT_STATUS.PENDING ||
-                        eventDetail.status == (int)EVENT_STATUS.IN_PROGRESS)
+                    if (eventDetail.state == (int)EVENT_STATUS.NOT_BEGIN ||
+                        eventDetail.state == (int)EVENT_STATUS.GOING)
                     {
                         if (viewedEvents.Contains(eventDetail.id) == false)
                         {
@@ -214,10 +219,10 @@ public static class EventModel
             List<EventDetail> events = item.Value;
             foreach (EventDetail eventDetail in events)
             {
-                if (eventDetail.status == (int)EVENT_STATUS.IN_PROGRESS &&
-                    result > eventDetail.endTimeTs)
+                if (eventDetail.state == (int)EVENT_STATUS.GOING &&
+                    result > eventDetail.campaignEndAt)
                 {
-                    result = eventDetail.endTimeTs;
+                    result = eventDetail.campaignEndAt;
                 }
             }
         }
@@ -229,10 +234,10 @@ public static class EventModel
                 List<EventDetail> events = item.Value;
                 foreach (EventDetail eventDetail in events)
                 {
-                    if (eventDetail.status == (int)EVENT_STATUS.PENDING &&
-                        result > eventDetail.beginTimeTs)
+                    if (eventDetail.state == (int)EVENT_STATUS.NOT_BEGIN &&
+                        result > eventDetail.campaignStartAt)
                     {
-                        result = eventDetail.beginTimeTs;
+                        result = eventDetail.campaignStartAt;
                     }
                 }
             }
@@ -249,14 +254,14 @@ public static class EventModel
     public static List<Reward> GetRankReward(EventDetail detail)
     {
         List<Reward> result = new List<Reward>();
-        if (detail.status == (int)EVENT_STATUS.ENDED)
+        if (detail.state == (int)EVENT_STATUS.END)
         {
             for (int i = 0, max = detail.rankRewards.Count; i < max; i++)
             {
-                if (detail.selfResult.curRank >= detail.rankRewards[i].beginIndex && 
-                    detail.selfResult.curRank <= detail.rankRewards[i].endIndex)
+                if (detail.mySelfInfo.rank >= detail.rankRewards[i].beginIndex && 
+                    detail.mySelfInfo.rank <= detail.rankRewards[i].endIndex)
                 {
-                    result.AddRange(detail.rankRewards[i].rewards);
+                    result.AddRange(detail.rankRewards[i].Reward);
                     break;
                 }
             }
@@ -281,22 +286,22 @@ public static class EventModel
         var updateTimeJson = eventJson["update_time_s"];
 
         EventDetail eventDetail = new EventDetail();
-        eventDetail.id = json["id"].i;
-        eventDetail.svrId = (int)json["svr"].n;
-        eventDetail.type = (int)json["pos"].n;
-        eventDetail.eventType = (int)json["type"].n;
-        eventDetail.iconName = GetEventIconName((int)json["sub"].n);
+        eventDetail.id = json["id"].longNumber;
+        eventDetail.svrId = (int)json["svr"].number;
+        eventDetail.type = (int)json["pos"].number;
+        eventDetail.eventType = (int)json["type"].number;
+        eventDetail.iconName = GetEventIconName((int)json["sub"].number);
         eventDetail.titleDes = json["title"].str;
         eventDetail.briefDes = json["brief"].str;
 
-        eventDetail.detailDes = json["detail"].str;
-        eventDetail.beginTimeTs = json["begin"].i;
-        eventDetail.endTimeTs =json["end"].i;
-        eventDetail.status = (int)json["status"].n;
-        eventDetail.isCrossSvr = (int)json["cross_svr"].n == 1;
-        eventDetail.isAlliance = (int)json["is_al"].n == 1;
+        eventDetail.desc = json["detail"].str;
+        eventDetail.campaignStartAt = json["begin"].longNumber;
+        eventDetail.campaignEndAt =json["end"].longNumber;
+        eventDetail.state = (int)json["status"].number;
+        eventDetail.isCrossSvr = (int)json["cross_svr"].number == 1;
+        eventDetail.isAlliance = (int)json["is_al"].number == 1;
         if (JSONObject.IsValid(updateTimeJson)) {
-            eventDetail.updateTime = updateTimeJson.i;   
+            eventDetail.updateTime = updateTimeJson.longNumber;   
         } else {
             eventDetail.updateTime = TimerManager.GameTime();
         }
@@ -305,7 +310,7 @@ public static class EventModel
         eventDetail.goalRewards = ParseGoalRewardJson(goalRewardJson, eventDetail.eventType);
         eventDetail.rankRewards = ParseRankRewardJson(rankRewardsJson, eventDetail.eventType);
         eventDetail.rankResult = ParseRankResultJson(rankResultJson);
-        eventDetail.selfResult = ParseSelfResultJson(selfResultJson);
+        eventDetail.mySelfInfo = ParseSelfResultJson(selfResultJson);
         if (JSONObject.IsValid(selfResultJson))
         {
             eventDetail.allianceResult = ParseAllianceResultJson(selfResultJson["participants"]);
@@ -316,12 +321,12 @@ public static class EventModel
         }
         eventDetail.topRewards = ParseRewardList(topRewardJson);
 
-        eventDetail.selfStatus = (int)ParseToEventResultStatus(eventDetail, (int)json["claim_able"].n, (int)json["claim"].n);
+        eventDetail.selfStatus = (int)ParseToEventResultStatus(eventDetail, (int)json["claim_able"].number, (int)json["claim"].number);
 
         eventDetail.goalStatus = new List<int>();
         for (int i = 0, max = json["goal_claim_able"].list.Count; i < max; i++)
         {
-            eventDetail.goalStatus.Add((int)ParseToEventResultStatus(eventDetail, (int)json["goal_claim_able"][i].n, (int)json["goal_claim"][i].n));
+            eventDetail.goalStatus.Add((int)ParseToEventResultStatus(eventDetail, (int)json["goal_claim_able"][i].number, (int)json["goal_claim"][i].number));
         }
 
         return eventDetail;
@@ -360,7 +365,7 @@ public static class EventModel
                 JSONObject task = taskJson[i];
                 EventScoreRule rule = new EventScoreRule();
                 rule.label = task["brief"].str;
-                rule.score = (int)task["score"].n;
+                rule.score = (int)task["score"].number;
                 list.Add(rule);
             }
         }
@@ -375,7 +380,7 @@ public static class EventModel
     static List<EventReward> ParseGoalRewardJson(JSONObject goalRewardJson, int type)
     {
         List<EventReward> list = new List<EventReward>();
-        if (type != (int)EVENT_TYPE.SING_UP &&
+        if (type != (int)EVENT_TYPE.SOLO &&
             JSONObject.IsValid(goalRewardJson))
         {
             for (int i = 0; i < goalRewardJson.list.Count; i++)
@@ -416,9 +421,9 @@ public static class EventModel
     {
         return new EventReward()
         {
-            beginIndex = (int)json["from"].n,
-            endIndex = (int)json["to"].n,
-            rewards = ParseRewardList(json["reward"])
+            beginIndex = (int)json["from"].number,
+            endIndex = (int)json["to"].number,
+            Reward = ParseRewardList(json["reward"])
         };
     }
 
@@ -442,7 +447,7 @@ public static class EventModel
             }
         }
         list.Sort((EventPlayer a, EventPlayer b) => {
-            return a.curRank.CompareTo(b.curRank);
+            return a.rank.CompareTo(b.rank);
         });
         return list;
     }
@@ -455,13 +460,13 @@ public static class EventModel
     static EventPlayer ParsePlayerResult(JSONObject json)
     {
         EventPlayer player = new EventPlayer();
-        player.uid = (int)json["uid"].n;
+        player.uid = (int)json["uid"].number;
         player.playerName = json["name"].str;
-        player.score = (int)json["score"].n;
-        player.curRank = (int)json["rank"].n;
+        player.score = (int)json["score"].number;
+        player.rank = (int)json["rank"].number;
         if (json.HasField("sid"))
         {
-            player.sid = (int)json["sid"].n;
+            player.sid = (int)json["sid"].number;
             player.svrName = DocmData.GetServerName(player.sid);
         }
         else
@@ -469,7 +474,7 @@ public static class EventModel
             player.sid = UserData.GetServerId();
             player.svrName = string.Empty;
         }
-        player.rewards = ParseRewardList(json["reward"]);
+        player.reward = ParseRewardList(json["reward"]);
         return player;
     }
 
@@ -481,8 +486,8 @@ public static class EventModel
     static EventPlayer ParseSelfResultJson(JSONObject selfResultJson)
     {
         EventPlayer selfRank = new EventPlayer();
-        selfRank.curRank = -1;
-        selfRank.rewards = new List<Reward>();
+        selfRank.rank = -1;
+        selfRank.reward = new List<Reward>();
         if (selfResultJson != null && selfResultJson.type != JSONObject.Type.NULL)
         {
             selfRank = ParsePlayerResult(selfResultJson);
@@ -547,7 +552,7 @@ public static class EventModel
         }
         else
         {
-            return actEvent.selfResult.score > 0;
+            return actEvent.mySelfInfo.score > 0;
         }
 
         return false;
@@ -559,22 +564,22 @@ public static class EventModel
     /// <returns></returns>
     public static int GetIntervalTime()
     {
-        int interval = Const.EVENT_POLLING_MAX_TIME;
+        int interval = EVENT_POLLING_MAX_TIME;
         var now = TimerManager.GameTime();
         foreach (KeyValuePair<int, List<EventDetail>> item in eventsHash)
         {
             List<EventDetail> events = item.Value;
             foreach (EventDetail eventDetail in events)
             {
-                if (eventDetail.status == (int)EVENT_STATUS.PENDING)
+                if (eventDetail.state == (int)EVENT_STATUS.NOT_BEGIN)
                 {
-                    interval = Mathf.Min(interval, (int)(eventDetail.beginTimeTs - now));
+                    interval = Mathf.Min(interval, (int)(eventDetail.campaignStartAt - now));
                 }
-                else if (eventDetail.status == (int)EVENT_STATUS.IN_PROGRESS)
+                else if (eventDetail.state == (int)EVENT_STATUS.GOING)
                 {
-                    interval = Mathf.Min(interval, (int)(eventDetail.endTimeTs - now));
+                    interval = Mathf.Min(interval, (int)(eventDetail.campaignEndAt - now));
                 }
-                else if (eventDetail.status == (int)EVENT_STATUS.CALCULATING)
+                else if (eventDetail.state == (int)EVENT_STATUS.STATISTICS)
                 {
                     interval = Mathf.Min(interval, 60);
                 }
@@ -591,8 +596,8 @@ public static class EventModel
     {
         List<EventBreif> result = new List<EventBreif>();
         List<int> empty = new List<int>();
-        empty.Add((int)EVENT_TYPE.OPERATION);
-        empty.Add((int)EVENT_TYPE.SING_UP);
+        empty.Add((int)EVENT_TYPE.LIMIT);
+        empty.Add((int)EVENT_TYPE.SOLO);
 
         foreach (KeyValuePair<int, List<EventDetail>> item in eventsHash)
         {
@@ -600,29 +605,29 @@ public static class EventModel
             List<EventDetail> historyEvents = GetHistoryEventsByType(item.Key);
 
             EventDetail latestEvent = new EventDetail();
-            latestEvent.endTimeTs = 0L;
+            latestEvent.campaignEndAt = 0L;
 
             for (int i = 0; i < events.Count; i++)
             {
                 EventDetail cur = (EventDetail)events[i];
-                if (latestEvent.endTimeTs < cur.endTimeTs)
+                if (latestEvent.campaignEndAt < cur.campaignEndAt)
                 {
                     latestEvent = cur;
                 }
             }
 
-            if (latestEvent.endTimeTs > 0L)
+            if (latestEvent.campaignEndAt > 0L)
             {
                 EventBreif breif = new EventBreif();
-                breif.id = latestEvent.id;
+                breif.uid = latestEvent.id;
                 breif.type = latestEvent.type;
                 breif.typeString = DocmData.GetEventTypeTitle(breif.type);
                 breif.iconName = latestEvent.iconName;
-                breif.titleDes = latestEvent.titleDes;
-                breif.briefDes = latestEvent.briefDes;
-                breif.beginTimeTs = latestEvent.beginTimeTs;
-                breif.endTimeTs = latestEvent.endTimeTs;
-                breif.eventState = latestEvent.status;
+                breif.name = latestEvent.titleDes;
+                breif.desc = latestEvent.briefDes;
+                breif.starttime = latestEvent.campaignStartAt;
+                breif.endtime = latestEvent.campaignEndAt;
+                breif.status = latestEvent.state;
                 breif.isCrossSvr = latestEvent.isCrossSvr;
                 breif.hisEventsCount = historyEvents.Count;
                 breif.hisCanClaimCount = GetTotalCanClaim(historyEvents);
@@ -634,15 +639,15 @@ public static class EventModel
         foreach (int item in empty)
         {
             EventBreif breif = new EventBreif();
-            breif.id = 0L;
+            breif.uid = 0L;
             breif.type = item;
             breif.typeString = DocmData.GetEventTypeTitle(breif.type);
             breif.iconName = GetEventIconName(1000);
-            breif.titleDes = DocmData.GetLabel(43004);
-            breif.briefDes = string.Empty;
-            breif.beginTimeTs = 0;
-            breif.endTimeTs = 0;
-            breif.eventState = -1;
+            breif.name = DocmData.GetLabel(43004);
+            breif.desc = string.Empty;
+            breif.starttime = 0;
+            breif.endtime = 0;
+            breif.status = -1;
             breif.isCrossSvr = false;
             List<EventDetail> historyEvents = GetHistoryEventsByType(item);
             breif.hisEventsCount = historyEvents.Count;
@@ -674,8 +679,8 @@ public static class EventModel
 
     static bool IsLatestEvent(EventDetail item)
     {
-        return (item.status == (int)EVENT_STATUS.PENDING ||
-                item.status == (int)EVENT_STATUS.IN_PROGRESS);
+        return (item.state == (int)EVENT_STATUS.NOT_BEGIN ||
+                item.state == (int)EVENT_STATUS.GOING);
     }
 
     /// <summary>
@@ -688,8 +693,8 @@ public static class EventModel
         for (int i = 0; i < events.Count; i++)
         {
             EventDetail item = (EventDetail)events[i];
-            if (item.status == (int)EVENT_STATUS.ENDED &&
-                GetEventRewardStatus(item) == (int)EVENT_REWARD_STATUS.CAN_CLAIM)
+            if (item.state == (int)EVENT_STATUS.END &&
+                GetEventRewardStatus(item) == (int)EVENT_RESULT_STATUS.NOT_CLAIM)
             {
                 result++;
             }
@@ -705,8 +710,8 @@ public static class EventModel
             List<EventDetail> events = item.Value;
             foreach (EventDetail eventDetail in events)
             {
-                if (eventDetail.status == (int)EVENT_STATUS.ENDED &&
-                    GetEventRewardStatus(eventDetail) == (int)EVENT_REWARD_STATUS.CAN_CLAIM)
+                if (eventDetail.state == (int)EVENT_STATUS.END &&
+                    GetEventRewardStatus(eventDetail) == (int)EVENT_RESULT_STATUS.NOT_CLAIM)
                 {
                     result++;
                 }
@@ -764,17 +769,17 @@ public static class EventModel
 
         if (hasFirst)
         {
-            return (int)EVENT_REWARD_STATUS.CAN_CLAIM;
+            return (int)EVENT_RESULT_STATUS.NOT_CLAIM;
         }
         else if (hasSecond)
         {
-            return (int)EVENT_REWARD_STATUS.CLAIMED;
+            return (int)EVENT_RESULT_STATUS.CLAIMED;
         }
         else if (hasThreeth)
         {
-            return (int)EVENT_REWARD_STATUS.NO_REWARD;
+            return (int)EVENT_RESULT_STATUS.NO_SELF_REWARD;
         }
-        return (int)EVENT_REWARD_STATUS.NOT_JOIN;
+        return (int)EVENT_RESULT_STATUS.NOT_JOIN;
     }
 
     /// <summary>
@@ -809,19 +814,19 @@ public static class EventModel
 
         string boardCliStr = string.Empty;
         switch (inBoard) {
-        case (int)BOARD_TYPE.GOALGIFT_BOARD_1:
+        case (int)EVENT_CLAIM_TYPE.GOAL1:
             boardCliStr = "g1";
             break;
-        case (int)BOARD_TYPE.GOALGIFT_BOARD_2:
+        case (int)EVENT_CLAIM_TYPE.GOAL2:
             boardCliStr = "g2";
             break;
-        case (int)BOARD_TYPE.GOALGIFT_BOARD_3:
+        case (int)EVENT_CLAIM_TYPE.GOAL3:
             boardCliStr = "g3";
             break;
-        case (int)BOARD_TYPE.RANK_BOARD:
+        case (int)EVENT_CLAIM_TYPE.RANK:
             boardCliStr = "r";
             break;
-        case (int)BOARD_TYPE.ALLIANCE_BOARD:
+        case (int)EVENT_CLAIM_TYPE.ALL:
             boardCliStr = "a";
             break;
         default:

@@ -166,7 +166,7 @@ public class DataRefreshCtl
         if (Const.IsIOS)
         {
             var user_info = UserData.GetUserInfo();
-            long score = user_info.score;
+            long score = (long)user_info.Force;
             if (score != lastScore)
             {
                 lastScore = score;
@@ -181,7 +181,7 @@ public class DataRefreshCtl
             JSONObject data_json = data_table.json;
             if (JSONObject.IsValid(data_json))
             {
-                if (data_json["has_mail"].long_value > 0)
+                if (data_json["has_mail"].longNumber > 0)
                 {
                     MdNetParam net_param = MailModel.RequestLatestMail();
                     net_param.callback = delegate(NetParam result_param)
@@ -202,7 +202,7 @@ public class DataRefreshCtl
                 }
 
                 //战报
-                if (data_json["has_report"].long_value > 0)
+                if (data_json["has_report"].longNumber > 0)
                 {
                     MdNetParam net_param = ReportModel.RequestReport();
                     net_param.callback = (NetParam result_param) =>
@@ -238,9 +238,9 @@ public class DataRefreshCtl
         long next_time = long.MaxValue;
         for (int i = 0; i < action_list.Count; ++i)
         {
-            if (action_list[i].end_time < next_time)
+            if (action_list[i].finishTime < next_time)
             {
-                next_time = action_list[i].end_time;
+                next_time = action_list[i].finishTime;
             }
         }
         ActionModel.CheckActionChanged(action_list);
@@ -260,14 +260,14 @@ public class DataRefreshCtl
             timer_info = new TimerInfo(long.MaxValue, null, -1);
         }
 
-        if (next_time > timer_info.time)
+        if (next_time > timer_info.delay)
         {
             return;
         }
 
-        timer_info.time = next_time;
-        timer_info.index = index;
-        timer_info.callback = action;
+        timer_info.delay = next_time;
+        timer_info.id = index;
+        timer_info.func = action;
 
         TimerManager.AddTimer(timer_info);
     }
@@ -278,7 +278,7 @@ public class DataRefreshCtl
         if (data_table != null && msg.ContainsKey("svr_map"))
         {
             NetParam param = (NetParam)msg["svr_map"];
-            Debuger.LogWarning("m_seq_num: " + param.seq_num);
+            Debuger.LogWarning("m_seq_num: " + param.session_id);
             MapModel.Save(param, data_table.json);
 
             MsgManager.Broadcast("data:action_svr_map_tip_update", new System.Collections.Hashtable());
@@ -291,16 +291,16 @@ public class DataRefreshCtl
     {
         long next_time = TimerManager.GameTime() + Const.MENTAIN_INTERVAL;
         MaintainInfo maintain_info = MaintainModel.GetMaintain();
-        if (TimerManager.GameTime() < maintain_info.start_time 
-            && next_time > maintain_info.start_time)
+        if (TimerManager.GameTime() < maintain_info.startTime 
+            && next_time > maintain_info.startTime)
         {
-            next_time = maintain_info.start_time;
+            next_time = maintain_info.startTime;
         }
 
-        if (TimerManager.GameTime() < maintain_info.end_time
-            && next_time > maintain_info.end_time)
+        if (TimerManager.GameTime() < maintain_info.endTime
+            && next_time > maintain_info.endTime)
         {
-            next_time = maintain_info.end_time;
+            next_time = maintain_info.endTime;
         }
 
         SetNearestTimer(6, next_time, RefreshUpdate);
@@ -312,9 +312,9 @@ public class DataRefreshCtl
         if (IapPromoteModel.HasIapPromote())
         {
             IapPromoteDetail detail = IapPromoteModel.GetIapProme();
-            if (detail.end_time < next_time)
+            if (detail.endTime < next_time)
             {
-                next_time = detail.end_time;
+                next_time = detail.endTime;
             }
         }
         SetNearestTimer(7, next_time, RefreshIapPromote);

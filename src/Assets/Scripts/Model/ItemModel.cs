@@ -12,19 +12,19 @@ public class ItemModel : MonoBehaviour
         JSONObject jsonItemList = GameData.GetItemList();
         if (JSONObject.IsValid(jsonItemList))
         {
-            if (type < 0 || type >= (int)CATEGORY.MAX)
+            if (type < 0 || type >= (int)ITEM_CATEGORY.NONE)
             {
                 return result;
             }
-            for (int i = 0; i < jsonItemList.gsd.Count; i++)
+            for (int i = 0; i < jsonItemList.keys.Count; i++)
             {
-                string itemId = jsonItemList.gsd[i].ToString();
+                string itemId = jsonItemList.keys[i].ToString();
                 JSONObject itemInfo = jsonItemList[itemId];
                 
-                CATEGORY category = (CATEGORY)(int)itemInfo["a1"].n;
+                ITEM_CATEGORY category = (ITEM_CATEGORY)(int)itemInfo["a1"].number;
                 //是否需要加入列表
-                bool needAdd = Convert.ToBoolean((int)itemInfo["a3"].n);
-                if (category == (CATEGORY)type && needAdd)
+                bool needAdd = Convert.ToBoolean((int)itemInfo["a3"].number);
+                if (category == (ITEM_CATEGORY)type && needAdd)
                 {
                     Item item = ParseItem(itemId, jsonItemList[itemId]);
                     if (NeedShowInShop(item))
@@ -36,11 +36,11 @@ public class ItemModel : MonoBehaviour
             result.Sort(
             delegate(Item x, Item y)
             {
-                if (x.Rank != y.Rank)
+                if (x.sort_index != y.sort_index)
                 {
-                    return x.Rank.CompareTo(y.Rank);
+                    return x.sort_index.CompareTo(y.sort_index);
                 }
-                return x.Type.CompareTo(y.Type);
+                return x.item_id.CompareTo(y.item_id);
             });
         }
         return result;
@@ -48,38 +48,38 @@ public class ItemModel : MonoBehaviour
     //需要根据前置条件来取消显示Tag2/3
     static bool NeedShowInShop(Item item)
     {
-        switch (item.Type)
+        switch (item.item_id)
         {
-            case (int)ITEM.BASE1:
+            case (int)ITEM_ID.SUB_BASE2_BUILD:
                 return UserData.GetHasBaseNum() == 1;
-            case (int)ITEM.BASE2:
+            case (int)ITEM_ID.SUB_BASE3_BUILD:
                 return UserData.GetHasBaseNum() == 2;
-            case (int)ITEM.BASE3:
+            case (int)ITEM_ID.SUB_BASE4_BUILD:
                 return UserData.GetHasBaseNum() == 3;
-            case (int)ITEM.BASE4:
+            case (int)ITEM_ID.SUB_BASE5_BUILD:
                 return UserData.GetHasBaseNum() == 4;
-            case (int)ITEM.BASE5:
+            case (int)ITEM_ID.SUB_BASE6_BUILD:
                 return UserData.GetHasBaseNum() == 5;
-            case (int)ITEM.BASE6:
+            case (int)ITEM_ID.SUB_BASE7_BUILD:
                 return UserData.GetHasBaseNum() == 6;
-            case (int)ITEM.BASE7:
+            case (int)ITEM_ID.SUB_BASE8_BUILD:
                 return UserData.GetHasBaseNum() == 7;
-            case (int)ITEM.BASE8:
+            case (int)ITEM_ID.SUB_BASE9_BUILD:
                 return UserData.GetHasBaseNum() == 8;
-            case (int)ITEM.BASE9:
+            case (int)ITEM_ID.SUB_BASE10_BUILD:
                 return UserData.GetHasBaseNum() == 9;
 
-            case (int)ITEM.MIRACLE:
+            case (int)ITEM_ID.MAIN_BASE13_UPFRADE:
                 int level1 = BuildingModel.GetMaxLevel(0, (int)Const.buildingId.tmsj);
                 return level1 < (int)Const.eTempleLevel.TMSJ_LVL_2;
-            case (int)ITEM.MIRACLE2:
+            case (int)ITEM_ID.MAIN_BASE17_UPFRADE:
                 int level2 = BuildingModel.GetMaxLevel(0, (int)Const.buildingId.tmsj);
                 return level2 >= (int)Const.eTempleLevel.TMSJ_LVL_2 && level2 < (int)Const.eTempleLevel.TMSJ_LVL_4;
-            case (int)ITEM.MIRACLE3:
+            case (int)ITEM_ID.MAIN_BASE20_UPFRADE:
                 int level3 = BuildingModel.GetMaxLevel(0, (int)Const.buildingId.tmsj);
                 return level3 >= (int)Const.eTempleLevel.TMSJ_LVL_4 && level3 < GameData.GetBasicFactor((int)Const.eBasicFactor.SHOP_TEMPLE_MCX_LVL);
 
-            case (int)ITEM.TEMPLE_LEVEL_UP:
+            case (int)ITEM_ID.SUB_BASE13_UPGRADE:
                 {
                     List<int> levelListInAll = BuildingModel.GetLevelListInAll((int)Const.buildingId.tmsj);
                     foreach (int templeLevel in levelListInAll)
@@ -91,7 +91,7 @@ public class ItemModel : MonoBehaviour
                     }
                     return false;
                 }
-            case (int)ITEM.TEMPLE_LEVEL_UP2:
+            case (int)ITEM_ID.SUB_BASE17_UPGRADE:
                 {
                     List<int> levelListInAllTwo = BuildingModel.GetLevelListInAll((int)Const.buildingId.tmsj);
                     foreach (int templeLevel in levelListInAllTwo)
@@ -103,7 +103,7 @@ public class ItemModel : MonoBehaviour
                     }
                     return false;
                 }
-            case (int)ITEM.TEMPLE_LEVEL_UP3:
+            case (int)ITEM_ID.SUB_BASE20_UPGRADE:
                 {
                     List<int> levelListInAllThree = BuildingModel.GetLevelListInAll((int)Const.buildingId.tmsj);
                     int maxTempleLevel = GameData.GetBasicFactor((int)Const.eBasicFactor.SHOP_TEMPLE_MCX_LVL);
@@ -126,47 +126,47 @@ public class ItemModel : MonoBehaviour
         JSONObject userItems = UserData.GetUserItems();
         JSONObject jsonUserItemList = null;
         JSONObject jsonItemList = GameData.GetItemList();
-        int level = UserData.GetUserInfo().Lv;
+        int level = UserData.GetUserInfo().Level;
         if (JSONObject.IsValid(userItems))
         {
             jsonUserItemList = userItems["item_list"];
         }
         if (JSONObject.IsValid(jsonUserItemList) && JSONObject.IsValid(jsonItemList))
         {
-            if (type < 0 || type >= (int)CATEGORY.MAX)
+            if (type < 0 || type >= (int)ITEM_CATEGORY.NONE)
             {
                 return playerItemList;
             }
-            for (int i = 0; i < jsonUserItemList.gsd.Count; i++)
+            for (int i = 0; i < jsonUserItemList.keys.Count; i++)
             {
-                string itemId = jsonUserItemList.gsd[i].ToString();
+                string itemId = jsonUserItemList.keys[i].ToString();
                 JSONObject itemInfo = jsonItemList[itemId];
                 if (!JSONObject.IsValid(itemInfo))
                 {
                     continue;
                 }
 
-                if ((int)itemInfo["a1"].n == type)
+                if ((int)itemInfo["a1"].number == type)
                 {
                     PlayerItem playerItem = new PlayerItem();
-                    playerItem.ID = int.Parse(itemId);
-                    playerItem.Number = (int)jsonUserItemList[itemId].n;
-                    playerItem.Category = (int)itemInfo["a1"].n;
-                    playerItem.AllowUse = Convert.ToBoolean((int)itemInfo["a4"].n);
-                    if (playerItem.Category == 4
-                        && level < (int)itemInfo["a6"].n)
+                    playerItem.itemId = int.Parse(itemId);
+                    playerItem.count = (int)jsonUserItemList[itemId].number;
+                    playerItem.type = (int)itemInfo["a1"].number;
+                    playerItem.AllowUse = Convert.ToBoolean((int)itemInfo["a4"].number);
+                    if (playerItem.type == 4
+                        && level < (int)itemInfo["a6"].number)
                     {
                         playerItem.AllowUse = false;
                     }
-                    playerItem.Rank = (int)itemInfo["a7"].n;
-                    JSONObject itemDescInfo = GetItemDesc(playerItem.ID);
-                    playerItem.Name = itemDescInfo["name"].str;
+                    playerItem.Rank = (int)itemInfo["a7"].number;
+                    JSONObject itemDescInfo = GetItemDesc(playerItem.itemId);
+                    playerItem.name = itemDescInfo["name"].str;
                     if (Const.GM)
                     {
-                        playerItem.Name = playerItem.ID + "-" + playerItem.Name;
+                        playerItem.name = playerItem.itemId + "-" + playerItem.name;
                     }
-                    playerItem.Desc = itemDescInfo["desc"].str;
-                    playerItem.IconName = GetItemIconName(playerItem.ID);
+                    playerItem.desc = itemDescInfo["desc"].str;
+                    playerItem.icon = GetItemIconName(playerItem.itemId);
                     playerItemList.Add(playerItem);
                 }
             }
@@ -177,7 +177,7 @@ public class ItemModel : MonoBehaviour
                 {
                     return x.Rank.CompareTo(y.Rank);
                 }
-                return x.ID.CompareTo(y.ID);
+                return x.itemId.CompareTo(y.itemId);
             });
         }
         return playerItemList;
@@ -186,30 +186,30 @@ public class ItemModel : MonoBehaviour
     static public Chest GetChestById(int id)
     {
         Chest chest = new Chest();
-        chest.RewardList = new List<Reward>();
+        chest.list = new List<Reward>();
         JSONObject chestList = GameData.GetChestList();
         if (JSONObject.IsValid(chestList) && chestList.HasField(id.ToString()))
         {
             JSONObject chestInfo = chestList[id.ToString()];
-            chest.TimeToLive = (int)chestInfo["a0"].n;
+            chest.TimeToLive = (int)chestInfo["a0"].number;
             Item item = GetItemById(id);
-            chest.Name = item.Name;
-            JSONObject itemDescInfo = GetItemDesc(item.Type);
-            chest.Desc = itemDescInfo["chest_desc"].str;
-            chest.IconName = GetItemIconName(item.Type);
-            chest.Type = item.Type;
-            chest.canBuy = item.Sub;
-            chest.NowPrice = item.NowPrice;
-            chest.OriginPrice = item.OriginPrice;
+            chest.chestName = item.itemName;
+            JSONObject itemDescInfo = GetItemDesc(item.item_id);
+            chest.chestDes = itemDescInfo["chest_desc"].str;
+            chest.iconID = GetItemIconName(item.item_id);
+            chest.chestID = item.item_id;
+            chest.canBuy = item.discount_item;
+            chest.NowPrice = item.gem_count;
+            chest.OriginPrice = item.base_gem_count;
             chest.TimeLimit = item.Time;
-            chest.Own = GetItemOwn(id);
-            chest.isCanOpen = false;
-            if (item.isCanOpen && item.user_level <= UserData.GetUserInfo().Lv)
+            chest.count = GetItemOwn(id);
+            chest.canUse = false;
+            if (item.isCanOpen && item.user_level <= UserData.GetUserInfo().Level)
             {
-                chest.isCanOpen = true;
+                chest.canUse = true;
             }
             //开箱子时展示
-            chest.RewardList = DataUtil.ParseRewardList(chestInfo["a1"]);
+            chest.list = DataUtil.ParseRewardList(chestInfo["a1"]);
         }
         return chest;
     }
@@ -228,11 +228,11 @@ public class ItemModel : MonoBehaviour
     static public int GetItemNowPrice(int id)
     {
         Item item = GetItemById(id);
-        if (item.Sub)
+        if (item.discount_item)
         {
-            return item.NowPrice;
+            return item.gem_count;
         }
-        return item.OriginPrice;
+        return item.base_gem_count;
     }
 
     /// <summary>
@@ -242,12 +242,12 @@ public class ItemModel : MonoBehaviour
     static public int GetChestNum()
     {
         int num = 0;
-        List<PlayerItem> list = GetMyItemList((int)CATEGORY.CONSUME);
+        List<PlayerItem> list = GetMyItemList((int)ITEM_CATEGORY.CHEST);
         for (int i = 0; i < list.Count; i++)
         {
             if(list[i].AllowUse)
             {
-                num += list[i].Number;
+                num += list[i].count;
             }
         }
         return num;
@@ -258,47 +258,47 @@ public class ItemModel : MonoBehaviour
         Item item = new Item();
         if (JSONObject.IsValid(itemInfo))
         {
-            item.Type = int.Parse(itemId);
+            item.item_id = int.Parse(itemId);
 
             //增加字段-美术图标名称
-            item.IconName = GetItemIconName(item.Type);
+            item.itemNameIcon = GetItemIconName(item.item_id);
             
-            item.OriginPrice = (int)itemInfo["a0"].n;
-            item.Category = (int)itemInfo["a1"].n;
-            item.Function = (int)itemInfo["a2"].n;
-            item.canBuy = Convert.ToBoolean((int)itemInfo["a3"].n);
-            item.AllowUse = Convert.ToBoolean((int)itemInfo["a4"].n);
-            item.NowPrice = (int)itemInfo["a5"].n;
-            item.Sub = (item.NowPrice < item.OriginPrice ? true : false);
-            item.user_level = (int)itemInfo["a6"].n;
-            item.Rank = (int)itemInfo["a7"].n;
-            item.isShowTime = Convert.ToBoolean((int)itemInfo["a8"].n);
-            item.Time = (int)itemInfo["a9"].n; //时限
-            item.UseParam = (int)itemInfo["a10"].n;
-            item.GuideId = (int)itemInfo["a11"].n;
-            item.Coin = (int)itemInfo["a12"].n;
+            item.base_gem_count = (int)itemInfo["a0"].number;
+            item.Category = (int)itemInfo["a1"].number;
+            item.Function = (int)itemInfo["a2"].number;
+            item.canBuy = Convert.ToBoolean((int)itemInfo["a3"].number);
+            item.useable = Convert.ToBoolean((int)itemInfo["a4"].number);
+            item.gem_count = (int)itemInfo["a5"].number;
+            item.discount_item = (item.gem_count < item.base_gem_count ? true : false);
+            item.user_level = (int)itemInfo["a6"].number;
+            item.sort_index = (int)itemInfo["a7"].number;
+            item.isShowTime = Convert.ToBoolean((int)itemInfo["a8"].number);
+            item.Time = (int)itemInfo["a9"].number; //时限
+            item.UseParam = (int)itemInfo["a10"].number;
+            item.GuideId = (int)itemInfo["a11"].number;
+            item.Coin = (int)itemInfo["a12"].number;
             if (itemInfo["a16"].list.Count > 1)
             {
-                item.ModuleId = (int)itemInfo["a16"][1].n;
+                item.ModuleId = (int)itemInfo["a16"][1].number;
             }
             if (itemInfo["a16"].list.Count > 2)
             {
-                item.buildingId = (int)itemInfo["a16"][2].n;
+                item.buildingId = (int)itemInfo["a16"][2].number;
             }
-            item.isCanOpen = Convert.ToBoolean((int)itemInfo["a17"].n);
-            JSONObject itemDescInfo = GetItemDesc(item.Type);
+            item.isCanOpen = Convert.ToBoolean((int)itemInfo["a17"].number);
+            JSONObject itemDescInfo = GetItemDesc(item.item_id);
             if (!JSONObject.IsValid(itemDescInfo))
             {
                 Debug.LogError("no item desc");
                 return item;
             }
-            item.Name = itemDescInfo["name"].str;
+            item.itemName = itemDescInfo["name"].str;
             if (Const.GM)
             {
-                item.Name = item.Type + "-" + item.Name;
+                item.itemName = item.item_id + "-" + item.itemName;
             }
-            item.Desc = itemDescInfo["desc"].str;
-            item.Own = GetItemOwn(item.Type);
+            item.desc = itemDescInfo["desc"].str;
+            item.num = GetItemOwn(item.item_id);
         }
         return item;
     }
@@ -309,13 +309,13 @@ public class ItemModel : MonoBehaviour
         JSONObject itemList = GameData.GetItemList();
         if (JSONObject.IsValid(itemList))
         {
-            for (int i = 0; i < itemList.gsd.Count; i++)
+            for (int i = 0; i < itemList.keys.Count; i++)
             {
-                string itemId = itemList.gsd[i].ToString();
+                string itemId = itemList.keys[i].ToString();
                 int id = -1;
-                if ((int)itemList[itemId]["a2"].n == function)
+                if ((int)itemList[itemId]["a2"].number == function)
                 {
-                    if (Convert.ToBoolean((int)itemList[itemId]["a3"].n))
+                    if (Convert.ToBoolean((int)itemList[itemId]["a3"].number))
                     {
                         items.Add(ParseItem(itemId, itemList[itemId]));
                     }
@@ -340,10 +340,10 @@ public class ItemModel : MonoBehaviour
         JSONObject itemList = GameData.GetItemList();
         if (JSONObject.IsValid(itemList) && functionList != null)
         {
-            for (int i = 0; i < itemList.gsd.Count; i++)
+            for (int i = 0; i < itemList.keys.Count; i++)
             {
-                string itemId = itemList.gsd[i].ToString();
-                int function = (int)itemList[itemId]["a2"].n;
+                string itemId = itemList.keys[i].ToString();
+                int function = (int)itemList[itemId]["a2"].number;
                 if (functionList.Contains(function))
                 {
                     items.Add(ParseItem(itemId, itemList[itemId]));
@@ -384,10 +384,10 @@ public class ItemModel : MonoBehaviour
 
         param.AddParam("key0", itemId);
         param.AddParam("key1", objId);
-        if (itemId == (int)ITEM.FLY || itemId == (int)ITEM.GRID_MOVE)
+        if (itemId == (int)ITEM_ID.BASE_RANDOM_MOVE || itemId == (int)ITEM_ID.BASE_EXACT_MOVE)
         {
-            MapModel.Fresh(UserData.CityId());
-            param.OnComplete =
+            MapModel.Fresh(CityModel.GetCurrId());
+            param.callback =
                 delegate(NetParam np)
                 {
                     MsgManager.Broadcast("system:action_logic_get_map", new Hashtable());
@@ -405,10 +405,10 @@ public class ItemModel : MonoBehaviour
         param.AddParam("key1", objId);
         param.AddParam("key2", keyId);
 
-        if (itemId == (int)ITEM.FLY || itemId == (int)ITEM.GRID_MOVE)
+        if (itemId == (int)ITEM_ID.BASE_RANDOM_MOVE || itemId == (int)ITEM_ID.BASE_EXACT_MOVE)
         {
-            MapModel.Fresh(UserData.CityId());
-            param.OnComplete =
+            MapModel.Fresh(CityModel.GetCurrId());
+            param.callback =
                 delegate(NetParam np)
                 {
                     MsgManager.Broadcast("system:action_logic_get_map", new Hashtable());
@@ -428,7 +428,7 @@ public class ItemModel : MonoBehaviour
             jsonUserItemList = userItems["item_list"];
             if (JSONObject.IsValid(jsonUserItemList) && jsonUserItemList.HasField(itemId.ToString()))
             {
-                return (int)jsonUserItemList[itemId.ToString()].n;
+                return (int)jsonUserItemList[itemId.ToString()].number;
             }
         }
         return 0;
@@ -441,9 +441,9 @@ public class ItemModel : MonoBehaviour
         JSONObject itemList = GameData.GetItemList();
         if (JSONObject.IsValid(itemList))
         {
-            for (int i = 0; i < itemList.gsd.Count; i++)
+            for (int i = 0; i < itemList.keys.Count; i++)
             {
-                string itemId = itemList.gsd[i].ToString();
+                string itemId = itemList.keys[i].ToString();
                 items.Add(ParseItem(itemId, itemList[itemId]));
             }
             items.Sort(CompareItemByCategoryAndId);
@@ -467,7 +467,7 @@ public class ItemModel : MonoBehaviour
         Chest chest = GetChestById(id);
         if (chest.TimeToLive != (int)CHEST.INFINITE)
         {
-            chest.RewardList = DataUtil.ParseRewardList(UserData.GetChestResult());
+            chest.list = DataUtil.ParseRewardList(UserData.GetChestResult());
         }
         return chest;
     }
@@ -481,9 +481,9 @@ public class ItemModel : MonoBehaviour
     {
         string strIconName = string.Empty;
         //时光城后继添加红利
-        if (type >= (int)ITEM.FEAST_1 && type <= (int)ITEM.FEAST_20)
+        if (type >= (int)ITEM_ID.FEAST_1 && type <= (int)ITEM_ID.FEAST_20)
         {
-            strIconName = DataUtil.GetIconName(ICON_TYPE.ITEM, (int)ITEM.FEAST_1);
+            strIconName = DataUtil.GetIconName(ICON_TYPE.ITEM, (int)ITEM_ID.FEAST_1);
         }
         else
         {
@@ -513,31 +513,31 @@ public class ItemModel : MonoBehaviour
                 Debuger.LogError("Error Item Id:" + activeItemId);
                 return playerItem;
             }
-            playerItem.ID = itemId;
-            playerItem.Category = (int)itemInfo["a1"].n;
-            playerItem.AllowUse = Convert.ToBoolean((int)itemInfo["a4"].n);
-            if (playerItem.Category == 4
-                && UserData.GetUserInfo().Lv < (int)itemInfo["a6"].n)
+            playerItem.itemId = itemId;
+            playerItem.type = (int)itemInfo["a1"].number;
+            playerItem.AllowUse = Convert.ToBoolean((int)itemInfo["a4"].number);
+            if (playerItem.type == 4
+                && UserData.GetUserInfo().Level < (int)itemInfo["a6"].number)
             {
                 playerItem.AllowUse = false;
             }
-            playerItem.Rank = (int)itemInfo["a7"].n;
-            JSONObject itemDescInfo = GetItemDesc(playerItem.ID);
-            playerItem.Name = itemDescInfo["name"].str;
+            playerItem.Rank = (int)itemInfo["a7"].number;
+            JSONObject itemDescInfo = GetItemDesc(playerItem.itemId);
+            playerItem.name = itemDescInfo["name"].str;
             if (Const.GM)
             {
-                playerItem.Name = playerItem.ID + "-" + playerItem.Name;
+                playerItem.name = playerItem.itemId + "-" + playerItem.name;
             }
-            playerItem.Desc = itemDescInfo["desc"].str;
-            playerItem.IconName = GetItemIconName(playerItem.ID);
+            playerItem.desc = itemDescInfo["desc"].str;
+            playerItem.icon = GetItemIconName(playerItem.itemId);
             JSONObject userItem = jsonUserItemList[activeItemId];
             if (JSONObject.IsValid(userItem))
             {
-                playerItem.Number = (int)userItem.n;
+                playerItem.count = (int)userItem.number;
             }
             else
             {
-                playerItem.Number = 0;
+                playerItem.count = 0;
             }            
         }
         return playerItem;
@@ -553,7 +553,7 @@ public class ItemModel : MonoBehaviour
    {
         switch (itemId)
         {
-            case (int)ITEM.RELOCATION:
+            case (int)ITEM_ID.RELOCATION:
                 desc = DocmData.GetLabel(69);
                 return true;
         }
@@ -632,14 +632,14 @@ public class ItemModel : MonoBehaviour
 
         foreach (BuffInfoBrief var in listBuff)
         {
-            if (var.buffType.Contains(item.Function))
+            if (var.buffEffectIDList.Contains(item.Function))
             {
                 buff = var;
             }
         }
 
         //不存在该类型的buff，无需弹窗..
-        if (buff.buffType.Count <= 0)
+        if (buff.buffEffectIDList.Count <= 0)
         {
             return false;
         }
@@ -660,20 +660,20 @@ public class ItemModel : MonoBehaviour
     static public MdNetParam GetMoveParam(long city_id)
     {
         MdNetParam netParam = new MdNetParam(Const.s_x_request_url, "move_city", 0, false, false);
-        Item item = GetItemById((int)ITEM.FLY);
+        Item item = GetItemById((int)ITEM_ID.BASE_RANDOM_MOVE);
         //用户有道具，则不需要金币
-        if (item.Own > 0)
+        if (item.num > 0)
         {
             netParam.AddParam("key1", 0);
         }
         else
         {
-            netParam.AddParam("key1", item.NowPrice);
+            netParam.AddParam("key1", item.gem_count);
         }
-        netParam.AddParam("key2", item.Type);
+        netParam.AddParam("key2", item.item_id);
         netParam.AddParam("key0", city_id);
-        MapModel.Fresh(UserData.CityId());
-        netParam.OnComplete =
+        MapModel.Fresh(CityModel.GetCurrId());
+        netParam.callback =
             delegate(NetParam np)
             {
                 MsgManager.Broadcast("system:action_logic_get_map", new Hashtable());
@@ -684,11 +684,11 @@ public class ItemModel : MonoBehaviour
 
     static private int CompareItemByCategoryAndId(Item x, Item y)
     {
-        if (x.Rank != y.Rank)
+        if (x.sort_index != y.sort_index)
         {
-            return x.Rank.CompareTo(y.Rank);
+            return x.sort_index.CompareTo(y.sort_index);
         }
-        return x.Type.CompareTo(y.Type);
+        return x.item_id.CompareTo(y.item_id);
     }
 
     static private int CompareItemByRankAndId(PlayerItem x, PlayerItem y)
@@ -697,15 +697,15 @@ public class ItemModel : MonoBehaviour
         {
             return x.Rank.CompareTo(y.Rank);
         }
-        return x.ID.CompareTo(y.ID);
+        return x.itemId.CompareTo(y.itemId);
     }
 
     static private int CompareItemByCatgoryAndId(Item x, Item y)
     {
-        if (x.Rank != y.Rank)
+        if (x.sort_index != y.sort_index)
         {
-            return x.Rank.CompareTo(y.Rank);
+            return x.sort_index.CompareTo(y.sort_index);
         }
-        return x.Type.CompareTo(y.Type);
+        return x.item_id.CompareTo(y.item_id);
     }
 }

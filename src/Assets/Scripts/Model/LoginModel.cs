@@ -23,7 +23,7 @@ public class LoginModel : MonoBehaviour
         if (JSONObject.IsValid(jsonData) && jsonData.HasField("data"))
         {
             JSONObject data = jsonData["data"];
-            int count = data.Count;
+            int count = data.list.Count;
             int randomIndex = UnityEngine.Random.Range(0, count);
             return data[randomIndex].str;
         }

@@ -42,14 +42,14 @@ public class MailModel
         list.Sort(
         delegate(MailBrief x, MailBrief y)
         {
-            return y.time.CompareTo(x.time);
+            return y.timestamp.CompareTo(x.timestamp);
         });
         return list;
     }
 
     static public int GetUnreadMailNum()
     {
-        MailStream stream = MailStreamFromMailType((int)MAIL_TYPE.SYSTEM);
+        MailStream stream = MailStreamFromMailType((int)MAIL_TYPE.RECEIVE);
         return stream.GetUnreadNum();        
     }
 
@@ -98,22 +98,22 @@ public class MailModel
         {
             try
             {
-                mailBrief.mail_id = mailJson["base"][(int)MAIL_INDEX.MAIL_ID].n;
-                mailBrief.time = mailJson["base"][(int)MAIL_INDEX.TIME].n;
+                mailBrief.uid = (long)mailJson["base"][(int)MAIL_INDEX.MAIL_ID].number;
+                mailBrief.timestamp = (long)mailJson["base"][(int)MAIL_INDEX.TIME].number;
 
-                mailBrief.mailType = mailType;
+                mailBrief.type = mailType;
                 mailBrief.title = mailJson["base"][(int)MAIL_INDEX.TITLE].str;
 
-                if (mailType == (int)MAIL_TYPE.SYSTEM)
+                if (mailType == (int)MAIL_TYPE.RECEIVE)
                 {
-                    mailBrief.sender = UserData.GetUserName();
+                    mailBrief.senderName = UserData.GetUserName();
                 }
                 else
                 {
-                    mailBrief.sender = mailJson["to"].str;
+                    mailBrief.senderName = mailJson["to"].str;
                 }
 
-                int descId = (int)mailJson["base"][(int)MAIL_INDEX.PARAM5].n;
+                int descId = (int)mailJson["base"][(int)MAIL_INDEX.PARAM5].number;
                 if (descId > 0)
                 {
                     mailBrief.titleShow = DocmData.GetMailDescJson()[descId.ToString()]["title"].str;
@@ -123,16 +123,16 @@ public class MailModel
                     mailBrief.titleShow = mailJson["text"]["title"].str;
                 }
 
-                int icon = (int)mailJson["base"][(int)MAIL_INDEX.PARAM6].n;
-                if (mailType == (int)MAIL_TYPE.PLAYER)
+                int icon = (int)mailJson["base"][(int)MAIL_INDEX.PARAM6].number;
+                if (mailType == (int)MAIL_TYPE.SEND)
                 {
-                    mailBrief.icon_name = DataUtil.GetIconName(ICON_TYPE.MAIL_ICON, (int)MAIL_ICON.TYPE_7);
-                    mailBrief.isRead = true;
+                    mailBrief.senderIcon = DataUtil.GetIconName(ICON_TYPE.MAIL_ICON, (int)MAIL_ICON.TYPE_7);
+                    mailBrief.hasRead = true;
                 }
                 else
                 {
-                    mailBrief.icon_name = DataUtil.GetIconName(ICON_TYPE.MAIL_ICON, icon);
-                    mailBrief.isRead = MailStreamFromMailType(mailType).HasRead(mailBrief.mail_id);
+                    mailBrief.senderIcon = DataUtil.GetIconName(ICON_TYPE.MAIL_ICON, icon);
+                    mailBrief.hasRead = MailStreamFromMailType(mailType).HasRead(mailBrief.uid);
                 }               
                 return true;
             }
@@ -161,37 +161,37 @@ public class MailModel
                 MailBrief mailBrief = new MailBrief();
                 if (ParseMailBrief(mailType, mailJson, ref mailBrief))
                 {
-                    mailDetail.mailId = mailBrief.mail_id;
-                    mailDetail.mailType = mailType;
+                    mailDetail.mailUid = mailBrief.uid;
+                    mailDetail.type = mailType;
                     mailDetail.sender_uid = mailBrief.sender_uid;
-                    mailDetail.sender_name = mailBrief.sender;
-                    mailDetail.icon = (int)mailJson["base"][(int)MAIL_INDEX.PARAM6].n;
+                    mailDetail.senderName = mailBrief.senderName;
+                    mailDetail.icon = (int)mailJson["base"][(int)MAIL_INDEX.PARAM6].number;
                     mailDetail.illustration = DataUtil.GetIconName(ICON_TYPE.PERSON_ILLUST, (int)ILLUSTRATION.DorranexPet);
 
-                    int descId = (int)mailJson["base"][(int)MAIL_INDEX.PARAM5].n;
+                    int descId = (int)mailJson["base"][(int)MAIL_INDEX.PARAM5].number;
                     if (descId > 0)
                     {
                         JSONObject jsonDesc = DocmData.GetMailDescJson()[descId.ToString()];
                         mailDetail.titleShow = jsonDesc["title"].str;
-                        mailDetail.content = jsonDesc["content"].str;
+                        mailDetail.body = jsonDesc["content"].str;
                         switch (descId)
                         {
                             case (int)MailTYPE.MAIL_ALLIANCE_APPLY_PASS:
                             case (int)MailTYPE.MAIL_ALLIANCE_INVITE_RESULT:
-                                mailDetail.content = mailDetail.content.Replace("STRING0", AllianceModel.GetFirstJoinFreeGems().ToString());
+                                mailDetail.body = mailDetail.body.Replace("STRING0", AllianceModel.GetFirstJoinFreeGems().ToString());
                                 break;
                         }
                     }
                     else
                     {
                         mailDetail.titleShow = mailBrief.titleShow;
-                        mailDetail.content = mailJson["text"]["content"].str;
+                        mailDetail.body = mailJson["text"]["content"].str;
                     }
-                    mailDetail.content = DataUtil.ReFormatString(mailDetail.content);
+                    mailDetail.body = DataUtil.ReFormatString(mailDetail.body);
 
                     mailDetail.title = mailBrief.title;
-                    mailDetail.icon_name = mailBrief.icon_name;
-                    mailDetail.isRead = mailBrief.isRead;
+                    mailDetail.senderIcon = mailBrief.senderIcon;
+                    mailDetail.hasRead = mailBrief.hasRead;
                     return true;
                 }
                 return false;
@@ -219,14 +219,14 @@ public class MailModel
     #region 数据操作
     static public int Initialize()
     {
-        system_mail_stream = new MailStream((int)MAIL_TYPE.SYSTEM);
-        player_mail_stream = new MailStream((int)MAIL_TYPE.PLAYER);
+        system_mail_stream = new MailStream((int)MAIL_TYPE.RECEIVE);
+        player_mail_stream = new MailStream((int)MAIL_TYPE.SEND);
         return 0;
     }
 
-    static public int GetMaxMailId(int mailType = (int)MAIL_TYPE.SYSTEM)
+    static public int GetMaxMailId(int mailType = (int)MAIL_TYPE.RECEIVE)
     {
-        if (mailType == (int)MAIL_TYPE.PLAYER)
+        if (mailType == (int)MAIL_TYPE.SEND)
         {
             return 0;
         }
@@ -263,10 +263,10 @@ public class MailModel
             return 0;
         }
         int saveMailNum = 0;
-        for (int i = 0; i < data.Count; i++)
+        for (int i = 0; i < data.list.Count; i++)
         {
             JSONObject mailJson = data[i];
-            system_mail_stream.Write((long)mailJson["base"][(int)MAIL_INDEX.MAIL_ID].n, mailJson);
+            system_mail_stream.Write((long)mailJson["base"][(int)MAIL_INDEX.MAIL_ID].number, mailJson);
             saveMailNum++;
         }
         return saveMailNum;
@@ -308,16 +308,16 @@ public class MailModel
     //发送
     static public MdNetParam RequestSendMail(SendMail mail)
     {
-        MdNetParam param = new MdNetParam(Const.s_x_request_url, "mail_send", (int)MAIL_TYPE.SYSTEM, false, false);
-        param.AddParam("key0", mail.sendType);
+        MdNetParam param = new MdNetParam(Const.s_x_request_url, "mail_send", (int)MAIL_TYPE.RECEIVE, false, false);
+        param.AddParam("key0", mail.to_type);
         param.AddParam("key2", mail.title);
-        param.AddParam("key3", DataUtil.FormatString(mail.content));
-        switch (mail.sendType)
+        param.AddParam("key3", DataUtil.FormatString(mail.body));
+        switch (mail.to_type)
         {
             //发送给指定用户
-            case (int)MAIL_SEND_TYPE.INDIVIDUAL:
+            case (int)MAIL_SEND_TYPE.PLAYER_TO_PLAYERS:
                 string sub_param = string.Empty;
-                foreach (string uid in mail.toList)
+                foreach (string uid in mail.to)
                 {
                     sub_param = sub_param + ":" + uid;
                 }
@@ -326,8 +326,8 @@ public class MailModel
                 param.AddParam("key1", sub_param);
                 break;
             //发送给联盟
-            case (int)MAIL_SEND_TYPE.ALLIANCE:
-                param.AddParam("key1", mail.to_alli_srv_aid);
+            case (int)MAIL_SEND_TYPE.PLAYER_TO_ALLIANCE:
+                param.AddParam("key1", mail.alliance);
                 break;
             default:
                 Debug.LogError("MAIL_SEND_TYPE Error");
@@ -355,28 +355,28 @@ public class MailModel
 
         int to_type = 0;
         string to = string.Empty;
-        switch (mail.sendType)
+        switch (mail.to_type)
         {
-            case (int)MAIL_SEND_TYPE.INDIVIDUAL:
-                to_type = (int)MAIL_RECEIVE_TYPE.INDIVIDUAL;
+            case (int)MAIL_SEND_TYPE.PLAYER_TO_PLAYERS:
+                to_type = (int)MAIL_DISPLAY_TYPE.NORMAL;
                 to = string.Empty;
-                foreach (string uid in mail.toList)
+                foreach (string uid in mail.to)
                 {
                     to = to + ";" + uid;
                 }
                 if(!string.IsNullOrEmpty(to))
                     to = to.Substring(1);
                 break;
-            case (int)MAIL_SEND_TYPE.ALLIANCE:
+            case (int)MAIL_SEND_TYPE.PLAYER_TO_ALLIANCE:
                 if (AllianceModel.IsAllianceChampions())
                 {
-                    to_type = (int)MAIL_RECEIVE_TYPE.ALLIANCE_CHAMPION;
+                    to_type = (int)MAIL_DISPLAY_TYPE.CHANCELLOR;
                 }
                 else
                 {
-                    to_type = (int)MAIL_RECEIVE_TYPE.ALLIANCE_MEMBER;
+                    to_type = (int)MAIL_DISPLAY_TYPE.MEMBER;
                 }
-                to = mail.to_alli_srv_aid;
+                to = mail.alliance;
                 break;
             default:
                 Debug.LogError("MAIL_SEND_TYPE error!");
@@ -385,7 +385,7 @@ public class MailModel
         jsonArray.Add(new JSONObject(to_type));   //收件人类型ID
         JSONObject jsonDict = new JSONObject(JSONObject.Type.OBJECT);
         jsonDict.AddField("title", JSONObject.StringJson(mail.title)); //标题
-        jsonDict.AddField("content", JSONObject.StringJson(DataUtil.FormatString(mail.content))); //内容
+        jsonDict.AddField("content", JSONObject.StringJson(DataUtil.FormatString(mail.body))); //内容
         jsonDict.AddField("url", string.Empty);     //链接属性
 
         json.AddField("base", jsonArray);
@@ -399,7 +399,7 @@ public class MailModel
     
     static private MailStream MailStreamFromMailType(int mailType)
     {
-        if (mailType == (int)MAIL_TYPE.SYSTEM)
+        if (mailType == (int)MAIL_TYPE.RECEIVE)
         {
             return system_mail_stream;
         }

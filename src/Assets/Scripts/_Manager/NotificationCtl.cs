@@ -30,7 +30,7 @@ public class NotificationCtl
         param.AddParam("key1", UserData.GetPushNotificationFlag());
         param.AddParam("key2", UserData.GetUserId());
         //連線失敗再次傳送
-        param.vErrorDelegateV0 = delegate(NetParam param0)
+        param.over_callback = delegate(NetParam param0)
         {
             if (NotiHelperScript == null)
             {

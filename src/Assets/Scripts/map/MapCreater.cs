@@ -50,10 +50,10 @@ public class MapCreater {
         int seedCount = count + ycount;
         mapSeeds = new int[seedCount];
         for (var i = 0; i < count; i++) {
-            mapSeeds[i] = (int)mapjson["x_s"][i].n;
+            mapSeeds[i] = (int)mapjson["x_s"][i].number;
         }
         for (var i = 0; i < ycount; i++) {
-            mapSeeds[count + i] = (int)mapjson["y_s"][i].n;
+            mapSeeds[count + i] = (int)mapjson["y_s"][i].number;
         }
         return true;
     }
@@ -160,7 +160,7 @@ public class MapCreater {
         if (table == null || table.bs == null) {
             return;
         }
-        LoadLake(table.bs);
+        LoadLake(new JSONObject(System.Text.Encoding.Default.GetString(table.bs)));
         MsgManager.Broadcast("data:action_svr_lake_update", new Hashtable());
     }
     private static string GetBlockIdByFileName(string fileName) {
@@ -487,7 +487,7 @@ public class MapCreater {
         }
         Coord start_coord_from_svr;
         for (int i = 0; i < lakeJsonArray.list.Count; i++) {
-            start_coord_from_svr = ServerCoordToCoord((int)lakeJsonArray[i].i);
+            start_coord_from_svr = ServerCoordToCoord((int)lakeJsonArray[i].longNumber);
             AddWaterPlain(start_coord_from_svr);
         }
         return true;
@@ -569,7 +569,7 @@ public class MdUtil {
         MsgManager.Broadcast(MsgHelper.Action("Cloud", "action_open"), param);
 
         Hashtable changeParam = new Hashtable();
-        changeParam.Add("cur_scene", (int)SceneModel.SceneType.MAINSCENE);
+        changeParam.Add("cur_scene", (int)SCENE_TYPE.MAIN);
         changeParam.Add("delay", 0.5f);
         MsgManager.Broadcast(MsgHelper.Action("system", "action_change_to_scene"), changeParam);
     }
@@ -611,7 +611,7 @@ public class MdUtil {
             MsgManager.Broadcast(MsgHelper.Action("WorldMap", "action_open"), coordHash);
         }
         Hashtable changeParam = new Hashtable();
-        changeParam.Add("cur_scene", (int)SceneModel.SceneType.WORLD_MAP);
+        changeParam.Add("cur_scene", (int)SCENE_TYPE.WORLD_MAP);
         changeParam.Add("delay", 0.5f);
         changeParam.Add("cur_coord", new Coord(coord_x, coord_y));
         MsgManager.Broadcast(MsgHelper.Action("system", "action_change_to_scene"), changeParam);

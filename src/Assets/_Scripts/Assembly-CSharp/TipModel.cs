@@ -25,7 +25,7 @@ public class TipModel
 		if(_td == null)
 		{
 			_td = new TipDetail();
-			_td.msg = DocmData.GetLabel(32);
+			_td.tipContent = DocmData.GetLabel(32);
 			_td.type_icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 18);
 			_td.type_bgicon_index = 16;
 			_td.msg_bgicon_index = 1;
@@ -64,7 +64,7 @@ public class TipModel
 
 		_ht.Clear();
 
-		switch (net_param.action)
+		switch (net_param.param_data)
 		{
 		case "action_cancel":
 		case "hero_assign":
@@ -105,7 +105,7 @@ public class TipModel
 			AddTips(ParseAllianceTip(14));
 			break;
 		case "al_join":
-			if ((int)net_param.other_params["key1"] == 0)
+			if ((int)net_param.path_param["key1"] == 0)
 				AddTips(ParseAllianceTip(15));
 			break;
 		case "al_request_help":
@@ -118,11 +118,11 @@ public class TipModel
 	static void action_handle_al_quest_tip(Hashtable _ht)
 	{
 		AddTips(new TipDetail(){
-			tip_type = 7,
+			tipType = 7,
 			msg_bgicon_index = 1,
 			type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 9),
 			type_bgicon_index = 19,
-			msg = DocmData.GetTipsLabel(5),
+			tipContent = DocmData.GetTipsLabel(5),
 		});
 	}
 	
@@ -130,11 +130,11 @@ public class TipModel
 	static void action_handle_daily_quest_tip(Hashtable _ht)
 	{
 		AddTips(new TipDetail(){
-			tip_type = 6,
+			tipType = 6,
 			msg_bgicon_index = 1,
 			type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 9),
 			type_bgicon_index = 19,
-			msg = DocmData.GetTipsLabel(4),
+			tipContent = DocmData.GetTipsLabel(4),
 		});
 	}
 	
@@ -166,18 +166,18 @@ public class TipModel
 					int.TryParse(ss[3], out building_idx);
 					BuildingBasic s_bd = BuildingModel.GetBuildingBasic(building_type, building_idx);
 					s_td.msg_bgicon_index = 1;
-					s_td.type_icon = s_bd.icon;
+					s_td.type_icon = s_bd.icon_id;
 					s_td.type_bgicon_index = 8;
-					s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(0), hp_name + "&" + building_idx + "&" + s_bd.name);
+					s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(0), hp_name + "&" + building_idx + "&" + s_bd.name);
 					break;
 				case 3 :
 					int.TryParse(ss[1], out building_type);
 					int.TryParse(ss[2], out building_idx);
 					ResearchBrief s_rb = ResearchModel.GetResearchBrief(building_type);
 					s_td.msg_bgicon_index = 1;
-					s_td.type_icon = s_rb.icon;
+					s_td.type_icon = s_rb.iconUrl;
 					s_td.type_bgicon_index = 8;
-					s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(1), hp_name + "&" + building_idx + "&" + s_rb.name);
+					s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(1), hp_name + "&" + building_idx + "&" + s_rb.name);
 					break;
 				}
 				AddTips(s_td);
@@ -192,7 +192,7 @@ public class TipModel
 		{
 			for(int i=0; i<tips_json.list.Count; i++)
 			{
-				int tip_type = (int)tips_json[i][1].i;
+				int tip_type = (int)tips_json[i][1].longNumber;
 				string p_str = tips_json[i][2].str;
 				switch(tip_type)
 				{
@@ -237,16 +237,16 @@ public class TipModel
 	{
 		TipDetail s_td = new TipDetail();
 		QuestDetail s_qd = QuestModel.GetQuestDetailById(_idx);
-		s_td.tip_type = 1;
+		s_td.tipType = 1;
 		s_td.msg_bgicon_index = 1;
 		s_td.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 9);
 		s_td.type_bgicon_index = 8;
 		StringBuilder sb = new StringBuilder(DocmData.GetTipsLabel(23));
-		foreach(Reward r in s_qd.rewards)
+		foreach(Reward r in s_qd.awards)
 		{
-			sb.Append(r.type_name+" * "+r.add_value+",");
+			sb.Append(r.title+" * "+r.count+",");
 		}
-		s_td.msg = sb.Remove(sb.Length-1,1).ToString();
+		s_td.tipContent = sb.Remove(sb.Length-1,1).ToString();
 		return s_td;
 	}
 	
@@ -265,11 +265,11 @@ public class TipModel
 			int.TryParse(ss[2], out tid);
 		}
 		BuildingBasic s_bd = BuildingModel.GetBuildingBasic(idx, tid);
-		s_td.tip_type = _tp;
+		s_td.tipType = _tp;
         s_td.msg_bgicon_index = 1;
-        s_td.type_icon = s_bd.icon;
+        s_td.type_icon = s_bd.icon_id;
         s_td.type_bgicon_index = 8;
-        s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(2), tid + "&" + s_bd.name + "&" + (i_cur_lv+1));
+        s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(2), tid + "&" + s_bd.name + "&" + (i_cur_lv+1));
 		return s_td;
 	}
 	
@@ -286,11 +286,11 @@ public class TipModel
 			int.TryParse(ss[1], out tid);
 		}
 		ResearchBrief s_rd = ResearchModel.GetResearchBrief(idx);
-		s_td.tip_type = _tp;
+		s_td.tipType = _tp;
         s_td.msg_bgicon_index = 1;
-        s_td.type_icon = s_rd.icon;
+        s_td.type_icon = s_rd.iconUrl;
         s_td.type_bgicon_index = 8;
-        s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(3), tid + "&" + s_rd.name);
+        s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(3), tid + "&" + s_rd.name);
 		return s_td;
 	}
 	
@@ -305,21 +305,21 @@ public class TipModel
 			int.TryParse(ss[0], out tid);
 		}
 		TroopDetail s_td2 = TrainingModel.GetTroopDetail(tid);
-		s_td.tip_type = _tp;
+		s_td.tipType = _tp;
         s_td.msg_bgicon_index = 1;
-        s_td.type_icon = s_td2.icon;
+        s_td.type_icon = s_td2.troopIcon;
         s_td.type_bgicon_index = 8;
 		switch(_tp)
 		{
 		case 8:
-			s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(6), s_td2.ename);
+			s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(6), s_td2.troopName);
 			break;
 		case 9:
-			s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(7), s_td2.ename);
+			s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(7), s_td2.troopName);
 			break;
 		case 10:
 			s_td.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 8);
-			s_td.msg = DocmData.GetTipsLabel(8);
+			s_td.tipContent = DocmData.GetTipsLabel(8);
 			break;
 		}
 		return s_td;
@@ -336,11 +336,11 @@ public class TipModel
 			int.TryParse(ss[0], out tid);
 		}
 		HeroBrief s_hb = HeroModel.GetHeroBrief(tid, 0);
-		s_td.tip_type = _tp;
+		s_td.tipType = _tp;
 		s_td.msg_bgicon_index = 1;
 		s_td.type_icon = s_hb.icon;
 		s_td.type_bgicon_index = 8;
-		s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(9), s_hb.name);
+		s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(9), s_hb.name);
 		return s_td;
 	}
 	
@@ -348,7 +348,7 @@ public class TipModel
 	static TipDetail ParseAllianceTip(int _tp, string _str = "")
 	{
 		TipDetail s_td = new TipDetail();
-		s_td.tip_type = _tp;
+		s_td.tipType = _tp;
         s_td.msg_bgicon_index = 1;
         s_td.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 6);
         s_td.type_bgicon_index = 16;
@@ -356,7 +356,7 @@ public class TipModel
 		{
 		case 12:
 			s_td.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 7);
-			s_td.msg = DocmData.GetTipsLabel(10);
+			s_td.tipContent = DocmData.GetTipsLabel(10);
 			break;
 		case 13:
 			string p_id = string.Empty;
@@ -368,13 +368,13 @@ public class TipModel
 					p_id = ss[3];
 				}
 			}
-			s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(11), p_id);
+			s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(11), p_id);
 			break;
 		case 14:
-			s_td.msg = DocmData.GetTipsLabel(12);
+			s_td.tipContent = DocmData.GetTipsLabel(12);
 			break;
 		case 15:
-			s_td.msg = DocmData.GetTipsLabel(13);
+			s_td.tipContent = DocmData.GetTipsLabel(13);
 			break;
 		}
 		return s_td;
@@ -384,7 +384,7 @@ public class TipModel
 	static TipDetail ParseWarTip(string _str, int _tp)
 	{
 		TipDetail s_td = new TipDetail();
-		s_td.tip_type = _tp;
+		s_td.tipType = _tp;
         s_td.msg_bgicon_index = 1;
         s_td.type_bgicon_index = 8;
 		int idx = -1;
@@ -402,7 +402,7 @@ public class TipModel
 				int.TryParse(ss[1], out tid);
 			}
 			s_td.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 5);
-			s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(14), (name + "&" + idx + "&" + tid));
+			s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(14), (name + "&" + idx + "&" + tid));
 			break;
 		case 17:
 			if(ss.Length > 0)
@@ -412,7 +412,7 @@ public class TipModel
 				int.TryParse(ss[1], out tid);
 			}
 			s_td.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 3);
-			s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(15), (name + "&" + idx + "&" + tid));
+			s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(15), (name + "&" + idx + "&" + tid));
 			break;
 		case 18:
 			if(ss.Length > 0)
@@ -420,7 +420,7 @@ public class TipModel
 				int.TryParse(ss[0], out magic_id);
 			}
 			s_td.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 4);
-			s_td.msg = DocmData.GetEscLabel(DocmData.GetTipsLabel(16), (magic_id+1).ToString());
+			s_td.tipContent = DocmData.GetEscLabel(DocmData.GetTipsLabel(16), (magic_id+1).ToString());
 			break;
 		}
 		return s_td;
@@ -430,17 +430,17 @@ public class TipModel
 	static TipDetail ParseWarResultTip(int _tp)
 	{
 		TipDetail s_td = new TipDetail();
-		s_td.tip_type = _tp;
+		s_td.tipType = _tp;
         s_td.msg_bgicon_index = 3;
 		switch(_tp)
 		{
 		case 20:
-			s_td.msg = DocmData.GetTipsLabel(19);
+			s_td.tipContent = DocmData.GetTipsLabel(19);
 			s_td.type_bgicon_index = 23;
 	        s_td.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 1);
 			break;
 		case 21:
-			s_td.msg = DocmData.GetTipsLabel(20);
+			s_td.tipContent = DocmData.GetTipsLabel(20);
 			s_td.type_bgicon_index = 24;
 	        s_td.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 2);
 			break;
@@ -461,16 +461,16 @@ public class TipModel
 			int.TryParse(ss[1], out i_lv);
 		}
 		TimeQuestDetail s_tqd = QuestModel.GetTimeQuestDetailByIdx(i_idx,i_lv);
-		ret.tip_type = _tp;
+		ret.tipType = _tp;
         ret.msg_bgicon_index = 1;
         ret.type_icon = DataUtil.GetIconName(ICON_TYPE.TIP, 9);
         ret.type_bgicon_index = 8;
 		StringBuilder sb = new StringBuilder(DocmData.GetTipsLabel(23));
-		foreach(Reward r in s_tqd.rewards)
+		foreach(Reward r in s_tqd.rewardList)
 		{
-			sb.Append(r.type_name+" * "+r.add_value+",");
+			sb.Append(r.title+" * "+r.count+",");
 		}
-		ret.msg = sb.Remove(sb.Length-1,1).ToString();
+		ret.tipContent = sb.Remove(sb.Length-1,1).ToString();
 		return ret;
 	}
 }

@@ -19,4 +19,18 @@ public class User {
 	public int rmb_type = 0;
 	public Item last_item = null;
 	public List<int> svr_tips_list = new List<int>();
+	public int UserId;
+	public int AllianceId;
+	public int AlliancePosition;
+	public string AllianceName;
+	public int Status;
+	public int Level;
+	public int Exp;
+	public double Force;
+	public double ForceGot;
+	public double ForceKill;
+	public int AlReqCnt;
+	public int NextLevelExp;
+	public List<int> Research = new List<int>();
+	public Item CurrentCrystal;
 }

@@ -29,28 +29,27 @@ public class MarchModel : MonoBehaviour {
 		for (var i = 0; i < list.Count; i++) {
 			var briefTemp = new MarchBaseBrief();
 			// filter base by type
-			if (type == 0 && list[i].pro.r == 0) {
+			if (type == 0 && list[i].basic.BaseId == 0) {
 				continue;
 			}
 
-			if (type == 1 && targetCoord.Equals(list[i].pro.co)) {
+			if (type == 1 && targetCoord.Equals(list[i].basic.Pos)) {
 				continue;
 			}
 
-			briefTemp.pro = list[i].pro;
-			briefTemp.basic = list[i].basic;
-			briefTemp.dis = CalDistance(briefTemp.pro.co, targetCoord);
-			briefTemp.scoutTroopNum = TrainingModel.GetScoutTroopForce(briefTemp.pro.r);
-			briefTemp.allTroopNum = TrainingModel.GetTroopForceExceptScout(briefTemp.pro.r);
+			briefTemp.leader = list[i].basic;
+			briefTemp.distance = CalDistance(briefTemp.leader.Pos, targetCoord);
+			briefTemp.scoutTroopNum = TrainingModel.GetScoutTroopForce(briefTemp.leader.BaseId);
+			briefTemp.allTroopNum = TrainingModel.GetTroopForceExceptScout(briefTemp.leader.BaseId);
 			var onlineBaseInfo = (i == Const.ONLINE_BASE_INDEX)
-				? BuildingModel.GetMaxLevel(0, briefTemp.pro.r) // online base 
-				: BuildingModel.GetMaxLevel(1, briefTemp.pro.r); // off line base
+				? BuildingModel.GetMaxLevel(0, briefTemp.leader.BaseId) // online base 
+				: BuildingModel.GetMaxLevel(1, briefTemp.leader.BaseId); // off line base
 
 			briefTemp.maxBuildingLevel = onlineBaseInfo;
 			marchedList.Add(briefTemp);
 		}
 
-		marchedList.Sort(delegate(MarchBaseBrief x, MarchBaseBrief y) { return x.pro.r.CompareTo(y.pro.r); });
+		marchedList.Sort(delegate(MarchBaseBrief x, MarchBaseBrief y) { return x.leader.BaseId.CompareTo(y.leader.BaseId); });
 		return marchedList;
 	}
 
@@ -64,24 +63,24 @@ public class MarchModel : MonoBehaviour {
 	public static List<TroopBrief> GetToopsByMarchType(int marchType, int baseId) {
 		var list = new List<TroopBrief>();
 		var json = GameData.GetTroopList();
-		for (var i = 0; i < json.Count; i++) {
+		for (var i = 0; i < json.list.Count; i++) {
 			var jsonBrief = json[i];
 			var brief = new TroopBrief();
 			if (JSONObject.IsValid(jsonBrief)) {
 				var jsonRow = jsonBrief["a"];
-				brief.k = (int) jsonRow["a0"].f; //type
-				brief.icon = DataUtil.GetIconName(ICON_TYPE.TROOP, brief.k);
+				brief.troopId = (int) jsonRow["a0"].number; //type
+				brief.icon = DataUtil.GetIconName(ICON_TYPE.TROOP, brief.troopId);
 
-				brief.grade = (int) jsonRow["a11"].f; //
-				brief.category = (int) jsonRow["a12"].f; //
-				brief.speed = (int) jsonRow["a1"].f; //
+				brief.grade = (int) jsonRow["a11"].number; //
+				brief.troopType = (int) jsonRow["a12"].number; //
+				brief.troopTier = (int) jsonRow["a1"].number; //
 
-				brief.num = UserData.GetTroopNum(brief.k, baseId); //
+				brief.num = UserData.GetTroopNum(brief.troopId, baseId); //
 				brief.isDefalut = false;
-				var descJson = DocmData.GetTroopDesc(brief.k);
+				var descJson = DocmData.GetTroopDesc(brief.troopId);
 				if (JSONObject.IsValid(descJson)) {
-					brief.name = descJson["name"].str;
-					brief.desc = descJson["desc"].str;
+					brief.troopName = descJson["name"].str;
+					brief.troopDesc = descJson["desc"].str;
 				}
 			}
 
@@ -91,7 +90,7 @@ public class MarchModel : MonoBehaviour {
 			}
 		}
 
-		list.Sort(delegate(TroopBrief x, TroopBrief y) { return x.speed.CompareTo(y.speed); });
+		list.Sort(delegate(TroopBrief x, TroopBrief y) { return x.troopTier.CompareTo(y.troopTier); });
 		return list;
 	}
 
@@ -173,26 +172,26 @@ public class MarchModel : MonoBehaviour {
 		speedSelected = speedSelected * (1 + speedBuff);
 
 		var tempTime =
-			Mathf.CeilToInt(CalDistance(target, UserData.GetCurrentBaseBasic(baseId).co) * 6000.0F / speedSelected);
+			Mathf.CeilToInt(CalDistance(target, UserData.GetCurrentBaseBasic(baseId).Pos) * 6000.0F / speedSelected);
 
 		var time = (tempTime < 30) ? 30 : tempTime; // minimum march time is 30
 		return time;
 	}
 
 	public static List<Item> GetMarchBuffItemList() {
-		var itemList = ItemModel.GetItemsByFunction((int) ItemFunction.SPEED_UP_MARCH);
-		itemList.AddRange(ItemModel.GetItemsByFunction((int) ItemFunction.SPEED_UP_REINFORCE));
+		var itemList = ItemModel.GetItemsByFunction((int) ITEM_FUNCTION.SPEED_UP_MARCHSPEED_TIME_PERCENT);
+		itemList.AddRange(ItemModel.GetItemsByFunction((int) ITEM_FUNCTION.SPEED_UP_REINFORCE));
 		return itemList;
 	}
 
 	public static bool IsPlayerLevelMeetTileRequire(Coord target, out int requireLevel) {
 		var flag = false;
 		var tile = MapModel.GetTile(target);
-		if (UserData.GetUserInfo().level >= tile.cityLevel) {
+		if (UserData.GetUserInfo().Level >= tile.player_level) {
 			flag = true;
 		}
 
-		requireLevel = tile.cityLevel;
+		requireLevel = tile.player_level;
 		return flag;
 	}
 
@@ -324,36 +323,36 @@ public class MarchModel : MonoBehaviour {
 	/// <returns>The build base item.</returns>
 	public static CheckRequirement GetBuildBaseItem() {
 		var result = new CheckRequirement(0);
-		result.state = CheckRequirement.CHECK_REQUIRE_PASS;
+		result.checkResult = (int)REQUIREMENT_STATUS.OK;
 		var index = UserData.GetHasBaseNum();
 		var list = GameData.GetCityRequireList();
-		if (JSONObject.IsValid(list) && list.Count > index) {
+		if (JSONObject.IsValid(list) && list.list.Count > index) {
 			var requireList = list[index]["r"]["r0"];
-			if (JSONObject.IsValid(requireList) && requireList.Count > 0) {
+			if (JSONObject.IsValid(requireList) && requireList.list.Count > 0) {
 				requireList = requireList[0]["a1"];
-				for (var i = 0; i < requireList.Count; i++) {
-					if ((int) requireList[i][0].f == CheckRequirement.REQUIRE_PROP) {
+				for (var i = 0; i < requireList.list.Count; i++) {
+					if ((int) requireList[i][0].number == (int)ReqirementType.Item) {
 						var requireItem = new Requirement();
-						requireItem.rType = (int) requireList[i][0].f; // r0 type
-						requireItem.k = (int) requireList[i][1].f; // r0  key
-						requireItem.num = (int) requireList[i][2].f; // require num
+						requireItem.type = (int) requireList[i][0].number; // r0 type
+						requireItem.id = (int) requireList[i][1].number; // r0  key
+						requireItem.num = (int) requireList[i][2].number; // require num
 
 
-						requireItem.ownNum = ItemModel.GetItemOwn(requireItem.k); // owner num
+						requireItem.current = ItemModel.GetItemOwn(requireItem.id); // owner num
 
-						var descJson = ItemModel.GetItemDesc(requireItem.k);
+						var descJson = ItemModel.GetItemDesc(requireItem.id);
 						requireItem.name = descJson["name"].str;
-						requireItem.desc = descJson["desc"].str;
-						requireItem.icon = ItemModel.GetItemIconName(requireItem.k);
+						requireItem.content = descJson["desc"].str;
+						requireItem.icon = ItemModel.GetItemIconName(requireItem.id);
 
-						requireItem.isMeet = requireItem.ownNum >= requireItem.num && true;
+						requireItem.enough = requireItem.current >= requireItem.num && true;
 
-						if (!requireItem.isMeet) {
-							result.state = CheckRequirement.CHECK_REQUIRE_AD_MONEY;
+						if (!requireItem.enough) {
+							result.checkResult = (int)REQUIREMENT_STATUS.LACK_ITEM;
 						}
 
 
-						result.requireList.Add(requireItem);
+						result.Requirements.Add(requireItem);
 					}
 				}
 			}
@@ -365,21 +364,21 @@ public class MarchModel : MonoBehaviour {
 
 	public static Requirement GetBuildBaseRequireLevel() {
 		var result = new Requirement();
-		result.isMeet = true; // set requirement to true in default
+		result.enough = true; // set requirement to true in default
 		
 		var index = UserData.GetHasBaseNum();
 		var list = GameData.GetCityRequireList();
-		if (JSONObject.IsValid(list) && list.Count > index) {
+		if (JSONObject.IsValid(list) && list.list.Count > index) {
 			var requireList = list[index]["r"]["r1"];
-			if (JSONObject.IsValid(requireList) && requireList.Count > 0) {
+			if (JSONObject.IsValid(requireList) && requireList.list.Count > 0) {
 				requireList = requireList[0];
-				for (var i = 0; i < requireList.Count; i++) {
-					if ((int) requireList[i][0].f == CheckRequirement.REQUIRE_BUILD) {
-						result.rType = (int) requireList[i][0].f;
-						result.num = (int) requireList[i][2].f; // require num
+				for (var i = 0; i < requireList.list.Count; i++) {
+					if ((int) requireList[i][0].number == (int)ReqirementType.Building) {
+						result.type = (int) requireList[i][0].number;
+						result.num = (int) requireList[i][2].number; // require num
 
-						result.ownNum = BuildingModel.GetMaxLevel((int) requireList[i][1].f, Const.ONLINE_BASE_INDEX);
-						result.isMeet = result.ownNum >= result.num && true;
+						result.current = BuildingModel.GetMaxLevel((int) requireList[i][1].number, Const.ONLINE_BASE_INDEX);
+						result.enough = result.current >= result.num && true;
 						break;
 					}
 				}
@@ -400,8 +399,8 @@ public class MarchModel : MonoBehaviour {
 			marchNum = GameData.GetBasicFactor(23); // the deafult march num
 		}
 		var actionDetail = ActionModel.GetItemActionByBuffId(58);
-		if (actionDetail.category != ActionDetail.NONE && actionDetail.endTime > TimerManager.GameTime()) {
-			marchNum += ((ActionParamItem) actionDetail.param).num;
+		if (actionDetail.category != ActionDetail.NONE && actionDetail.finishTime > TimerManager.GameTime()) {
+			marchNum += ((ActionParamItem) actionDetail.actionParam).num;
 		}
 
 		var list = ActionModel.GetFullActionDetailListByCategory(3); // marching actions
@@ -428,8 +427,8 @@ public class MarchModel : MonoBehaviour {
 		var resourceList = UserData.GetBaseResoure();
 		for (var i = 0; i < resourceList.Count; i++) {
 			var resource = resourceList[i];
-			if (resource.num > 0) {
-				resource.icon = DataUtil.GetIconName(ICON_TYPE.RESOURCE, resource.type);
+			if (resource.count > 0) {
+				resource.iconUrl = DataUtil.GetIconName(ICON_TYPE.RESOURCE, resource.resourceId);
 				list.Add(resource);
 			}
 		}
@@ -446,7 +445,7 @@ public class MarchModel : MonoBehaviour {
 	public static bool IsInPeaceTime() {
 		var actionDetail = ActionModel.GetItemActionByBuffId(59);
 		if (actionDetail.category != ActionDetail.NONE) {
-			return actionDetail.endTime > TimerManager.GameTime();
+			return actionDetail.finishTime > TimerManager.GameTime();
 		}
 
 		return false;
@@ -474,7 +473,7 @@ public class MarchModel : MonoBehaviour {
 				result |= (1 << BUILD_TROOP_REQUIRE_TILE_LEVEL);
 			}
 
-			if (!GetBuildBaseRequireLevel().isMeet && UserData.GetHasBaseNum() == 1) {
+			if (!GetBuildBaseRequireLevel().enough && UserData.GetHasBaseNum() == 1) {
 				result |= (1 << BUILD_TROOP_REQUIRE_BUILD_LEVEL);
 			}
 

@@ -96,7 +96,7 @@ public class OpData {
     /// </summary>
     public static IdfaAd GetIdfaAd() {
 		var idfa = new IdfaAd {
-			isValid = false
+			isPromoteAvailable = false
 		};
 
 		var table = DataManager.GetTable("op_svr_conf");
@@ -115,14 +115,14 @@ public class OpData {
 					if (json.keys.Count > 0) {
 						json = json[json.keys[0]];
 
-						for (var i = 0; i < json.Count; i++) {
+						for (var i = 0; i < json.list.Count; i++) {
 							json = json[0];
-							idfa.icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 23);
-							idfa.rate = (int) json["a1"].f;
+							idfa.promoteIcon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 23);
+							idfa.rate = (int) json["a1"].number;
 							idfa.ad_message = json["a2"].str;
-							idfa.initInterval = json["a3"].f;
-							idfa.cacheTime = json["a4"].f;
-							idfa.isValid = true;
+							idfa.initInterval = json["a3"].number;
+							idfa.cacheTime = json["a4"].number;
+							idfa.isPromoteAvailable = true;
 							break;
 						}
 					}

@@ -15,4 +15,6 @@ public struct Reward {
     public string icon;
     public int quality;
     public string desc;
+    public int num2;
+    public int num3;
 }

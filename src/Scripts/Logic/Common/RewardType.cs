@@ -23,5 +23,6 @@ public enum RewardType {
     RESEARCH,
     PLAYER,
     ALLIANCE_GIFT,
+    ALLIANCE_CONTRIBUTION,
     END
 };

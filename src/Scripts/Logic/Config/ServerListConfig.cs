@@ -23,4 +23,10 @@ public struct Server {
     public int status;
     // is old server
     public bool is_old_version;
+    // flags of the server list entry "s":[sid,gss,name,ip,goi,gnf,gef,gbp,mo], as SvrModel reads them
+    public double goi;
+    public int mo;
+    public bool gnf;
+    public bool gef;
+    public bool isMo;
 }

@@ -19,4 +19,10 @@ public struct EventBreif {
     public int curScore;
     public int status;
     public bool VIP;
+    public int type;
+    public string typeString;
+    public string iconName;
+    public bool isCrossSvr;
+    public int hisEventsCount;
+    public int hisCanClaimCount;
 }

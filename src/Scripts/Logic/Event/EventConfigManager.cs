@@ -9,4 +9,5 @@ using DG.Tweening.Plugins.Options;
 public struct EventScoreRule {
     public string link;
     public int score;
+    public string label;
 }

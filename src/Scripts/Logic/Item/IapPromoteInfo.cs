@@ -37,4 +37,17 @@ public struct IapPromoteDetail {
     public int VipLvRequired;
     public List<Reward> rewards;
     public Reward chooseReward;
+    public int type;
+    public bool finish;
+    public string last_icon_name;
+    public string ui_style;
+    public int product_count;
+    public int acquired_gems;
+    public int left;
+    public int new_bonus_val;
+    public int totalBouns;
+    public int reward_extra;
+    public Reward bonusGamePart;
+    public string productDescription;
+    public int base_gem_num;
 }

@@ -13,4 +13,8 @@ public struct IdfaAd {
     public string promoteLink;
     public long rewardEndTime;
     public long lastOpenIdfaAdWindowTime;
+    public int rate;
+    public string ad_message;
+    public double initInterval;
+    public double cacheTime;
 }

@@ -11,4 +11,6 @@ public struct PlayerItem {
     public string desc;
     public int function;
     public int price;
+    public bool AllowUse;
+    public int Rank;
 }

@@ -16,6 +16,8 @@ public struct MailBrief {
     public string senderName;
     public long timestamp;
     public string time;
+    public string titleShow;
+    public long sender_uid;
 }
 
 public struct MailDetail {
@@ -30,6 +32,10 @@ public struct MailDetail {
     public int isProtected;
     public string senderIcon;
     public string allianceName;
+    public long sender_uid;
+    public int icon;
+    public string illustration;
+    public string titleShow;
 }
 
 public struct SendMail {

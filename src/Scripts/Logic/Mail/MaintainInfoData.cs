@@ -20,4 +20,5 @@ public struct MaintainInfo {
     public long endTime;
     public string desc;
     public string title;
+    public string url;
 }

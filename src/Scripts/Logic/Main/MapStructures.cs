@@ -21,10 +21,10 @@ public enum TILE_CONTENT_TYPE {
 }
 
 public struct MapArea {
-    public int minX;
-    public int maxX;
-    public int minY;
-    public int maxY;
+    public int left;
+    public int right;
+    public int top;
+    public int bottom;
 }
 
 public struct MarchBaseBrief {
@@ -34,10 +34,14 @@ public struct MarchBaseBrief {
     public long moveTime;
     public long marchTime;
     public int troopsNum;
+    public long scoutTroopNum;
+    public long allTroopNum;
+    public int maxBuildingLevel;
 }
 
 public struct MapCacheNode {
     public long globalId;
-    public Hashtable data;
-    public List<long> childrenIds;
+    public Hashtable tile_data;
+    public List<long> action_ids;
+    public long req_time;
 }

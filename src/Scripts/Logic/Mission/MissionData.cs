@@ -19,4 +19,8 @@ public struct Quest {
     public int star;
     public int reward;
     public string key;
+    public int id;
+    public int status;
+    public int sort;
+    public string iconName;
 }

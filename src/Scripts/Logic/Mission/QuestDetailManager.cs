@@ -20,4 +20,11 @@ public struct QuestDetail {
     public int order;
     public int limitLevel;
     public int category;
+    public string shortDesc;
+    public int characterId;
+    public int rewardType;
+    public int rewardSubType;
+    public int rewardNum;
+    public string iconName;
+    public int target;
 }

@@ -24,5 +24,7 @@ public enum QUEST_CATEGORY {
     RESEARCH,
     ARMY,
     WAR,
-    OTHER
+    OTHER,
+    ALLIANCE,
+    BUILDING
 }

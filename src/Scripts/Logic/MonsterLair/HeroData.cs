@@ -11,6 +11,7 @@ public struct HeroBrief {
     public string name;
     public int heroLevel;
     public string icon;
+    public int nId;
 }
 
 public struct HeroDetail {
@@ -26,4 +27,12 @@ public struct HeroDetail {
     public long reviveTime;
     public int skillPoint;
     public bool isInHospital;
+    public int nState;
+    public int nAssignPos;
+    public string sCustomName;
+    public int nProgress;
+    public int nNextLevelExp;
+    public int nCost;
+    public string sIconName;
+    public bool isFree;
 }

@@ -16,4 +16,11 @@ public struct HeroPosition {
     public int resourceType;
     public string placateDesc;
     public string putDownDesc;
+    public string sNote;
+    public string sIconName;
+    public string sMinIconName;
+    public int nId;
+    public bool hasHero;
+    public string sHeroName;
+    public int nSalary;
 }

@@ -16,4 +16,9 @@ public struct RevivingHeroDetail {
     public long leftTime;
     public string progress;
     public bool isOwn;
+    public long total;
+    public int per;
+    public int fbTaskId;
+    public bool bStopAvailable;
+    public string sIconName;
 }

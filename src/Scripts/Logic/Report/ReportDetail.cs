@@ -30,7 +30,7 @@ public struct ReportDetail {
     public int attackerTotalFithingForce;
     public int beneficiaryTotalFithingForce;
     public string icon;
-    public string dersc;
+    public string des;
     public string allianceName;
     /// <summary>
     /// 是否有侦查数据
@@ -47,4 +47,27 @@ public struct ReportDetail {
     /// -1 普通侦查 0 搜索气味
     /// </summary>
     public string assistType;
+    public int warType;
+    public bool isRead;
+    public int fromUid;
+    public int fromSPos;
+    public Coord fromCoord;
+    public int fromSGid;
+    public int fromAGid;
+    public int fromFlagId;
+    public string fromName;
+    public string fromAName;
+    public string fromFlagName;
+    public int toUid;
+    public int toSPos;
+    public Coord toCoord;
+    public int toAGid;
+    public int toTileType;
+    public int toTileLevel;
+    public string toName;
+    public string toAName;
+    public string toFlag;
+    public string iconType;
+    public string iconName;
+    public int category;
 }

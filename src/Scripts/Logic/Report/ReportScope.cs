@@ -15,4 +15,6 @@ public struct ReportAggressionParam {
     public List<Reward> additionalRewards;
     public List<ReportHelperReinforce> helperReinforces;
     public ReportHero heroInfo;
+    public ReportWarTroopsResult attacker;
+    public ReportWarTroopsResult defender;
 }

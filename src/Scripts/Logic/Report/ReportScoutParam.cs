@@ -43,4 +43,8 @@ public struct ReportScoutParam {
     public List<TroopSize> camp;
     public List<ReportHelperReinforce> helperReinforces;
     public ReportHero heroInfo;
+    public ReportWarTroopsResult attacker;
+    public ReportWarTroopsResult defender;
+    public int destType;
+    public int destStatus;
 }

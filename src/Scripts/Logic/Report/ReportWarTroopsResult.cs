@@ -16,6 +16,14 @@ public struct ReportWarTroopsResult {
     public int rebelLossCount;
     public List<TroopSize> reinforceTroops;
     public int isReinforceLossAll;
+    public List<TroopSize> initTroops;
+    public List<TroopSize> troopLeft;
+    public List<TroopSize> troopDead;
+    public List<TroopSize> troopWound;
+    public int initNum;
+    public int leftNum;
+    public int deadNum;
+    public int woundNum;
 }
 
 public struct ReportHero {
@@ -25,6 +33,11 @@ public struct ReportHero {
     public int quality;
     public int getExp;
     public bool isMarchRevive;
+    public int uid;
+    public int destroyLevel;
+    public int killNum;
+    public int isHitDead;
+    public bool dataValid;
 }
 
 public struct ReportHelperReinforce {
@@ -33,4 +46,6 @@ public struct ReportHelperReinforce {
     public Coord bornPoint;
     public ReportWarTroopsResult reinforceTroops;
     public ReportHero helperHero;
+    public int uid;
+    public string uName;
 }

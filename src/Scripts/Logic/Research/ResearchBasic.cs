@@ -12,4 +12,5 @@ public struct ResearchBasic {
     public int status;
     public string name;
     public string iconUrl;
+    public int castleLevel;
 }

@@ -9,4 +9,5 @@ public struct ResearchBrief {
     public bool canResearch;
     public string desc;
     public int categoryId;
+    public int logicOrder;
 }

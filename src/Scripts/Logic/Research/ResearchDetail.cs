@@ -23,4 +23,7 @@ public struct ResearchDetail {
     public List<Requirement> require;
     public int buildTime;
     public long effect;
+    public int nextLevel;
+    public string nextLevelDesc;
+    public int instantCost;
 }

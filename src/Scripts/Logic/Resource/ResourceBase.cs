@@ -20,4 +20,8 @@ public struct Resource {
     public string name;
     public long count;
     public string iconUrl;
+
+    public enum ResourceType {
+        SPIRIT = 8
+    }
 }

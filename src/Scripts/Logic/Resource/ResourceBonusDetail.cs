@@ -25,4 +25,27 @@ public struct ResourceBonusDetail {
     public long repayAmount;
     public int remainTime;
     public bool hasBorrow;
+    public int BaseProduction;
+    public int RealProduction;
+    public float ResBonus;
+    public float TotalBonus;
+    public int TypeUID;
+    public float TypeBonus;
+    public float BuildBonus;
+    public float HeroLevelBonus;
+    public float KnightBonus;
+    public int BaseAdd;
+    public bool ActiveWild;
+    public int WildType;
+    public float WildBonus;
+    public float WildTime;
+    public float WildPoint;
+    public float WildSpeed;
+    public int WildRes;
+    public int totalCapacity;
+    public float loadPercent;
+    public bool isWorking;
+    public int maxLoad;
+    public long remainResource;
+    public long currentStorage;
 }

@@ -24,4 +24,5 @@ public struct ResourceHouseBrief {
     public float capacityPercent;
     public float ratio;
     public int activeStatus;
+    public int totalCapacity;
 }

@@ -20,6 +20,16 @@ public struct ResourceItemBrief {
     public long modifyTimestamp;
     public bool canBuy;
     public long usefulEndTime;
+    public int resourceProduction;
+    public long resourceTotalAmount;
+    public int resourceUpkeep;
+    public int resourceCapacity;
+    public bool isMain;
+    public bool HasMax;
+    public bool isBounded;
+    public long buffID;
+    public long finishTime;
+    public int normalAmount;
 }
 
 public struct ResourceListBrief {
@@ -27,4 +37,8 @@ public struct ResourceListBrief {
     public int freePopulation;
     public long totalResourceCount;
     public List<ResourceItemBrief> resourceInfos;
+    public int totalCitizens;
+    public int currentCitizens;
+    public int totalPopLimit;
+    public int StorageTime;
 }

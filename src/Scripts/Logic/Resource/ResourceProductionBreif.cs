@@ -11,4 +11,7 @@ public struct ResourceProductionBreif {
     public string reason;
     public string content;
     public int productivity;
+    public int baseIndex;
+    public string baseIconName;
+    public string baseName;
 }

@@ -10,4 +10,5 @@ using DG.Tweening.Plugins.Options;
 public struct ResourceTypeDetail {
     public ResourceItemBrief resourceTypeInfo;
     public List<Item> items;
+    public ResourceTag Tag;
 }

@@ -199,10 +199,10 @@ public class MainSceneView : SceneBaseView
                 {
                     AnimationConfig aConfig=new AnimationConfig();
                     aConfig.mConfigName=jRecordArr.keys[j];
-                    aConfig.mConfigPos = new Vector2((float)jRecordArr[aConfig.mConfigName]["x"].n,(float)jRecordArr[aConfig.mConfigName]["y"].n);
+                    aConfig.mConfigPos = new Vector2((float)jRecordArr[aConfig.mConfigName]["x"].number,(float)jRecordArr[aConfig.mConfigName]["y"].number);
                     if (jRecordArr[aConfig.mConfigName].HasField("extra"))
                     {
-                        aConfig.positive = jRecordArr[aConfig.mConfigName]["extra"].b;
+                        aConfig.positive = jRecordArr[aConfig.mConfigName]["extra"].boolean;
                     }
                     else
                     {

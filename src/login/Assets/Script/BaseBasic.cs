@@ -10,6 +10,11 @@ public struct BaseBasic {
 	public int BaseType;
 	public int AtlasLevel;
 	public int Happy;
+	public int CenterCoord;
+	public int MapStatus;
+	public int Shield;
+	public int CityStatus;
+	public int CurrentState;
 	
 	public static bool operator != (BaseBasic left, BaseBasic right) {
 		if(left.UserId != right.UserId || left.BaseId != right.BaseId || left.Name != right.Name) {

@@ -9,6 +9,11 @@ public struct CheckRequirement {
 	public int NowIndex;
 	public int TotalNum;
 	public List<Requirement> Requirements;
+	public int checkFlag;
+	public int checkResult;
+	public int reqTime;
+	public int reqBuildId;
+	public string tipsMessage;
 	public CheckRequirement(int num = 0) {
 		TotalPage = 0;
 		NowPage = num;

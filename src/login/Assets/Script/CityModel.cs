@@ -42,12 +42,12 @@ public class CityModel {
 	}
 
 	public static bool IsMainBase() {
-		return mCurrentBaseId == Const.MainBaseId;
+		return mCurrentBaseId == Const.ONLINE_BASE_INDEX;
 	}
 
 	public static bool IsMainBase(Coord coord) {
 		int baseId = UserData.GetBaseIdByCoord(DataUtil.CoordToId(coord));
-		return baseId == Const.MainBaseId;
+		return baseId == Const.ONLINE_BASE_INDEX;
 	}
 
 	//监测是否已经切换成功
@@ -102,19 +102,19 @@ public class CityModel {
 		JSONObject datas = SCENE_SPACE_POS["value"];
 		SpacePosition pos = new SpacePosition();
 		if (datas != null && datas.HasField(spaceId.ToString())) {
-			pos.SpaceId = (int)datas[spaceId.ToString()]["id"].n;
-			pos.AreaType = (int)datas[spaceId.ToString()]["area_type"].n;
+			pos.SpaceId = (int)datas[spaceId.ToString()]["id"].number;
+			pos.AreaType = (int)datas[spaceId.ToString()]["area_type"].number;
 			float x = float.Parse(datas[spaceId.ToString()]["pos"]["x"].str);
 			float y = float.Parse(datas[spaceId.ToString()]["pos"]["y"].str);
 			float z = float.Parse(datas[spaceId.ToString()]["pos"]["z"].str);
-			pos.SpacePos = new Vector3(x, y, z);
+			pos.position = new Vector3(x, y, z);
 		}
 		return pos;
 	}
 
 	public static int GetSpaceCount() {
 		if (JSONObject.IsValid(SCENE_SPACE_POS)&& SCENE_SPACE_POS.HasField("count")) {
-			return (int)(SCENE_SPACE_POS["count"].n);
+			return (int)(SCENE_SPACE_POS["count"].number);
 		}
 		return 0;
 	}
@@ -159,7 +159,7 @@ public class CityModel {
 	}
 
 	public static bool CheckTwoSpaceInfo(SpaceInfo t1, SpaceInfo t2){
-		if (t1.BuildId != t2.BuildId || t1.Level != t2.Level || t1.LockState != t2.LockState 
+		if (t1.type != t2.type || t1.level != t2.level || t1.status != t2.status 
 		    || t1.ExtraAnimation != t2.ExtraAnimation || t1.HasConditionBuilding != t2.HasConditionBuilding
 		    || t1.ExtraBubbleId != t2.ExtraBubbleId || t1.IsRecommended != t2.IsRecommended){
 			return true;
@@ -171,37 +171,37 @@ public class CityModel {
 	private static SpaceInfo GetOneSpaceInfoByTask(int posId, List<ActionDetail> actList, int recommendPosId) {
 		SpacePosition pos = GetSpacePosById(posId);
 		SpaceInfo spaceInfo = new SpaceInfo();
-		spaceInfo.SpaceId = posId;
-		spaceInfo.Position = pos;
+		spaceInfo.conId = posId;
+		spaceInfo.position = pos;
 		spaceInfo.HasConditionBuilding = false;
 
 		bool lockState = IsSpaceLock(pos);
 		if (lockState) {
 			// 未开启
-			spaceInfo.LockState = 0;
+			spaceInfo.status = 0;
 		}else{
 			DataTable info = DataManager.GetTable("svr_city_list");
 			if(info == null){
-				spaceInfo.LockState = 0;
+				spaceInfo.status = 0;
 				return spaceInfo;
 			}
 			JSONObject json = info.json;
 			JSONObject city = json["buildings"];
-			for(int j = 0; j < city.Count; j++) {
+			for(int j = 0; j < city.list.Count; j++) {
 				JSONObject city_base = city[j];
-				if(city_base["base_id"].n == mCurrentBaseId) {
+				if(city_base["base_id"].number == mCurrentBaseId) {
 					JSONObject building = city_base["building"];
-					spaceInfo.Level = 0;
+					spaceInfo.level = 0;
 					//如果已经有建筑
-					if (building.HasField(spaceInfo.SpaceId.ToString())) {
-						JSONObject bui = building[spaceInfo.SpaceId.ToString()];
-						spaceInfo.BuildId = (int)bui[0].n;
-						spaceInfo.BuildType = (int)GameData.GetBuilding(spaceInfo.BuildId)["a"]["a6"].n;
-						spaceInfo.Level = (int)bui[1].n;
-						spaceInfo.LockState = 3;
+					if (building.HasField(spaceInfo.conId.ToString())) {
+						JSONObject bui = building[spaceInfo.conId.ToString()];
+						spaceInfo.type = (int)bui[0].number;
+						spaceInfo.BuildType = (int)GameData.GetBuilding(spaceInfo.type)["a"]["a6"].number;
+						spaceInfo.level = (int)bui[1].number;
+						spaceInfo.status = 3;
 					}else{
 						//如果没有建筑   可建状态
-						spaceInfo.LockState = 1;
+						spaceInfo.status = 1;
 					}
 					break;
 				}
@@ -209,36 +209,36 @@ public class CityModel {
 			//车位上正在拆除的建筑或者建造中的建筑
 			for (int j = 0; j < actList.Count; j++) {
 				ActionDetail adBui = actList[j];
-				ActionParamBuild buildPar = (ActionParamBuild)adBui.ActionParam;
-				if (buildPar.PosId == posId) {
-					spaceInfo.LockState = 2;
-					spaceInfo.LeftTime = adBui.EndTick - TimerManager.GameTime();
-					spaceInfo.BuildId = buildPar.BuildId;
-					spaceInfo.BuildType = (int)GameData.GetBuilding(spaceInfo.BuildId)["a"]["a6"].n;
+				ActionParamBuild buildPar = (ActionParamBuild)adBui.actionParam;
+				if (buildPar.baseId == posId) {
+					spaceInfo.status = 2;
+					spaceInfo.LeftTime = adBui.finishTime - TimerManager.GameTime();
+					spaceInfo.type = buildPar.buildingType;
+					spaceInfo.BuildType = (int)GameData.GetBuilding(spaceInfo.type)["a"]["a6"].number;
 					break;
 				}
 			}
 			//设置表情的类型。
-			if (spaceInfo.BuildId == 13 || spaceInfo.BuildId == 10 ||
-				spaceInfo.BuildId == 12 || spaceInfo.BuildId == 11 ||
-				spaceInfo.BuildId == 15 || spaceInfo.BuildId == 14 ||
-				spaceInfo.BuildId == 122 || spaceInfo.BuildId == 119 ||
-				spaceInfo.BuildId == 121 || spaceInfo.BuildId == 120 ||
-				spaceInfo.BuildId == 124 || spaceInfo.BuildId == 123) {
-				spaceInfo.RibbonLength = Mathf.CeilToInt(spaceInfo.Level / 5f);
+			if (spaceInfo.type == 13 || spaceInfo.type == 10 ||
+				spaceInfo.type == 12 || spaceInfo.type == 11 ||
+				spaceInfo.type == 15 || spaceInfo.type == 14 ||
+				spaceInfo.type == 122 || spaceInfo.type == 119 ||
+				spaceInfo.type == 121 || spaceInfo.type == 120 ||
+				spaceInfo.type == 124 || spaceInfo.type == 123) {
+				spaceInfo.RibbonLength = Mathf.CeilToInt(spaceInfo.level / 5f);
 				spaceInfo.RibbonLength = Mathf.Clamp(spaceInfo.RibbonLength, 1, 2);
 			} else {
-				spaceInfo.RibbonLength = Mathf.CeilToInt(spaceInfo.Level / 2.5f);
+				spaceInfo.RibbonLength = Mathf.CeilToInt(spaceInfo.level / 2.5f);
 				spaceInfo.RibbonLength = Mathf.Clamp(spaceInfo.RibbonLength, 1, 4);
 			}
 			//建筑有动画加载
-			if (spaceInfo.LockState == 3) {
-				spaceInfo.ExtraAnimation = CheckExtraAnimation(spaceInfo.BuildId, ref spaceInfo.IsLoop);
+			if (spaceInfo.status == 3) {
+				spaceInfo.ExtraAnimation = CheckExtraAnimation(spaceInfo.type, ref spaceInfo.IsLoop);
 				spaceInfo.ExtraBubbleId = CheckExtraBubble(ref spaceInfo);
 				//如果满足建造条件，标记为可建并判断是否推荐
-				if(BuildingModel.IsMeetPrecondition(spaceInfo.BuildId, spaceInfo.Level)){
+				if(BuildingModel.IsMeetPrecondition(spaceInfo.type, spaceInfo.level)){
 					spaceInfo.HasConditionBuilding = true;
-					spaceInfo.IsRecommended = recommendPosId == spaceInfo.Position.SpaceId;
+					spaceInfo.IsRecommended = recommendPosId == spaceInfo.position.SpaceId;
 				}
 			}
 		}
@@ -259,8 +259,8 @@ public class CityModel {
 			return state;
 		}
 		JSONObject data = SpaceLockJson[pos.SpaceId.ToString()];
-		int open_build = (int)data[0].n;
-		int open_level = (int)data[1].n;
+		int open_build = (int)data[0].number;
+		int open_level = (int)data[1].number;
 		if (open_level > BuildingModel.GetMaxLevel(open_build)) {
 			state = true;
 		}
@@ -271,7 +271,7 @@ public class CityModel {
 	private static int CheckExtraBubble(ref SpaceInfo spaceInfo) {
 		int bubbleId = -1;
 		int resNum = 0;
-		switch (spaceInfo.BuildId) {
+		switch (spaceInfo.type) {
 		case 4:
 			//在科技馆研究完成时显示气泡
 			if (!ResearchModel.HasResearching() && ResearchModel.HasCanResearch()) {
@@ -292,7 +292,7 @@ public class CityModel {
 			break;
 		case 13:
 		case 122:
-			resNum = ResourceModel.GetResourceHouseBrief(3).Status;
+			resNum = ResourceModel.GetResourceHouseBrief(3).activeStatus;
 			if (resNum == 3) {
 				bubbleId = 1;
 			} else if (resNum == 2) {
@@ -301,7 +301,7 @@ public class CityModel {
 			break;
 		case 12:
 		case 121:
-			resNum = ResourceModel.GetResourceHouseBrief(2).Status;
+			resNum = ResourceModel.GetResourceHouseBrief(2).activeStatus;
 			if (resNum == 3) {
 				bubbleId = 1;
 			} else if (resNum == 2) {
@@ -310,7 +310,7 @@ public class CityModel {
 			break;
 		case 10:
 		case 119:
-			resNum = ResourceModel.GetResourceHouseBrief(0).Status;
+			resNum = ResourceModel.GetResourceHouseBrief(0).activeStatus;
 			if (resNum == 3) {
 				bubbleId = 1;
 			} else if (resNum == 2) {
@@ -319,7 +319,7 @@ public class CityModel {
 			break;
 		case 11:
 		case 120:
-			resNum = ResourceModel.GetResourceHouseBrief(1).Status;
+			resNum = ResourceModel.GetResourceHouseBrief(1).activeStatus;
 			if (resNum == 3) {
 				bubbleId = 1;
 			} else if (resNum == 2) {
@@ -328,7 +328,7 @@ public class CityModel {
 			break;
 		case 14:
 		case 123:
-			resNum = ResourceModel.GetResourceHouseBrief(4).Status;
+			resNum = ResourceModel.GetResourceHouseBrief(4).activeStatus;
 			if (resNum == 3 || resNum == 4 || resNum == 1) {
 				bubbleId = 1;
 			} else if (resNum == 2) {
@@ -337,7 +337,7 @@ public class CityModel {
 			break;
 		case 15:
 		case 124:
-			resNum = ResourceModel.GetResourceHouseBrief(5).Status;
+			resNum = ResourceModel.GetResourceHouseBrief(5).activeStatus;
 			if (resNum == 3 || resNum == 4 || resNum == 1) {
 				bubbleId = 1;
 			} else if (resNum == 2) {
@@ -349,8 +349,8 @@ public class CityModel {
 		spaceInfo.BubblePos = new Vector2(0,0);
 		string key = spaceInfo.BuildType + "-" + spaceInfo.RibbonLength;
 		if(bubbleId > 0 && JSONObject.IsValid(BUILDING_BUBBLE_POS) && BUILDING_BUBBLE_POS.HasField(key)){
-			spaceInfo.BubblePos.x = BUILDING_BUBBLE_POS[key]["x"].n;
-			spaceInfo.BubblePos.y = BUILDING_BUBBLE_POS[key]["y"].n;
+			spaceInfo.BubblePos.x = (float)BUILDING_BUBBLE_POS[key]["x"].number;
+			spaceInfo.BubblePos.y = (float)BUILDING_BUBBLE_POS[key]["y"].number;
 		}
 		return bubbleId;
 	}
@@ -428,10 +428,10 @@ public class CityModel {
 		int num = 0;
 		long max = 0;
 		ResourceBonusDetail rInfo = new ResourceBonusDetail();
-		foreach (ResourceItemBrief item in resources.Items) {
-			if(item.ResType == resType){
-				num = item.Num;
-				max = item.MaxNum;
+		foreach (ResourceItemBrief item in resources.resourceInfos) {
+			if(item.type == resType){
+				num = (int)item.resourceTotalAmount;
+				max = item.resourceUpkeep;
 				break;
 			}
 		}
@@ -467,8 +467,8 @@ public class CityModel {
 		int SpaceId = -1;
 		List<SpaceInfo> SpaceInfos = GetSpaceInfo();
 		for (int i = 0; i < SpaceInfos.Count; i++) {
-			if (SpaceInfos[i].BuildId == buildingId) {
-				SpaceId = SpaceInfos[i].SpaceId;
+			if (SpaceInfos[i].type == buildingId) {
+				SpaceId = SpaceInfos[i].conId;
 				break;
 			}
 		}
@@ -481,11 +481,11 @@ public class CityModel {
 		int CurrentLevel = -1;
 		List<SpaceInfo> SpaceInfos = GetSpaceInfo();
 		for (int i = 0; i < SpaceInfos.Count; i++) {
-			if (SpaceInfos[i].BuildId == buildingId) {
+			if (SpaceInfos[i].type == buildingId) {
 				//获取等级最高的车位
-				if (SpaceInfos[i].Level > CurrentLevel) {
-					SpaceId = SpaceInfos[i].SpaceId;
-					CurrentLevel = SpaceInfos[i].Level;;
+				if (SpaceInfos[i].level > CurrentLevel) {
+					SpaceId = SpaceInfos[i].conId;
+					CurrentLevel = SpaceInfos[i].level;;
 				}
 			}
 		}
@@ -498,15 +498,15 @@ public class CityModel {
 		List<SpaceInfo> spaceList = GetSpaceInfo();
 		for (int i = 0; i < spaceList.Count; i++) {
 			SpaceInfo spaceInfo = spaceList[i];
-			if (spaceInfo.LockState != 1) {
+			if (spaceInfo.status != 1) {
 				continue;
 			}
 			JSONObject building = GameData.GetBuildingList()[buildingType.ToString()];
-			if ((int)building["a"]["a4"].n != spaceInfo.Position.AreaType 
-			    && (int)building["a"]["a4"].n != 2) {
+			if ((int)building["a"]["a4"].number != spaceInfo.position.AreaType 
+			    && (int)building["a"]["a4"].number != 2) {
 				continue;
 			}
-			posId = spaceInfo.SpaceId;
+			posId = spaceInfo.conId;
 			break;
 		}
 		return posId;
@@ -518,11 +518,11 @@ public class CityModel {
 		int CurrentLevel = 50;
 		List<SpaceInfo> SpaceInfos = GetSpaceInfo();
 		for (int i = 0; i < SpaceInfos.Count; i++) {
-			if (SpaceInfos[i].BuildId == buildingId) {
+			if (SpaceInfos[i].type == buildingId) {
 				//获取等级最低的车位
-				if (SpaceInfos[i].Level < CurrentLevel) {
-					SpaceId = SpaceInfos[i].SpaceId;
-					CurrentLevel = SpaceInfos[i].Level;;
+				if (SpaceInfos[i].level < CurrentLevel) {
+					SpaceId = SpaceInfos[i].conId;
+					CurrentLevel = SpaceInfos[i].level;;
 				}
 			}
 		}
@@ -532,10 +532,10 @@ public class CityModel {
 	//获取建筑的车位
 	public static SpaceInfo GetBuildingSpaceInfo(int buildingId) {
 		SpaceInfo spaceInfo = new SpaceInfo();
-		spaceInfo.SpaceId = -1;
+		spaceInfo.conId = -1;
 		List<SpaceInfo> SpaceInfos = GetSpaceInfo();
 		for (int i = 0; i < SpaceInfos.Count; i++) {
-			if (SpaceInfos[i].BuildId == buildingId) {
+			if (SpaceInfos[i].type == buildingId) {
 				spaceInfo = SpaceInfos[i];
 				break;
 			}

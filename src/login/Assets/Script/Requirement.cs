@@ -13,6 +13,13 @@ public struct Requirement {
 	public bool IsImportant;
 	//同时达时上一个值是否和该值相等
 	public bool IsSameOpen;
+	public int id;
+	public int num;
+	public long current;
+	public bool enough;
+	public bool waiting;
+	public string icon;
+	public bool isLacked;
 	public Requirement(bool important = false){
 		progressOffset = -1;
 		typeName = string.Empty;

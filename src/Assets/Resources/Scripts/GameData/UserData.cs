@@ -33,30 +33,30 @@ public class UserData
         }
 
         JSONObject user = svr_player.json;
-        userInfo.ServerId = (int)user["sid"].n;
-        userInfo.UserId = (int) user["uid"].n;
-        userInfo.UserName = user["name"].str;
+        userInfo.svr_id = (int)user["sid"].number;
+        userInfo.UserId = (int) user["uid"].number;
+        userInfo.player_name = user["name"].str;
 
-        userInfo.AllianceId = (int) user["aid"].n;
-        userInfo.AlliancePosition = (int) user["alpos"].n;
+        userInfo.AllianceId = (int) user["aid"].number;
+        userInfo.AlliancePosition = (int) user["alpos"].number;
         userInfo.AllianceName = user["alname"].str;
 
-        userInfo.Status = (int) user["status"].n;
+        userInfo.Status = (int) user["status"].number;
 
-        userInfo.Level = (int) user["level"].n;
-        userInfo.Exp = (int) user["exp"].n;
-        userInfo.Force = user ["force"].n ;
-        userInfo.ForceGot = user["force_got"].n ;
-        userInfo.ForceKill = user["force_kill"].n ;
+        userInfo.Level = (int) user["level"].number;
+        userInfo.Exp = (int) user["exp"].number;
+        userInfo.Force = user ["force"].number ;
+        userInfo.ForceGot = user["force_got"].number ;
+        userInfo.ForceKill = user["force_kill"].number ;
 
-        userInfo.AlReqCnt = (int) user["req_al"].n;
+        userInfo.AlReqCnt = (int) user["req_al"].number;
 
         userInfo.NextLevelExp = GameData.GetNextLevelExp (userInfo.Level + 1);
 
         JSONObject research = user ["research"];
         userInfo.Research.Clear ();
         for(int i=0,maxi = research.list.Count;i<maxi;i++){
-            int lv = (int)research[i].n;
+            int lv = (int)research[i].number;
             userInfo.Research.Add (lv);
         }
 
@@ -71,7 +71,7 @@ public class UserData
         return UserData.GetUserInfo ().UserId;
     }
     public static string GetUserName(){
-        string userName = UserData.GetUserInfo ().UserName;
+        string userName = UserData.GetUserInfo ().player_name;
 
         return userName;
     }
@@ -124,7 +124,7 @@ public class UserData
     public static BaseBasic GetCurrentBaseBasic(int cityIndex = -1){
         BaseBasic bb;
         bb = new BaseBasic ();
-        bb.ResCoord=new Coord();
+        bb.Pos=new Coord();
         if (cityIndex == -1) {
             cityIndex = CityModel.CurrentBase();
         }
@@ -144,12 +144,12 @@ public class UserData
         if (svr_city_list != null && svr_city_list.json.list.Count > cityIndex){
             JSONObject arr = svr_city_list.json [cityIndex] ["troop"];
             if(JSONObject.IsValid(arr) && arr.list.Count > troopId){
-                troop = (int)arr[troopId].n;
+                troop = (int)arr[troopId].number;
             }
 
             arr = svr_city_list.json [cityIndex] ["hide_troop"];
             if(JSONObject.IsValid(arr) && arr.list.Count > troopId){
-                troop += (int)arr[troopId].n;
+                troop += (int)arr[troopId].number;
             }
 
             return troop;
@@ -198,7 +198,7 @@ public class UserData
     public static int GetGems(){
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return (int)svr_login.json["gem"].n;
+            return (int)svr_login.json["gem"].number;
         }
         return 0;
     }
@@ -206,7 +206,7 @@ public class UserData
     public static long GetGemSeq(){
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return svr_login.json["gem_seq"].n;
+            return svr_login.json["gem_seq"].longNumber;
         }
         return 0;
     }
@@ -214,7 +214,7 @@ public class UserData
     public static bool IsFirstJoinAlliance(){
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return svr_login.json["first_al_time"].n == 0;
+            return svr_login.json["first_al_time"].number == 0;
         }
         return false;
     }
@@ -252,10 +252,10 @@ public class UserData
                 for(int i=0; i < center_resource.list.Count; i++){
                     Resource res;
                     res = new Resource();                   
-                    res.type  = i;
+                    res.resourceId  = i;
                     res.name = jsonList[i]["name"].str;
-                    res.count = ResourceModel.GetTotalResourceById(res.type);
-                    res.icon = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON, res.type);
+                    res.count = ResourceModel.GetTotalResourceById(res.resourceId);
+                    res.iconUrl = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON, res.resourceId);
                     resList.Add(res);
                 }
             }           
@@ -283,18 +283,18 @@ public class UserData
             for(int i=0; i < arr.list.Count; i++){
                 BaseBrief bb;
                 bb = new BaseBrief();
-                bb.Basic = UserData.ParseBaseBasic(arr[i]["basic"]); 
-                bb.sIconList = new List<string>();
-                if(bb.Basic.CityId == Const.BASE_DAMAGED){
+                bb.basic = UserData.ParseBaseBasic(arr[i]["basic"]); 
+                bb.cityMarkArr = new List<string>();
+                if(bb.basic.BaseId == Const.BASE_DAMAGED){
                     bb.mainIcon = DataUtil.GetIconName(ICON_TYPE.BASE_ICON, 1);
-                    bb.maxCnt = BuildingModel.GetMaxLevel(0, bb.Basic.CityId);
+                    bb.maxCnt = BuildingModel.GetMaxLevel(0, bb.basic.BaseId);
                 }else{
                     bb.mainIcon = DataUtil.GetIconName(ICON_TYPE.BASE_ICON, 0);
-                    bb.maxCnt = BuildingModel.GetMaxLevel(1, bb.Basic.CityId);
+                    bb.maxCnt = BuildingModel.GetMaxLevel(1, bb.basic.BaseId);
                 }
                 for(int j=0; j <= (int) Const.LOCATION_ACTION.LOCATION_ACTION_MAX; j ++){
-                    if(ActionModel.HasAction(j, bb.Basic.CityId)){
-                        bb.sIconList.Add(DataUtil.GetIconName(ICON_TYPE.ACTION_ICON, j));
+                    if(ActionModel.HasAction(j, bb.basic.BaseId)){
+                        bb.cityMarkArr.Add(DataUtil.GetIconName(ICON_TYPE.ACTION_ICON, j));
                     }
                 }
                 list.Add(bb);
@@ -329,7 +329,7 @@ public class UserData
         }
         JSONObject city_list = svr_city_list.json;
         
-        return (int)city_list[basePos]["basic"][1].n;
+        return (int)city_list[basePos]["basic"][1].number;
         
     }
 
@@ -338,15 +338,15 @@ public class UserData
         bb = new BaseBasic();
         if(JSONObject.IsValid(basicObj)){
          
-            bb.CityId= (int)basicObj[0].n;
-            bb.CenterCoord = (int)basicObj[1].n;
-            bb.ResCoord = DataUtil.IdToCoord((int)basicObj[1].n);
-            bb.CityName= basicObj[2].str;
-            bb.MapStatus= basicObj[4].n;
+            bb.BaseId= (int)basicObj[0].number;
+            bb.CenterCoord = (int)basicObj[1].number;
+            bb.Pos = DataUtil.IdToCoord((int)basicObj[1].number);
+            bb.Name= basicObj[2].str;
+            bb.MapStatus= (int)basicObj[4].number;
             
-            bb.Shield = (int)basicObj[5].n;
-            bb.CityStatus= (int)basicObj[6].n;
-            bb.CurrentState = (int)basicObj[7].n;
+            bb.Shield = (int)basicObj[5].number;
+            bb.CityStatus= (int)basicObj[6].number;
+            bb.CurrentState = (int)basicObj[7].number;
 
 
         }
@@ -364,7 +364,7 @@ public class UserData
             JSONObject objs = svr_client_show_flag.json;
             if(JSONObject.IsValid(objs)){
                 if(objs.list.Count > 0) {
-                        flag = (int)objs[3].n;
+                        flag = (int)objs[3].number;
                 }
             }
         }
@@ -376,13 +376,13 @@ public class UserData
         p = new MdNetParam (Const.s_x_request_url, "base_name_change", 0, false, false);
         p.AddParam ("key0", name);
         Item item = ItemModel.GetItemById(119);
-        if (item.itemCount > 0) {
+        if (item.num > 0) {
             p.AddParam ("key1", 119);
             p.AddParam ("key2", 0);
         } else {
             p.AddParam ("key1", -1);
 
-            p.AddParam("key2", item.isDiamond? item.gems: item.goldNeeded);
+            p.AddParam("key2", item.Coin == 0? item.gem_count: item.Coin);
         }
         p.AddParam ("key3", id);
 
@@ -398,12 +398,12 @@ public class UserData
             p.AddParam("key2", 0);
         }else{
             Item item = ItemModel.GetItemById(118);
-            if(item.itemCount > 0){
+            if(item.num > 0){
                 p.AddParam("key1", 118);
                 p.AddParam("key2", 0);
             }else{
                 p.AddParam("key1", -1);
-                p.AddParam("key2", item.isDiamond? item.gems: item.goldNeeded);
+                p.AddParam("key2", item.Coin == 0? item.gem_count: item.Coin);
             }
         }
 
@@ -424,8 +424,8 @@ public class UserData
 
             for(int m = 0; m < arr.list.Count; m++){
                 if(TrainingModel.GetTroopCategory(m) == troopId){
-                    troop += (int)arr[m].n;
-                    troop += (int)arr2[m].n;
+                    troop += (int)arr[m].number;
+                    troop += (int)arr2[m].number;
                 }
             }
             return troop;
@@ -521,8 +521,8 @@ public class UserData
         DataTable svr_city_list = DataManager.GetTable("svr_city_list");
         if (svr_city_list != null) {
             for(int i=0; i<svr_city_list.json.list.Count; i++){
-                if(svr_city_list.json[i] ["basic"][1].n == cityid){
-                    return (int) svr_city_list.json[i]["basic"][0].n;
+                if(svr_city_list.json[i] ["basic"][1].number == cityid){
+                    return (int) svr_city_list.json[i]["basic"][0].number;
                 }
             }            
         }
@@ -574,9 +574,9 @@ public class UserData
     }
 
 
-    public static JSONObject GetChampionRank(int type = (int)PLAYERALLIANCE.PLAYER){
+    public static JSONObject GetChampionRank(int type = (int)RANK_CLASS.PLAYER_RANK){
         string tableName = "svr_player_champion";
-        if (type == (int)PLAYERALLIANCE.ALLIANCE){
+        if (type == (int)RANK_CLASS.ALLIANCE_RANK){
             tableName = "svr_alliance_champion";
         }
         DataTable svr_champion = DataManager.GetTable(tableName);
@@ -586,9 +586,9 @@ public class UserData
         return null;
     }
 
-    public static JSONObject GetRankByClass(int type = (int)PLAYERALLIANCE.PLAYER){
+    public static JSONObject GetRankByClass(int type = (int)RANK_CLASS.PLAYER_RANK){
         string tableName = "svr_player_rank";
-        if (type == (int)PLAYERALLIANCE.ALLIANCE){
+        if (type == (int)RANK_CLASS.ALLIANCE_RANK){
             tableName = "svr_alliance_rank";
         }
         DataTable svr_player_rank = DataManager.GetTable(tableName);
@@ -648,7 +648,7 @@ public class UserData
         
         if(svr_player != null){
             if(svr_player.json.HasField("new_protect_end")){
-                return  svr_player.json["new_protect_end"].n;
+                return  svr_player.json["new_protect_end"].longNumber;
             }
         }
 
@@ -665,14 +665,14 @@ public class UserData
             JSONObject arr = svr_city_list.json [cityIndex] ["troop"];
             if(JSONObject.IsValid(arr)){
                 for(int i=0; i < arr.list.Count; i++){
-                    total += arr[i].n;
+                    total += arr[i].longNumber;
                 }
             }
 
             arr = svr_city_list.json [cityIndex] ["hide_troop"];
             if(JSONObject.IsValid(arr)){
                 for(int i=0; i < arr.list.Count; i++){
-                    total += arr[i].n;
+                    total += arr[i].longNumber;
                 }
             }
 
@@ -716,15 +716,15 @@ public class UserData
     public static MysteryGift GetMysteryGift(){
         MysteryGift giftObj;
         giftObj = new MysteryGift ();
-        giftObj.validGift = false;
+        giftObj.openOrNot = false;
         DataTable svr_time_quest = DataManager.GetTable("svr_time_quest");
         if (svr_time_quest != null) {
             JSONObject eventObj = svr_time_quest.json["mistery_gift"];
-            giftObj.endtime = eventObj["end_time"].n;
+            giftObj.validEndTime = (long)eventObj["end_time"].number;
             List<Reward> rList = DataUtil.ParseRewardList(eventObj["reward"]);
             if(rList.Count > 0){
-                giftObj.giftDetail = rList[0];
-                giftObj.validGift = true;
+                giftObj.mysteryGift = rList[0];
+                giftObj.openOrNot = true;
             }
             
 
@@ -737,7 +737,7 @@ public class UserData
 
         DataTable svr_login = DataManager.GetTable("svr_login");
         if (svr_login != null) {
-            return (int)svr_login.json["apns_switch"].n;
+            return (int)svr_login.json["apns_switch"].number;
         }
 
         return flag;
@@ -749,7 +749,7 @@ public class UserData
         {
             DataTable svr_login = DataManager.GetTable("svr_operate_info");
             if (svr_login != null) {
-                return svr_login.json["id"].n.ToString();
+                return svr_login.json["id"].number.ToString();
             }
         }
 

@@ -13,8 +13,8 @@ public class WatchTowerModel{
         List<ActionDetail> resultList = new List<ActionDetail>();
         foreach(ActionDetail dt in list){
             if(dt.techLvUp == 0){
-                if((int)ACTION_TYPE.ATTACK_MARCH == dt.actionId || (int)ACTION_TYPE.DEFEND == dt.actionId
-                   || (int)ACTION_TYPE.GO_BACK == dt.actionId  || (int)ACTION_TYPE.RALLY_BACK == dt.actionId){
+                if((int)ACTION_TYPE.ATTACK_MARCH == dt.action_type || (int)ACTION_TYPE.DEFEND == dt.action_type
+                   || (int)ACTION_TYPE.GO_BACK == dt.action_type  || (int)ACTION_TYPE.RALLY_BACK == dt.action_type){
                     ActionDetail dtx = dt;
                     resultList.Add(dtx);
                 }
@@ -35,7 +35,7 @@ public class WatchTowerModel{
         List<ActionDetail> resultList = new List<ActionDetail>();
         foreach(ActionDetail dt in list){
             if(dt.techLvUp == 0){
-                if((int)ACTION_TYPE.ASSIST == dt.actionId || (int)ACTION_TYPE.SUPPORT == dt.actionId){
+                if((int)ACTION_TYPE.ASSIST == dt.action_type || (int)ACTION_TYPE.SUPPORT == dt.action_type){
                         ActionDetail dtx = dt;
                         resultList.Add(dtx);
                 }

@@ -46,8 +46,8 @@ public class MapBlockControl : CellControl
         Coord _coord = DataUtil.IdToCoord(int.Parse(kTransContainer.MainGameObject.transform.name));//坐标
         mMapBlock = MapModel.GetTile(_coord); // 由坐标取得地块资源
 
-        if (mMapBlock.MapMsg.x < 1 || mMapBlock.MapMsg.x > WorldMapCamera.WORLD_ROW_WIDTH
-            || mMapBlock.MapMsg.z < 1 || mMapBlock.MapMsg.z > WorldMapCamera.WORLD_ROW_HEIGHT)
+        if (mMapBlock.coord.x < 1 || mMapBlock.coord.x > WorldMapCamera.MAP_CELL_COUNT_WIDTH
+            || mMapBlock.coord.y < 1 || mMapBlock.coord.y > WorldMapCamera.MAP_CELL_COUNT_HEIGHT)
         {
             kTransContainer.MainGameObject.selfActive = false;
             return;
@@ -69,7 +69,7 @@ public class MapBlockControl : CellControl
     // 设置选中状态 无需刷新地图
     public void SetSelected()
     {
-        mSelectedId = mMapBlock.MapId;
+        mSelectedId = mMapBlock.tile_id;
         SetSelectFlag();
     }
 
@@ -128,24 +128,24 @@ public class MapBlockControl : CellControl
 
         private string GetMainAssetName()
         {
-            int _subType = mMapBlock.SubType;
+            int _subType = mMapBlock.tile_type;
             int _order = 0;
 
-            if (mMapBlock.MapType == 0)
+            if (mMapBlock.wild_type == 0)
             {
-                _order = GetStoreTextureId(mMapBlock.Level);
+                _order = GetStoreTextureId(mMapBlock.locale_sub_type);
             }
-            else if (mMapBlock.MapType == 101)
+            else if (mMapBlock.wild_type == 101)
             {
-                _order = GetCityTextureId(mMapBlock.Level);
+                _order = GetCityTextureId(mMapBlock.locale_sub_type);
             }
-            else if (mMapBlock.MapType == 100)
+            else if (mMapBlock.wild_type == 100)
             {
-                return "3-" + GetLocalSpType(mMapBlock.MapMsg, mMapBlock.SubType);
+                return "3-" + GetLocalSpType(mMapBlock.coord, mMapBlock.tile_type);
             }
             else
             {
-                _order = GetStoreTextureId(mMapBlock.Level);
+                _order = GetStoreTextureId(mMapBlock.locale_sub_type);
             }
             return "3-" + _subType + "-" + _order;
         }
@@ -160,7 +160,7 @@ public class MapBlockControl : CellControl
             if (kTransContainer["main_root"][_name] == null)
             {
                 ReturnChild(_parent);
-                if (mMapBlock.IsMain)
+                if (mMapBlock.is_valid)
                 {
                     Transform _instance = GetChild(_name);
                     if (_instance == null)
@@ -196,7 +196,7 @@ public class MapBlockControl : CellControl
             }
             else
             {
-                if (mMapBlock.IsMain)
+                if (mMapBlock.is_valid)
                 {
                     kTransContainer[_parent].selfActive = true;
                 }
@@ -207,18 +207,18 @@ public class MapBlockControl : CellControl
         private void SetName()
         {
             ReturnChild(kTransContainer["city_name_root"].transform);
-            if (mMapBlock.MapType == 101)
+            if (mMapBlock.wild_type == 101)
             {
                 int _sprint_width = 5;
                 string _type = "city_name";
-                if (mMapBlock.GuildId == 0)
+                if (mMapBlock.owner_type == 0)
                 {
                     _sprint_width = 20;
                     _type = "my_city_name";
                 }
                 Transform _name_root = GetChild(_type);
                 kTransContainer[_name_root].parent = kTransContainer["city_name_root"].transform;
-                kTransContainer[_name_root].text = mMapBlock.Name;
+                kTransContainer[_name_root].text = mMapBlock.tile_name;
 
                 mNameTransform = kTransContainer[_name_root]["city_name_lb"].transform;
                 mNameSpTransform = kTransContainer[_name_root]["city_name_sp"].transform;
@@ -236,7 +236,7 @@ public class MapBlockControl : CellControl
                 }
                 kTransContainer[mNameSpTransform].tex_size = _size;
                 // 根据城池等级,选择不同级别的名字(3~4级有战斗效果)
-                int _textureId = GetCityTextureId(mMapBlock.Level);
+                int _textureId = GetCityTextureId(mMapBlock.locale_sub_type);
                 switch (_textureId)
                 {
                     case 1:
@@ -267,7 +267,7 @@ public class MapBlockControl : CellControl
         private void SetConquestFlag()
         {
             ReturnChild(kTransContainer["conquest_root"].transform);
-            if (mMapBlock.GuildId == 3)
+            if (mMapBlock.owner_type == 3)
             {
                 return;
             }
@@ -282,7 +282,7 @@ public class MapBlockControl : CellControl
         }
         private string GetConquestFlag()
         {
-            return "flag-" + mMapBlock.GuildId;
+            return "flag-" + mMapBlock.owner_type;
         }
 
         //保护罩 
@@ -292,7 +292,7 @@ public class MapBlockControl : CellControl
 
             Transform _parent = kTransContainer["protect_root"].transform;
             ReturnChild(_parent);
-            if (mMapBlock.ImmuneTime > TimerManager.GameTime())
+            if (mMapBlock.end_time > TimerManager.GameTime())
             {
                 _parent.localScale = Vector3.one;
 
@@ -322,7 +322,7 @@ public class MapBlockControl : CellControl
                 CancelInvoke("InvokeSetProtectFlag");
                 return;
             }
-            if (mMapBlock.ImmuneTime > TimerManager.GameTime())
+            if (mMapBlock.end_time > TimerManager.GameTime())
             {
                 if (kTransContainer["protect_root"].selfActive == false)
                 {
@@ -343,7 +343,7 @@ public class MapBlockControl : CellControl
 
             ReturnChild(_root.transform);
 
-            if (mSelectedId == mMapBlock.MapId)
+            if (mSelectedId == mMapBlock.tile_id)
             {
                 if (mSelectedSelf != null)
                 {
@@ -372,9 +372,9 @@ public class MapBlockControl : CellControl
         {
             // 等级
             ReturnChild(kTransContainer["level_root"].transform);
-            if (mMapBlock.MapType == 101 || mMapBlock.MapType == 0)
+            if (mMapBlock.wild_type == 101 || mMapBlock.wild_type == 0)
             {
-                Transform _instantiate = GetChild("level_" + mMapBlock.Level);
+                Transform _instantiate = GetChild("level_" + mMapBlock.locale_sub_type);
                 _instantiate.parent = kTransContainer["level_root"].transform;
                 _instantiate.localPosition = new Vector3(20, -25, 0);
             }
@@ -386,7 +386,7 @@ public class MapBlockControl : CellControl
 
         private void SetZAxis()
         {
-            kTransContainer.MainGameObject.transform.localPosition = new Vector3(kTransContainer.MainGameObject.transform.localPosition.x, kTransContainer.MainGameObject.transform.localPosition.y, mMapBlock.MapMsg.z*(-0.5f));
+            kTransContainer.MainGameObject.transform.localPosition = new Vector3(kTransContainer.MainGameObject.transform.localPosition.x, kTransContainer.MainGameObject.transform.localPosition.y, mMapBlock.coord.y*(-0.5f));
         }
 
         private string GetLocalSpType(Coord _pos, int _type)
@@ -426,7 +426,7 @@ public class MapBlockControl : CellControl
             }
             else
             {
-                _res_name = MapCreater.GetWaterType(_pos.x, _pos.z);
+                _res_name = MapCreater.GetWaterType(_pos.x, _pos.y);
             }
 
             return _res_name;
@@ -449,23 +449,23 @@ public class MapBlockControl : CellControl
         {
             while (_trans.childCount > 0)
             {
-                WorldMapCamera.kWorldBuild.Return(_trans.GetChild(0));
+                WorldMapCamera.FreeMapGobjPool.Return(_trans.GetChild(0));
             }
         }
 
         private Transform GetChild(string _path)
         {
-            if (!WorldMapCamera.kWorldBuild.Check(_path))
+            if (!WorldMapCamera.FreeMapGobjPool.Check(_path))
             {
                 GameObject _res = ResourceManager.Load(MAP_ASSET_DIR + _path) as GameObject;
                 if (_res == null)
                 {
-                    Debuger.LogError("[building not exist]: " + mMapBlock.MapId + ", " + _path);
+                    Debuger.LogError("[building not exist]: " + mMapBlock.tile_id + ", " + _path);
                     return null;
                 }
-                WorldMapCamera.kWorldBuild.Add(_res);
+                WorldMapCamera.FreeMapGobjPool.Add(_res);
             }
-            Transform _instantiate = WorldMapCamera.kWorldBuild.Get(_path);
+            Transform _instantiate = WorldMapCamera.FreeMapGobjPool.Get(_path);
             return _instantiate;
         }
         #endregion

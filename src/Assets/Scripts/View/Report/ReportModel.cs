@@ -67,14 +67,14 @@ public class ReportModel  {
 
 	private static int Getcmp(ReportDetail x, ReportDetail y)
 	{
-		return y.time.CompareTo(x.time);
+		return y.date.CompareTo(x.date);
 	}
 
 	public static ReportDetail GetReportDetail(long id)
 	{
 		JSONObject json = mReportStream.Read(id);
 		ReportDetail report = new ReportDetail();
-		report.reportID = -1;
+		report.uid = -1;
 		bool b = ParseReportDetail(json,ref report);
 		if(!b){
 			Debuger.LogError("GetReportDetail error! id:" + id);
@@ -116,7 +116,7 @@ public class ReportModel  {
 		{
 			return c;
 		}
-		for(int i=0;i<json.Count;i++)
+		for(int i=0;i<json.list.Count;i++)
 		{
 			JSONObject obj = json[i];
 			if((int)obj.type == (int)JSONObject.Type.NULL)
@@ -125,7 +125,7 @@ public class ReportModel  {
 			if(ParseReportDetail(obj,ref detail)){
 				Hashtable ht = new Hashtable();
 				ht.Add("category",detail.category);
-				mReportStream.Write(obj["base"][0].n,obj,ht);
+				mReportStream.Write((long)obj["base"][0].number,obj,ht);
 			}
 			c++;
 		}
@@ -166,31 +166,31 @@ public class ReportModel  {
 		if(JSONObject.IsValid(json))
 		{
 			//基础信息
-			detail.reportID = json["base"][0].n;
-			detail.time = json["base"][1].n;
-			detail.warType = (int)json["base"][2].n;
-			detail.isRead = mReportStream.HasRead(detail.reportID);
+			detail.uid = (long)json["base"][0].number;
+			detail.date = (long)json["base"][1].number;
+			detail.warType = (int)json["base"][2].number;
+			detail.isRead = mReportStream.HasRead(detail.uid);
 			try{
 
 				//发起者
-				detail.fromUid = (int)json["from"][0].n;
-				detail.fromSPos = (int)json["from"][1].n;
+				detail.fromUid = (int)json["from"][0].number;
+				detail.fromSPos = (int)json["from"][1].number;
 				detail.fromCoord = DataUtil.IdToCoord(detail.fromSPos);
-				detail.fromSGid = (int)json["from"][2].n;
-				detail.fromAGid = (int)json["from"][3].n;
-				detail.fromFlagId = (int)json["from"][4].n;
+				detail.fromSGid = (int)json["from"][2].number;
+				detail.fromAGid = (int)json["from"][3].number;
+				detail.fromFlagId = (int)json["from"][4].number;
 				detail.fromName = json["name_info"][0].str;
 				detail.fromAName = json["name_info"][1].str;
 				detail.fromFlagName = json["name_info"][2].str;
 
 
 				//收件人
-				detail.toUid = (int)json["to"][0].n;
-				detail.toSPos = (int)json["to"][1].n;
+				detail.toUid = (int)json["to"][0].number;
+				detail.toSPos = (int)json["to"][1].number;
 				detail.toCoord = DataUtil.IdToCoord(detail.toSPos);
-				detail.toAGid = (int)json["to"][2].n;
-				detail.toTileType = (int)json["to"][3].n;
-				detail.toTileLevel  = (int)json["to"][4].n;
+				detail.toAGid = (int)json["to"][2].number;
+				detail.toTileType = (int)json["to"][3].number;
+				detail.toTileLevel  = (int)json["to"][4].number;
 				detail.toName = json["name_info"][3].str;
 				detail.toAName = json["name_info"][4].str;	
 				detail.toFlag = json["name_info"][5].str;
@@ -215,7 +215,7 @@ public class ReportModel  {
 				}
 				JSONObject content = json["content"];
 
-				detail.result = (int)content["result"].n;
+				detail.result = (int)content["result"].number;
 				//修正输赢
 				if(detail.warType != 5 && detail.warType != 4)
 				{
@@ -242,14 +242,14 @@ public class ReportModel  {
                     ReportDispatchParam dispatch_param = new ReportDispatchParam();
 					if(detail.result == 0 || detail.result == 1)
 						parseResult = ParseDispatchParam(content,ref dispatch_param);
-                    detail.warParam = dispatch_param;
+                    detail.target = dispatch_param;
 					break;
 				case 0:
 				{
                     ReportScoutParam scout_param = new ReportScoutParam();
 					if(detail.result == 0 || detail.result == 1)
 						parseResult =ParseScoutParam(content,ref scout_param);
-                    detail.warParam = scout_param;
+                    detail.target = scout_param;
 					break;
 				}
 				case 1:
@@ -260,7 +260,7 @@ public class ReportModel  {
                     ReportAggressionParam aggression_param = new ReportAggressionParam();
 					if(detail.result == 0 || detail.result == 1)
 						parseResult =  ParseAggressionParam(content,ref aggression_param);
-                    detail.warParam = aggression_param;
+                    detail.target = aggression_param;
 					break;
 				}
 				}
@@ -592,29 +592,29 @@ public class ReportModel  {
 		{
 			try{
 
-				param.badTroops = DataUtil.ParseTroopList(content["troop"]);
-				param.reward = DataUtil.ParseResourceList(content["resource"]);
+				param.troopSize = DataUtil.ParseTroopList(content["troop"]);
+				param.resource = DataUtil.ParseResourceList(content["resource"]);
 				if(content.HasField("hero"))
 				{
-					param.hitmanInfo.heroUID = (int)content["hero"][0].n;
-					if(param.hitmanInfo.heroUID == 0)
+					param.leaderHero.heroId = (int)content["hero"][0].number;
+					if(param.leaderHero.heroId == 0)
 					{
-						param.hitmanInfo.dataValid = false;
+						param.leaderHero.dataValid = false;
 					}else{
-						param.hitmanInfo.uid = (int)content["hero"][1].n;
-						param.hitmanInfo.destroyLevel = (int)content["hero"][2].n;
-						param.hitmanInfo.killNum = (int)content["hero"][3].n;
-						if((int)content["hero"][4].n == 1)
+						param.leaderHero.uid = (int)content["hero"][1].number;
+						param.leaderHero.destroyLevel = (int)content["hero"][2].number;
+						param.leaderHero.killNum = (int)content["hero"][3].number;
+						if((int)content["hero"][4].number == 1)
 						{
-							param.hitmanInfo.isHitDead = 1;
+							param.leaderHero.isHitDead = 1;
 						}else{
-							param.hitmanInfo.isHitDead = 0;
+							param.leaderHero.isHitDead = 0;
 						}
-						param.hitmanInfo.dataValid = true;
+						param.leaderHero.dataValid = true;
 					}
 				}else{
-					param.hitmanInfo.dataValid = false;
-					param.hitmanInfo.heroUID = 0;
+					param.leaderHero.dataValid = false;
+					param.leaderHero.heroId = 0;
 				}
 
 				return true;
@@ -636,7 +636,7 @@ public class ReportModel  {
 		if(JSONObject.IsValid(content))
 		{
 			try{
-				param.scoutLevel = (int)content["scoutlv"].n;
+				param.lv = (int)content["scoutlv"].number;
 
 				param.attacker = new ReportWarTroopsResult();
 				param.attacker.initTroops = DataUtil.ParseTroopList(content["attacker"]["rawtroop"]);
@@ -646,24 +646,24 @@ public class ReportModel  {
 				param.attacker = StatReportWarTroopsResult(param.attacker);
 				if(content["attacker"].HasField("hero"))
 				{
-					param.attackerHitmanInfo.heroUID = (int)content["attacker"]["hero"][0].n;
-					if(param.attackerHitmanInfo.heroUID == 0)
+					param.heroInfo.heroId = (int)content["attacker"]["hero"][0].number;
+					if(param.heroInfo.heroId == 0)
 					{
-						param.attackerHitmanInfo.dataValid = false;
+						param.heroInfo.dataValid = false;
 					}else{
-						param.attackerHitmanInfo.uid = (int)content["attacker"]["hero"][1].n;
-						param.attackerHitmanInfo.destroyLevel = (int)content["attacker"]["hero"][2].n;
-						param.attackerHitmanInfo.killNum = (int)content["attacker"]["hero"][3].n;
-						if((int)content["attacker"]["hero"][4].n == 1)
+						param.heroInfo.uid = (int)content["attacker"]["hero"][1].number;
+						param.heroInfo.destroyLevel = (int)content["attacker"]["hero"][2].number;
+						param.heroInfo.killNum = (int)content["attacker"]["hero"][3].number;
+						if((int)content["attacker"]["hero"][4].number == 1)
 						{
-							param.attackerHitmanInfo.isHitDead = 1;
+							param.heroInfo.isHitDead = 1;
 						}else{
-							param.attackerHitmanInfo.isHitDead = 0;
+							param.heroInfo.isHitDead = 0;
 						}
-						param.attackerHitmanInfo.dataValid = true;
+						param.heroInfo.dataValid = true;
 					}
 				}else{
-					param.attackerHitmanInfo.dataValid = false;
+					param.heroInfo.dataValid = false;
 				}
 				param.defender = new ReportWarTroopsResult();
 				param.defender.initTroops = DataUtil.ParseTroopList(content["defender"]["rawtroop"]);
@@ -675,9 +675,9 @@ public class ReportModel  {
 				JSONObject info = content["info"];
 				if(info.HasField("base"))
 				{
-					param.destType = (int)info["base"][0].n;
-					if(info["base"].Count > 1){
-						param.destStatus = (int)info["base"][1].n;
+					param.destType = (int)info["base"][0].number;
+					if(info["base"].list.Count > 1){
+						param.destStatus = (int)info["base"][1].number;
 					}else{
 						param.destStatus = 0;
 					}
@@ -687,45 +687,45 @@ public class ReportModel  {
 				}
 				if(info.HasField("resource"))
 				{
-					param.resourceList = DataUtil.ParseScoutResourceList(info["resource"]);
+					param.resInWarehouse = DataUtil.ParseScoutResourceList(info["resource"]);
 				}else{
-					param.resourceList = new List<Resource>();
+					param.resInWarehouse = new List<Resource>();
 				}
 				if(info.HasField("building")){
-					param.buildingList = DataUtil.ParseBuildingBasicList(info["building"]);
+					param.building = DataUtil.ParseBuildingBasicList(info["building"]);
 				}else{
-					param.buildingList = new List<BuildingBasic>();
+					param.building = new List<BuildingBasic>();
 				}
 				if(info.HasField("research"))
 				{
-					param.researchList = DataUtil.ParseResearchBasicList(info["research"]);
+					param.tech = DataUtil.ParseResearchBasicList(info["research"]);
 				}else{
-					param.researchList = new List<ResearchBasic>();
+					param.tech = new List<ResearchBasic>();
 				}
 				if(info.HasField("troop")){
-					param.defenderTroops = DataUtil.ParseTroopList(info["troop"]);
+					param.camp = DataUtil.ParseTroopList(info["troop"]);
 				}else{
-					param.defenderTroops = new List<TroopSize>();
+					param.camp = new List<TroopSize>();
 				}
 
-				param.defenderReinforce = new List<ReportHelperReinforce>();
+				param.helperReinforces = new List<ReportHelperReinforce>();
 				if(info.HasField("defender_reinforce"))
 				{
 					JSONObject reinforce_json = info["defender_reinforce"];
-					for(int i=0,count =reinforce_json.Count;i<count;i++)
+					for(int i=0,count =reinforce_json.list.Count;i<count;i++)
 					{
 						JSONObject reinforce_json_item = reinforce_json[i];
 						ReportHelperReinforce helper = new ReportHelperReinforce();
-						helper.uid = (int)reinforce_json_item["player_uid"].n;
+						helper.uid = (int)reinforce_json_item["player_uid"].number;
 						helper.uName = reinforce_json_item["player_name"].str;
-						helper.uSpos = DataUtil.IdToCoord((int)reinforce_json_item["player_spos"].n);
-                        helper.uTroops = new ReportWarTroopsResult();
-                        helper.uTroops.initTroops = DataUtil.ParseTroopList(reinforce_json_item["troop"]);
-                        helper.uTroops.troopLeft = new List<TroopSize>();
-                        helper.uTroops.troopDead = new List<TroopSize>();
-                        helper.uTroops.troopWound = new List<TroopSize>();
-                        helper.uTroops = StatReportWarTroopsResult(helper.uTroops);
-						param.defenderReinforce.Add(helper);
+						helper.bornPoint = DataUtil.IdToCoord((int)reinforce_json_item["player_spos"].number);
+                        helper.reinforceTroops = new ReportWarTroopsResult();
+                        helper.reinforceTroops.initTroops = DataUtil.ParseTroopList(reinforce_json_item["troop"]);
+                        helper.reinforceTroops.troopLeft = new List<TroopSize>();
+                        helper.reinforceTroops.troopDead = new List<TroopSize>();
+                        helper.reinforceTroops.troopWound = new List<TroopSize>();
+                        helper.reinforceTroops = StatReportWarTroopsResult(helper.reinforceTroops);
+						param.helperReinforces.Add(helper);
 					}
 				}
 
@@ -757,30 +757,30 @@ public class ReportModel  {
                 param.attacker = StatReportWarTroopsResult(param.attacker);
                 if (content["attacker"].HasField("hero"))
                 {
-                    param.attackerHero.heroUID = (int)content["attacker"]["hero"][0].n;
-                    if (param.attackerHero.heroUID == 0)
+                    param.heroInfo.heroId = (int)content["attacker"]["hero"][0].number;
+                    if (param.heroInfo.heroId == 0)
                     {
-                        param.attackerHero.dataValid = false;
+                        param.heroInfo.dataValid = false;
                     }
                     else
                     {
-                        param.attackerHero.uid = (int)content["attacker"]["hero"][1].n;
-                        param.attackerHero.destroyLevel = (int)content["attacker"]["hero"][2].n;
-                        param.attackerHero.killNum = (int)content["attacker"]["hero"][3].n;
-                        if ((int)content["attacker"]["hero"][4].n == 1)
+                        param.heroInfo.uid = (int)content["attacker"]["hero"][1].number;
+                        param.heroInfo.destroyLevel = (int)content["attacker"]["hero"][2].number;
+                        param.heroInfo.killNum = (int)content["attacker"]["hero"][3].number;
+                        if ((int)content["attacker"]["hero"][4].number == 1)
                         {
-                            param.attackerHero.isHitDead = 1;
+                            param.heroInfo.isHitDead = 1;
                         }
                         else
                         {
-                            param.attackerHero.isHitDead = 0;
+                            param.heroInfo.isHitDead = 0;
                         }
-                        param.attackerHero.dataValid = true;
+                        param.heroInfo.dataValid = true;
                     }
                 }
                 else
                 {
-                    param.attackerHero.dataValid = false;
+                    param.heroInfo.dataValid = false;
                 }
                 param.defender = new ReportWarTroopsResult();
                 param.defender.initTroops = DataUtil.ParseTroopList(content["defender"]["rawtroop"]);
@@ -788,55 +788,55 @@ public class ReportModel  {
                 param.defender.troopDead = DataUtil.ParseTroopList(content["defender"]["deadtroop"]);
                 param.defender.troopWound = DataUtil.ParseTroopList(content["defender"]["woundedtroop"]);
                 param.defender = StatReportWarTroopsResult(param.defender);
-                param.resourceList = DataUtil.ParseResourceList(content["resource"]);
-                param.rewardList = DataUtil.ParseRewardList(content["reward"]);        
-                param.surpriseRewardList = DataUtil.ParseRewardList(content["surprise"]);
-                param.defenderReinforce = new List<ReportHelperReinforce>();
+                param.gainRes = DataUtil.ParseResourceList(content["resource"]);
+                param.rewards = DataUtil.ParseRewardList(content["reward"]);        
+                param.additionalRewards = DataUtil.ParseRewardList(content["surprise"]);
+                param.helperReinforces = new List<ReportHelperReinforce>();
                 if (content.HasField("defender_reinforce"))
                 {
                     JSONObject reinforce_json = content["defender_reinforce"];
-                    for (int i = 0, count = reinforce_json.Count; i < count; i ++)
+                    for (int i = 0, count = reinforce_json.list.Count; i < count; i ++)
                     {
                         JSONObject reinforce_json_item = reinforce_json[i];
                         ReportHelperReinforce helper = new ReportHelperReinforce();
-                        helper.uid = (int)reinforce_json_item["player_uid"].n;
+                        helper.uid = (int)reinforce_json_item["player_uid"].number;
                         helper.uName = reinforce_json_item["player_name"].str;
-                        helper.uSpos = DataUtil.IdToCoord((int)reinforce_json_item["player_spos"].n);
-                        helper.uTroops = new ReportWarTroopsResult();
-                        helper.uTroops.initTroops = DataUtil.ParseTroopList(reinforce_json_item["rawtroop"]);
-                        helper.uTroops.troopLeft = DataUtil.ParseTroopList(reinforce_json_item["lefttroop"]);
-                        helper.uTroops.troopDead = DataUtil.ParseTroopList(reinforce_json_item["deadtroop"]);
-                        helper.uTroops.troopWound = DataUtil.ParseTroopList(reinforce_json_item["woundedtroop"]);
-                        helper.uTroops = StatReportWarTroopsResult(helper.uTroops);
+                        helper.bornPoint = DataUtil.IdToCoord((int)reinforce_json_item["player_spos"].number);
+                        helper.reinforceTroops = new ReportWarTroopsResult();
+                        helper.reinforceTroops.initTroops = DataUtil.ParseTroopList(reinforce_json_item["rawtroop"]);
+                        helper.reinforceTroops.troopLeft = DataUtil.ParseTroopList(reinforce_json_item["lefttroop"]);
+                        helper.reinforceTroops.troopDead = DataUtil.ParseTroopList(reinforce_json_item["deadtroop"]);
+                        helper.reinforceTroops.troopWound = DataUtil.ParseTroopList(reinforce_json_item["woundedtroop"]);
+                        helper.reinforceTroops = StatReportWarTroopsResult(helper.reinforceTroops);
                         if (reinforce_json_item.HasField("hero"))
                         {
-                            helper.uHitman.heroUID = (int)reinforce_json_item["hero"][0].n;
-                            if (helper.uHitman.heroUID == 0)
+                            helper.helperHero.heroId = (int)reinforce_json_item["hero"][0].number;
+                            if (helper.helperHero.heroId == 0)
                             {
-                                helper.uHitman.dataValid = false;
+                                helper.helperHero.dataValid = false;
                             }
                             else
                             {
-                                helper.uHitman.uid = (int)reinforce_json_item["hero"][1].n;
-                                helper.uHitman.destroyLevel = (int)reinforce_json_item["hero"][2].n;
-                                helper.uHitman.killNum = (int)reinforce_json_item["hero"][3].n;
-                                if ((int)reinforce_json_item["hero"][4].n == 1)
+                                helper.helperHero.uid = (int)reinforce_json_item["hero"][1].number;
+                                helper.helperHero.destroyLevel = (int)reinforce_json_item["hero"][2].number;
+                                helper.helperHero.killNum = (int)reinforce_json_item["hero"][3].number;
+                                if ((int)reinforce_json_item["hero"][4].number == 1)
                                 {
-                                    helper.uHitman.isHitDead = 1;
+                                    helper.helperHero.isHitDead = 1;
                                 }
                                 else
                                 {
-                                    helper.uHitman.isHitDead = 0;
+                                    helper.helperHero.isHitDead = 0;
                                 }
-                                helper.uHitman.dataValid = true;
+                                helper.helperHero.dataValid = true;
                             }
                         }
                         else
                         {
-                            helper.uHitman.dataValid = false;
+                            helper.helperHero.dataValid = false;
                         }
                         
-                        param.defenderReinforce.Add(helper);
+                        param.helperReinforces.Add(helper);
                     }
                 }
                 return true;

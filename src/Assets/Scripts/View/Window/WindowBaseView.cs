@@ -8,6 +8,8 @@ public abstract class WindowBaseView : BaseView {
     public CameraQueueObj m_CameraQueueObj;
     public TransContainer uit;
     protected string prefabPath = "prefab/ui/ui_use_item/";
+    //打开动画的帧数
+    protected int view_open_frame_num;
     protected WindowBaseView() {
     }
     protected int m_CameraType {

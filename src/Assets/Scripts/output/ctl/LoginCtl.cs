@@ -26,6 +26,50 @@ public class LoginCtl : WindowBaseCtl
 		yield return false;
 	}
 
+	public override System.Collections.IEnumerator action_open(System.Collections.Hashtable ht)
+	{
+		yield return StartCoroutine(base.action_open(ht));
+		MusicManager.Play(Enum_Music.start_music.ToString(), true, 1f);
+
+		//登录请求, 进度条跟着请求走
+		MdNetParam login_get = new MdNetParam(Const.s_x_request_url, "login_get", 0, false, false);
+		login_get.SetIsLogin();
+		SetProgress(0f, 0.6f, 1, true, login_get.session_id, 0f);
+		yield return StartCoroutine(NetProtocol.SyncRequest(login_get, false));
+		int err_code = NetProtocol.GetErrCode(login_get, true);
+		if (err_code != 0)
+		{
+			SetErrorWindow(err_code);
+			yield break;
+		}
+		DataManager.m_finish_login = true;
+
+		//打开主场景和主界面, 等它们加载完毕
+		SetProgress(0.6f, 1f, 1, false, 0, 0.5f);
+		plugin_wait_list.Clear();
+		AddWaitPlugin("MainScene");
+		AddWaitPlugin("Main");
+		MsgManager.Broadcast(MsgHelper.Action("MainScene", "action_open"), new Hashtable());
+		MsgManager.Broadcast(MsgHelper.Action("Main", "action_open"), new Hashtable());
+		while (plugin_wait_list.ContainsValue(false))
+		{
+			yield return null;
+		}
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());
+	}
+
+	/** 进度条: LoginView.preview_open */
+	private void SetProgress(float progress, float max_progress, int step, bool net, int seq_num, float rate)
+	{
+		AddParam("progress", progress);
+		AddParam("max_progress", max_progress);
+		AddParam("step", step);
+		AddParam("net", net);
+		AddParam("seq_num", seq_num);
+		AddParam("rate", rate);
+		PreRenderView();
+	}
+
 	public override System.Collections.IEnumerator action_close(System.Collections.Hashtable ht)
 	{
 		MusicManager.Stop(Enum_Music.start_music.ToString());

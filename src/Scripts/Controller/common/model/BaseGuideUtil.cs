@@ -72,10 +72,10 @@ internal class BaseGuideUtil {
 		for (var i = 0; i < steps.Count && !isInvalid; i++) {
 			var json = steps[i];
 			var step = new BaseGuideStep();
-			step.actionType = (int) json["actiontype"].f;
-			step.sceneType = (int) json["scenetype"].f;
-			step.baseId = useFixedBase ? 2 : (int) json["baseid"].f;
-			step.clickButtonType = (int) json["click_button_type"].f;
+			step.actionType = (int) json["actiontype"].number;
+			step.sceneType = (int) json["scenetype"].number;
+			step.baseId = useFixedBase ? 2 : (int) json["baseid"].number;
+			step.clickButtonType = (int) json["click_button_type"].number;
 
 			switch (step.actionType) {
 				case 0:
@@ -96,15 +96,15 @@ internal class BaseGuideUtil {
 			}
 
 			step.subClickObj = json["subclickobj"].str;
-			step.forceCheck = json["forcecheck"].b;
+			step.forceCheck = json["forcecheck"].boolean;
 			step.camera = json["camera"].str;
 			step.scrollCamera = json["scrollcamera"].str;
-			step.scrollCameraPos = (float) json["scrollcamerapos"].n;
-			step.scrollCameraDirection = (int) json["scrollcameradirection"].f;
-			step.blackLayer = json["blacklayer"].b;
-			step.labelId = (int) json["labelid"].f;
+			step.scrollCameraPos = (float) json["scrollcamerapos"].number;
+			step.scrollCameraDirection = (int) json["scrollcameradirection"].number;
+			step.blackLayer = json["blacklayer"].boolean;
+			step.labelId = (int) json["labelid"].number;
 			step.people = json["people"].str;
-			step.captionStatus = (int) json["captionstatus"].f;
+			step.captionStatus = (int) json["captionstatus"].number;
 			step.param = json["param"].str;
 			stepList.Add(step);
 			stepCount++;

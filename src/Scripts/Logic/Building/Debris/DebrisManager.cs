@@ -29,10 +29,21 @@ public struct SpaceInfo {
     public bool selected;
     public bool enableBtn;
     public bool isGuide;
+    public int BuildType;
+    public long LeftTime;
+    public int RibbonLength;
+    public int ExtraAnimation;
+    public bool IsLoop;
+    public int ExtraBubbleId;
+    public Vector2 BubblePos;
+    public bool HasConditionBuilding;
+    public bool IsRecommended;
 }
 
 public struct SpacePosition {
     public int x;
     public int y;
     public Vector3 position;
+    public int SpaceId;
+    public int AreaType;
 }

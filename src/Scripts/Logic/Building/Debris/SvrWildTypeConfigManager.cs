@@ -22,5 +22,7 @@ public enum SVR_WILD_TYPE {
     HILL      = 1004,
     MOUNTAIN  = 1005,
     PLAIN     = 1006,
+    OLDLAND   = 1007,
+    OLDLAND_URL = 1008,
     END       = 1501
 }

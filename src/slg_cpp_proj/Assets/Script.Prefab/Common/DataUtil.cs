@@ -23,35 +23,35 @@ public static class DataUtil {
 	public static Reward ParseReward(JSONObject rewardData){
 		Reward rw = new Reward ();
 		if (JSONObject.IsValid (rewardData)) {
-			rw.type=(int)rewardData[0].n;
-			rw.id=(int)rewardData[1].n;
-			rw.num=(int)rewardData[2].n;
+			rw.type=(int)rewardData[0].number;
+			rw.id=(int)rewardData[1].number;
+			rw.count=(int)rewardData[2].number;
 			if(rewardData.list.Count>3){
-				rw.num2=(int)rewardData[3].n;
+				rw.num2=(int)rewardData[3].number;
 				
 			}
 			if(rewardData.list.Count>4){
-				rw.num3=(int)rewardData[4].n;
+				rw.num3=(int)rewardData[4].number;
 				
 			}
 			JSONObject itemDesc=null;
 			switch(rw.type){
 			case 0:
-				rw.iconName=ItemModel.GetItemIconName(rw.id);
+				rw.icon=ItemModel.GetItemIconName(rw.id);
 				
 				itemDesc=ItemModel.GetItemDesc(rw.id);
-				rw.name=itemDesc["name"].str;
+				rw.title=itemDesc["name"].str;
 				rw.desc=itemDesc["desc"].str;
 				
 				break;
 			case 1:
-				rw.iconName=DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,0);
-				rw.name=DocmData.GetLabel(57);
+				rw.icon=DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,0);
+				rw.title=DocmData.GetLabel(57);
 				break;
 			case 3:
-				rw.iconName=DataUtil.GetIconName(ICON_TYPE.RESOURCE,rw.id);
+				rw.icon=DataUtil.GetIconName(ICON_TYPE.RESOURCE,rw.id);
 				itemDesc=DocmData.GetResourceDescList()[rw.id];
-				rw.name=itemDesc["name"].str;
+				rw.title=itemDesc["name"].str;
 				
 				rw.desc=itemDesc["name"].str;
 				
@@ -59,24 +59,24 @@ public static class DataUtil {
 			case 2:
 				break;
 			case 4:
-				rw.iconName=DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,2);
-				rw.name=DocmData.GetLabel(28);
+				rw.icon=DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,2);
+				rw.title=DocmData.GetLabel(28);
 				break;
 			case 5:
-				rw.iconName=DataUtil.GetIconName(ICON_TYPE.TROOP,rw.id);
+				rw.icon=DataUtil.GetIconName(ICON_TYPE.TROOP,rw.id);
 				
 				itemDesc=DocmData.GetTroopDescList()[rw.id];
-				rw.name=itemDesc["name"].str;
+				rw.title=itemDesc["name"].str;
 				rw.desc=itemDesc["desc"].str;
 				break;
 			case 6:
-				rw.iconName=DataUtil.GetIconName(ICON_TYPE.EXP,rw.id);
+				rw.icon=DataUtil.GetIconName(ICON_TYPE.EXP,rw.id);
 				
-				rw.name=DocmData.GetLabel(29);
+				rw.title=DocmData.GetLabel(29);
 				break;
 			case 15:
-				rw.iconName=DataUtil.GetIconName(ICON_TYPE.ALLIANC_GIFT, GameData.GetAllianceGiftIconId(rw.id));
-				rw.name=DocmData.GetAllianceGiftType(rw.id);
+				rw.icon=DataUtil.GetIconName(ICON_TYPE.ALLIANC_GIFT, GameData.GetAllianceGiftIconId(rw.id));
+				rw.title=DocmData.GetAllianceGiftType(rw.id);
 				rw.desc=DocmData.GetAllianceGiftDesc(rw.id);
 				break;
 			default:
@@ -101,9 +101,9 @@ public static class DataUtil {
 			JSONObject reqA = requireData ["r0"];
 			if(JSONObject.IsValid(reqA) && reqA.list.Count>requireIndex){
 				JSONObject reqA2 = reqA[requireIndex];
-				cr.reqTime=reqA2.HasField("a0")?(int)reqA2["a0"].n:0;
+				cr.reqTime=reqA2.HasField("a0")?(int)reqA2["a0"].number:0;
 				if(reqA2.HasField("a2")){
-					cr.reqBuildId=(int)reqA2["a2"].n;
+					cr.reqBuildId=(int)reqA2["a2"].number;
 				}
 				JSONObject require = reqA2 ["a1"];
 
@@ -131,7 +131,7 @@ public static class DataUtil {
 			}
 		}
 
-		cr.reqList = lackReqList;
+		cr.Requirements = lackReqList;
 		cr.checkFlag = requireCheckResultFlag;
 		cr.checkResult = 0;
 		cr.checkResult=GetRequireCheckResult(cr.checkFlag);
@@ -154,9 +154,9 @@ public static class DataUtil {
 	static Requirement ParseRequire(JSONObject reqData, float buildTimeFactor){
 		long current_num = 0;
 		Requirement rw = new Requirement ();
-		rw.type = (int)reqData [0].n;
-		rw.id = (int)reqData [1].n;
-		rw.num = (int)reqData [2].n;
+		rw.type = (int)reqData [0].number;
+		rw.id = (int)reqData [1].number;
+		rw.num = (int)reqData [2].number;
 		rw.waiting = false;
 		switch (rw.type) {
 		case 0:
@@ -165,7 +165,7 @@ public static class DataUtil {
 			rw.icon=DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 19);
 			break;
 		case 7:
-			current_num=UserData.GetCurrentBaseBasic(-1).castle_id;
+			current_num=UserData.GetCurrentBaseBasic(-1).BaseId;
 			rw.name=DocmData.GetLabel(30);
 			rw.icon=DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 20);
 			break;
@@ -178,7 +178,7 @@ public static class DataUtil {
 			break;
 		case 12:
 			if(BuildingModel.IsMainBaseBuilding(rw.id)) {
-				current_num=(long)BuildingModel.GetMaxLevel(rw.id,Const.MAIN_BASE_ID);
+				current_num=(long)BuildingModel.GetMaxLevel(rw.id,Const.ONLINE_BASE_INDEX);
 			}else{
 				current_num=(long)BuildingModel.GetMaxLevel(rw.id);
 			}
@@ -250,13 +250,13 @@ public static class DataUtil {
 			tf["requirement_guide"].active=false;
 			if(r.waiting){
 				tf["need_judge"]["lack_bg"].active=false;
-				tf["need_judge_desc"].color=UiUtil.GetEnumColor(ColorType.COLOR_REQUIRE_WAITING);
+				tf["need_judge_desc"].color=UiUtil.GetEnumColor((int)EnumColor.Yellow);
 			}else if(r.enough){
 				tf["need_judge"]["lack_bg"].active=false;
-				tf["need_judge_desc"].color=UiUtil.GetEnumColor(ColorType.COLOR_REQUIRE_ENOUGH);
+				tf["need_judge_desc"].color=UiUtil.GetEnumColor((int)EnumColor.TurkeyGreen);
 			}else{
 					tf["need_judge"]["right_bg"].active=false;
-					tf["need_judge_desc"].color=UiUtil.GetEnumColor(ColorType.COLOR_REQUIRE_LACK);
+					tf["need_judge_desc"].color=UiUtil.GetEnumColor((int)EnumColor.Red);
 					if(r.type==13 || r.type==12){
 						tf["requirement_guide"].active=true;
 					}
@@ -375,11 +375,11 @@ public static class DataUtil {
 		JSONObject buildFactors = GameData.GetBuildFactor ();
 		if (JSONObject.IsValid(buildFactors) && buildFactors.list.Count > factor_id) {
 			JSONObject factors  = buildFactors [factor_id];
-			int eff_id= (int)factors["a0"].n;
+			int eff_id= (int)factors["a0"].number;
 			int maxLevel = BuildingModel.GetMaxLevelInAll (eff_id);
 			if(maxLevel==0){return 0;}
 			if(JSONObject.IsValid(factors["a1"]) && factors["a1"].list.Count>=maxLevel){
-				return (int)factors["a1"][maxLevel-1].n;
+				return (int)factors["a1"][maxLevel-1].number;
 			}
 		}
 		Debug.LogError ("not build factor: factor_id: "+factor_id);
@@ -392,7 +392,7 @@ public static class DataUtil {
 			JSONObject factors  = buildFactors [factor_id];
 			if(level==0){return 0;}
 			if(JSONObject.IsValid(factors["a1"]) && factors["a1"].list.Count>=level){
-				return (int)factors["a1"][level-1].n;
+				return (int)factors["a1"][level-1].number;
 			}
 		}
 		Debug.LogError ("not build factor: factor_id: "+factor_id);
@@ -417,15 +417,15 @@ public static class DataUtil {
 		if (JSONObject.IsValid (troopList) && JSONObject.IsValid(troops) && troops.type == JSONObject.Type.ARRAY) {
 						for (int i=0,length=troops.list.Count; i<length; i++) {
 				if( i>=14 ){continue;}
-								int teamSize = (int)troops [i].n;
+								int teamSize = (int)troops [i].number;
 								if (teamSize > 0) {
 										TroopSize troopSizeItem = new TroopSize ();
 										troopSizeItem.id = i;
 										troopSizeItem.num = teamSize;
-										troopSizeItem.score = (int)troopList [i] ["a"] ["a4"].n;
+										troopSizeItem.score = (int)troopList [i] ["a"] ["a4"].number;
 										troopSizeItem.icon = DataUtil.GetIconName(ICON_TYPE.TROOP, troopSizeItem.id);
 										troopSizeItem.name = DocmData.GetTroopName (troopSizeItem.id);
-						troopSizeItem.rank=TrainingModel.GetTroopBrief(i).rank;
+						troopSizeItem.rank=TrainingModel.GetTroopBrief(i).troopTier;
 										teamDataList.Add (troopSizeItem);
 								}
 						}
@@ -450,10 +450,10 @@ public static class DataUtil {
 		if (JSONObject.IsValid (resourceDescList) && JSONObject.IsValid(resources) && resources.type == JSONObject.Type.ARRAY) {
 						for (int k=0,length=resources.list.Count; k<length; k++) {
 								Resource resource = new Resource ();
-								resource.id = k;
+								resource.resourceId = k;
 								resource.name = resourceDescList [k] ["name"].str;
-								resource.num = (int)resources [k].n;
-								resource.iconName = DataUtil.GetIconName (ICON_TYPE.RESOURCE_MIN_ICON, resource.id);
+								resource.count = (int)resources [k].number;
+								resource.iconUrl = DataUtil.GetIconName (ICON_TYPE.RESOURCE_MIN_ICON, resource.resourceId);
 								resourceDataList.Add (resource);
 						}
 				}
@@ -465,10 +465,10 @@ public static class DataUtil {
 		if (JSONObject.IsValid (resourceDescList) && JSONObject.IsValid(resources) && resources.type == JSONObject.Type.ARRAY) {
 			for (int k=0,length=resources.list.Count; k<length; k++) {
 				Resource resource = new Resource ();
-				resource.id = k;
+				resource.resourceId = k;
 				resource.name = resourceDescList [k] ["name"].str;
-				resource.num = (int)resources [k].n;
-				resource.iconName = DataUtil.GetIconName (ICON_TYPE.RESOURCE, resource.id);
+				resource.count = (int)resources [k].number;
+				resource.iconUrl = DataUtil.GetIconName (ICON_TYPE.RESOURCE, resource.resourceId);
 				resourceDataList.Add (resource);
 			}
 		}
@@ -485,15 +485,15 @@ public static class DataUtil {
 						for (int i=0,j=buildBasicDataBox.keys.Count; i<j; i++) {
 								BuildingBasic buildBasicItem = new BuildingBasic ();
 								JSONObject buildBasicData = buildBasicDataBox [buildBasicDataBox.keys [i]];
-								buildBasicItem.id = (int)buildBasicData [0].n;
-								buildBasicItem.num = (int)buildBasicData [1].n;
-								buildBasicItem.name = buildingDescList [buildBasicItem.id.ToString ()] ["name"].str;
-								buildBasicItem.iconName = DataUtil.GetIconName(ICON_TYPE.BUILDING,(int)buildingList [buildBasicItem.id.ToString ()] ["a"] ["a6"].n);
+								buildBasicItem.building_id = (int)buildBasicData [0].number;
+								buildBasicItem.building_num = (int)buildBasicData [1].number;
+								buildBasicItem.name = buildingDescList [buildBasicItem.building_id.ToString ()] ["name"].str;
+								buildBasicItem.icon_id = DataUtil.GetIconName(ICON_TYPE.BUILDING,(int)buildingList [buildBasicItem.building_id.ToString ()] ["a"] ["a6"].number);
 								buildBasicDataList.Add (buildBasicItem);
 						}
 				}
 		buildBasicDataList.Sort (new System.Comparison<BuildingBasic> ((BuildingBasic a, BuildingBasic b) => {
-			return a.id.CompareTo(b.id);
+			return a.building_id.CompareTo(b.building_id);
 		}));
 		return buildBasicDataList;
 	}
@@ -504,14 +504,14 @@ public static class DataUtil {
 		JSONObject researchDescList = DocmData.GetResearchList ();
 		if (JSONObject.IsValid (researchDescList) && JSONObject.IsValid (researchList) && JSONObject.IsValid(researchListData) && researchListData.type == JSONObject.Type.ARRAY) {
 						for (int i=0,t=researchListData.list.Count; i<t; i++) {
-								int level = (int)researchListData [i].n;
+								int level = (int)researchListData [i].number;
 				if(level>0){
 								ResearchBasic researchBasicItem = new ResearchBasic ();
-								researchBasicItem.rid = i;
-								researchBasicItem.name = researchDescList [researchBasicItem.rid] ["name"].str;
+								researchBasicItem.researchId = i;
+								researchBasicItem.name = researchDescList [researchBasicItem.researchId] ["name"].str;
 								researchBasicItem.level = level;
-								researchBasicItem.castleLevel = (int)researchList [researchBasicItem.rid] ["a"] ["a2"].n;
-								researchBasicItem.iconName = GetIconName(ICON_TYPE.RESEARCH,researchBasicItem.rid);
+								researchBasicItem.castleLevel = (int)researchList [researchBasicItem.researchId] ["a"] ["a2"].number;
+								researchBasicItem.iconUrl = GetIconName(ICON_TYPE.RESEARCH,researchBasicItem.researchId);
 								researchBasicDataList.Add (researchBasicItem);
 						}
 				}

@@ -7,9 +7,9 @@ public class HeroModel
         HeroBrief hb = new HeroBrief();
 
         hb.nId = nId;
-        hb.sName = DocmData.GetHeroName(nId);
-        hb.nLevel = HeroExpToLevel(nExp);
-        hb.sIconName = DataUtil.GetIconName(ICON_TYPE.HERO, hb.nId);
+        hb.name = DocmData.GetHeroName(nId);
+        hb.heroLevel = HeroExpToLevel(nExp);
+        hb.icon = DataUtil.GetIconName(ICON_TYPE.HERO, hb.nId);
         return hb;
     }
 
@@ -21,9 +21,9 @@ public class HeroModel
         JSONObject heroListJson = UserData.GetHeroListJson();
         if (JSONObject.IsValid(heroListJson))
         {
-            for (int i = 0; i < heroListJson.count; i++)
+            for (int i = 0; i < heroListJson.list.Count; i++)
             {
-                if ((int)heroListJson[i][1].n == HeroWay.STATE_REVIVING)
+                if ((int)heroListJson[i][1].number == HeroWay.STATE_REVIVING)
                 {
                     list.Add(ParseDeadHero(heroListJson[i]));
                 }
@@ -32,7 +32,7 @@ public class HeroModel
 
         list.Sort(delegate(DeadHeroDetail d1, DeadHeroDetail d2)
         {
-            return d2.nLevel.CompareTo(d1.nLevel);
+            return d2.level.CompareTo(d1.level);
         });
 
         return list;
@@ -43,9 +43,9 @@ public class HeroModel
         DeadHeroDetail drhd = new DeadHeroDetail();
 
         JSONObject heroListJson = UserData.GetHeroListJson();
-        if (JSONObject.IsValid(heroListJson) && heroListJson.count >= nHeroId
-            && (int)heroListJson[nHeroId - 1][0].n == nHeroId
-            && (int)heroListJson[nHeroId - 1][1].n == HeroWay.STATE_REVIVING
+        if (JSONObject.IsValid(heroListJson) && heroListJson.list.Count >= nHeroId
+            && (int)heroListJson[nHeroId - 1][0].number == nHeroId
+            && (int)heroListJson[nHeroId - 1][1].number == HeroWay.STATE_REVIVING
             )
         {
             drhd = ParseDeadHero(heroListJson[nHeroId - 1]);
@@ -78,7 +78,7 @@ public class HeroModel
         List<ActionDetail> actionList = ActionModel.GetActionDetailList(ActionAction.ACT_TYPE_HERO, 0);
         foreach (ActionDetail acd in actionList)
         {
-            if (((ActionParamHeroRevive)acd.param).heroId == nHeroId)
+            if (((ActionParamHeroRevive)acd.actionParam).heroId == nHeroId)
             {
                 rhd = ParseRevHero(acd);
             }
@@ -100,9 +100,9 @@ public class HeroModel
         JSONObject heroListJson = UserData.GetHeroListJson();
         if (JSONObject.IsValid(heroListJson))
         {
-            for (int i = 0; i < heroListJson.count; i++)
+            for (int i = 0; i < heroListJson.list.Count; i++)
             {
-                if ((int)heroListJson[i][1].n == HeroWay.STATE_UNASSIGN_NORMAL)
+                if ((int)heroListJson[i][1].number == HeroWay.STATE_UNASSIGN_NORMAL)
                 {
                     list.Add(ParseHero(heroListJson[i]));
                 }
@@ -111,7 +111,7 @@ public class HeroModel
 
         list.Sort(delegate(HeroDetail d1, HeroDetail d2)
         {
-            return d2.nExp.CompareTo(d1.nExp);
+            return d2.heroExp.CompareTo(d1.heroExp);
         });
 
         return list;
@@ -122,9 +122,9 @@ public class HeroModel
         HeroDetail hero = new HeroDetail();
 
         JSONObject heroListJson = UserData.GetHeroListJson();
-        if (JSONObject.IsValid(heroListJson) && heroListJson.count >= nHeroId
-            && (int)heroListJson[nHeroId - 1][0].n == nHeroId
-            && (int)heroListJson[nHeroId - 1][1].n == HeroWay.STATE_UNASSIGN_NORMAL
+        if (JSONObject.IsValid(heroListJson) && heroListJson.list.Count >= nHeroId
+            && (int)heroListJson[nHeroId - 1][0].number == nHeroId
+            && (int)heroListJson[nHeroId - 1][1].number == HeroWay.STATE_UNASSIGN_NORMAL
             )
         {
             hero = ParseHero(heroListJson[nHeroId - 1]);
@@ -140,19 +140,19 @@ public class HeroModel
         JSONObject heroListJson = UserData.GetHeroListJson();
         if (JSONObject.IsValid(heroListJson))
         {
-            for (int i = 0; i < heroListJson.count; i++)
+            for (int i = 0; i < heroListJson.list.Count; i++)
             {
-                if ((int)heroListJson[i][1].n == HeroWay.STATE_ASSIGN_CITY
-                    || (int)heroListJson[i][1].n == HeroWay.STATE_ASSIGN_CITY_BATTLE
-                    || (int)heroListJson[i][1].n == HeroWay.STATE_ASSIGN_SIEGE
-                    || (int)heroListJson[i][1].n == HeroWay.STATE_ASSIGN_SIEGE_BATTLE
+                if ((int)heroListJson[i][1].number == HeroWay.STATE_ASSIGN_CITY
+                    || (int)heroListJson[i][1].number == HeroWay.STATE_ASSIGN_CITY_BATTLE
+                    || (int)heroListJson[i][1].number == HeroWay.STATE_ASSIGN_SIEGE
+                    || (int)heroListJson[i][1].number == HeroWay.STATE_ASSIGN_SIEGE_BATTLE
                     )
                 {
                     if (nType == -1)
                     {
                         list.Add(ParseHero(heroListJson[i]));
                     }
-                    else if ((int)heroListJson[i][3].n == nType)
+                    else if ((int)heroListJson[i][3].number == nType)
                     {
                         list.Add(ParseHero(heroListJson[i]));
                     }
@@ -170,7 +170,7 @@ public class HeroModel
         JSONObject heroListJson = UserData.GetHeroListJson();
         if (JSONObject.IsValid(heroListJson))
         {
-            for (int i = 0; i < heroListJson.count; i++)
+            for (int i = 0; i < heroListJson.list.Count; i++)
             {
                 list.Add(ParseHero(heroListJson[i]));
             }
@@ -178,7 +178,7 @@ public class HeroModel
 
         list.Sort(delegate(HeroDetail d1, HeroDetail d2)
         {
-            return d2.nExp.CompareTo(d1.nExp);
+            return d2.heroExp.CompareTo(d1.heroExp);
         });
 
         return list;
@@ -189,8 +189,8 @@ public class HeroModel
         HeroDetail hero = new HeroDetail();
 
         JSONObject heroListJson = UserData.GetHeroListJson();
-        if (JSONObject.IsValid(heroListJson) && heroListJson.count >= nId
-            && (int)heroListJson[nId - 1][0].n == nId
+        if (JSONObject.IsValid(heroListJson) && heroListJson.list.Count >= nId
+            && (int)heroListJson[nId - 1][0].number == nId
             )
         {
             hero = ParseHero(heroListJson[nId - 1]);
@@ -207,19 +207,19 @@ public class HeroModel
     {
         RevivingHeroDetail r = new RevivingHeroDetail();
 
-        if (a.endTime != ActionDetail.EndTimeStop)
+        if (a.finishTime != ActionDetail.EndTimeStop)
         {
             r.total = a.total;
             r.per = a.per;
             r.fbTaskId = a.fbTaskId;
-            r.overTime = a.endTime;
+            r.endTime = a.finishTime;
 
-            ActionParamHeroRevive param = (ActionParamHeroRevive)a.param;
-            r.nHeroId = param.heroId;
-            r.sHeroName = DocmData.GetHeroName(r.nHeroId);
-            r.nLevel = HeroModel.HeroExpToLevel(param.exp);
+            ActionParamHeroRevive param = (ActionParamHeroRevive)a.actionParam;
+            r.heroId = param.heroId;
+            r.name = DocmData.GetHeroName(r.heroId);
+            r.heroLevel = HeroModel.HeroExpToLevel(param.exp);
             r.bStopAvailable = a.isPause == 0;
-            r.sIconName = DataUtil.GetIconName(ICON_TYPE.HERO, r.nHeroId);
+            r.sIconName = DataUtil.GetIconName(ICON_TYPE.HERO, r.heroId);
         }
 
         return r;
@@ -231,17 +231,17 @@ public class HeroModel
 
         if (JSONObject.IsValid(jsonObj) && jsonObj.type == JSONObject.Type.ARRAY)
         {
-            dhd.nId = (int)jsonObj[0].n;
-            dhd.nLevel = HeroExpToLevel((int)jsonObj[2].n);
-            dhd.nReviveTime = dhd.nLevel * GetReviveHeroTimeBase();
+            dhd.nId = (int)jsonObj[0].number;
+            dhd.level = HeroExpToLevel((int)jsonObj[2].number);
+            dhd.totalCountDown = dhd.level * GetReviveHeroTimeBase();
             dhd.sHeroName = DocmData.GetHeroName(dhd.nId);
-            dhd.nReviveEndTime = jsonObj[4].n;
-            dhd.lReqList = GetReviveHeroRequire(dhd.nLevel);
+            dhd.end_time = (long)jsonObj[4].number;
+            dhd.requireList = GetReviveHeroRequire(dhd.level);
             dhd.sIconName = DataUtil.GetIconName(ICON_TYPE.HERO, dhd.nId);
             dhd.isResEnough = true;
-            for (int i = 0; dhd.lReqList != null && i < dhd.lReqList.Count; i++)
+            for (int i = 0; dhd.requireList != null && i < dhd.requireList.Count; i++)
             {
-                if (!dhd.lReqList[i].isMeeted)
+                if (!dhd.requireList[i].enough)
                 {
                     dhd.isResEnough = false;
                     break;
@@ -258,21 +258,21 @@ public class HeroModel
 
         if (JSONObject.IsValid(jsonObjHero) && jsonObjHero.type == JSONObject.Type.ARRAY)
         {
-            hd.nId = (int)jsonObjHero[0].n;
-            hd.nState = (int)jsonObjHero[1].n;
-            hd.nExp = (int)jsonObjHero[2].n;
-            hd.nAssignPos = hd.nState > HeroWay.STATE_FREE ? (int)jsonObjHero[3].n : -1;
-            hd.sCustomName = jsonObjHero[4].n;
-            hd.nLevel = HeroExpToLevel(hd.nExp, out hd.nProgress);
-            hd.nNextLevelExp = GameData.GetHeroNextLevelExp(hd.nLevel);
-            hd.nCost = hd.nLevel * GetHeroSalaryBase();
-            hd.sName = DocmData.GetHeroName(hd.nId);
-            hd.sIconName = DataUtil.GetIconName(ICON_TYPE.HERO, hd.nId);
+            hd.heroId = (int)jsonObjHero[0].number;
+            hd.nState = (int)jsonObjHero[1].number;
+            hd.heroExp = (int)jsonObjHero[2].number;
+            hd.nAssignPos = hd.nState > HeroWay.STATE_FREE ? (int)jsonObjHero[3].number : -1;
+            hd.sCustomName = jsonObjHero[4].str;
+            hd.heroLevel = HeroExpToLevel(hd.heroExp, out hd.nProgress);
+            hd.nNextLevelExp = GameData.GetHeroNextLevelExp(hd.heroLevel);
+            hd.nCost = hd.heroLevel * GetHeroSalaryBase();
+            hd.name = DocmData.GetHeroName(hd.heroId);
+            hd.sIconName = DataUtil.GetIconName(ICON_TYPE.HERO, hd.heroId);
             hd.isFree = false;
 
             if (hd.nState == HeroWay.STATE_FREE)
             {
-                hd.isFree = GetRevivingHero(hd.nId).bStopAvailable;
+                hd.isFree = GetRevivingHero(hd.heroId).bStopAvailable;
             }
         }
 
@@ -313,30 +313,30 @@ public class HeroModel
 
         bool hasHero = GetHeroByPositon(nCatId, nType, out hd);
 
-        hp.nCategory = nCatId;
-        int nCurId = hp.nCategory - HeroWay.CATEGORY_CITY_GUARD;
+        hp.posId = nCatId;
+        int nCurId = hp.posId - HeroWay.CATEGORY_CITY_GUARD;
 
         // 只有王城的后方城防有职称上的区分
         if (nType != Const.ARMY_FOR_KING
             && nCatId == HeroWay.CATEGORY_DISASTER_RELIEF)
         {
-            hp.sName = heroPosListJson[HeroWay.CATEGORY_SUPPLY - HeroWay.CATEGORY_CITY_GUARD]["name"].str;
+            hp.posName = heroPosListJson[HeroWay.CATEGORY_SUPPLY - HeroWay.CATEGORY_CITY_GUARD]["name"].str;
             hp.sNote = heroPosListJson[HeroWay.CATEGORY_SUPPLY - HeroWay.CATEGORY_CITY_GUARD]["desc"].str;
         }
         else
         {
-            hp.sName = heroPosListJson[nCurId]["name"].str;
+            hp.posName = heroPosListJson[nCurId]["name"].str;
             hp.sNote = heroPosListJson[nCurId]["desc"].str;
         }
 
-        hp.sIconName = DataUtil.GetIconName(ICON_TYPE.HERO_POS, hp.nCategory);
-        hp.sMinIconName = DataUtil.GetIconName(ICON_TYPE.HERO_MIN_POS, hp.nCategory);
-        hp.nId = hd.nId;
+        hp.sIconName = DataUtil.GetIconName(ICON_TYPE.HERO_POS, hp.posId);
+        hp.sMinIconName = DataUtil.GetIconName(ICON_TYPE.HERO_MIN_POS, hp.posId);
+        hp.nId = hd.heroId;
         if (hasHero)
         {
             hp.hasHero = true;
             hp.sHeroName = DocmData.GetHeroName(hp.nId);
-            hp.nSalary = hd.nLevel * GetHeroSalaryBase();
+            hp.nSalary = hd.heroLevel * GetHeroSalaryBase();
         }
         else
         {
@@ -357,10 +357,10 @@ public class HeroModel
         JSONObject jsonHeroList = UserData.GetHeroListJson();
         if (JSONObject.IsValid(jsonHeroList))
         {
-            for (int i = 0; i < jsonHeroList.count; i++)
+            for (int i = 0; i < jsonHeroList.list.Count; i++)
             {
-                if ((int)jsonHeroList[i][1].n == nState
-                    && (int)jsonHeroList[i][3].n == nArmyId)
+                if ((int)jsonHeroList[i][1].number == nState
+                    && (int)jsonHeroList[i][3].number == nArmyId)
                 {
                     hero = ParseHero(jsonHeroList[i]);
                     ret = true;
@@ -378,7 +378,7 @@ public class HeroModel
         int lv = 0;
         foreach (HeroDetail hd in list)
         {
-            lv += hd.nLevel;
+            lv += hd.heroLevel;
         }
         lv *= GetHeroSalaryBase();
 
@@ -390,11 +390,11 @@ public class HeroModel
         int nCurLevel = 0;
 
         JSONObject jsonExpList = GameData.GetHeroExpList();
-        if (JSONObject.IsValid(jsonExpList) && jsonExpList.count > 0)
+        if (JSONObject.IsValid(jsonExpList) && jsonExpList.list.Count > 0)
         {
-            for (int i = 1; i < jsonExpList.count; i++)
+            for (int i = 1; i < jsonExpList.list.Count; i++)
             {
-                if (nExp < (int)jsonExpList[i].n)
+                if (nExp < (int)jsonExpList[i].number)
                 {
                     break;
                 }
@@ -421,11 +421,11 @@ public class HeroModel
         nProgress = 0;
 
         JSONObject jsonExpList = GameData.GetHeroExpList();
-        if (JSONObject.IsValid(jsonExpList) && jsonExpList.count > 0)
+        if (JSONObject.IsValid(jsonExpList) && jsonExpList.list.Count > 0)
         {
             nCurLevel = HeroExpToLevel(nExp);
 
-            nProgress = nExp - (int)jsonExpList[nCurLevel].n;
+            nProgress = nExp - (int)jsonExpList[nCurLevel].number;
         }
 
         return nCurLevel;
@@ -439,11 +439,11 @@ public class HeroModel
         if (JSONObject.IsValid(jsonHero))
         {
             JSONObject Param = jsonHero["p"];
-            int nDaySalary = (int)Param["a0"]["a0"].n;
+            int nDaySalary = (int)Param["a0"]["a0"].number;
             int nHourSalary = nDaySalary / GameData.TIME_HOUR_TO_SECOND;
             JSONObject sal = Param["a0"]["a1"];
             sal = sal[0];
-            nSalaryBase = (int)sal[2].n;
+            nSalaryBase = (int)sal[2].number;
             if (nHourSalary != 0)
             {
                 nSalaryBase = nSalaryBase / nHourSalary;
@@ -462,7 +462,7 @@ public class HeroModel
         {
             JSONObject revive = jsonHero["r"];
             JSONObject sal = revive["a0"];
-            nReviveTimeBase = sal.n;
+            nReviveTimeBase = (long)sal.number;
         }
 
         return nReviveTimeBase;
@@ -476,16 +476,16 @@ public class HeroModel
         if (JSONObject.IsValid(jsonHero))
         {
             JSONObject reqList = jsonHero["r"]["a1"];
-            for (int i = 0; i < reqList.count; i++)
+            for (int i = 0; i < reqList.list.Count; i++)
             {
                 Requirement req = new Requirement();
-                req.type = (int)reqList[i][0].n;
-                req.id = (int)reqList[i][1].n;
+                req.type = (int)reqList[i][0].number;
+                req.id = (int)reqList[i][1].number;
                 req.name = DocmData.GetResourceName(req.id);
                 req.icon = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON, req.id);
-                req.need = (int)reqList[i][2].n * nFactor;
-                req.possess = ResourceModel.GetTotalResourceById(req.id);
-                req.isMeeted = req.possess >= req.need;
+                req.num = (int)reqList[i][2].number * nFactor;
+                req.current = ResourceModel.GetTotalResourceById(req.id);
+                req.enough = req.current >= req.num;
                 list.Add(req);
             }
         }
@@ -499,9 +499,9 @@ public class HeroModel
     {
         List<Item> list = new List<Item>();
         HeroDetail hd = GetHeroDetail(nId);
-        if (hd.nLevel < GameData.GetHeroItemMaxLevel())
+        if (hd.heroLevel < GameData.GetHeroItemMaxLevel())
         {
-            list = ItemModel.GetItemsByFunction(ItemFunction.SPECIAL_EXP, false);
+            list = ItemModel.GetItemsByFunction((int)ITEM_FUNCTION.SPECIAL_EXP, false);
         }
         else
         {
@@ -511,12 +511,12 @@ public class HeroModel
             {
                 for (int i = 0; i < jsonList.keys.Count; i++)
                 {
-                    if (hd.nExp >= (int)jsonList[i]["down_exp"].n && hd.nExp < (int)jsonList[i]["up_exp"].n)
+                    if (hd.heroExp >= (int)jsonList[i]["down_exp"].number && hd.heroExp < (int)jsonList[i]["up_exp"].number)
                     {
                         int itemId = 0;
                         int.TryParse(jsonList.keys[i].ToString(), out itemId);
                         Item item = ItemModel.GetItemById(itemId);
-                        if (item.isUnlock)
+                        if (item.useable)
                         {
                             list.Add(item);
                         }
@@ -549,7 +549,7 @@ public class HeroModel
         MdNetParam param = new MdNetParam(Const.s_x_request_url, "hero_revive", 0, false, false);
         param.AddParam("key0", nHeroId);
         DeadHeroDetail drhd = GetDeadHero(nHeroId);
-        long overTime = drhd.nReviveTime;
+        long overTime = drhd.totalCountDown;
         param.AddParam("key1", overTime);
         return param;
     }

@@ -20,12 +20,12 @@ public class HospitalModel
         /*
          * 伤病营总上限
          */
-        List<int> buildLevelList = BuildingModel.GetLevelList(BuildingModel.HOSPITAL_BUILD);
+        List<int> buildLevelList = BuildingModel.GetLevelList((int)BUILDING_ID.HOSPITAL);
 
         woundPeek.injuryCountMax = 0;
         foreach (int buildLevel in buildLevelList)
         {
-            woundPeek.injuryCountMax += (long)DataUtil.GetBuildFactor(BuildingFunction.HOSPITAL, buildLevel);
+            woundPeek.injuryCountMax += (long)DataUtil.GetBuildFactor((int)BUILD_FACTOR.INCREASE_HOSPITAL_CONTAIN, buildLevel);
         }
 
         woundPeek.list = GetWoundedBriefList();
@@ -57,17 +57,17 @@ public class HospitalModel
 
         if (JSONObject.IsValid(jsonTList) && JSONObject.IsValid(troops))
         {
-            for (int i = 0, len = troops.count; i < len; i++)
+            for (int i = 0, len = troops.list.Count; i < len; i++)
             {
-                int curCount = (int)troops[i].n;
+                int curCount = (int)troops[i].number;
                 if (curCount > 0)
                 {
                     TroopWoundedBrief troop = new TroopWoundedBrief();
                     JSONObject attribute = jsonTList[i]["a"];
-                    troop.nId = (int)attribute["a0"].n;
+                    troop.nId = (int)attribute["a0"].number;
                     troop.sIconName = DataUtil.GetIconName(ICON_TYPE.TROOP, troop.nId);
-                    troop.nPowerBase = (int)attribute["a11"].n;
-                    troop.nTimeBase = (int)attribute["a12"].n;
+                    troop.nPowerBase = (int)attribute["a11"].number;
+                    troop.nTimeBase = (int)attribute["a12"].number;
                     troop.nInjury = curCount;
                     troop.isQuenchedHardware = DataUtil.IsRequireMeeted(attribute["r"], 0, -1, 0f);
 
@@ -91,9 +91,9 @@ public class HospitalModel
         JSONObject jsonTroops = UserData.GetTroopWoundedList();
         if (JSONObject.IsValid(jsonTroops))
         {
-            for (int i = 0, len = jsonTroops.count; i < len; i++)
+            for (int i = 0, len = jsonTroops.list.Count; i < len; i++)
             {
-                if ((int)jsonTroops[i].n > 0)
+                if ((int)jsonTroops[i].number > 0)
                 {
                     return true;
                 }
@@ -110,14 +110,14 @@ public class HospitalModel
         JSONObject jsonTList = GameData.GetTroopHealList();
         JSONObject troops = UserData.GetTroopWoundedList();
 
-        if (JSONObject.IsValid(jsonTList) && troops.count > index)
+        if (JSONObject.IsValid(jsonTList) && troops.list.Count > index)
         {
             tb = ParseTroopDetail(jsonTList[index]);
 
-            tb.nCount = (int)troops[index].n;
-            if (tb.nState == 0)
+            tb.troopNum = (int)troops[index].number;
+            if (tb.troopState == 0)
             {
-                int count = tb.nCount;
+                int count = tb.troopNum;
                 int pos = -1;
 
                 Requirement req;
@@ -129,7 +129,7 @@ public class HospitalModel
                         case ActionAction.ACT_REQ_RESOURCE:
                         case ActionAction.ACT_REQ_MATERIAL:
                         case ActionAction.ACT_REQ_PART:
-                            int tmpCount = Mathf.FloorToInt((float)req.possess / (float)req.need);
+                            int tmpCount = Mathf.FloorToInt((float)req.current / (float)req.num);
                             if (tmpCount < count)
                             {
                                 count = tmpCount;
@@ -149,8 +149,8 @@ public class HospitalModel
                     tb.requireList.Add(req);
                 }
 
-                tb.nMaxTrain = count;
-                tb.nTrainTime = GetRealTrainTime(index, count);
+                tb.trainNum = count;
+                tb.trainTime = GetRealTrainTime(index, count);
             }
         }
 
@@ -170,11 +170,11 @@ public class HospitalModel
         {
             TroopHealingBrief th = new TroopHealingBrief();
             ActionDetail action = tempList[i];
-            th.endTime = action.endTime;
+            th.endTime = action.finishTime;
             th.total = action.total;
             th.per = action.per;
             th.fbTaskId = action.fbTaskId;
-            ActionParamTroop p = (ActionParamTroop)action.param;
+            ActionParamTroop p = (ActionParamTroop)action.actionParam;
             th.nId = p.troopId;
             th.injuryCount = p.num;
             th.isUpping = action.isPause == 0;
@@ -213,7 +213,7 @@ public class HospitalModel
     public static bool IsHealAvailable()
     {
         List<ActionDetail> list = ActionModel.GetActionDetailList(ActionAction.ACT_TYPE_HOSPITAL, 0);
-        return list.Count < BuildingModel.GetTotalCount(BuildingModel.HOSPITAL_BUILD, -1);
+        return list.Count < BuildingModel.GetTotalCount((int)BUILDING_ID.HOSPITAL, -1);
     }
 
     #endregion
@@ -227,28 +227,28 @@ public class HospitalModel
         if (JSONObject.IsValid(jsonObj))
         {
             JSONObject attr = jsonObj["a"];
-            detail.nId = (int)attr["a0"].n;
-            detail.sIconName = DataUtil.GetIconName(ICON_TYPE.TROOP, detail.nId);
+            detail.troopId = (int)attr["a0"].number;
+            detail.troopIcon = DataUtil.GetIconName(ICON_TYPE.TROOP, detail.troopId);
 
-            detail.attribute.attack = (int)attr["a2"].n;
-            detail.attribute.minAttack = (int)attr["a3"].n;
-            detail.attribute.defense = (int)attr["a4"].n;
-            detail.attribute.health = (int)attr["a5"].n;
-            detail.attribute.speed = (int)attr["a6"].n;
-            detail.attribute.loadWeight = (int)attr["a7"].n;
-            detail.attribute.sight = (int)attr["a8"].n;
-            detail.attribute.moraleCost = (int)attr["a9"].n;
-            detail.attribute.foodCost = (int)attr["a10"].n;
-            detail.attribute.buildTime = (int)attr["a11"].n;
-            detail.attribute.magCostPower = (int)attr["a12"].n;
-            detail.attribute.isUnlocked = (int)attr["a13"].n == 1 ? true : false;
+            detail.attribute.attack = (int)attr["a2"].number;
+            detail.attribute.minAttack = (int)attr["a3"].number;
+            detail.attribute.defense = (int)attr["a4"].number;
+            detail.attribute.health = (int)attr["a5"].number;
+            detail.attribute.speed = (int)attr["a6"].number;
+            detail.attribute.loadWeight = (int)attr["a7"].number;
+            detail.attribute.sight = (int)attr["a8"].number;
+            detail.attribute.moraleCost = (int)attr["a9"].number;
+            detail.attribute.foodCost = (int)attr["a10"].number;
+            detail.attribute.buildTime = (int)attr["a11"].number;
+            detail.attribute.magCostPower = (int)attr["a12"].number;
+            detail.attribute.isUnlocked = (int)attr["a13"].number == 1 ? true : false;
 
             CheckRequirement chkDaT = DataUtil.ParseRequireList(jsonObj["r"]);
-            detail.requireList = chkDaT.list;
-            detail.nState = chkDaT.resFunc;
-            detail.isResEnough = chkDaT.isEnough;
+            detail.requireList = chkDaT.Requirements;
+            detail.troopState = chkDaT.checkResult;
+            detail.isResEnough = (chkDaT.checkFlag & (1 << (int)ReqirementType.Resource)) == 0;
 
-            JSONObject descJson = DocmData.GetTroopDesc(detail.nId);
+            JSONObject descJson = DocmData.GetTroopDesc(detail.troopId);
             if (JSONObject.IsValid(descJson))
             {
                 detail.troopName = descJson["name"].str;
@@ -264,12 +264,12 @@ public class HospitalModel
     public static int CalBaseTrainTime(int troopId, int count, int index = 0)
     {
         JSONObject jsonTList = GameData.GetTroopHealList();
-        if (JSONObject.IsValid(jsonTList) && jsonTList.count > troopId)
+        if (JSONObject.IsValid(jsonTList) && jsonTList.list.Count > troopId)
         {
             JSONObject r0 = jsonTList[troopId]["r"]["r0"];
-            if (r0.count > index)
+            if (r0.list.Count > index)
             {
-                return (int)r0[0]["a0"].n * count;
+                return (int)r0[0]["a0"].number * count;
             }
         }
         Debug.LogError("train troop time is null");
@@ -292,18 +292,18 @@ public class HospitalModel
     {
         int personalHealSpeed = 0;
         int category = TrainingModel.GetTroopType(troopId);
-        float buffT = BuffModel.GetTotalBuff(BuffFunction.HOSPITAL_ADD);
+        float buffT = BuffModel.GetTotalBuff((int)BUFF_TYPE.ALL_TROOP_TRAIN_HEAL_SPEED);
         float buffSpeed = 0f;
         switch (category)
         {
             case TrainingModel.TROOP_INFANTRY:
-                buffSpeed = BuffModel.GetTotalBuff(BuffFunction.HOSPITAL_ADD_INFANTRY);
+                buffSpeed = BuffModel.GetTotalBuff((int)BUFF_TYPE.TROOP_GROUND_HEAL_SPEED);
                 break;
             case TrainingModel.TROOP_CAVALRY:
-                buffSpeed = BuffModel.GetTotalBuff(BuffFunction.HOSPITAL_ADD_CAVALRY);
+                buffSpeed = BuffModel.GetTotalBuff((int)BUFF_TYPE.TROOP_MECHA_HEAL_SPEED);
                 break;
             case TrainingModel.TROOP_ARCHER:
-                buffSpeed = BuffModel.GetTotalBuff(BuffFunction.HOSPITAL_ADD_ARCHER);
+                buffSpeed = BuffModel.GetTotalBuff((int)BUFF_TYPE.TROOP_AIR_HEAL_SPEED);
                 break;
         }
 

@@ -34,7 +34,7 @@ public class IapModel
 
             for (int i = 0; i < jsonData.keys.Count; i++)
             {
-                if (jsonData[jsonData.keys[i]].n == 1L)
+                if (jsonData[jsonData.keys[i]].number == 1L)
                 {
                     IapBrief brief = GetIapBrief(jsonData.keys[i], i);
                     list.Add(brief);

@@ -3,6 +3,9 @@ using UnityEngine;
 
 public class TrainingModel
 {
+    public const int TROOP_INFANTRY = 0;    //步兵
+    public const int TROOP_ARCHER = 1;      //远程
+    public const int TROOP_CAVALRY = 2;     //骑兵
 
     public static List<TroopBrief> GetTroopBriefList()
     {
@@ -10,13 +13,13 @@ public class TrainingModel
         JSONObject jsonTroops = GameData.GetTroopList();
         if (JSONObject.IsValid(jsonTroops))
         {
-            for (int i = 0; i < jsonTroops.Count; ++i)
+            for (int i = 0; i < jsonTroops.list.Count; ++i)
             {
                 troopBriefLst.Add(ParseTroop(jsonTroops[i]));
             }
             troopBriefLst.Sort(delegate(TroopBrief p, TroopBrief n)
             {
-                return p.loadSize.CompareTo(n.loadSize);
+                return p.troopTier.CompareTo(n.troopTier);
             });
         }
         return troopBriefLst;
@@ -27,9 +30,9 @@ public class TrainingModel
         JSONObject jsonTroops = GameData.GetTroopList();
         if (JSONObject.IsValid(jsonTroops))
         {
-            for (int i = 0; i < jsonTroops.Count; ++i)
+            for (int i = 0; i < jsonTroops.list.Count; ++i)
             {
-                if ((int)jsonTroops[i]["a"]["a0"].n == troopId)
+                if ((int)jsonTroops[i]["a"]["a0"].number == troopId)
                 {
                     return ParseTroop(jsonTroops[i]);
                 }
@@ -42,16 +45,16 @@ public class TrainingModel
     {
         long force = 0;
         JSONObject jsonCity = UserData.GetSvrCityListJson();
-        if (JSONObject.IsValid(jsonCity) && jsonCity.Count > cityIdx)
+        if (JSONObject.IsValid(jsonCity) && jsonCity.list.Count > cityIdx)
         {
             JSONObject jsonTroop = jsonCity[cityIdx]["troop"];
-            for (int j = 0; j < jsonTroop.Count; j++)
+            for (int j = 0; j < jsonTroop.list.Count; j++)
             {
                 if (GetTroopCategory(j) == 4) // scout
                 {
                     continue;
                 }
-                force += GetTroopForce(j) * (long)jsonTroop[j].n;
+                force += GetTroopForce(j) * (long)jsonTroop[j].number;
             }
         }
         return force;
@@ -61,14 +64,14 @@ public class TrainingModel
     {
         long force = 0;
         JSONObject jsonCity = UserData.GetSvrCityListJson();
-        if (JSONObject.IsValid(jsonCity) && jsonCity.Count > cityIdx)
+        if (JSONObject.IsValid(jsonCity) && jsonCity.list.Count > cityIdx)
         {
             JSONObject jsonTroop = jsonCity[cityIdx]["troop"];
-            for (int j = 0; j < jsonTroop.Count; j++)
+            for (int j = 0; j < jsonTroop.list.Count; j++)
             {
                 if (GetTroopCategory(j) == 4) // scout
                 {
-                    force += GetTroopForce(j) * (long)jsonTroop[j].n;
+                    force += GetTroopForce(j) * (long)jsonTroop[j].number;
                 }
             }
         }
@@ -92,7 +95,7 @@ public class TrainingModel
     {
         TroopDetail detail = new TroopDetail();
         JSONObject jsonTroops = GameData.GetTroopList();
-        if (JSONObject.IsValid(jsonTroops) && jsonTroops.Count > troopIndex)
+        if (JSONObject.IsValid(jsonTroops) && jsonTroops.list.Count > troopIndex)
         {
             detail = ParseTroopDetail(jsonTroops[troopIndex]);
 
@@ -102,15 +105,15 @@ public class TrainingModel
                 int requireNum = int.MaxValue;
                 int findReqIdx = -1;
                 Requirement requirement;
-                for (int i = 0; i < detail.requirement.Count; i++)
+                for (int i = 0; i < detail.requireList.Count; i++)
                 {
-                    requirement = detail.requirement[i];
-                    switch (requirement.category)
+                    requirement = detail.requireList[i];
+                    switch (requirement.type)
                     {
                         case 0:
                         case 3:
                         case 7:
-                            int requireTrainNum = Mathf.FloorToInt(requirement.contain / (float)requirement.need);
+                            int requireTrainNum = Mathf.FloorToInt(requirement.current / (float)requirement.num);
                             if (requireTrainNum < requireNum)
                             {
                                 requireNum = requireTrainNum;
@@ -124,10 +127,10 @@ public class TrainingModel
 
                 if (findReqIdx != -1)
                 {
-                    requirement = detail.requirement[findReqIdx];
-                    detail.requirement.RemoveAt(findReqIdx);
-                    requirement.isLack = true;
-                    detail.requirement.Add(requirement);
+                    requirement = detail.requireList[findReqIdx];
+                    detail.requireList.RemoveAt(findReqIdx);
+                    requirement.isLacked = true;
+                    detail.requireList.Add(requirement);
                     detail.trainNum = requireNum;
                     detail.trainTime = GetRealTrainTime(troopIndex, requireNum);
                 }
@@ -143,11 +146,11 @@ public class TrainingModel
         for (int i = 0; i < detailLst.Count; i++)
         {
             TroopTraining troop = new TroopTraining();
-            troop.endTime = detailLst[i].endTime;
+            troop.endTime = detailLst[i].finishTime;
             troop.isAccelerating = detailLst[i].isAccelerating;
             troop.acceleratingEndTime = detailLst[i].acceleratingEndTime;
             troop.haveBoost = detailLst[i].haveBoost;
-            ActionParamTroop param = (ActionParamTroop)detailLst[i].submitParam;
+            ActionParamTroop param = (ActionParamTroop)detailLst[i].actionParam;
             troop.troopId = param.troopId;
             troop.icon = DataUtil.GetIconName(ICON_TYPE.TROOP, troop.troopId);
             troop.troopName = DocmData.GetTroopName(troop.troopId);
@@ -196,12 +199,12 @@ public class TrainingModel
         if (JSONObject.IsValid(jsonTroop))
         {
             JSONObject jsonA = jsonTroop["a"];
-            troop.troopId = (int)jsonA["a0"].n;
+            troop.troopId = (int)jsonA["a0"].number;
             troop.icon = DataUtil.GetIconName(ICON_TYPE.TROOP, troop.troopId);
-            troop.troopSpeed = (int)jsonA["a11"].n;
-            troop.troopType = (int)jsonA["a12"].n;
-            troop.loadSize = (int)jsonA["a1"].n;
-            troop.holdNum = UserData.GetTroopNum(troop.troopId);
+            troop.grade = (int)jsonA["a11"].number;
+            troop.troopType = (int)jsonA["a12"].number;
+            troop.troopTier = (int)jsonA["a1"].number;
+            troop.num = UserData.GetTroopNum(troop.troopId);
             troop.canSelect = DataUtil.IsRequireMeeted(jsonTroop["r"], 0, 0, GetReductionPercentage(troop.troopType));
             JSONObject docmTroop = DocmData.GetTroopDesc(troop.troopId);
             if (JSONObject.IsValid(docmTroop))
@@ -224,27 +227,27 @@ public class TrainingModel
     {
         TroopDetail detail = new TroopDetail();
         detail.attribute = new TroopAttribute();
-        detail.requirement = new List<Requirement>();
+        detail.requireList = new List<Requirement>();
         if (JSONObject.IsValid(jsonTroop))
         {
             JSONObject jsonA = jsonTroop["a"];
-            detail.troopId = (int)jsonA["a0"].n;
+            detail.troopId = (int)jsonA["a0"].number;
             detail.troopIcon = DataUtil.GetIconName(ICON_TYPE.TROOP, detail.troopId);
-            detail.attribute.attack = (int)jsonA["a2"].i;
-            detail.attribute.defend = (int)jsonA["a3"].i;
-            detail.attribute.force = (int)jsonA["a4"].n;
-            detail.attribute.speed = (int)jsonA["a5"].n;
-            detail.attribute.unitSpeed = (int)jsonA["a6"].n;
-            detail.attribute.soldier = (int)jsonA["a7"].n;
-            detail.attribute.load = (int)jsonA["a8"].n;
-            detail.attribute.food = (int)jsonA["a9"].n;
-            detail.attribute.wood = (int)jsonA["a10"].n;
-            detail.attribute.silver = (int)jsonA["a11"].n;
-            detail.attribute.excIron = (int)jsonA["a12"].n;
-            detail.attribute.excGold = (int)jsonA["a13"].n == 1 && true;
+            detail.attribute.attack = (int)jsonA["a2"].longNumber;
+            detail.attribute.defend = (int)jsonA["a3"].longNumber;
+            detail.attribute.force = (int)jsonA["a4"].number;
+            detail.attribute.speed = (int)jsonA["a5"].number;
+            detail.attribute.unitSpeed = (int)jsonA["a6"].number;
+            detail.attribute.soldier = (int)jsonA["a7"].number;
+            detail.attribute.load = (int)jsonA["a8"].number;
+            detail.attribute.food = (int)jsonA["a9"].number;
+            detail.attribute.wood = (int)jsonA["a10"].number;
+            detail.attribute.silver = (int)jsonA["a11"].number;
+            detail.attribute.excIron = (int)jsonA["a12"].number;
+            detail.attribute.excGold = (int)jsonA["a13"].number == 1 && true;
             CheckRequirement check = DataUtil.ParseRequireList(jsonTroop["r"], 0, 0, GetReductionPercentage(detail.attribute.excIron));
-            detail.requirement = check.lstReq;
-            detail.troopState = check.check;
+            detail.requireList = check.Requirements;
+            detail.troopState = check.checkResult;
             detail.troopTips = check.tipsMessage;
             detail.troopNum = UserData.GetTroopNum(detail.troopId);
             JSONObject docmTroop = DocmData.GetTroopDesc(detail.troopId);
@@ -267,12 +270,12 @@ public class TrainingModel
     public static int CalBaseTrainTime(int index, int trainNum, int reqIndex = 0)
     {
         JSONObject troops = GameData.GetTroopList(); 
-        if (JSONObject.IsValid(troops) && troops.Count > index)
+        if (JSONObject.IsValid(troops) && troops.list.Count > index)
         {
             JSONObject reqs = troops[index]["r"]["r0"];
-            if (reqs.Count > reqIndex)
+            if (reqs.list.Count > reqIndex)
             {
-                return (int)reqs[0]["a0"].n * trainNum;
+                return (int)reqs[0]["a0"].number * trainNum;
             }
         }
         Debug.LogError("train troop time is null");
@@ -342,9 +345,9 @@ public class TrainingModel
     public static int GetTroopType(int troopIndex)
     {
         JSONObject jsonTroops = GameData.GetTroopList();
-        if (JSONObject.IsValid(jsonTroops) && jsonTroops.Count > troopIndex)
+        if (JSONObject.IsValid(jsonTroops) && jsonTroops.list.Count > troopIndex)
         {
-            return (int)jsonTroops[troopIndex]["a"]["a12"].n;
+            return (int)jsonTroops[troopIndex]["a"]["a12"].number;
         }
         Debug.LogError("get troop type wrong");
         return 0;
@@ -353,9 +356,9 @@ public class TrainingModel
     public static int GetTroopLoad(int troopId)
     {
         JSONObject jsonTroops = GameData.GetTroopList();
-        if (JSONObject.IsValid(jsonTroops) && jsonTroops.Count > troopId)
+        if (JSONObject.IsValid(jsonTroops) && jsonTroops.list.Count > troopId)
         {
-            return (int)jsonTroops[troopId]["a"]["a10"].n;
+            return (int)jsonTroops[troopId]["a"]["a10"].number;
         }
         return 0;
     }
@@ -363,9 +366,9 @@ public class TrainingModel
     public static int GetTroopSpeed(int troopId)
     {
         JSONObject jsonTroops = GameData.GetTroopList();
-        if (JSONObject.IsValid(jsonTroops) && jsonTroops.Count > troopId)
+        if (JSONObject.IsValid(jsonTroops) && jsonTroops.list.Count > troopId)
         {
-            return (int)jsonTroops[troopId]["a"]["a6"].n;
+            return (int)jsonTroops[troopId]["a"]["a6"].number;
         }
         return 0;
     }
@@ -374,9 +377,9 @@ public class TrainingModel
     public static int GetTroopCategory(int troopIndex)
     {
         JSONObject jsonTroops = GameData.GetTroopList();
-        if (JSONObject.IsValid(jsonTroops) && jsonTroops.Count > troopIndex)
+        if (JSONObject.IsValid(jsonTroops) && jsonTroops.list.Count > troopIndex)
         {
-            return (int)jsonTroops[troopIndex]["a"]["a11"].n;
+            return (int)jsonTroops[troopIndex]["a"]["a11"].number;
         }
         Debug.LogError("get troop type wrong");
         return 0;
@@ -385,9 +388,9 @@ public class TrainingModel
     public static int GetTroopForce(int troopIndex)
     {
         JSONObject jsonTroops = GameData.GetTroopList();
-        if (JSONObject.IsValid(jsonTroops) && jsonTroops.Count > troopIndex)
+        if (JSONObject.IsValid(jsonTroops) && jsonTroops.list.Count > troopIndex)
         {
-            return (int)jsonTroops[troopIndex]["a"]["a4"].n;
+            return (int)jsonTroops[troopIndex]["a"]["a4"].number;
         }
         return 0;
     }

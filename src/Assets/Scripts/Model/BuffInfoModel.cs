@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 道具带来的buff的列表
+/// </summary>
+public class BuffInfoModel
+{
+    public static List<BuffInfoBrief> GetBuffBriefList()
+    {
+        List<BuffInfoBrief> list = new List<BuffInfoBrief>();
+        List<ActionDetail> actList = ActionModel.GetActionDetailList(ACTION_MAIN.ITEM, (int)ACTION_RELATION.SELF_ACTIVE, Const.ALL_BASE);
+        foreach (ActionDetail detail in actList)
+        {
+            ActionParamItem param = (ActionParamItem)detail.actionParam;
+            Item item = ItemModel.GetItemById(param.ItemId);
+            BuffInfoBrief brief = new BuffInfoBrief();
+            brief.type = param.BuffId;
+            brief.buffID = param.BuffId;
+            brief.buff_value = param.num;
+            brief.icon_id = ItemModel.GetItemIconName(param.ItemId);
+            brief.isPermanent = false;
+            brief.startTime = detail.startTime;
+            brief.expireTime = detail.finishTime;
+            brief.maxTime = (int)detail.total;
+            brief.isPostiveState = detail.finishTime > TimerManager.GameTime();
+            brief.param = item.ModuleId;
+            brief.buffEffectIDList = new List<int>();
+            brief.buffEffectIDList.Add(item.Function);
+            list.Add(brief);
+        }
+        return list;
+    }
+}

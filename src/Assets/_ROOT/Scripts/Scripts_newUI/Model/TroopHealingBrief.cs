@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A healing of wounded troops in progress, from its action.
+/// </summary>
+public struct TroopHealingBrief
+{
+    public long endTime;
+    public long total;
+    public int per;
+    public int fbTaskId;
+    public int nId;
+    public int injuryCount;
+    public bool isUpping;
+    public string sIconName;
+    public string sTroopName;
+    public int nType;
+}
