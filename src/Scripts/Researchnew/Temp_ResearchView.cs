@@ -11,7 +11,7 @@ public class ResearchView : BuildingDetailBaseView
 
     public InstantianObjList m_list_item_list = new InstantianObjList();
 
-    ObjInstantianPanel m_req_list = new ObjInstantianPanel();
+    InstantianObjList m_req_list = new InstantianObjList();
     private List<ResearchBrief> m_scb_info_list = new List<ResearchBrief>();
 
     TabGroup m_tabGroup = new TabGroup();
@@ -62,7 +62,7 @@ public class ResearchView : BuildingDetailBaseView
         item_left_gap = 40;
         gamePath = "requirement_list_item";
         basic = ResourceManager.Load(GameConst.SCRIPT_GOBJ_PATH + gamePath) as GameObject;
-        m_req_list.Init(m_comp["require_panel"].transform, m_comp["require_item_list"].transform, basic, item_left_gap, 0f, 1, ObjInstantianPanel.ScrollDirection.Vertical);
+        m_req_list.Init(m_comp["require_panel"].transform, m_comp["require_item_list"].transform, basic, item_left_gap, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
 
         m_tabGroup.AddTab(m_comp["building_detail_content"].transform);
         m_tabGroup.AddTab(m_comp["research_info"].transform);

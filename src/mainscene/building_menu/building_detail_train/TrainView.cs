@@ -75,7 +75,7 @@ public class TrainView : BuildingDetailBaseView
 
 	UIPlayTween m_enter_play_tween;
 
-	ObjInstantianPanel m_need_item_instantian_panel;
+	InstantianObjList m_need_item_instantian_panel;
 
 	List<TroopBrief> m_troop_brief_list;
 	TroopDetail m_troop_detail;
@@ -113,9 +113,9 @@ public class TrainView : BuildingDetailBaseView
 		m_group_train_kind_item_list.AddButtonInGroup(m_view_list["train_item_list_train"].transform);
 		m_group_train_kind_item_list.AddButtonInGroup(m_view_list["train_item_list_dismiss"].transform);
 
-		m_need_item_instantian_panel = new ObjInstantianPanel();
+		m_need_item_instantian_panel = new InstantianObjList();
 		m_need_item_instantian_panel.Init(m_view_list["train_troop_need_items"].transform, m_view_list["train_troop_need_items"].transform,
-		                                  (GameObject)ResourceManager.Load(PATH_BUILDING_DETAIL_PREFABS + "requirement_list_item"), 38, 0, 1, ObjInstantianPanel.ScrollDirection.Vertical);
+		                                  (GameObject)ResourceManager.Load(PATH_BUILDING_DETAIL_PREFABS + "requirement_list_item"), 38, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 
 		m_view_list["train_detail_cur_num"].inputCallBack = TrainInputOverCallBack;
 		m_view_list["train_detail_dismiss_num"].inputCallBack = DismissInputOverCallBack;

@@ -7,7 +7,7 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
 
     private TabGroup building_detail_content_tabgroup;
     private Transform building_detail_content;
-    private ObjInstantianPanel requirement_list;
+    private InstantianObjList requirement_list;
     private UITransform spanTime;
     private long spanEndTime;
     private int descType;
@@ -44,12 +44,12 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
         building_detail_content_tabgroup.AddTab(uit["bdc_lack_item_root"].transform);
         building_detail_content_tabgroup.AddTab(uit["bdc_lack_precondition_root"].transform);
         Transform parent = uit["bdc_require_items"].transform;
-        requirement_list = new ObjInstantianPanel();
+        requirement_list = new InstantianObjList();
         requirement_list.Init(
             parent,
             parent,
             (GameObject)ResourceManager.Load(prefabPath + "requirement_list_item"),
-            38.0f, 0.0f, 1, ObjInstantianPanel.ScrollDirection.Vertical);
+            38.0f, 0.0f, 1, InstantianObjList.ScrollDirection.Vertical);
     }
 
     protected void SetBuildingDetail(BuildingDetail bd, bool isBuilder = false) {

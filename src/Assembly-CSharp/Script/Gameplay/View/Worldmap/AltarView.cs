@@ -15,7 +15,7 @@ public class AltarView : BuildingDetailBaseView
 	InstantianObjList m_deadHeroItemList 		= new InstantianObjList();
 	InstantianObjList m_revingHeroList 			= new InstantianObjList();
 
-	ObjInstantianPanel m_requirePanel 			= new ObjInstantianPanel();
+	InstantianObjList m_requirePanel 			= new InstantianObjList();
 
 	List<TroopDiedBrief> m_troopDiedBriefList 	= new List<TroopDiedBrief>();
 	List<TroopBrief> m_troopBriefList 			= new List<TroopBrief>();
@@ -81,7 +81,7 @@ public class AltarView : BuildingDetailBaseView
         itemHeight = 40;
         subpath = "requirement_list_item";
         prefab = (GameObject)ResourceManager.Load(modUIPath + subpath);
-		m_requirePanel.Init(m_refTrans["require_panel"].transform, m_refTrans["require_item_list"].transform, prefab, itemHeight, 0, 1, ObjInstantianPanel.ScrollDirection.Vertical);
+		m_requirePanel.Init(m_refTrans["require_panel"].transform, m_refTrans["require_item_list"].transform, prefab, itemHeight, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 
 
 		m_tabGroup.AddTab(m_refTrans["building_detail_content"].transform);

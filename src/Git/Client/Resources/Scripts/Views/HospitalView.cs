@@ -7,7 +7,7 @@ public class HospitalView : BuildingDetailBaseView
 {
 	private UIPlayTween m_tween;
     
-	private ObjInstantianPanel m_requireListPanel;
+	private InstantianObjList m_requireListPanel;
     
 	private Transform m_bindingTraningProgressBar;
 
@@ -54,8 +54,8 @@ public class HospitalView : BuildingDetailBaseView
 		this.m_detailOpPart.InitGroup();
 		this.m_detailOpPart.AddButtonInGroup(ctrls["abandon_tap_btn"].transform);
 		this.m_detailOpPart.AddButtonInGroup(ctrls["heal_tap_btn"].transform);
-		this.m_requireListPanel = new ObjInstantianPanel();
-		this.m_requireListPanel.Init(ctrls["heal_troop_need_items"].transform, ctrls["heal_troop_need_items"].transform, ResourceManager.Load(m_prefabPath + "requirement_list_item") as GameObject, 38f, 0f, 1, ObjInstantianPanel.ScrollDirection.Vertical);
+		this.m_requireListPanel = new InstantianObjList();
+		this.m_requireListPanel.Init(ctrls["heal_troop_need_items"].transform, ctrls["heal_troop_need_items"].transform, ResourceManager.Load(m_prefabPath + "requirement_list_item") as GameObject, 38f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
 		this.ctrls["heal_detail_cur_num"].inputCallBack = new EventDelegate.Callback(this.TrainInputOverCallBack);
 		this.ctrls["abandon_detail_cur_num"].inputCallBack = new EventDelegate.Callback(this.AbandonInputOverCallBack);
 		this.ctrls["heal_detail_num_slider"].sliderCallBack = new EventDelegate.Callback(this.OnHealSliderChange);
