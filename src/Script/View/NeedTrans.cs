@@ -1,21 +1,19 @@
-using System.Collections.Generic;
 using UnityEngine;
 
-// The named nodes a view needs under its root, looked up once.
+// The named nodes a view needs under its root, looked up once (through a TransContainer).
 public class NeedTrans
 {
-    private Dictionary<string, Transform> m_trans = new Dictionary<string, Transform>();
+    private TransContainer m_container;
 
     public NeedTrans(Transform root, string[] names)
     {
-        foreach (string name in names)
-        {
-            m_trans[name] = Util.GetTrans(root, name);
-        }
+        m_container = new TransContainer(root);
+        m_container.Prepare(names);
     }
 
     public Transform GetTrans(string name)
     {
-        return m_trans[name];
+        UITransform found = m_container[name];
+        return found == null ? null : found.transform;
     }
 }

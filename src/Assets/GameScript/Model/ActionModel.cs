@@ -155,11 +155,9 @@ public class ActionModel
 	/// </summary>
 	public static ActionDetail GetActionDetail (long actionId)
 	{
-		for (int relation = (int)ACTION_RELATION.BEGIN; relation < (int)ACTION_RELATION.END; relation++) {
-			foreach (ActionDetail detail in GetRelationList (relation)) {
-				if (detail.action_id == actionId) {
-					return detail;
-				}
+		foreach (ActionDetail detail in GetAllActionDetail ()) {
+			if (detail.action_id == actionId) {
+				return detail;
 			}
 		}
 		return NoAction ();

@@ -69,13 +69,10 @@ public class ObjInstantian
 
     public void ReturnAllItem()
     {
-        for (int i = 0; i < mUsedItems.Count; i++)
+        foreach (Transform _item in mUsedItems.ToArray())
         {
-            mUsedItems[i].gameObject.SetActive(false);
-            mUsedItems[i].parent = mParent;
-            mFreeItems.Add(mUsedItems[i]);
+            ReturnItem(_item);
         }
-        mUsedItems.Clear();
     }
 
     public void Clear()
