@@ -8,7 +8,7 @@ public static class HelpInfoModel {
     {
         HelpInfo tmp;
         tmp = new HelpInfo();
-        tmp.itemList = new List<HelpItem>();
+        tmp.items = new List<HelpItem>();
 
         JSONObject helpJson = DocmData.GetHelpInfoJson(helpID);
         if (JSONObject.IsValid(helpJson))
@@ -16,15 +16,15 @@ public static class HelpInfoModel {
             tmp.url = helpJson["link"].str;
             helpJson = helpJson["content"];
 
-            for (int i = 0, end = helpJson.Count; i < end; ++i)
+            for (int i = 0, end = helpJson.list.Count; i < end; ++i)
             {
                 HelpItem itemTmp;
                 itemTmp = new HelpItem();
-                itemTmp.title = DataUtil.ReFormatString(helpJson[i]["title"].str);
-                itemTmp.desc = DataUtil.ReFormatString(helpJson[i]["content"].str);
-                if (!string.IsNullOrEmpty(itemTmp.title) || !string.IsNullOrEmpty(itemTmp.desc))
+                itemTmp.question = DataUtil.ReFormatString(helpJson[i]["title"].str);
+                itemTmp.answer = DataUtil.ReFormatString(helpJson[i]["content"].str);
+                if (!string.IsNullOrEmpty(itemTmp.question) || !string.IsNullOrEmpty(itemTmp.answer))
                 {
-                    tmp.itemList.Add(itemTmp);
+                    tmp.items.Add(itemTmp);
                 }
 
             }

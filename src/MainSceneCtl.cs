@@ -161,7 +161,7 @@ public class MainSceneCtl : SceneBaseCtl
         Hashtable _ht = new Hashtable();
         _ht.Add("building_pos", _building_pos);
         string _tmp_str = string.Empty;
-        switch (_space_info.bsc)
+        switch (_space_info.status)
         {
             case 1:
                 _tmp_str = "CreateBuilding";
@@ -169,7 +169,7 @@ public class MainSceneCtl : SceneBaseCtl
             case 2:
             case 3:
             case 4:
-                switch (_space_info.bsd)
+                switch (_space_info.type)
                 {
                     case 4://研究
                         _tmp_str = "Research";

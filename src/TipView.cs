@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class TipView : WindowBaseView
 {
+    TransContainer ui_items { get { return uit; } }
     private UIPlayTween m_play_tween;
     private TabGroup tips_tabs = new TabGroup();
     #region MonoBehaviour functions
@@ -32,11 +33,11 @@ public class TipView : WindowBaseView
         ui_items[m_trans].active = true;
         m_play_tween.Play(true);
         TipDetail tip_detail = (TipDetail)hashtable["tip_detail"];
-        if (!MusicManager.IsPlaying(((Enum_Music)tip_detail.audio).ToString()))
+        if (!MusicManager.IsPlaying(((Enum_Music)tip_detail.type_bgicon_index).ToString()))
         {
-            MusicManager.Play(((Enum_Music)tip_detail.audio).ToString(), true, 1f);
+            MusicManager.Play(((Enum_Music)tip_detail.type_bgicon_index).ToString(), true, 1f);
         }
-        switch (tip_detail.type)
+        switch (tip_detail.msg_bgicon_index)
         {
             case 1:
                 InitNormalTips(tip_detail);
@@ -88,11 +89,11 @@ public class TipView : WindowBaseView
     private void InitNormalTips(TipDetail tip_detail)
     {
         tips_tabs.SetTab(ui_items["normal_tips_root"].transform);
-        ui_items["normal_tips_root"]["content"].text = tip_detail.content;
-        ui_items["normal_tips_root"]["icon"].icon = tip_detail.icon_name;
+        ui_items["normal_tips_root"]["content"].text = tip_detail.tipContent;
+        ui_items["normal_tips_root"]["icon"].icon = tip_detail.type_icon;
 
 
-        int item_id = tip_detail.detail_id;
+        int item_id = tip_detail.tipType;
         switch (item_id)
         {
             case 4:
@@ -112,8 +113,8 @@ public class TipView : WindowBaseView
     private void InitQuestTips(TipDetail tip_detail)
     {
         tips_tabs.SetTab(ui_items["quest_tips_root"].transform);
-        ui_items["quest_tips_root"]["content"].text = tip_detail.content;
-        ui_items["quest_tips_root"]["icon"].icon = tip_detail.icon_name;
+        ui_items["quest_tips_root"]["content"].text = tip_detail.tipContent;
+        ui_items["quest_tips_root"]["icon"].icon = tip_detail.type_icon;
         ui_items["quest_tips_root"]["title"].text = DocmData.GetTipsLabel(21);
         ui_items["quest_tips_root"]["icon"].MakePixelPerfect();
     }
@@ -125,9 +126,9 @@ public class TipView : WindowBaseView
     private void InitWarTips(TipDetail tip_detail)
     {
         tips_tabs.SetTab(ui_items["war_tips_root"].transform);
-        ui_items["war_tips_root"]["content"].text = tip_detail.content;
+        ui_items["war_tips_root"]["content"].text = tip_detail.tipContent;
         ui_items["war_tips_root"]["title"].text = DocmData.GetTipsLabel(17);
-        ui_items["war_tips_root"]["icon"].icon = tip_detail.icon_name;
+        ui_items["war_tips_root"]["icon"].icon = tip_detail.type_icon;
         ui_items["war_tips_root"]["icon"].MakePixelPerfect();
     }
 
@@ -138,9 +139,9 @@ public class TipView : WindowBaseView
     private void InitWarResultTips(TipDetail tip_detail)
     {
         tips_tabs.SetTab(ui_items["war_result_tips_root"].transform);
-        ui_items["war_result_tips_root"]["content"].text = tip_detail.content;
-        ui_items["war_result_tips_root"]["icon"].icon = tip_detail.icon_name;
-        switch (tip_detail.detail_id)
+        ui_items["war_result_tips_root"]["content"].text = tip_detail.tipContent;
+        ui_items["war_result_tips_root"]["icon"].icon = tip_detail.type_icon;
+        switch (tip_detail.tipType)
         {
             case 20:
                 ui_items["war_result_tips_root"]["icon"].MakePixelPerfect();

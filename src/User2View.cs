@@ -24,7 +24,7 @@ public class User2View : WindowBaseView
     public override void view_init(Hashtable p)
     {
         m_needTrans = new NeedTrans(this.transform, new string[]{"change_btn", "Content_2", "Content_1", "list_root", "Tab_1", "Tab_2", "left_time"});
-        GameObject item = (GameObject)ResourceManager.Load(cwf + "list_item");
+        GameObject item = (GameObject)ResourceManager.Load(prefabPath + "list_item");
         m_itemList.Init(m_needTrans.GetTrans("Content_2"), m_needTrans.GetTrans("list_root"), item, 200f, 140f, 3, InstantianObjList.ScrollDirection.Vertical);
         m_itemList.SetDynamic(new InstantianObjList.OnInitializeItem(SetTab2ItemValue));
         m_playTween = this.m_trans.GetComponent<UIPlayTween>();

@@ -190,6 +190,10 @@ public struct Chat
     public bool IsSelf;
     public bool IsWishper;
     public string WispherUserName;
+    public string m_Content { get { return message; } }
+    public string m_PlayerName { get { return player_name; } }
+    public bool m_InAlliance { get { return category == 1; } }     //联盟频道的消息
+    public bool m_Blocked;                                          //发言者已被屏蔽
 }
 
 public struct Chest

@@ -33,12 +33,12 @@ public class IapPurchase
 		if (!IapUtil.IsProductListValide())
 		{
 			int result = 0;
-			IapUtil.iapReceived = delegate(List<GooglePurchase> purchases, List<GoogleSkuInfo> availableSkus) {
+			IapUtil.productListReceivedListener = delegate(List<GooglePurchase> purchases, List<GoogleSkuInfo> availableSkus) {
 				Debug.Log("[purchases:]"+availableSkus);
 				result = 1;
 			};
 			
-			IapUtil.iapFailed = delegate(string error) {
+			IapUtil.productListRequestFailedListener = delegate(string error) {
 				result = -1;
 			};
 			IapUtil.Initialize();
@@ -71,7 +71,7 @@ public class IapPurchase
 			if(IapPromoteModel.HasIapPromote())
 			{
 				IapPromoteDetail promoItem = IapPromoteModel.GetIapProme();
-				modelId = promoItem.id.ToString();
+				modelId = promoItem.promoteId.ToString();
 			}
 
 			// Purchase with local api
@@ -88,7 +88,7 @@ public class IapPurchase
 				{
 					int appleResult = 0;
 					currentPurchaseStep = IAP_PURCHASE_STEP.SEND_APPLE_BEGIN;
-					IapUtil.purchaseFailedCallBack = delegate(string error) {
+					IapUtil.purchaseFailListener = delegate(string error) {
 						Debug.LogError("[IAP_TRACK]error:" + error);
 						_genericErrorCode = 10104;
 						appleResult = -1;
@@ -98,7 +98,7 @@ public class IapPurchase
 						}
 						LogUtil.OperateLog("[IAP_TRACK]purchaseFailedCallBack:"+ error);
 					};
-					IapUtil.consumeSuccessCallBack = delegate(GooglePurchase purchase) {
+					IapUtil.purchaseListener = delegate(GooglePurchase purchase) {
 						Debug.LogError("[IAP_TRACK]consumeSuccessCallBack2");
 						currentPurchaseStep = IAP_PURCHASE_STEP.SEND_APPLE_END;
 						_googlePurchase = purchase;
@@ -143,7 +143,7 @@ public class IapPurchase
 
 			RecordLocalData(iapLocal);
 			MdNetParam param = ServerPurchase(iapLocal);
-			param.successHandleOnce = (NetParam para)=>{
+			param.callback = (NetParam para)=>{
 				currentPurchaseStep = IAP_PURCHASE_STEP.SEND_SERVER_END;
 				iapLocal.step = (int)currentPurchaseStep;
 				DeleteLocalData(iapLocal);
@@ -151,7 +151,7 @@ public class IapPurchase
 				serviceResult = 1;
 				trackPurchase(iapLocal.gemNum);
 			};
-			param.failHandleOnce = (NetParam para)=>{
+			param.over_callback = (NetParam para)=>{
 				serviceResult = -1;
 			};
 			NetProtocol.AsyncRequest(param);
@@ -228,10 +228,10 @@ public class IapPurchase
 
 
 							int serviceResult = 0;
-							param.successHandleOnce = (NetParam para)=>{
+							param.callback = (NetParam para)=>{
 								serviceResult = 1;
 							};
-							param.failHandleOnce = (NetParam para)=>{
+							param.over_callback = (NetParam para)=>{
 								serviceResult = -1;
 							};
 							NetProtocol.AsyncRequest(param);
@@ -270,7 +270,7 @@ public class IapPurchase
 
 	static void FillNetParam(ref MdNetParam param, IapLocalBrief iap_local)
 	{
-		param.timeOut = 60;
+		param.time_out = 60;
 		param.AddParam("key0", iap_local.gemNum);
 		param.AddParam ("key1", iap_local.seqNo);
 		param.AddParam ("key2", 0);

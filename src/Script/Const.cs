@@ -95,4 +95,6 @@ public class Const
     public const int MENTAIN_INTERVAL = 300;
     // server list status (gsc) of a server that can't be entered; such servers are left out of the list.
     public const int SERVER_UNAVAILABLE = 0;
+    // the main window shows the player's name without the server id before it.
+    public static bool HIDE_SERVER_ID = false;
 }

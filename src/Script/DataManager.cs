@@ -10,7 +10,6 @@ public class DataManager
     public static bool DEBUG_TEST = false;
     public static bool m_finish_login = false;
     public static bool isConnecting = false;
-    public static bool net_finish = false;
     public static bool isOperateIdAvaliable = false;
     public static bool enable_game_logic = true;
     public static bool CheckMaintain = true;

@@ -31,6 +31,8 @@ public class Manager : MonoBehaviour
         NetProtoBase.Init();
         MusicManager.Init();
         PluginManager.Init();
+        TipModel.Init();
+        CityModel.Init();
         RegistPlugins();
         MsgManager.Broadcast("system:game_load", new System.Collections.Hashtable());
     }

@@ -39,7 +39,7 @@ public class UICameraManeger
         return m_ui_camera;
     }
 
-    public CameraQueueObj GetCamera(Transform trans, bool is_window, int type = 0)
+    public CameraQueueObj GetCamera(Transform trans, bool is_window = false, int type = 0)
     {
         CameraQueueObj obj = new CameraQueueObj();
         obj.m_Queue = CAMERA_END_LAYER;

@@ -89,6 +89,23 @@ public class Util
     }
 
     // Whether CFileUtil may keep files in the data path.
+    // A name a person typed: too short under min_len letters, or holding anything but letters, digits, spaces and '_'.
+    public static EnumErrType CheckInputName(string name, int min_len)
+    {
+        if (string.IsNullOrEmpty(name) || name.Trim().Length < min_len)
+        {
+            return EnumErrType.name_short_err;
+        }
+        foreach (char c in name)
+        {
+            if (!char.IsLetterOrDigit(c) && c != ' ' && c != '_')
+            {
+                return EnumErrType.name_sp_char_err;
+            }
+        }
+        return EnumErrType.none;
+    }
+
     public static bool EnableSaveFile = true;
 
     public static string GetAssetPath()
@@ -137,5 +154,47 @@ public class Util
     public static string GetHourTime(long time)
     {
         return System.DateTimeOffset.FromUnixTimeSeconds(time).ToLocalTime().ToString("HH:mm");
+    }
+
+    // A number of seconds as "hh:mm:ss" (hours may pass 24); below zero counts as zero.
+    public static string SecToHMS(int sec)
+    {
+        if (sec < 0)
+        {
+            sec = 0;
+        }
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", sec / 3600, sec % 3600 / 60, sec % 60);
+    }
+
+    // A span of seconds as "hh:mm:ss", with the days before it ("2d 03:04:05") when there are any.
+    public static string SecToString(long sec)
+    {
+        if (sec < 0)
+        {
+            sec = 0;
+        }
+        long days = sec / 86400;
+        string hms = string.Format("{0:D2}:{1:D2}:{2:D2}", sec % 86400 / 3600, sec % 3600 / 60, sec % 60);
+        return days > 0 ? days + "d " + hms : hms;
+    }
+
+    // A large amount shortened with K, M or B and at most the given number of decimals, cut not rounded ("12.3K").
+    public static string LongValueToString(long value, int decimals)
+    {
+        string[] units = { "", "K", "M", "B" };
+        double num = value;
+        int unit = 0;
+        while (System.Math.Abs(num) >= 1000 && unit < units.Length - 1)
+        {
+            num /= 1000;
+            unit++;
+        }
+        if (unit == 0)
+        {
+            return value.ToString();
+        }
+        double scale = System.Math.Pow(10, decimals);
+        num = System.Math.Truncate(num * scale) / scale;
+        return num.ToString("0." + new string('#', decimals), System.Globalization.CultureInfo.InvariantCulture) + units[unit];
     }
 }

@@ -7,7 +7,7 @@ using System.Linq;
 using UnityEngine;
 
 public static class Commands {
-    public const string Help = "commands: tap <name or path> | type <input name or path> <text> | wait <frames> | wait <seconds>s | show | background | foreground | quit";
+    public const string Help = "commands: tap <name or path> | type <input name or path> <text> | wait <frames> | wait <seconds>s | show | background [<seconds>s] | foreground | account <name> | quit";
 
     // Creates the start object with GameStart, as the start scene does, and runs the first frame.
     public static bool StartGame(TextWriter output) {
@@ -46,10 +46,14 @@ public static class Commands {
             case "background":
                 Engine.ApplicationPause(true);
                 Engine.Frame();
+                if (arg.Length > 0) Engine.Skip(float.Parse(arg.TrimEnd('s'), CultureInfo.InvariantCulture));
                 break;
             case "foreground":
                 Engine.ApplicationPause(false);
                 Engine.Frame();
+                break;
+            case "account":
+                Social.localUser.SignIn(arg);
                 break;
             default:
                 output.WriteLine("unknown command: " + line.Trim() + "\n" + Help);

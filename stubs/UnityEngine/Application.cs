@@ -40,6 +40,7 @@ namespace UnityEngine {
 
         internal static void Log(string message, string stack, LogType type) {
             Console.Error.WriteLine("[" + type + "] " + message);
+            if (type == LogType.Exception && !string.IsNullOrEmpty(stack)) Console.Error.WriteLine(stack);
             logMessageReceived?.Invoke(message, stack ?? string.Empty, type);
         }
     }

@@ -15,6 +15,7 @@ namespace UnityEngine {
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
         static Stopwatch s_clock = Stopwatch.StartNew();
         static double s_last_frame;
+        static double s_skipped;
 
         // Seconds a frame takes at least; the loop sleeps out the rest, so the game runs in real time.
         public static float FrameSeconds = 1f / 60f;
@@ -24,7 +25,13 @@ namespace UnityEngine {
         }
 
         internal static double RealTime {
-            get { return s_clock.Elapsed.TotalSeconds; }
+            get { return s_clock.Elapsed.TotalSeconds + s_skipped; }
+        }
+
+        // Time passes with no frames, as while the device sleeps with the game in the background.
+        public static void Skip(float seconds) {
+            s_skipped += seconds;
+            s_last_frame += seconds;
         }
 
         internal static void AddRoot(GameObject go) {

@@ -31,22 +31,29 @@ namespace UnityEngine {
 
     public sealed class LocalUser {
         bool m_authenticated;
+        string m_name = Environment.UserName;
 
         public bool authenticated {
             get { return m_authenticated; }
         }
 
         public string id {
-            get { return m_authenticated ? "local-" + Environment.UserName : string.Empty; }
+            get { return m_authenticated ? "local-" + m_name : string.Empty; }
         }
 
         public string userName {
-            get { return m_authenticated ? Environment.UserName : string.Empty; }
+            get { return m_authenticated ? m_name : string.Empty; }
         }
 
         public void Authenticate(Action<bool> callback) {
             m_authenticated = true;
             callback?.Invoke(true);
+        }
+
+        // The person signs in on the device with another account.
+        public void SignIn(string name) {
+            m_name = name;
+            m_authenticated = true;
         }
     }
 }

@@ -31,4 +31,57 @@ public struct ActionDetail
     public long acceleratingEndTime;
     public bool haveBoost;
     public object actionParam;          //ActionParamBuild, ActionParamResearch, ActionParamTroop, ActionParamItem, ActionParamHeroRevive
+
+    public long m_ActionId { get { return action_id; } }
+    public long m_CompleteTime { get { return finishTime; } }
+    public long m_TotalTime { get { return total; } }
+    public object m_ActionParam { get { return actionParam; } }
+    public int m_ExeType { get { return category; } }          //ActionType与类别同值
+    public Coord m_Coord { get { return CityModel.IdToCoord(target_id); } }     //行军的目标坐标
+
+    /// <summary>
+    /// 进度条上的状态：行军为MARCH_ACTION_STATUS，其余为BUILD_ACTION_STATUS
+    /// </summary>
+    public int m_ActionStatus
+    {
+        get
+        {
+            if (category == (int)ACTION_MAIN.MARCH)
+            {
+                if (status != STATUS_RUNNING)
+                {
+                    return (int)MARCH_ACTION_STATUS.INVALID;
+                }
+                if (action_type == (int)ACTION_TYPE.GO_BACK || action_type == (int)ACTION_TYPE.RALLY_BACK)
+                {
+                    return (int)MARCH_ACTION_STATUS.RETURN;
+                }
+                return (int)MARCH_ACTION_STATUS.GOING;
+            }
+            return isPause != 0 ? (int)BUILD_ACTION_STATUS.WAITING : (int)BUILD_ACTION_STATUS.RUNNING;
+        }
+    }
+
+    /// <summary>
+    /// 是否已请求联盟帮助：1为已在联盟的可帮助行为列表中，0为没有
+    /// </summary>
+    public int AlHelp
+    {
+        get
+        {
+            JSONObject al = UserData.GetAllianceJson();
+            if (JSONObject.IsValid(al) && al.HasField("can_help_action_list"))
+            {
+                JSONObject helpList = al["can_help_action_list"];
+                for (int i = 0; i < helpList.list.Count; i++)
+                {
+                    if ((long)helpList[i].number == action_id)
+                    {
+                        return 1;
+                    }
+                }
+            }
+            return 0;
+        }
+    }
 }

@@ -45,7 +45,8 @@ public abstract class BaseController : MonoBehaviour
             }
             else
             {
-                yield return StartCoroutine(action, param);
+                IEnumerator steps = Steps(action, param);
+                yield return steps == null ? StartCoroutine(action, param) : StartCoroutine(Follow(action, steps));
             }
         }
         MsgManager.Broadcast(transform.name + ":" + action + ":end", param);
@@ -60,6 +61,36 @@ public abstract class BaseController : MonoBehaviour
         string view = actionRegex.Replace(action, "view", 1);
         RenderView(view, viewParam);
     }
+    // The action's coroutine, found as StartCoroutine finds it by name (also a private one of a base class).
+    private IEnumerator Steps(string action, Hashtable param)
+    {
+        for (Type type = GetType(); type != null; type = type.BaseType)
+        {
+            System.Reflection.MethodInfo method = type.GetMethod(action, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly, null, new Type[] { typeof(Hashtable) }, null);
+            if (method != null)
+            {
+                return method.Invoke(this, new object[] { param }) as IEnumerator;
+            }
+        }
+        return null;
+    }
+
+    // Runs an action's steps with action_name set to it, so that AddParam and ClearParam reach the data of the
+    // action that goes on even when another action of this controller has run between two of its steps.
+    private IEnumerator Follow(string action, IEnumerator steps)
+    {
+        while (true)
+        {
+            action_name = action;
+            if (!steps.MoveNext())
+            {
+                yield break;
+            }
+            yield return steps.Current;
+        }
+    }
+
     protected void RenderView(string name, Hashtable viewParam)
     {
         if (MsgManager.Broadcast(transform.name + ":" + name + ":begin", viewParam))

@@ -17,6 +17,11 @@ public class TransContainer
         get { return new UITransform(m_root); }
     }
 
+    public UITransform root
+    {
+        get { return MainGameObject; }
+    }
+
     // Finds these names now, so that later lookups are quick.
     public void Prepare(string[] names)
     {

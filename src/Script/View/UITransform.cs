@@ -76,6 +76,11 @@ public class UITransform
         return m_trans.GetComponent<T>();
     }
 
+    public MyUIAnimation my_animation
+    {
+        get { return Widget<MyUIAnimation>(); }
+    }
+
     // The node's own widget of that kind, else the first one under it.
     private T Widget<T>() where T : Component
     {

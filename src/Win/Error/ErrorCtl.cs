@@ -66,7 +66,7 @@ public class ErrorCtl : WindowBaseCtl
 
         string msg = DocmData.GetErrorDesc(err_code);
 
-        if (!Const.is_release_version)
+        if (!Const.isRelease)
         {
             msg = msg + "    " + err_code.ToString();
         }

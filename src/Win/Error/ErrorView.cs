@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class ErrorView : WindowBaseView
 {
+    TransContainer m_hMemberVar { get { return uit; } }
     private UIPlayTween m_tween;
 
     public ErrorView()
@@ -16,7 +17,7 @@ public class ErrorView : WindowBaseView
             "commit_btn","three_parent"});
         m_tween = m_trans.GetComponent<UIPlayTween>(); ;
 
-        m_windowDepth = 95;
+        m_CameraType = 95;
     }
 
     public override IEnumerator view_open(Hashtable data)

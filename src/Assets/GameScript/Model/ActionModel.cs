@@ -127,11 +127,11 @@ public class ActionModel
 	}
 
 	/// <summary>
-	/// 所有城中某类别的行为
+	/// 所有城中主界面进度条某列表（ActionCategory）的行为
 	/// </summary>
 	public static List<ActionDetail> GetFullActionDetailListByCategory (int category)
 	{
-		return GetActionDetailList (category, (int)ACTION_RELATION.SELF_ACTIVE, Const.ALL_BASE);
+		return GetCategoryList (category, Const.ALL_BASE);
 	}
 
 	/// <summary>
@@ -238,5 +238,58 @@ public class ActionModel
 		if (changed.Contains ((int)ACTION_MAIN.MARCH)) {
 			MsgManager.Broadcast (MsgHelper.Action ("system", "action_refresh_march_progress"), new System.Collections.Hashtable ());
 		}
+	}
+
+	/// <summary>
+	/// 当前城中主界面进度条某列表（ActionCategory）的行为
+	/// </summary>
+	public static List<ActionDetail> GetPeekActionDetailListByCategory (int category)
+	{
+		return GetCategoryList (category, CityModel.CurrentBase ());
+	}
+
+	// ActionCategory的列表包含的行为类别：建造含研究，训练含治疗和英雄复活
+	private static List<ActionDetail> GetCategoryList (int category, int baseId)
+	{
+		List<int> mains = new List<int> ();
+		switch (category) {
+		case (int)ActionCategory.BUILD:
+			mains.Add ((int)ACTION_MAIN.BUILD);
+			mains.Add ((int)ACTION_MAIN.SCIENCE);
+			break;
+		case (int)ActionCategory.TRAIN:
+			mains.Add ((int)ACTION_MAIN.TRAIN);
+			mains.Add (ActionAction.ACT_TYPE_HOSPITAL);
+			mains.Add (ActionAction.ACT_TYPE_HERO);
+			break;
+		case (int)ActionCategory.MARCH:
+			mains.Add ((int)ACTION_MAIN.MARCH);
+			break;
+		}
+		List<ActionDetail> list = new List<ActionDetail> ();
+		foreach (int main in mains) {
+			list.AddRange (GetActionDetailList (main, (int)ACTION_RELATION.SELF_ACTIVE, baseId));
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// 免费加速一个行为
+	/// </summary>
+	public static MdNetParam RequestFreeSpeedUp (long actionId)
+	{
+		MdNetParam param = new MdNetParam (Const.s_x_request_url, "free_speed_up", 0);
+		param.AddParam ("key0", actionId);
+		return param;
+	}
+
+	/// <summary>
+	/// 召回一个行军
+	/// </summary>
+	public static MdNetParam RequestReCall (long actionId)
+	{
+		MdNetParam param = new MdNetParam (Const.s_x_request_url, "march_recall", 0);
+		param.AddParam ("key0", actionId);
+		return param;
 	}
 }

@@ -4,4 +4,5 @@
 public class ActionParamResearch
 {
 	public int researchId;
+	public int m_ToLevel { get { return UserData.GetResearchLevel (researchId) + 1; } }		//研究完成后的等级
 }

@@ -20,7 +20,7 @@ public class NetProtocol
         }
         else
 		{
-			if (info.type == 2 && param.method == "update") 
+			if (info.type == 2 && param.param_data == "update") 
 			{
 				return NetProtoBase.AsyncRequest (param);
 			}

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class MainView:WindowBaseView{
+	TransContainer m_Components { get { return uit; } }
 	private bool m_InitWorldMap;
 	private long m_IapPromoteEndTime;
 	private long m_EventEndTime;
@@ -113,7 +114,7 @@ public class MainView:WindowBaseView{
 		progress_param.Add("force_close",true);
 		MsgManager.Broadcast(MsgHelper.Action("Main","action_refresh_progress_status"),progress_param);
 
-		MsgManager.Broadcast(m_trans.name.Replace(WindowManager.s_name_suffix,string.Empty)+":action_open:end",new Hashtable());
+		MsgManager.Broadcast(m_trans.name.Replace(WindowManager.s_name_suffix,string.Empty)+":action_open:end",new Hashtable{{"plugin",m_trans.name.Replace(WindowManager.s_name_suffix,string.Empty)}});
 
 		m_Components["top_quest_ani_root"].active = false;
 		yield break;
@@ -139,19 +140,19 @@ public class MainView:WindowBaseView{
 		if(main_scene && iap_promote)
 		{
 			IapPromoteDetail detail = (IapPromoteDetail)param["iap_detail"]; 
-			m_IapPromoteEndTime = detail.m_EndTime;   
+			m_IapPromoteEndTime = detail.endTime;   
 			if(m_IapPromoteType != detail.m_PackageType)
 			{  
 				string prefab_name = string.Empty;
 				switch(detail.m_PackageType)
 				{
-					case (int)IAP_PACKAGE_TYPE.NEW_HAND :
+					case (int)ENUM_IAP_PROMOTE_TYPE.IAP_PROMOTE_FIRST :
 						prefab_name="IapNewHandBox";
 						break;
-					case (int)IAP_PACKAGE_TYPE.LEVEL :
+					case (int)ENUM_IAP_PROMOTE_TYPE.IAP_PROMOTE_SINGLE :
 						prefab_name="IapSingleBox";
 						break;
-					case (int)IAP_PACKAGE_TYPE.LIMIT_TIME :
+					case (int)ENUM_IAP_PROMOTE_TYPE.IAP_PROMOTE_LIMITE :
 						prefab_name="IapLimitBox";
 						break;
 				}
@@ -196,7 +197,7 @@ public class MainView:WindowBaseView{
 		bool main_scene = (bool)param["main_scene"];
 		m_MysteryGift = (MysteryGift)param["gift"];
 		CancelInvoke("RefreshMysteryBoxTimeLeft");
-		if(m_MysteryGift.m_IsValid && main_scene)
+		if(m_MysteryGift.openOrNot && main_scene)
 		{
 			m_Components["mystery_box"].active  = true;    
 			RefreshMysteryBoxTimeLeft();	
@@ -240,7 +241,7 @@ public class MainView:WindowBaseView{
 	
 	void SetChatItemValue(Chat chat, Transform item)
 	{
-		if(chat.m_SendTime < 0)
+		if(chat.timestamp < 0)
 		{ 
 			m_Components[item].text = string.Empty;
 		}
@@ -248,7 +249,7 @@ public class MainView:WindowBaseView{
 		{
 			if(chat.m_Blocked)
 			{
-				m_Components[item].text = DocmData.GetEscLabel(22026,chat.m_Level)+chat.m_Content;
+				m_Components[item].text = DocmData.GetEscLabel(22026,chat.vip_lvl.ToString())+chat.m_Content;
 			}
 			else
 			{
@@ -591,9 +592,9 @@ public class MainView:WindowBaseView{
 		BaseBasic basic = (BaseBasic)param["basic"];
 		if(m_InitWorldMap)
 		{
-			m_CenterCoord = basic.m_Coord;
+			m_CenterCoord = basic.Pos;
 		} 
-		m_Components["main_base_btn"]["base_desc"].text = "("+basic.m_Coord.x+","+basic.m_Coord.y+")";
+		m_Components["main_base_btn"]["base_desc"].text = "("+basic.Pos.x+","+basic.Pos.y+")";
 	} 
 	  
 	void view_see_all(Hashtable param)
@@ -638,7 +639,7 @@ public class MainView:WindowBaseView{
 	void InstanceItem(int count, bool is_repositioning = true)
 	{
 		string item_name = "progress_list_item";
-		GameObject prefab = (GameObject)(ResourceManager.Load(SCENE_PANEL_PATH+item_name));
+		GameObject prefab = (GameObject)(ResourceManager.Load(prefabPath+item_name));
 		
 		SetBackgroundHeight(count);//set background height
 
@@ -770,10 +771,10 @@ public class MainView:WindowBaseView{
 		}
 		
 		IdfaAd idfa_ad = (IdfaAd)param["idfa_ad"];
-		if(idfa_ad.m_OK)
+		if(idfa_ad.isPromoteAvailable)
 		{
 			m_Components["main_ad_btn"].active = true;
-			m_Components["main_ad_btn"]["bg"].icon =idfa_ad.m_BannerPic;
+			m_Components["main_ad_btn"]["bg"].icon =idfa_ad.promoteIcon;
 		}
 		else
 		{
@@ -1014,7 +1015,7 @@ public class MainView:WindowBaseView{
 		} 
 		
 		UITransform number=m_Components[item]["number"];
-		number.text = (info.pos+1).ToString(); 
+		number.text = (info.base_id+1).ToString(); 
 		m_Components[item]["speed_up_type"].clickable = true;
 		long time_left = info.m_CompleteTime-TimerManager.GameTime();
 		if(time_left <= 0)
@@ -1392,10 +1393,10 @@ public class MainView:WindowBaseView{
 		{
 			case (int)ActionType.BUILD :
 				ActionParamBuild build_param = (ActionParamBuild)info.m_ActionParam;
-				string building_name = DocmData.GetBuildingName(build_param.m_FunId);
+				string building_name = DocmData.GetBuildingName(build_param.buildingType);
 				if(info.m_ActionStatus == (int)BUILD_ACTION_STATUS.RUNNING)
 				{  
-					desc = DocmData.GetEscLabel(41019,building_name+"&"+build_param.m_ToLevel+"&"+Util.SecToString(time_left)) ;
+					desc = DocmData.GetEscLabel(41019,building_name+"&"+build_param.level+"&"+Util.SecToString(time_left)) ;
 				}
 				else
 				{  
@@ -1404,7 +1405,7 @@ public class MainView:WindowBaseView{
 				break;
 			case (int)ActionType.RESEARCH :
 				ActionParamResearch research_param = (ActionParamResearch)info.m_ActionParam;
-				string research_name = DocmData.GetResearchName(research_param.m_FunId);
+				string research_name = DocmData.GetResearchName(research_param.researchId);
 				desc = DocmData.GetEscLabel(41021,research_name+"&"+research_param.m_ToLevel+"&"+Util.SecToString(time_left));
 				break;
 			case (int)ActionType.INCIDENT :
@@ -1413,18 +1414,18 @@ public class MainView:WindowBaseView{
 				break; 
 			case (int)ActionType.TRAIN :
 				ActionParamTroop train_param = (ActionParamTroop)info.m_ActionParam;
-				string train_troop_name = DocmData.GetTroopName(train_param.m_TroopType);
-				desc = DocmData.GetEscLabel(41022,train_troop_name+"&"+Util.SecToString(time_left)+"&"+train_param.m_Troop);
+				string train_troop_name = DocmData.GetTroopName(train_param.troopId);
+				desc = DocmData.GetEscLabel(41022,train_troop_name+"&"+Util.SecToString(time_left)+"&"+train_param.num);
 				break;
 			case (int)ActionType.CURE :
 				ActionParamTroop cure_param = (ActionParamTroop)info.m_ActionParam;
-				string cure_troop_name = DocmData.GetTroopName(cure_param.m_TroopType);
-				desc = DocmData.GetEscLabel(41023,cure_troop_name+"&"+Util.SecToString(time_left)+"&"+cure_param.m_Troop);
+				string cure_troop_name = DocmData.GetTroopName(cure_param.troopId);
+				desc = DocmData.GetEscLabel(41023,cure_troop_name+"&"+Util.SecToString(time_left)+"&"+cure_param.num);
 				break;
 			case (int)ActionType.HERO_REVIVE :
 				ActionParamHeroRevive revive_param = (ActionParamHeroRevive)info.m_ActionParam;
-				HeroBrief hero=HeroModel.GetHeroBrief(revive_param.m_Location,revive_param.m_Pos);
-				desc = DocmData.GetEscLabel(41041,hero.m_HeroName+"&"+hero.m_HeroId+"&"+Util.SecToString(time_left));
+				HeroBrief hero=HeroModel.GetHeroBrief(revive_param.heroId,revive_param.exp);
+				desc = DocmData.GetEscLabel(41041,hero.name+"&"+hero.nId+"&"+Util.SecToString(time_left));
 				break;
 			case (int)ActionType.ATTACK :
 			case (int)ActionType.GATHER :
@@ -1489,22 +1490,22 @@ public class MainView:WindowBaseView{
 	{
 		User user= (User)param["user"];
 		float exp_rate;
-		if(user.m_Exp == 0)
+		if(user.NextLevelExp == 0)
 		{
 			exp_rate = 1;
 		}
 		else
 		{
-			exp_rate = user.m_CurExp/(float)user.m_Exp;
+			exp_rate = user.Exp/(float)user.NextLevelExp;
 		}
-		m_Components["main_info_btn"]["evel_num"].text = user.m_Level.ToString();
-		string user_name = user.m_Name;
+		m_Components["main_info_btn"]["evel_num"].text = user.Level.ToString();
+		string user_name = user.player_name;
 		if(!Const.HIDE_SERVER_ID)
 		{
-			user_name = user.m_serverid+"-"+user.m_Name;
+			user_name = user.svr_id+"-"+user.player_name;
 		}
 		m_Components["main_info_btn"]["main_user_name"].text = user_name;
-		m_Components["main_info_btn"]["main_might"].text = DocmData.GetEscLabel(41000,user.m_Might.ToString());
+		m_Components["main_info_btn"]["main_might"].text = DocmData.GetEscLabel(41000,user.Force.ToString());
 		m_Components["main_info_btn"]["main_exp_scroll"].sliderValue = exp_rate;
 	}
 	
@@ -1524,7 +1525,7 @@ public class MainView:WindowBaseView{
 			CancelInvoke("RefreshMysteryBoxTimeLeft");
 			return;
 		}
-		long time_left = m_MysteryGift.m_EndTime - TimerManager.GameTime();
+		long time_left = m_MysteryGift.validEndTime - TimerManager.GameTime();
 		if(time_left <=0)
 		{
 			CancelInvoke("RefreshMysteryBoxTimeLeft");

@@ -31,4 +31,19 @@ public class BuffInfoModel
         }
         return list;
     }
+
+    /// <summary>
+    /// 是否有正在生效的buff
+    /// </summary>
+    public static bool IsAnyBuffTakeEffect()
+    {
+        foreach (ActionDetail detail in ActionModel.GetActionDetailList(ACTION_MAIN.ITEM, (int)ACTION_RELATION.SELF_ACTIVE, Const.ALL_BASE))
+        {
+            if (detail.finishTime > TimerManager.GameTime())
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 }

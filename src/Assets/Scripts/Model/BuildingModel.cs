@@ -178,4 +178,28 @@ public class BuildingModel
         }
         return detail;
     }
+
+    /// <summary>
+    /// 城中等级最低的某类建筑的车位，没有时为-1，baseId小于0时为当前城
+    /// </summary>
+    public static int GetMinLevelLocation(int buildingType, int baseId = -1)
+    {
+        int posId = -1;
+        int minLevel = int.MaxValue;
+        JSONObject building = UserData.GetBuildingJson(baseId);
+        if (!JSONObject.IsValid(building))
+        {
+            return posId;
+        }
+        for (int i = 0; i < building.keys.Count; i++)
+        {
+            JSONObject bui = building[building.keys[i]];
+            if ((int)bui[0].number == buildingType && (int)bui[1].number < minLevel)
+            {
+                posId = int.Parse(building.keys[i]);
+                minLevel = (int)bui[1].number;
+            }
+        }
+        return posId;
+    }
 }

@@ -8,7 +8,7 @@ public class TipHelper : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (Time.frameCount % 5 == 0 && DataManager.net_finish) {
+		if (Time.frameCount % 5 == 0 && DataManager.m_finish_login) {
 			PopTips();
 		}
 	}

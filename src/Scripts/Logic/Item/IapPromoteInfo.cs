@@ -50,4 +50,5 @@ public struct IapPromoteDetail {
     public Reward bonusGamePart;
     public string productDescription;
     public int base_gem_num;
+    public int m_PackageType { get { return type; } }
 }

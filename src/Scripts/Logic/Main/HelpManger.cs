@@ -3,6 +3,7 @@ using System.Collections.Generic;
 public struct HelpInfo {
     public string name;
     public List<HelpItem> items;
+    public string url;
 }
 
 public struct HelpItem {

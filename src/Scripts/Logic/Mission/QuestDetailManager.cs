@@ -27,4 +27,5 @@ public struct QuestDetail {
     public int rewardNum;
     public string iconName;
     public int target;
+    public int targetId { get { return rewardSubType; } }
 }

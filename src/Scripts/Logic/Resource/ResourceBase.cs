@@ -24,4 +24,6 @@ public struct Resource {
     public enum ResourceType {
         SPIRIT = 8
     }
+    public long m_CurValue { get { return count; } }
+    public string m_Icon { get { return iconUrl; } }
 }

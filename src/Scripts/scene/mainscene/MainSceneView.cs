@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 public class MainSceneView : SceneBaseView
 {
+    TransContainer ui { get { return uit; } }
     #region 成员定义
     string m_scene_prefab_path;
     string m_scene_prefab_building_path;
@@ -228,8 +229,8 @@ public class MainSceneView : SceneBaseView
         {
             SpaceInfo tmp_room = tmp_list[i];
 
-            m_space_list[tmp_list[i].indexId] = tmp_list[i];
-            Transform tmp_place = m_place_list[tmp_room.indexId];
+            m_space_list[tmp_list[i].conId] = tmp_list[i];
+            Transform tmp_place = m_place_list[tmp_room.conId];
             SetScenePlace(tmp_place, tmp_room);
         }
         yield return false;
@@ -265,7 +266,7 @@ public class MainSceneView : SceneBaseView
     //设置地块建筑物或空地
     void SetScenePlace(Transform place, SpaceInfo spaceInfo)
     {
-        place.localPosition = spaceInfo.config.position;
+        place.localPosition = spaceInfo.position.position;
 
         Transform place_root = ui[place]["building_root"].transform;
         Transform level_sp = ui[place]["level_sp"].transform;
@@ -283,10 +284,10 @@ public class MainSceneView : SceneBaseView
         UITexture tmpUITexture = level_sp.GetComponent<UITexture>();
         if (tmpUITexture != null)
             tmpUITexture.mainTexture = null;
-        switch (spaceInfo.placeState)
+        switch (spaceInfo.status)
         {
             case (int)SpaceState.SPACE_UNCLL_PART:
-                if (spaceInfo.config.lockState == 0)
+                if (spaceInfo.position.lockState == 0)
                 {
                     ui[place].active = false;
                 }
@@ -294,7 +295,7 @@ public class MainSceneView : SceneBaseView
                 {
                     ui[place].active = true;
                     ui[place].boxcollider.enabled = false;
-                    GameObject lock_obj = (GameObject)ResourceManager.LoadInstantiate(m_scene_prefab_building_path + "Lock-" + spaceInfo.config.lockImgId % 3);
+                    GameObject lock_obj = (GameObject)ResourceManager.LoadInstantiate(m_scene_prefab_building_path + "Lock-" + spaceInfo.position.SpaceId % 3);
                     ui[lock_obj].parent = place_root;
                     ui[lock_obj].depth = -10000;
                     Util.SetLayer(lock_obj, place_root.gameObject.layer);
@@ -330,14 +331,14 @@ public class MainSceneView : SceneBaseView
         ui[placeTrans].active = true;
         Transform building_root = ui[placeTrans]["building_root"].transform;
         Transform level_sp = ui[placeTrans]["level_sp"].transform;
-        if (spaceInfo.earnState == 0)
+        if (spaceInfo.BuildType == 0)
         {
             ui[placeTrans].boxcollider.center = new Vector3(0, 150, 0);
             ui[placeTrans].boxcollider.size = new Vector3(350, 450, 0);
 
             level_sp.localPosition = new Vector3(107, -83, 0);
         }
-        else if (spaceInfo.earnState == 1)
+        else if (spaceInfo.BuildType == 1)
         {
             ui[placeTrans].boxcollider.center = new Vector3(0, 50, 0);
             ui[placeTrans].boxcollider.size = new Vector3(350, 300, 0);
@@ -347,8 +348,8 @@ public class MainSceneView : SceneBaseView
         {
             level_sp.localPosition = new Vector3(32, -33, 0);
         }
-        string building_pic_name = spaceInfo.plotId + "-" + spaceInfo.stageId;
-        Texture tmp_texture = (Texture)ResourceManager.Load(IconCtrl.level_icon_path + "level_" + spaceInfo.levelId);
+        string building_pic_name = spaceInfo.type + "-" + spaceInfo.RibbonLength;
+        Texture tmp_texture = (Texture)ResourceManager.Load(IconCtrl.pathIcon + "level_" + spaceInfo.level);
         ui[level_sp].active = true;
         ui[level_sp].texture = tmp_texture;
 
@@ -363,18 +364,18 @@ public class MainSceneView : SceneBaseView
         ui[level_sp].depth = ui[tmp_building].depth + 10;
         Util.SetLayer(tmp_building, building_root.gameObject.layer);
 
-        if (spaceInfo.placeState == (int)SpaceState.SPACE_BUILD_LEVEL)  //如果是成长态时显示升级按钮
+        if (spaceInfo.status == (int)SpaceState.SPACE_BUILD_LEVEL)  //如果是成长态时显示升级按钮
         {
-            if (spaceInfo.canLevelUp == true)
+            if (spaceInfo.HasConditionBuilding == true)
             {
                 GameObject levelUp = (GameObject)ResourceManager.LoadInstantiate(m_scene_prefab_building_path + "can_level_up");
                 ui[levelUp].parent = building_root;
                 ui[levelUp].depth = ui[level_sp].depth + 10;
-                if (spaceInfo.earnState == 0)
+                if (spaceInfo.BuildType == 0)
                 {
                     ui[levelUp].transform.localPosition = new Vector3(170, -45, 0);
                 }
-                else if (spaceInfo.earnState == 1)
+                else if (spaceInfo.BuildType == 1)
                 {
                     ui[levelUp].transform.localPosition = new Vector3(142, -36, 0);
                 }
@@ -384,7 +385,7 @@ public class MainSceneView : SceneBaseView
                 }
 
                 ui[levelUp]["level_up_sp"].icon = DataUtil.GetIconName(1000, 29);
-                if (spaceInfo.positive)
+                if (spaceInfo.IsRecommended)
                 {
                     TweenPosition scaleTween = ui[levelUp].gameObject.AddComponent<TweenPosition>();
                     scaleTween.from = ui[levelUp].transform.localPosition;
@@ -437,13 +438,13 @@ public class MainSceneView : SceneBaseView
                 }
             }
         
-            if (spaceInfo.extraAnimationid > 0)
+            if (spaceInfo.ExtraAnimation > 0)
             {
-                Debug.Log("[extra ani : ]" + building_pic_name + "-extra-p" + spaceInfo.extraAnimationid);
-                GameObject tmp_animation = (GameObject)ResourceManager.LoadInstantiate(m_scene_animation_path + building_pic_name + "-extra-p" + spaceInfo.extraAnimationid);
+                Debug.Log("[extra ani : ]" + building_pic_name + "-extra-p" + spaceInfo.ExtraAnimation);
+                GameObject tmp_animation = (GameObject)ResourceManager.LoadInstantiate(m_scene_animation_path + building_pic_name + "-extra-p" + spaceInfo.ExtraAnimation);
                 if (tmp_animation == null)
                 {
-                    tmp_animation = (GameObject)ResourceManager.LoadInstantiate(m_scene_animation_path + building_pic_name + "-extra-a" + spaceInfo.extraAnimationid);
+                    tmp_animation = (GameObject)ResourceManager.LoadInstantiate(m_scene_animation_path + building_pic_name + "-extra-a" + spaceInfo.ExtraAnimation);
                     if (tmp_animation != null)
                     {
                         ui[tmp_animation].parent = building_root;
@@ -472,15 +473,15 @@ public class MainSceneView : SceneBaseView
                     }
                 }
             }
-            if(spaceInfo.bubbleId>0)
+            if(spaceInfo.ExtraBubbleId>0)
             {                
-                GameObject bubble_obj = (GameObject)ResourceManager.LoadInstantiate(m_scene_bubble_path + spaceInfo.plotId + "-bubble-" + spaceInfo.bubbleId);
+                GameObject bubble_obj = (GameObject)ResourceManager.LoadInstantiate(m_scene_bubble_path + spaceInfo.type + "-bubble-" + spaceInfo.ExtraBubbleId);
                 if (bubble_obj != null)
                 {
                     ui[bubble_obj].parent = building_root;
                     ui[bubble_obj].layer = building_root.gameObject.layer;
                     ui[bubble_obj].depth = ui[tmp_building].depth + 1;
-                    ui[bubble_obj].transform.localPosition = spaceInfo.anchorPos;
+                    ui[bubble_obj].transform.localPosition = spaceInfo.BubblePos;
                 }
             }
         }
@@ -494,7 +495,7 @@ public class MainSceneView : SceneBaseView
         ui[building_container]["30-1"].depth = GetDepth(ui[placeTrans].transform) + 1;
         ui[building_container]["30-2"].depth = GetDepth(ui[placeTrans].transform) - 1;
         Util.SetLayer(building_container, parentTrans.gameObject.layer);
-        if (spaceInfo.earnState == 0 || spaceInfo.earnState == 1)
+        if (spaceInfo.BuildType == 0 || spaceInfo.BuildType == 1)
         {
             ui[building_container].transform.localScale = Vector3.one * 2;
             ui[building_container].my_animation.m_sprite_size = 0.7f;

@@ -42,7 +42,7 @@ public class MaskView : WindowBaseView
 
     public override void view_init(Hashtable winParam)
     {
-        m_type = 92;
+        m_CameraType = 92;
     }
 
     public override IEnumerator view_open(Hashtable msg)

@@ -104,6 +104,7 @@ public class CityModel {
 		if (datas != null && datas.HasField(spaceId.ToString())) {
 			pos.SpaceId = (int)datas[spaceId.ToString()]["id"].number;
 			pos.AreaType = (int)datas[spaceId.ToString()]["area_type"].number;
+			pos.lockState = (int)datas[spaceId.ToString()]["lock_state"].number;
 			float x = float.Parse(datas[spaceId.ToString()]["pos"]["x"].str);
 			float y = float.Parse(datas[spaceId.ToString()]["pos"]["y"].str);
 			float z = float.Parse(datas[spaceId.ToString()]["pos"]["z"].str);
@@ -186,10 +187,10 @@ public class CityModel {
 				return spaceInfo;
 			}
 			JSONObject json = info.json;
-			JSONObject city = json["buildings"];
+			JSONObject city = json;
 			for(int j = 0; j < city.list.Count; j++) {
 				JSONObject city_base = city[j];
-				if(city_base["base_id"].number == mCurrentBaseId) {
+				if(j == mCurrentBaseId) {
 					JSONObject building = city_base["building"];
 					spaceInfo.level = 0;
 					//如果已经有建筑

@@ -14,7 +14,7 @@ public class SettingCtl : WindowBaseCtl
 
 		bool music = ConfigUtil.GetBoolField(ConfigType.MUSIC);
 		bool sound = ConfigUtil.GetBoolField(ConfigType.SOUND);
-		string version = Const.VERSION_DEVTERM + string.Empty;
+		string version = Const.version + string.Empty;
 
 		AddParam("music_turn_on", music);
 		AddParam("sound_turn_on", sound);
@@ -40,7 +40,7 @@ public class SettingCtl : WindowBaseCtl
 
 		bool music = ConfigUtil.GetBoolField(ConfigType.MUSIC);
 		bool sound = ConfigUtil.GetBoolField(ConfigType.SOUND);
-		string version = Const.VERSION_DEVTERM.ToString();
+		string version = Const.version.ToString();
 
 		AddParam("music_turn_on", music);
 		AddParam("sound_turn_on", sound);
@@ -88,11 +88,11 @@ public class SettingCtl : WindowBaseCtl
 		string address = DocmData.GetSupportMailAddress(UserData.GetServerId());
 		HelpItem title = DocmData.GetSupportMailInfo();
 		string mail = "mailto:" + address + "?&subject=" ;
-		mail += title.item_name + "&body=";
+		mail += title.question + "&body=";
 		BaseBasic baseBas = UserData.GetCurrentBaseBasic(0);
-		mail += "\n\n\nfrom:" + UserData.GetUserName() + "    (" + baseBas.Name + ")    CID:" + DataUtil.CoordToId(baseBas.Coord);
+		mail += "\n\n\nfrom:" + UserData.GetUserName() + "    (" + baseBas.Name + ")    CID:" + DataUtil.CoordToId(baseBas.Pos);
 		mail += ", SID:" + UserData.GetServerId() + ", UID:" + UserData.GetUserId() + ", GID:" + CGameCenter.GetLocalUser() + "\n";
-		mail += title.desc;
+		mail += title.answer;
 
 		Application.OpenURL(Uri.EscapeUriString(mail));
 		yield return false;
@@ -102,13 +102,13 @@ public class SettingCtl : WindowBaseCtl
 	{
 		string address = DocmData.GetChargeMailAddress(UserData.GetServerId());
 		HelpItem title = DocmData.GetChargeMailInfo();
-		BaseBasic baseBas = UserData.GetCurrentBaseBasic(Const.MY_BASE_TYPE);
+		BaseBasic baseBas = UserData.GetCurrentBaseBasic(Const.ONLINE_BASE_INDEX);
 		
-		string mail = "mailto:" + address + "?&subject=" + title.item_name + "&body=";
-		mail += UserData.GetUserName() + "    (" + baseBas.Name + ")    CID:" + DataUtil.CoordToId(baseBas.Coord);
+		string mail = "mailto:" + address + "?&subject=" + title.question + "&body=";
+		mail += UserData.GetUserName() + "    (" + baseBas.Name + ")    CID:" + DataUtil.CoordToId(baseBas.Pos);
 		mail += ", SID:" + UserData.GetServerId() + ", UID:" + UserData.GetUserId();
 		mail += ", GID:" + CGameCenter.GetLocalUser() + "\n";
-		mail += title.desc + "\n";
+		mail += title.answer + "\n";
 		mail += IapPurchase.GetRecentLocalIap();
 
 		Application.OpenURL(Uri.EscapeUriString(mail));

@@ -26,15 +26,15 @@ public class MaintainCtl : WindowBaseCtl
         }
         CancelInvoke("CheckMaintainOver");
         MaintainInfo maintainInfo = MaintainModel.GetMaintain();
-        if (maintainInfo.m_status == (int)EnumMaintainStatus.UPDATE)
+        if (maintainInfo.type == (int)MAINTAIN_STATUS.ADVICE_UPDATE)
         {
             m_is_show_version_msg = false;
         }
-        if (maintainInfo.m_status == (int)EnumMaintainStatus.RESTART)
+        if (maintainInfo.type == (int)MAINTAIN_STATUS.TO_MAINTAIN)
         {
             m_is_show_restart_msg = false;
         }
-        if (maintainInfo.m_status == (int)EnumMaintainStatus.RETRY)
+        if (maintainInfo.type == (int)MAINTAIN_STATUS.MAINTAINING)
         {
             InvokeRepeating("CheckMaintainOver", 5.0f, 10);
         }
@@ -52,14 +52,14 @@ public class MaintainCtl : WindowBaseCtl
         Debuger.LogWarning("action_op_maintain_update");
 
         MaintainInfo maintainInfo = MaintainModel.GetMaintain();
-        if (maintainInfo.m_status != (int)EnumMaintainStatus.NORMAL)
+        if (maintainInfo.type != (int)MAINTAIN_STATUS.NORMAL)
         {
-            if (maintainInfo.m_status == (int)EnumMaintainStatus.UPDATE &&
+            if (maintainInfo.type == (int)MAINTAIN_STATUS.ADVICE_UPDATE &&
                 (!DataManager.CheckMaintain || !m_is_show_version_msg))
             {
                 yield break;
             }
-            if (maintainInfo.m_status == (int)EnumMaintainStatus.RESTART &&
+            if (maintainInfo.type == (int)MAINTAIN_STATUS.TO_MAINTAIN &&
                 (!DataManager.CheckMaintain || !m_is_show_restart_msg))
             {
                 yield break;
@@ -95,7 +95,7 @@ public class MaintainCtl : WindowBaseCtl
             CancelInvoke("CheckMaintainOver");
             return;
         }
-        if (MaintainModel.GetMaintain().m_status != (int)EnumMaintainStatus.RETRY)
+        if (MaintainModel.GetMaintain().type != (int)MAINTAIN_STATUS.MAINTAINING)
         {
             MsgManager.Broadcast(MsgHelper.Action("system", "action_maintain_over"), new Hashtable());
             MsgManager.Broadcast(MsgHelper.Action("Maintain", "action_close"), new Hashtable());

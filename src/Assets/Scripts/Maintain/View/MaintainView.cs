@@ -4,8 +4,9 @@ using System;
 
 public class MaintainView : WindowBaseView
 {
+    TransContainer m_widget_list { get { return uit; } }
     UIPlayTween m_play_tween;
-    MaintainInfo m_maintain = null;
+    MaintainInfo m_maintain;
 
     public override void view_init(Hashtable data)
     {
@@ -13,7 +14,7 @@ public class MaintainView : WindowBaseView
 
         m_play_tween = m_trans.GetComponent<UIPlayTween>();
 
-        m_depth = 96;
+        m_CameraType = 96;
     }
 
     public override IEnumerator view_open(Hashtable data)
@@ -25,21 +26,21 @@ public class MaintainView : WindowBaseView
         }
 
         m_maintain = (MaintainInfo)data["maintain"];
-        switch (m_maintain.m_status)
+        switch (m_maintain.type)
         {
-            case (int)EnumMaintainStatus.RETRY:
+            case (int)MAINTAIN_STATUS.MAINTAINING:
                 m_widget_list["commit_btn"].active = false;
                 m_widget_list["confirm_btn"].active = false;
                 m_widget_list["cancel_btn"].active = false;
                 break;
-            case (int)EnumMaintainStatus.UPDATE:
+            case (int)MAINTAIN_STATUS.ADVICE_UPDATE:
                 m_widget_list["commit_btn"].active = false;
                 break;
-            case (int)EnumMaintainStatus.RESTART:
+            case (int)MAINTAIN_STATUS.TO_MAINTAIN:
                 m_widget_list["confirm_btn"].active = false;
                 m_widget_list["cancel_btn"].active = false;
                 break;
-            case (int)EnumMaintainStatus.FORCE:
+            case (int)MAINTAIN_STATUS.FORCE_UPDATE:
                 m_widget_list["confirm_btn"].active = false;
                 m_widget_list["cancel_btn"].active = false;
                 break;
@@ -47,7 +48,7 @@ public class MaintainView : WindowBaseView
                 break;
         }
 
-        m_widget_list["error_window_desc"].text = m_maintain.m_desc;
+        m_widget_list["error_window_desc"].text = m_maintain.desc;
 
         yield return false;
     }
@@ -63,10 +64,10 @@ public class MaintainView : WindowBaseView
 
     void view_commit_btn(Hashtable ht)
     {
-        if (m_maintain.m_status == (int)EnumMaintainStatus.FORCE)
+        if (m_maintain.type == (int)MAINTAIN_STATUS.FORCE_UPDATE)
         {
-            if (!string.IsNullOrEmpty(m_maintain.m_app_url))
-                Application.OpenURL(m_maintain.m_app_url);
+            if (!string.IsNullOrEmpty(m_maintain.url))
+                Application.OpenURL(m_maintain.url);
         }
         else
             MsgManager.Broadcast(MsgHelper.Action("Maintain", "action_close"), null);
@@ -74,11 +75,11 @@ public class MaintainView : WindowBaseView
 
     void view_confirm_btn(Hashtable ht)
     {
-        if (m_maintain.m_status == (int)EnumMaintainStatus.UPDATE)
+        if (m_maintain.type == (int)MAINTAIN_STATUS.ADVICE_UPDATE)
         {
-            Debuger.LogWarning("m_maintain.m_app_url: " + m_maintain.m_app_url);
-            if (!string.IsNullOrEmpty(m_maintain.m_app_url))
-                Application.OpenURL(m_maintain.m_app_url);
+            Debuger.LogWarning("m_maintain.url: " + m_maintain.url);
+            if (!string.IsNullOrEmpty(m_maintain.url))
+                Application.OpenURL(m_maintain.url);
         }
         MsgManager.Broadcast(MsgHelper.Action("Maintain", "action_close"), null);
     }

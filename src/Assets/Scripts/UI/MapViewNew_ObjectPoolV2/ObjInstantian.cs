@@ -75,6 +75,17 @@ public class ObjInstantian
         }
     }
 
+    // Shows count items, in the order of the list.
+    public void Instantiate(int count, ref List<Transform> items)
+    {
+        ReturnAllItem();
+        items.Clear();
+        for (int i = 0; i < count; i++)
+        {
+            items.Add(AddItem());
+        }
+    }
+
     public void Clear()
     {
         foreach (Transform _item in mUsedItems)

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class LanguageSelectView : WindowBaseView
 {
+	TransContainer ref_objs { get { return uit; } }
 	private UIPlayTween anima;
 
 	public LanguageSelectView()

@@ -31,6 +31,11 @@ public class LoginCtl : WindowBaseCtl
 		yield return StartCoroutine(base.action_open(ht));
 		MusicManager.Play(Enum_Music.start_music.ToString(), true, 1f);
 
+		//聊天、邮件和战报在登录的回答到来之前准备好
+		ChatModel.Initialize();
+		MailModel.Initialize();
+		ReportModel.Initialize();
+
 		//登录请求, 进度条跟着请求走
 		MdNetParam login_get = new MdNetParam(Const.s_x_request_url, "login_get", 0, false, false);
 		login_get.SetIsLogin();

@@ -104,8 +104,8 @@ public class PlayerInfoCtl : WindowBaseCtl {
         // 現在の拠点IDを取る
         int base_id = int.Parse(param_list[0]);
         // マーチ選択ウィンドウを開
-        int type = (int)Defines.EnumMarchSelectType.reassign;
-        Coord coord = UserData.GetCurrentBaseBasic(base_id).coord;
+        int type = (int)MARCH_TYPE.REASSIGN;
+        Coord coord = UserData.GetCurrentBaseBasic(base_id).Pos;
         Hashtable param_march = new Hashtable();
         param_march.Add("type", type);
         param_march.Add("coord", coord);
@@ -122,7 +122,7 @@ public class PlayerInfoCtl : WindowBaseCtl {
         // 現在の拠点IDを取る
         int base_id = int.Parse(param_list[0]);
 
-        int item_id = (int)Defines.BaseSpecial.change_lord_name_free;
+        int item_id = (int)ITEM_ID.CHANGE_PLAYER_NAME;
 
         Hashtable arg = new Hashtable();
         arg.Add("id", base_id);

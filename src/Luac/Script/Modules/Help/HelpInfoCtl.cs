@@ -29,8 +29,8 @@ public class HelpInfoCtl : WindowBaseCtl
         {
             AddParam("title", param["title"]);
             HelpItem help_item = new HelpItem();
-            help_item.title = (string)param["content"];
-            help_item.content = string.Empty;
+            help_item.question = (string)param["content"];
+            help_item.answer = string.Empty;
             AddParam("help_item", help_item);
         }
 

@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class HelpInfoView : WindowBaseView
 {
+    TransContainer m_widgets { get { return uit; } }
     UIPlayTween m_play_tween;
 
     InstantianObjList m_msg_items = new InstantianObjList();
@@ -20,7 +21,7 @@ public class HelpInfoView : WindowBaseView
         m_play_tween = m_trans.GetComponent<UIPlayTween>();
 
         //滚动条内部
-        m_msg_items.Init(m_widgets["scroll_view"]["help_list"].transform, m_widgets["scroll_view"]["item_list"].transform, ResourceManager.Load(Doc.sAssetsUiRoot + "help_info_item") as GameObject, 80, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        m_msg_items.Init(m_widgets["scroll_view"]["help_list"].transform, m_widgets["scroll_view"]["item_list"].transform, ResourceManager.Load(prefabPath + "help_info_item") as GameObject, 80, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
     }
 
     public override IEnumerator view_open(Hashtable param)
@@ -52,10 +53,10 @@ public class HelpInfoView : WindowBaseView
         m_widgets["window_title_label"].text = DocmData.GetLabel((int)Doc.DLABEL_ID.HELP_NORMAL_PANEL_TITLE);
 
         List<Transform> out_trans_list = new List<Transform>();
-        m_msg_items.GopInstantiate(help_info.help_list.Count, ref out_trans_list);
+        m_msg_items.GopInstantiate(help_info.items.Count, ref out_trans_list);
         for (int i = 0, length = out_trans_list.Count; i < length; i++)
         {
-            SetHelpInfoItemValue(out_trans_list[i], help_info.help_list[i]);
+            SetHelpInfoItemValue(out_trans_list[i], help_info.items[i]);
 
             //设置每条帮助内容上下间隔
             if (i > 0)
@@ -87,8 +88,8 @@ public class HelpInfoView : WindowBaseView
 
     private void SetHelpInfoItemValue(Transform trans, HelpItem help_item)
     {
-        m_widgets[trans]["title_label"].text = help_item.title;
-        m_widgets[trans]["content_label"].text = help_item.content;
+        m_widgets[trans]["title_label"].text = help_item.question;
+        m_widgets[trans]["content_label"].text = help_item.answer;
 
         UiUtil.SetWidgetUpDown(m_widgets[trans]["title_label"].transform, m_widgets[trans]["content_label"].transform, 10f);
 

@@ -62,7 +62,7 @@ public class QuestGuideModel : MonoBehaviour {
 		var guide = new BaseQuestGuide();
 		var guidID = -1;
 		var guidParam = -1;
-		switch (quest.targetType) {
+		switch (quest.rewardType) {
 			case TARGET_BUILD_UPGRADE:
 				guidParam = quest.targetId;
 				var loactiom = BuildingModel.GetMinLevelLocation(guidParam, Const.ONLINE_BASE_INDEX);
@@ -93,7 +93,7 @@ public class QuestGuideModel : MonoBehaviour {
 				guidID = GUIDE_NEW_BASE;
 				break;
 			case TARGET_PASS:
-				switch (quest.questId) {
+				switch (quest.id) {
 					case 233:
 						guidID = GUIDE_PASS_233;
 						break;
@@ -105,8 +105,8 @@ public class QuestGuideModel : MonoBehaviour {
 				break;
 		}
 
-		guide.questGuid = guidID;
-		guide.questGuideParam = guidParam;
+		guide.step = guidID;
+		guide.quest_id = guidParam;
 		return guide;
 	}
 }

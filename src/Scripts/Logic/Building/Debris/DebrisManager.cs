@@ -46,4 +46,5 @@ public struct SpacePosition {
     public Vector3 position;
     public int SpaceId;
     public int AreaType;
+    public int lockState;
 }

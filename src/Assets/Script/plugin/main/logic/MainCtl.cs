@@ -43,7 +43,7 @@ public class MainCtl : WindowBaseCtl {
 
     IEnumerator action_iap_promote_update(Hashtable param) {
         var has_promote = (IapPromoteModel.HasIapPromote() && !GuideModel.IsGuideing());
-        IapPromoteDetail detail = null;
+        IapPromoteDetail detail = default(IapPromoteDetail);
         if (has_promote) {                                                 
             detail = IapPromoteModel.GetIapProme();
             AddParam("iap_detail", detail);
@@ -64,8 +64,8 @@ public class MainCtl : WindowBaseCtl {
         List<Chat> chats = ChatModel.GetPeekChatList(0);
         long world_last_time = 0;
         foreach (Chat chat in chats) {
-            if (chat.update_time > world_last_time)
-                world_last_time = chat.update_time;
+            if (chat.timestamp > world_last_time)
+                world_last_time = chat.timestamp;
         }
         
         if (world_last_time > this.world_time) {
@@ -77,7 +77,7 @@ public class MainCtl : WindowBaseCtl {
         
         while(chats.Count < 2) {
             var chat = new Chat();
-            chat.resid = -1;
+            chat.timestamp = -1;
             chats.Insert(0, chat);
         }
         
@@ -173,10 +173,10 @@ public class MainCtl : WindowBaseCtl {
         AddParam("has_join_al", has_join_al);
         if (has_join_al) {
             var al_info = AllianceModel.GetSelfAlliance();
-            var al_event_count = al_info.helps_count + al_info.apply_count + al_info.invites_count + al_info.gifts_count;
+            var al_event_count = al_info.canHelpActionNumber + al_info.joinRequestNumber + al_info.messageNumber + al_info.giftCanOpenNumber;
             AddParam("al_count", al_event_count);
-            AddParam("al_help_count", al_info.helps_count);
-            AddParam("has_gift", al_info.gifts_count > 0);                 
+            AddParam("al_help_count", al_info.canHelpActionNumber);
+            AddParam("has_gift", al_info.giftCanOpenNumber > 0);                 
         }
         var incoming_attack = WatchTowerModel.GetUnfriendlyList();
         AddParam("has_incoming_attack", incoming_attack.Count > 0);
@@ -354,9 +354,9 @@ public class MainCtl : WindowBaseCtl {
         ClearParam();
 
         var quest_list = QuestModel.GetQuestList();
-        if (quest_list.has_new_quest) {
-            var quest_detail = QuestModel.GetQuestDetailById(quest_list.new_quest.quest_id);
-            if (!QuestGuideModel.HasQuestGuide(quest_detail.quest_type, quest_detail.quest_id)) {
+        if (quest_list.hasRecommended) {
+            var quest_detail = QuestModel.GetQuestDetailById(quest_list.recommendedQuest.id);
+            if (!QuestGuideModel.HasQuestGuide(quest_detail.rewardType, quest_detail.id)) {
                 var ht = new Hashtable();
                 ht.Add("force", true);
                 ht.Add("status", 0);
@@ -364,7 +364,7 @@ public class MainCtl : WindowBaseCtl {
             } else {
                 var quest_guide = QuestGuideModel.GetBaseQuestGuide(quest_detail);
                 var ht = new Hashtable();
-                ht.Add("quest_guide_type", quest_guide.guide_type);
+                ht.Add("quest_guide_type", quest_guide.step);
                 ht.Add("id", quest_guide.quest_id);
                 MsgManager.Broadcast(MsgHelper.Action("QuestGuide", "action_open"), ht);
             }
@@ -428,7 +428,7 @@ public class MainCtl : WindowBaseCtl {
         if (param.ContainsKey("cur_coord")) {
             var ht = new Hashtable();
             var cur_coord = (Coord)param["cur_coord"];
-            if (cur_coord.axis_x != 0 || cur_coord.axis_y != 0) {
+            if (cur_coord.x != 0 || cur_coord.y != 0) {
                 ht.Add("cur_pos", (Coord)param["cur_coord"]);
                 MsgManager.Broadcast(MsgHelper.Action("Main", "action_refresh_cur_pos"), ht);
             }
@@ -534,7 +534,7 @@ public class MainCtl : WindowBaseCtl {
         ClearParam();
 
         var max_level = 0;
-        if (CityModel.CurrentBase() == Const.HOME_COORD) {
+        if (CityModel.CurrentBase() == Const.ONLINE_BASE_INDEX) {
             max_level = BuildingModel.GetMaxLevel(2, -1);
         }
         else {
@@ -552,7 +552,7 @@ public class MainCtl : WindowBaseCtl {
 
     IEnumerator action_main_research_btn(Hashtable param) {
         ClearParam();
-        var max_level = BuildingModel.GetMaxLevel(4, Const.HOME_COORD);
+        var max_level = BuildingModel.GetMaxLevel(4, Const.ONLINE_BASE_INDEX);
         var status = 1;
         if (param.ContainsKey("status")) {
             status = (int)param["status"];
@@ -595,7 +595,7 @@ public class MainCtl : WindowBaseCtl {
         long action_id;
         long.TryParse(temp[0], out action_id);
         var action = ActionModel.GetActionDetail(action_id);
-        var param_method = ActionModel.RequestFreeSpeedUp(action.id);
+        var param_method = ActionModel.RequestFreeSpeedUp(action.action_id);
         yield return StartCoroutine(NetProtocol.SyncRequest(param_method, true));
         var err_code = NetProtocol.GetErrCode(param_method, true);
         if (err_code != 0) {
@@ -615,7 +615,7 @@ public class MainCtl : WindowBaseCtl {
         long.TryParse(temp[0], out action_id);
         var action = ActionModel.GetActionDetail(action_id);
         var ht = new Hashtable();
-        ht.Add("action_id", action.id);
+        ht.Add("action_id", action.action_id);
         MsgManager.Broadcast(MsgHelper.Action("SpeedUp", "action_open"), ht);
         yield return false;
     }
@@ -629,7 +629,7 @@ public class MainCtl : WindowBaseCtl {
         long action_id;
         long.TryParse(temp[0], out action_id);
         var action = ActionModel.GetActionDetail(action_id);
-        var param_method = AllianceModel.RequestHelpSelf(action.id);
+        var param_method = AllianceModel.RequestHelpSelf(action.action_id);
         yield return StartCoroutine(NetProtocol.SyncRequest(param_method, true));
         var err_code = NetProtocol.GetErrCode(param_method, true);
         if (err_code != 0) {
@@ -659,7 +659,7 @@ public class MainCtl : WindowBaseCtl {
         long action_id;
         long.TryParse(temp[0], out action_id);
         var action = ActionModel.GetActionDetail(action_id);
-        var param_method = ActionModel.RequestReCall(action.id);
+        var param_method = ActionModel.RequestReCall(action.action_id);
         yield return StartCoroutine(NetProtocol.SyncRequest(param_method, true));
         var err_code = NetProtocol.GetErrCode(param_method, true);
         if (err_code != 0) {
@@ -692,8 +692,8 @@ public class MainCtl : WindowBaseCtl {
     IEnumerator action_main_ad_btn(Hashtable param) {
         ClearParam();
         var detail = OpData.GetIdfaAd();
-        if (detail.has_footer) {
-            Application.OpenURL(Uri.EscapeUriString(detail.footer_link));
+        if (!string.IsNullOrEmpty(detail.promoteLink)) {
+            Application.OpenURL(Uri.EscapeUriString(detail.promoteLink));
         }
         yield return false;
     }

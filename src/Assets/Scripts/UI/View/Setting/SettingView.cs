@@ -7,6 +7,7 @@ using UnityEngine;
 /// 設定
 /// </summary>
 public class SettingView : WindowBaseView {
+    TransContainer m_link { get { return uit; } }
     private UIPlayTween m_rootTween;
     private bool m_soundInfoTurnOn;
     private bool m_musicInfoTurnOn;
@@ -35,7 +36,7 @@ public class SettingView : WindowBaseView {
         m_buttonGroup.ClickOnObject(m_link["general_btn"].transform);
 
         m_detailInfoList.Init(m_link["scroll_view"]["help_list"].transform, m_link["scroll_view"]["item_list"].transform
-            , ResourceManager.Load(PATH_PREFIX_UI_VIEW_SETTING + "help_info_item") as GameObject
+            , ResourceManager.Load(prefabPath + "help_info_item") as GameObject
             , 80, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 
         m_tabGroup.AddTab(m_link["general_info_detail"].transform);
@@ -96,10 +97,10 @@ public class SettingView : WindowBaseView {
         HelpInfo info = (HelpInfo)param["help_info"];
 
         List<Transform> instantiate_item = new List<Transform>();
-        m_detailInfoList.GopInstantiate(info.help_item_array.Count, ref instantiate_item, true);
+        m_detailInfoList.GopInstantiate(info.items.Count, ref instantiate_item, true);
 
         for (int i = 0, count = instantiate_item.Count; i < count; i++) {
-            SetHelpInfoItemValue(instantiate_item[i], info.help_item_array[i]);
+            SetHelpInfoItemValue(instantiate_item[i], info.items[i]);
             if (i > 0) {
                 UiUtil.SetWidgetUpDown(instantiate_item[i - 1], instantiate_item[i], 10f);
             }
@@ -125,8 +126,8 @@ public class SettingView : WindowBaseView {
     /// 設定遊戲說明
     /// </summary>
     private void SetHelpInfoItemValue(Transform tf, HelpItem param) {
-        m_link[tf]["title_label"].text = param.item_title;
-        m_link[tf]["content_label"].text = param.item_content;
+        m_link[tf]["title_label"].text = param.question;
+        m_link[tf]["content_label"].text = param.answer;
         UiUtil.SetWidgetUpDown(m_link[tf]["title_label"].transform, m_link[tf]["content_label"].transform, 10f);
 
         BoxCollider bc = tf.GetComponent<BoxCollider>();

@@ -1,0 +1,10 @@
+/// <summary>
+/// Texts of the windows: the keys of op_doc_data's "label" part that the views name
+/// </summary>
+public class Doc
+{
+    public enum DLABEL_ID
+    {
+        HELP_NORMAL_PANEL_TITLE = 11036
+    }
+}
