@@ -14,7 +14,7 @@ public class BuildingDetailBaseCtl : WindowBaseCtl {
 	
 	public IEnumerator action_bdc_destory_button(Hashtable data){
 		//销毁建筑
-		MdNetParam param = BuildingModel.RequestRemove(m_cur_building_detail.id, m_building_pos,0,m_cur_building_detail.m_config_id);
+		MdNetParam param = BuildingModel.RequestRemove(m_cur_building_detail.index, m_building_pos,0,m_cur_building_detail.index);
 		yield return StartCoroutine(NetProtocol.SyncRequest(param));
 		if(NetProtocol.GetErrCode(param) == 0 ){
 			MusicManager.Play(Enum_Music.l_building_destroyed.ToString(),false);
@@ -39,7 +39,7 @@ public class BuildingDetailBaseCtl : WindowBaseCtl {
 	public IEnumerator action_bdc_instant_button(Hashtable data){
 		//升级/建造建筑
 		int c_type = 1;
-		if(m_cur_building_detail.m_type == BuildingType.building_res || m_cur_building_detail.m_type == BuildingType.building_warehouse){
+		if((m_cur_building_detail.index >= (int)BUILDING_ID.FUEL_MINE && m_cur_building_detail.index <= (int)BUILDING_ID.TITANNIUM_MINE) || m_cur_building_detail.index == (int)BUILDING_ID.WAREHOUSE){
 			c_type = 2;
 		}
 		MdNetParam param = BuildingModel.RequestBuild(m_cur_building_detail,c_type,m_building_pos);
@@ -71,12 +71,12 @@ public class BuildingDetailBaseCtl : WindowBaseCtl {
 	
 	
 	public IEnumerator action_bdc_buy_item_button(Hashtable data){
-		List< Requirement > requirement_list = m_cur_building_detail.requirement_list;
+		List< Requirement > requirement_list = m_cur_building_detail.reqList;
 		int item_id = 0;
 		int num = 0;
 		foreach(Requirement r in requirement_list){
-			if(!r.is_match && r.type == (int)ToolType.item ){
-				item_id = r.type_index;
+			if(!r.enough && r.type == (int)ReqirementType.Item ){
+				item_id = r.id;
 				num = r.num;
 			}
 		}
@@ -98,7 +98,7 @@ public class BuildingDetailBaseCtl : WindowBaseCtl {
 	
 	public IEnumerator action_bdc_help_button(Hashtable data){
 		Hashtable help_data = new Hashtable();
-		help_data.Add("help_id",m_cur_building_detail.id);
+		help_data.Add("help_id",m_cur_building_detail.index);
 		MsgManager.Broadcast(MsgHelper.Action("HelpInfo","action_open"),help_data);
 		yield break;
 	}
@@ -116,14 +116,14 @@ public class BuildingDetailBaseCtl : WindowBaseCtl {
 		int quest_guide_type =  int.Parse(qg_info[0]);
 		int type_val = int.Parse(qg_info[2]);
 		switch(int.Parse(qg_info[0])){
-		case (int)QuestRegType.quest_lv:
-			quest_guide_type = (int)QuestGuideType.player_lv;
+		case (int)ReqirementType.Research:
+			quest_guide_type = QuestGuideModel.GUIDE_RESEARCH_UPGRADE;
 			break;
-		case (int)QuestRegType.building_lv:
+		case (int)ReqirementType.Building:
 			if(type_val == 0){
-				quest_guide_type = (int)QuestGuideType.building_build;	
+				quest_guide_type = QuestGuideModel.GUIDE_BUILD_CREATE;	
 			}else{
-				quest_guide_type = (int)QuestGuideType.building_up;	
+				quest_guide_type = QuestGuideModel.GUIDE_BUILD_UPGRADE;	
 			}
 			break;
 		default:
@@ -138,4 +138,14 @@ public class BuildingDetailBaseCtl : WindowBaseCtl {
 		yield break;
 	}
 	
+	//子类读车位和建筑详情的其他名字
+	protected int building_pos { get { return m_building_pos; } set { m_building_pos = value; } }
+	protected int build_index { get { return m_building_pos; } set { m_building_pos = value; } }
+	protected int g_building_pos { get { return m_building_pos; } set { m_building_pos = value; } }
+	protected int m_number_building_pos { get { return m_building_pos; } set { m_building_pos = value; } }
+	protected int n_pos { get { return m_building_pos; } set { m_building_pos = value; } }
+	protected int m_land_id { get { return m_building_pos; } set { m_building_pos = value; } }
+	protected BuildingDetail building_detail { get { return m_cur_building_detail; } set { m_cur_building_detail = value; } }
+	protected BuildingDetail m_cur_detail { get { return m_cur_building_detail; } set { m_cur_building_detail = value; } }
+	protected BuildingDetail m_building_detail_bri { get { return m_cur_building_detail; } set { m_cur_building_detail = value; } }
 }

@@ -7,6 +7,8 @@ using DG.Tweening;
 
 
 public class CastleCtl : BuildingDetailBaseCtl {
+    int m_number_building_pos { get { return m_building_pos; } set { m_building_pos = value; } }
+    BuildingDetail building_detail { get { return m_cur_building_detail; } set { m_cur_building_detail = value; } }
     public CastleCtl() {
     }
     
@@ -131,14 +133,14 @@ public class CastleCtl : BuildingDetailBaseCtl {
         if (!int.TryParse(li[0], out index)) {
             Debuger.LogError("Parse error");
         }
-        int hero_pos = HeroModel.GetHeroPosition(index).m_internal_id;
+        int hero_pos = HeroModel.GetHeroPosition(index).nId;
 
         MdNetParam nps = HeroModel.UnAssignHero(hero_pos);
 
         yield return StartCoroutine(NetProtocol.SyncRequest(nps));
 
         int err_code = NetProtocol.GetErrCode(nps);
-        if (err_code != (int)NetProtocol.ErrCode.ErrNoError) {
+        if (err_code != (int)ERR_CODE.SUCCESS) {
             yield break;
         }
         

@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class SpeedUpView : WindowBaseView
 {
+    TransContainer ui_items { get { return uit; } }
     private UIPlayTween m_play_tween;
     private List<Item> items;
     private int SPEED_UP_ITEM_HEIGHT = 130;
@@ -34,7 +35,7 @@ public class SpeedUpView : WindowBaseView
         }
         );
 
-        GameObject prefab = (GameObject)ResourceManager.Load(ResourceManager.LoadType.Window + forecast_speed_up_item);
+        GameObject prefab = (GameObject)ResourceManager.Load(prefabPath + forecast_speed_up_item);
         inst_obj_list.Init(ui_items["march_speed_up_list"].transform, ui_items["march_speed_up_item"].transform, prefab,
                (float)SPEED_UP_ITEM_HEIGHT, 0.0f, 1, InstantianObjList.ScrollDirection.Vertical);
         inst_obj_list.SetDynamic(SetSpeedUpItemValue);
@@ -73,21 +74,21 @@ public class SpeedUpView : WindowBaseView
     private void SetSpeedUpItemValue(Transform trans, int index)
     {
         Item item = items[index];
-        ui_items[trans]["item_icon"].icon = item.icon_name;
-        trans.name = "[" + index + "][" + item.item_id + "][" + item.gems + "]" + trans.name;
+        ui_items[trans]["item_icon"].icon = item.itemNameIcon;
+        trans.name = "[" + index + "][" + item.item_id + "][" + item.gem_count + "]" + trans.name;
         //当拥有数量为0时，可以购买或者使用
-        if (item.own_num != 0)
+        if (item.num != 0)
         {
             ui_items[trans]["buy_and_use_root"].active = false;
-            ui_items[trans]["own_num_label"].text = DocmData.GetEscLabel(28004, item.own_num.ToString());
+            ui_items[trans]["own_num_label"].text = DocmData.GetEscLabel(28004, item.num.ToString());
         }
         else
         {
             ui_items[trans]["use_root"].active = false;
-            ui_items[trans]["gems_label"].text = item.gems.ToString();
+            ui_items[trans]["gems_label"].text = item.gem_count.ToString();
         }
-        ui_items[trans]["item_name_label"].text = item.item_name;
-        ui_items[trans]["item_desc_label"].text = item.item_desc;
+        ui_items[trans]["item_name_label"].text = item.itemName;
+        ui_items[trans]["item_desc_label"].text = item.desc;
     }
     
     /// <summary>
@@ -120,11 +121,11 @@ public class SpeedUpView : WindowBaseView
             && speedUpBase.finish_time - TimerManager.GameTime() > 0 
             && Util.GetActive(m_trans.gameObject))
         {
-            switch (speedUpBase.cost_type)
+            switch (speedUpBase.specailResearchType)
             {
                 case 0:
                 case 1:
-                    if (speedUpBase.finish_time - TimerManager.GameTime() <= speedUpBase.free_time
+                    if (speedUpBase.finish_time - TimerManager.GameTime() <= speedUpBase.freeInstantTime
                         && !ui_items["free_button_root"].active)
                     {
                         InitNormalSpeedupView(true);
@@ -165,7 +166,7 @@ public class SpeedUpView : WindowBaseView
     public void UpdateGemsAndProgress(SpeedUpBase speedUpBase)
     {
         ui_items["instant_speed_up"].text = Util.SecToString(speedUpBase.finish_time - TimerManager.GameTime());
-        ui_items["instant_gems_label"].text = speedUpBase.gems.ToString();
+        ui_items["instant_gems_label"].text = speedUpBase.instantCost.ToString();
 
         ui_items["instant_speed_up"].sliderValue = (float)(speedUpBase.total_time - (speedUpBase.finish_time - TimerManager.GameTime())) / (float)speedUpBase.total_time;
     }

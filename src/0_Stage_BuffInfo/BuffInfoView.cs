@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class BuffInfoView : WindowBaseView {
+    TransContainer m_UITran { get { return uit; } }
     public BuffInfoView() 
     {
     }
@@ -34,10 +35,10 @@ public class BuffInfoView : WindowBaseView {
         mPlayTween = m_trans.GetComponent<UIPlayTween>();
         GameObject item;
 
-        item = ResourceManager.Load(fixedPath + mListItemPath) as GameObject;
+        item = ResourceManager.Load(prefabPath + mListItemPath) as GameObject;
         mList.Init(m_UITran["buff_list_view"].transform, m_UITran["buff_list"].transform, item, mListItemHeigh, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 
-        item = ResourceManager.Load(fixedPath + mUseItemPath) as GameObject;
+        item = ResourceManager.Load(prefabPath + mUseItemPath) as GameObject;
         mUse.Init(m_UITran["detail_buff_info_list_view"].transform, m_UITran["detail_items_list"].transform, item, mUseItemHeigh, 0, 1,  InstantianObjList.ScrollDirection.Vertical);
     }
 
@@ -122,8 +123,8 @@ public class BuffInfoView : WindowBaseView {
         
         mDetail = (BuffinfoDetail)ht["detail"];
         UITransform tran = m_UITran["detail_buff_info_desc"];
-        tran["item_desc_label"].text = mDetail.Brief.Desc;
-        tran["icon_root"]["item_icon"].icon = mDetail.Brief.Icon;
+        tran["item_desc_label"].text = mDetail.Brief.content;
+        tran["icon_root"]["item_icon"].icon = mDetail.Brief.icon_id;
 
         tran["item_effect"].active = false;
         CancelInvoke("UpdateTimeLeft");
@@ -171,8 +172,8 @@ public class BuffInfoView : WindowBaseView {
     void SetBuffItemValue(Transform trans, BuffInfoBrief brief)
     {
         UITransform tran = new UITransform(trans);
-        tran.transform.name = Util.AddParam(brief.Id) + mListItemPath;
-        tran["item_icon"].icon = brief.Icon;
+        tran.transform.name = Util.AddParam(brief.buffID) + mListItemPath;
+        tran["item_icon"].icon = brief.icon_id;
 
         tran["item_effect"].active = false;
         if (brief.IsTimed)
@@ -198,23 +199,23 @@ public class BuffInfoView : WindowBaseView {
         {
             tran["time_buff_remain"].active = false;
         }
-        tran["item_desc_label"].text = brief.Desc;
+        tran["item_desc_label"].text = brief.content;
     }
 
     void SetItemValue(Transform trans, Item item)
     {
         UITransform tran = new UITransform(trans);
-		tran.transform.name = "["+item.Id + "]" + mUseItemPath;
-        tran["item_icon"].icon = item.Icon;
-        tran["item_name_label"].text = item.Name;
-        tran["item_desc_label"].text = item.Desc;
+		tran.transform.name = "["+item.item_id + "]" + mUseItemPath;
+        tran["item_icon"].icon = item.itemNameIcon;
+        tran["item_name_label"].text = item.itemName;
+        tran["item_desc_label"].text = item.desc;
 
-        if (item.Count > 0)
+        if (item.num > 0)
         {
             tran["use_root"].active = true;
             tran["buy_root"].active = false;
 
-            tran["own_title_label"].text = DocmData.GetEscLabel(12004, item.Count.ToString());
+            tran["own_title_label"].text = DocmData.GetEscLabel(12004, item.num.ToString());
 
             tran["use_root"]["use_btn"]["label"].text = DocmData.GetLabel(12002);
         }
@@ -223,7 +224,7 @@ public class BuffInfoView : WindowBaseView {
             tran["use_root"].active = false;
             tran["buy_root"].active = true;
 
-            tran["gems_label"].text = item.IsDiscount ? item.DiscountPrice.ToString() : item.Price.ToString();
+            tran["gems_label"].text = item.discount_item ? item.gem_count.ToString() : item.base_gem_count.ToString();
 
             tran["buy_root"]["buy_btn"]["label"].text = DocmData.GetLabel(12003);
         }

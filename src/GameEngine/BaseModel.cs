@@ -65,11 +65,15 @@ public struct BuffInfoBrief
     public string icon_id;
     public string content;
     public bool isPermanent;
+    public bool IsTimed { get { return !isPermanent; } }
     public long expireTime;
+    public long EndTime { get { return expireTime; } }
     public long startTime;
     public int maxTime;
+    public int Duration { get { return maxTime; } }
     public int buffID;
     public int buff_value;
+    public int Effect { get { return buff_value; } }
     public List<int> buffEffectIDList;
     public bool isPostiveState;
     public int param;
@@ -78,7 +82,9 @@ public struct BuffInfoBrief
 public struct BuffinfoDetail
 {
     public BuffInfoBrief buffInfo;
+    public BuffInfoBrief Brief { get { return buffInfo; } }
     public List<Item> questList;
+    public List<Item> Items { get { return questList; } }
 }
 
 public struct BuildingBasic{
@@ -100,6 +106,8 @@ public struct BuildingBrief{
     public string buildBrief;
 
     public int level;
+    public bool is_recommend;       //推荐任务要求的建筑
+    public bool enough_condi;       //满足新建的前置条件
 };
 
 public struct BuildingDetail
@@ -126,6 +134,16 @@ public struct BuildingDetail
 
     public string specialIconID;
     public long countDown;
+    public int upType;              //0可升级 1升级中 2拆除中 3建造队列被占 4建造队列被占且缺资源 5缺资源 6缺道具 7缺前置条件
+    public int buildGems;           //立即完成要花的钻石
+    public long endTime;            //进行中的行为（或占着建造队列的行为）的结束时间
+    public long action_id;          //车位上进行中的建造行为
+    public bool canDestroy;
+    public string upLevel;          //下一级的说明
+    public bool isUpgrade;          //已有的建筑升级，否则为新建
+    public int nextLevel { get { return currLevel + 1; } }
+    public int level { get { return currLevel; } }
+    public List<Requirement> requireList { get { return reqList; } }
 };
 
 public enum CAPTIONSTATUS : int
@@ -507,6 +525,11 @@ public struct EnCampBrief
     public Coord coord;
     public int level;
     public long detect_time;
+    public long key;                //驻扎行军的行为ID
+    public int targetId;            //驻扎的我方城ID
+    public int troopSize;           //部队种类数
+    public string heroIconId;       //带队英雄图标
+    public int score;               //行军战力
 };
 
 public struct EnCampDetail
@@ -524,4 +547,16 @@ public struct EnCampDetail
     public long detect_time;
     public int occupy_time;
     public List<TroopSize> monsterTroop;
+    public string name;
+    public string typeName;         //行军类型名
+    public string stateName;        //行军状态名
+    public long remainSecond;       //剩余秒数
+    public long totalSecond;        //总秒数
+    public Coord to_coord;          //驻扎的我方城坐标
+    public string target_player_name;   //驻扎城的玩家名
+    public string heroName;
+    public string heroIconId;
+    public int heroLv;
+    public int score;               //行军战力
+    public List<TroopSize> troopList;
 };

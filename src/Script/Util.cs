@@ -197,4 +197,33 @@ public class Util
         num = System.Math.Truncate(num * scale) / scale;
         return num.ToString("0." + new string('#', decimals), System.Globalization.CultureInfo.InvariantCulture) + units[unit];
     }
+
+    // The date and time ("2024-03-05 21:05") of a server time in seconds, in the device's time zone.
+    public static string GetTimeString(long time)
+    {
+        return System.DateTimeOffset.FromUnixTimeSeconds(time).ToLocalTime().ToString("yyyy-MM-dd HH:mm");
+    }
+
+    // The first two numbers in a coordinate text ("X:12 Y:34" gives 12, 34).
+    public static void SkipAndGetCoord(string text, ref Vector2 coord)
+    {
+        List<string> nums = new List<string>();
+        SkipAndGetNumStr(text, ref nums);
+        if (nums.Count >= 2)
+        {
+            coord.x = int.Parse(nums[0]);
+            coord.y = int.Parse(nums[1]);
+        }
+    }
+
+    // An amount as a rough estimate, only its first two digits kept ("~12K").
+    public static string NumberToEstimateDesc(long num)
+    {
+        long scale = 1;
+        while (num / scale >= 100)
+        {
+            scale *= 10;
+        }
+        return "~" + LongValueToString(num / scale * scale, 1);
+    }
 }

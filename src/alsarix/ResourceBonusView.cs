@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class ResourceBonusView : WindowBaseView {
+    TransContainer m_ui { get { return uit; } }
     /// 成員宣告 ///
     private UIPlayTween m_Tween;
     private InstantianObjList list_rbi = new InstantianObjList();
@@ -16,7 +17,7 @@ public class ResourceBonusView : WindowBaseView {
     public override void view_init(Hashtable param) {
         m_Tween = m_trans.GetComponent<UIPlayTween>();
 
-        GameObject resource_bonus_item = (GameObject)ResourceManager.Load(V_PATH + "resource_bonus_item");
+        GameObject resource_bonus_item = (GameObject)ResourceManager.Load(prefabPath + "resource_bonus_item");
         list_rbi.Init(m_ui["base_bonus_list_root"].transform, m_ui["base_bonus_list"].transform, resource_bonus_item, 
                       70, 0, 1, InstantianObjList.ScrollDirection.Vertical);
         list_rbi.SetDynamic(SetResourceBonusItemValue);
@@ -54,8 +55,8 @@ public class ResourceBonusView : WindowBaseView {
 
     // 設定配置資源版面內容
     private void SetResourceBonusItemValue(Transform trans, int idx) {
-        m_ui[trans]["item_icon"].icon = m_rpb_list[idx].Icon;
-        m_ui[trans]["item_name_label"].text = DocmData.GetEscLabel(21018, m_rpb_list[idx].OwnerName);
-        m_ui[trans]["item_production_label"].text = DocmData.GetEscLabel(21004, m_rpb_list[idx].Production.ToString());
+        m_ui[trans]["item_icon"].icon = m_rpb_list[idx].baseIconName;
+        m_ui[trans]["item_name_label"].text = DocmData.GetEscLabel(21018, m_rpb_list[idx].baseName);
+        m_ui[trans]["item_production_label"].text = DocmData.GetEscLabel(21004, m_rpb_list[idx].productivity.ToString());
     }
 }

@@ -4,6 +4,8 @@ using UnityEngine;
 
 // 資源建築物控制
 public class ResourceBuildingCtl : BuildingDetailBaseCtl {
+    int m_land_id { get { return m_building_pos; } set { m_building_pos = value; } }
+    BuildingDetail m_building_detail_bri { get { return m_cur_building_detail; } set { m_cur_building_detail = value; } }
     public ResourceBuildingCtl() {
     }
 
@@ -45,7 +47,7 @@ public class ResourceBuildingCtl : BuildingDetailBaseCtl {
         ResourceHouseBrief resourcehouse = new ResourceHouseBrief();
 
         int resource_type = -1;
-        switch (m_building_detail_bri.TableId)
+        switch (m_building_detail_bri.index)
         {
             case 10:
             case 119:
@@ -78,16 +80,16 @@ public class ResourceBuildingCtl : BuildingDetailBaseCtl {
         int land_type = 0;
         
         foreach (SpaceInfo space in space_info_list) {            
-            if (space.ResourceId == m_building_detail_bri.TableId) {
+            if (space.type == m_building_detail_bri.index) {
                 land_type++;
             }
 
-            if (m_land_id == space.CityPosition) {
+            if (m_land_id == space.conId) {
                 space_info = space;
             }
         }
 
-        if ((space_info.FactoryStrongholdProgress == 2) && (land_type == 1) && (space_info.FactoryStrongholdDifficulty == 0)) {
+        if ((space_info.status == 2) && (land_type == 1) && (space_info.level == 0)) {
             resourcehouse = ResourceModel.GetBuildingResourceHouseBrief(resource_type);
         }
         else {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class ResourceView : WindowBaseView {
+    TransContainer m_ui { get { return uit; } }
     /// Plugins 成員宣告 ///
     private UIPlayTween m_Tween;
     private InstantianObjList list_rbi2 = new InstantianObjList();
@@ -40,11 +41,11 @@ public class ResourceView : WindowBaseView {
                 "item_boost_buff_time",
                 "item_boost_upkeep"});
 
-        GameObject resource_detail_item = (GameObject)ResourceManager.Load(V_PATH + "resource_detail_list_item");
+        GameObject resource_detail_item = (GameObject)ResourceManager.Load(prefabPath + "resource_detail_list_item");
         list_rbi2.Init(m_ui["resource_list"].transform, m_ui["resource_item_list"].transform, resource_detail_item, 
                       130, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 
-        GameObject march_speed_up_item = (GameObject)ResourceManager.Load(V_PATH + "march_speed_up_item");
+        GameObject march_speed_up_item = (GameObject)ResourceManager.Load(prefabPath + "march_speed_up_item");
         boost_net_list.Init(m_ui["resource_boost_list"].transform, m_ui["boost_item_list"].transform, march_speed_up_item, 
                       130, 0, 1, InstantianObjList.ScrollDirection.Vertical);
         boost_net_list.SetDynamic(SetItemValue);
@@ -61,11 +62,11 @@ public class ResourceView : WindowBaseView {
         // 接收參數
         ResourceListBrief rlb = (ResourceListBrief) param["recource_list_brief"];
         bool re_pos = (bool) param["re_pos"];
-        m_rdi_list = rlb.ResItemBrief;
+        m_rdi_list = rlb.resourceInfos;
 
         // 界面初始化
-        m_ui["resource_detail_population_limit"].text = DocmData.GetEscLabel(21001, rlb.TotalPopu.ToString());
-        m_ui["resource_detail_idle_population"].text = DocmData.GetEscLabel(21002, rlb.FreePopu.ToString());
+        m_ui["resource_detail_population_limit"].text = DocmData.GetEscLabel(21001, rlb.totalPopLimit.ToString());
+        m_ui["resource_detail_idle_population"].text = DocmData.GetEscLabel(21002, rlb.currentCitizens.ToString());
         m_ui["resource_detail_protection_limit"].text = DocmData.GetEscLabel(21003, Util.LongValueToString(rlb.Protectable, 1));
         m_ui["create_building_title"].text = DocmData.GetLabel(21000);
 
@@ -96,7 +97,7 @@ public class ResourceView : WindowBaseView {
         bool re_pos = (bool) param["re_pos"];
         ResourceTypeDetail rtd = (ResourceTypeDetail) param["resource_type_detail"];
         m_resource_type_detail = rtd.ResItemBrief;
-        m_boost_item_list = rtd.ProducBonuItem;
+        m_boost_item_list = rtd.items;
 
         Debug.Log("[resource_type_detail id] : " + rtd.ResItemBrief.TableId);
 
@@ -108,16 +109,16 @@ public class ResourceView : WindowBaseView {
         m_ui["item_boost_name"].text       = m_resource_type_detail.TableName;
         m_ui["item_boost_img"].icon        = m_resource_type_detail.ResIcon;
         m_ui["item_boost_production"].text = DocmData.GetEscLabel(21013, m_resource_type_detail.Production.ToString());
-        m_ui["item_boost_own"].text        = DocmData.GetEscLabel(21014, m_resource_type_detail.Current.ToString());
-        m_ui["item_boost_capacity"].text   = DocmData.GetEscLabel(21016, m_resource_type_detail.Capacity.ToString());
+        m_ui["item_boost_own"].text        = DocmData.GetEscLabel(21014, m_resource_type_detail.resourceTotalAmount.ToString());
+        m_ui["item_boost_capacity"].text   = DocmData.GetEscLabel(21016, m_resource_type_detail.resourceCapacity.ToString());
 
         long remain_time = m_resource_type_detail.BuffEndTime - (long) TimerManager.GameTime();
         m_ui["item_boost_buff_time"]["label"].text = Util.SecToString(remain_time);
         m_ui["item_boost_buff_time"].sliderValue = GetSliderValue(remain_time, 
                                                                     m_resource_type_detail.BuffEndTime - m_resource_type_detail.BuffStartTime);
 
-        if (m_resource_type_detail.ResFlag)
-            m_ui["item_boost_upkeep"].text = DocmData.GetEscLabel(21015, m_resource_type_detail.Upkeep.ToString());
+        if (m_resource_type_detail.isMain)
+            m_ui["item_boost_upkeep"].text = DocmData.GetEscLabel(21015, m_resource_type_detail.resourceUpkeep.ToString());
         else if (m_resource_type_detail.TableId == 3)
             m_ui["item_boost_upkeep"].text = DocmData.GetEscLabel(21019, HeroModel.GetAssignHeroTotalCost().ToString());
         else
@@ -143,12 +144,12 @@ public class ResourceView : WindowBaseView {
         m_ui[trans]["item_name"].text         = rib.TableName;
         m_ui[trans]["item_item_img"].icon     = rib.ResIcon;
         m_ui[trans]["item_production"].text   = DocmData.GetEscLabel(21004, rib.Production.ToString());
-        m_ui[trans]["item_you_own"].text      = DocmData.GetEscLabel(11040, rib.Current.ToString());
-        m_ui[trans]["item_capacity"].text     = DocmData.GetEscLabel(21007, rib.Capacity.ToString());
+        m_ui[trans]["item_you_own"].text      = DocmData.GetEscLabel(11040, rib.resourceTotalAmount.ToString());
+        m_ui[trans]["item_capacity"].text     = DocmData.GetEscLabel(21007, rib.resourceCapacity.ToString());
         m_ui[trans]["item_mask_group"].active = false;
 
-        if (m_rdi_list[idx].ResFlag)
-            m_ui[trans]["item_upkeep"].text = DocmData.GetEscLabel(21005, rib.Upkeep.ToString());
+        if (m_rdi_list[idx].isMain)
+            m_ui[trans]["item_upkeep"].text = DocmData.GetEscLabel(21005, rib.resourceUpkeep.ToString());
         else if (rib.TableId == 3)
             m_ui[trans]["item_upkeep"].text = DocmData.GetEscLabel(21019, HeroModel.GetAssignHeroTotalCost().ToString());
         else
@@ -172,19 +173,19 @@ public class ResourceView : WindowBaseView {
     // 設定配置物件內容
     private void SetItemValue(Transform trans, int idx) {
         Item temp_item = m_boost_item_list[idx];
-        trans.name = Util.AddParam(idx) + Util.AddParam(temp_item.ID) + Util.AddParam(temp_item.GemsCost) + trans.name;
+        trans.name = Util.AddParam(idx) + Util.AddParam(temp_item.item_id) + Util.AddParam(ItemModel.GetItemNowPrice(temp_item.item_id)) + trans.name;
 
-        m_ui[trans]["item_icon"].icon               = temp_item.Icon;
-        m_ui[trans]["item_name_label"].text         = temp_item.Name;
-        m_ui[trans]["item_desc_label"].text         = temp_item.Description;
+        m_ui[trans]["item_icon"].icon               = temp_item.itemNameIcon;
+        m_ui[trans]["item_name_label"].text         = temp_item.itemName;
+        m_ui[trans]["item_desc_label"].text         = temp_item.desc;
 
-        if (temp_item.OwnNum > 0) {
+        if (temp_item.num > 0) {
             m_ui[trans]["buy_and_use_root"].active   = false;
-            m_ui[trans]["own_num_label"].text      = DocmData.GetEscLabel(21014, temp_item.OwnNum.ToString());
+            m_ui[trans]["own_num_label"].text      = DocmData.GetEscLabel(21014, temp_item.num.ToString());
         }
         else {
             m_ui[trans]["use_root"].active          = false;
-            m_ui[trans]["gems_label"].text         =  temp_item.GemsCost.ToString();
+            m_ui[trans]["gems_label"].text         =  ItemModel.GetItemNowPrice(temp_item.item_id).ToString();
         }
     }
 

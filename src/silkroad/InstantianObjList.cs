@@ -992,4 +992,21 @@ public class InstantianObjList
         }
         m_drag_camera.transform.localPosition = pos;
     }
+
+    /// <summary>
+    /// 项的内容变了之后，按下标重新排列显示中的项，并把相机放回开头
+    /// </summary>
+    public void UpdateList()
+    {
+        if (m_is_dynamic)
+        {
+            ResetCreateItem();
+            return;
+        }
+        for (int i = 0; i < m_max_idx && i < m_instantiate_objs.Count; i++)
+        {
+            m_instantiate_objs[i].localPosition = new Vector3(i % m_ui_side_num * m_ui_width, -(i / m_ui_side_num + 0.5f) * m_ui_height, 0);
+        }
+        m_drag_camera.transform.localPosition = m_camera_center_local;
+    }
 }

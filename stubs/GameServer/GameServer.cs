@@ -11,7 +11,7 @@ using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
 
-public class GameServer {
+public partial class GameServer {
     // err_code values; their texts are op_doc_data's err_info.
     public const int ERR_BAD_NAME = 1001, ERR_NAME_TAKEN = 1002, ERR_NOT_ENOUGH = 1003, ERR_NOTHING = 1004, ERR_NO_PLAYER = 1005;
 
@@ -144,6 +144,10 @@ public class GameServer {
         case "chat": return Chat(q, answer);
         case "map_get": answer["svr_map"] = World["map"].DeepClone(); return 0;
         default:
+            // the methods of the game's other parts are in GameServer.<Part>.cs, each named as its command
+            System.Reflection.MethodInfo method = GetType().GetMethod(command ?? string.Empty,
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            if (method != null) return (int)method.Invoke(this, new object[] { q, answer });
             Console.WriteLine("[GameServer] no method for command '" + command + "': answered res_header only");
             return 0;
         }

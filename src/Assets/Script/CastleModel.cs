@@ -63,6 +63,7 @@ public class CastleModel : UnityEngine.MonoBehaviour {
 			info.TotalBonus		= (float)bonusInfo[5].number / 100f;	//总计加成
 			ResourceTypeDetail resTypeInfo = ResourceModel.GetResourceTypeDetail(resourceType);
 			info.TypeUID		= resTypeInfo.Tag.ID;		//地块ID
+			info.chamberLeftTime	= resTypeInfo.resourceTypeInfo.finishTime;	//道具加成结束时间
 			info.TypeBonus		= (float)bonusInfo[6].number / 100f;	//地块加成
 			info.BuildBonus		= (float)bonusInfo[7].number / 100f;	//建筑加成
 			info.HeroLevelBonus	= (float)bonusInfo[8].number;	//军师天赋加成
@@ -134,6 +135,15 @@ public class CastleModel : UnityEngine.MonoBehaviour {
 	/// </summary>
 	public static int GetDefendForce() {
 		return (int)UserData.GetCurrentBaseBasic().SumProduction * GameData.GetBasicFactor(22) / 10000;
+	}
+
+	/// <summary>
+	/// 城堡界面打开时的页面 (status)
+	/// </summary>
+	public enum EnumStatus {
+		Normal = 0,				//建筑详情
+		Defend = 1,				//城防总览
+		ProductionDetail = 2	//资源产量详情
 	}
 }
 

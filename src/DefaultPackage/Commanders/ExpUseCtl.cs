@@ -48,7 +48,7 @@ public class ExpUseCtl : WindowBaseCtl
 	private IEnumerator action_close_btn(Hashtable param)
 	{
 		ClearParam();
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"));
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		yield break;
 	}
 
@@ -74,7 +74,7 @@ public class ExpUseCtl : WindowBaseCtl
 			yield break;
 		}
 
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"));
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 	}
 
 	private IEnumerator action_use_button(Hashtable param)
@@ -98,6 +98,6 @@ public class ExpUseCtl : WindowBaseCtl
 			yield break;
 		}
 
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"));
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 	}
 }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 // ♀   补充药水
 public class ExpUseView : WindowBaseView
 {
+	TransContainer m_controls { get { return uit; } }
 	// ♀ 界面开关声音
 	private UIPlayTween m_tweener;
 
@@ -29,7 +30,7 @@ public class ExpUseView : WindowBaseView
 		//适用实例化列表
 		float height = 120f;
 		string wnd_name = "hero_add_exp_item";
-		GameObject template = (GameObject)ResourceManager.Load(UI_PATH + wnd_name);
+		GameObject template = (GameObject)ResourceManager.Load(prefabPath + wnd_name);
 		
 		m_instantian.Init(
 			m_controls["hero_experience_panel"].transform,
@@ -63,16 +64,16 @@ public class ExpUseView : WindowBaseView
 	{
 		Item cur_item = item_list [ii];
 		//set item data
-		trans.name = Util.AddParam (cur_item.id) + trans.name;
-		m_controls [trans] ["item_name"].text = cur_item.name;
+		trans.name = Util.AddParam (cur_item.item_id) + trans.name;
+		m_controls [trans] ["item_name"].text = cur_item.itemName;
 		m_controls [trans] ["item_desc"].text = cur_item.desc;
-		m_controls [trans] ["item_item_img"].icon = cur_item.icon;
+		m_controls [trans] ["item_item_img"].icon = cur_item.itemNameIcon;
 		if (cur_item.num > 0) {
 			m_controls [trans] ["buy_use_button"].active = false;
 			m_controls [trans] ["item_num"].text = DocmData.GetEscLabel (12004, cur_item.num.ToString());
 		} else {
 			m_controls [trans] ["use_button"].active = false;
-			m_controls [trans] ["gems_label"].text = cur_item.price.ToString ();
+			m_controls [trans] ["gems_label"].text = cur_item.gem_count.ToString ();
 		}
 	}
 

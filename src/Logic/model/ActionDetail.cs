@@ -84,4 +84,15 @@ public struct ActionDetail
             return 0;
         }
     }
+
+    public object action_param { get { return actionParam; } }
+    public long arrive { get { return finishTime; } }                           //行军到达的时间
+    public int targetSceneId { get { return base_id; } }                        //行为所在的城
+    public string sourceName;                   //行军出发的玩家
+    public string action_user_a_name;           //行军出发的玩家的联盟
+    public string t_city_name;                  //行军的目标城
+    public string action_user_c_name { get { return sourceName; } }
+    public int r_id { get { return base_id; } }
+    public long remainSecond { get { return finishTime - TimerManager.GameTime(); } }
+    public const int ACTION_CITY_DEF = (int)ACTION_TYPE.DEFEND;                  //守城时阵亡
 }

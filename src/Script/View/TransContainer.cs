@@ -23,7 +23,7 @@ public class TransContainer
     }
 
     // Finds these names now, so that later lookups are quick.
-    public void Prepare(string[] names)
+    public void Prepare(params string[] names)
     {
         foreach (string name in names)
         {

@@ -41,6 +41,7 @@ public class AltarModel
                 int pos = (int)diedJson["pos"].number;   //died pos
                 item.pos = DataUtil.IdToCoord(pos);
                 item.resurgenceType = DocmData.GetTroopDiedTypeDesc((int)diedJson["type"].number);
+                item.deadType = (int)diedJson["type"].number; //died action type
                 if (item.cidx == Const.BASE_CAMP)
                 {
                     item.iconName = DataUtil.GetIconName(ICON_TYPE.BASE_ICON, (int)BUILDING_ID.ALTAR);

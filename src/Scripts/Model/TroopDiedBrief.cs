@@ -16,4 +16,5 @@ public struct TroopDiedBrief
     public string iconName;
     public int totalForce;
     public int rebuildCost;
+    public int deadType;
 }

@@ -6,6 +6,7 @@ using UnityEngine;
 //研究中心
 public class ResearchView : BuildingDetailBaseView
 {
+    TransContainer m_comp { get { return uit; } }
     private UIPlayTween m_playTween;
     private long m_nextLevTime;
 
@@ -54,14 +55,14 @@ public class ResearchView : BuildingDetailBaseView
         float item_left_gap = 144;
         string gamePath = "research_list_item";
 
-        GameObject basic = ResourceManager.Load(GameConst.SCRIPT_GOBJ_PATH + gamePath) as GameObject;
+        GameObject basic = ResourceManager.Load(prefabPath + gamePath) as GameObject;
 
         m_list_item_list.Init(m_comp["research_list"].transform, m_comp["research_item_list"].transform, basic, item_left_gap, 0, 1, InstantianObjList.ScrollDirection.Vertical);
         m_list_item_list.SetDynamic(SetItemInfo);
 
         item_left_gap = 40;
         gamePath = "requirement_list_item";
-        basic = ResourceManager.Load(GameConst.SCRIPT_GOBJ_PATH + gamePath) as GameObject;
+        basic = ResourceManager.Load(prefabPath + gamePath) as GameObject;
         m_req_list.Init(m_comp["require_panel"].transform, m_comp["require_item_list"].transform, basic, item_left_gap, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
 
         m_tabGroup.AddTab(m_comp["building_detail_content"].transform);
@@ -217,7 +218,7 @@ public class ResearchView : BuildingDetailBaseView
     {
         ResearchBrief rb = m_scb_info_list[idx];
 
-        item.name = Util.AddParam(rb.type) + item.name;
+        item.name = Util.AddParam(rb.researchId) + item.name;
 
         m_comp[item]["name"].text = rb.name;
         m_comp[item]["desc"].text = rb.desc;
@@ -234,8 +235,8 @@ public class ResearchView : BuildingDetailBaseView
         }
 
 
-        m_comp[item]["icon"].icon = rb.icon_name;
-        if (rb.is_lock)
+        m_comp[item]["icon"].icon = rb.iconUrl;
+        if (rb.canResearch)
         {
             m_comp[item]["disable"].active = false;
         }
@@ -243,10 +244,10 @@ public class ResearchView : BuildingDetailBaseView
 
     void SetResearchDetail(ResearchDetail rd)
     {
-        m_comp["normal_frame"]["create_building_title"].text = DocmData.GetEscLabel(Enum_Docm.DOCM_DefaultLabel, rd.t_name + "&" + rd.curr_lev);
+        m_comp["normal_frame"]["create_building_title"].text = DocmData.GetEscLabel(Enum_Docm.DOCM_DefaultLabel, rd.name + "&" + rd.level);
 
         //顶级的情况
-        if (rd.curr_lev == rd.max_lev)
+        if (rd.level == rd.maxLevel)
         {
             m_comp["detail_info"]["top_lev_info"].active = true;
             m_comp["detail_info"]["detail_btn"].active = false;
@@ -255,12 +256,12 @@ public class ResearchView : BuildingDetailBaseView
             m_comp["detail_info"]["buy_upgrade"].active = false;
             m_comp["detail_info"]["speed_up"].active = false;
 
-            m_comp["detail_info"]["top_lev_info"]["top_lev_title_desc_label"].text = rd.detail_title_desc;
-            m_comp["detail_info"]["top_lev_info"]["research_icon"].icon = rd.icon_name;
+            m_comp["detail_info"]["top_lev_info"]["top_lev_title_desc_label"].text = rd.desc;
+            m_comp["detail_info"]["top_lev_info"]["research_icon"].icon = rd.iconUrl;
             return;
         }
 
-        List<Requirement> req_list = rd.req_list;
+        List<Requirement> req_list = rd.require;
         List<Transform> labs_req_list = new List<Transform>();
         m_req_list.GopInstantiate(req_list.Count, ref labs_req_list, true);
         if (SceneManager.GetCurScene() != "MainScene")
@@ -272,11 +273,11 @@ public class ResearchView : BuildingDetailBaseView
             DataUtil.SetRequireListValues(labs_req_list, req_list, true);
         }
         m_comp["detail_info"]["research_detail_next_level_desc"].text = DocmData.GetLabel(37006);
-        m_comp["detail_info"]["about_research_icon"].icon = rd.icon_name;
-        m_comp["detail_info"]["detail_title_desc_label"].text = rd.detail_title_desc;
-        m_comp["detail_info"]["lev_up_desc_label"].text = rd.lev_up_desc;
+        m_comp["detail_info"]["about_research_icon"].icon = rd.iconUrl;
+        m_comp["detail_info"]["detail_title_desc_label"].text = rd.desc;
+        m_comp["detail_info"]["lev_up_desc_label"].text = rd.nextLevelDesc;
 
-        switch ((Research_Item_State)rd.research_item_state)
+        switch ((Research_Item_State)rd.instantCost)
         {
             //可研究
             case Research_Item_State.Can_Be_Researched:
@@ -285,7 +286,7 @@ public class ResearchView : BuildingDetailBaseView
                 m_comp["detail_info"]["buy_upgrade"].active = false;
                 m_comp["detail_info"]["speed_up"].active = false;
 
-                m_comp["detail_info"]["normal_time_label"].text = DocmData.GetEscLabel(37017, Util.SecToString(rd.lev_up_time));
+                m_comp["detail_info"]["normal_time_label"].text = DocmData.GetEscLabel(37017, Util.SecToString(rd.buildTime));
                 m_comp["detail_info"]["detail_btn"]["gems_label"].text = rd.gems_to_research.ToString();
                 break;
 
@@ -296,7 +297,7 @@ public class ResearchView : BuildingDetailBaseView
                 m_comp["detail_info"]["buy_upgrade"].active = false;
                 m_comp["detail_info"]["detail_btn"].active = false;
 
-                m_nextLevTime = rd.end_time;
+                m_nextLevTime = rd.finishTime;
                 long curr_left_time = m_nextLevTime - TimerManager.GameTime();
                 m_comp["detail_info"]["speed_up_time_label"].text = DocmData.GetEscLabel(37018, Util.SecToString((int)curr_left_time));
                 CancelInvoke("RefreshTimeLeft");

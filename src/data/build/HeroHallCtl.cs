@@ -76,8 +76,8 @@ public class HeroHallCtl : BuildingDetailBaseCtl
 	void InitBuildingTitle()
 	{
 		this.m_cur_building_detail = BuildingModel.GetBuildingDetailByPos(this.m_building_pos);
-		int building_level = this.m_cur_building_detail.building_level;
+		int building_level = this.m_cur_building_detail.currLevel;
 		AddParam("building_level", building_level);
-		AddParam("building_name", this.m_cur_building_detail.building_name);
+		AddParam("building_name", this.m_cur_building_detail.name);
 	}
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class HeroHallView : BuildingDetailBaseView
 {
+	TransContainer widgets { get { return uit; } }
 	UIPlayTween m_ptw;
 	private InstantianObjList m_info_list = new InstantianObjList();
 	private TabGroup m_tab_group = new TabGroup();
@@ -20,7 +21,7 @@ public class HeroHallView : BuildingDetailBaseView
 		
 		float item_height = 134.0f;
 		string itemName = "hero_info_item";
-		GameObject item = (GameObject) (ResourceManager.Load(m_path_build + itemName));
+		GameObject item = (GameObject) (ResourceManager.Load(prefabPath + itemName));
 		m_info_list.Init(this.widgets["hero_panel"].transform, this.widgets["hero_list"].transform, item, item_height, 
 			0, 1, InstantianObjList.ScrollDirection.Vertical);
 		m_info_list.SetDynamic(SetHeroListInfo);
@@ -89,11 +90,11 @@ public class HeroHallView : BuildingDetailBaseView
 	{
 		HeroDetail h = m_hero_list[id];
 		trans.name = Util.AddParam(h.hero_id) + trans.name;
-		this.widgets[trans]["item_name"].text = h.hero_name;
-		this.widgets[trans]["item_img"].icon = h.m_hero_icon;
-		this.widgets[trans]["item_level"].text = DocmData.GetEscLabel(1, h.hero_level.ToString());
-		this.widgets[trans]["item_exp"].text = DocmData.GetEscLabel(5, h.m_left_exp + "&" + h.m_total_needed_exp);
-		if(h.hero_level >= GameData.GetHeroItemMaxLevel()){
+		this.widgets[trans]["item_name"].text = h.name;
+		this.widgets[trans]["item_img"].icon = h.sIconName;
+		this.widgets[trans]["item_level"].text = DocmData.GetEscLabel(1, h.heroLevel.ToString());
+		this.widgets[trans]["item_exp"].text = DocmData.GetEscLabel(5, h.nProgress + "&" + h.m_total_needed_exp);
+		if(h.heroLevel >= GameData.GetHeroItemMaxLevel()){
 			this.widgets[trans]["exp_progress_bar"].active = false;
 			if(HeroModel.GetExpItemList(h.hero_id).Count == 0){
 				this.widgets[trans]["add_exp_button"].active = false;
@@ -102,10 +103,10 @@ public class HeroHallView : BuildingDetailBaseView
 			if(h.m_total_needed_exp <= 0){
 				this.widgets[trans]["exp_progress_bar"].sliderValue = 1.0f;
 			}else{
-				this.widgets[trans]["exp_progress_bar"].sliderValue = (float)(h.m_left_exp / (float)h.m_total_needed_exp);
+				this.widgets[trans]["exp_progress_bar"].sliderValue = (float)(h.nProgress / (float)h.m_total_needed_exp);
 			}
 		}
-		switch(h.m_id_type)
+		switch(h.nState)
 		{
 		case HeroCrazy.Plugin.HERO_ITEM_TYPE.ENABLED:
 			this.widgets[trans]["item_base"].active = false;
@@ -117,10 +118,10 @@ public class HeroHallView : BuildingDetailBaseView
 		case HeroCrazy.Plugin.HERO_ITEM_TYPE.HERO_POS1:
 		case HeroCrazy.Plugin.HERO_ITEM_TYPE.HERO_POS2:
 		case HeroCrazy.Plugin.HERO_ITEM_TYPE.HERO_POS3:
-			this.widgets[trans]["item_base"].text = DocmData.GetLabel(44002)  + " " + DocmData.GetEscLabel(44003, (h.index + 1 + "" ) );
+			this.widgets[trans]["item_base"].text = DocmData.GetLabel(44002)  + " " + DocmData.GetEscLabel(44003, (h.nAssignPos + 1 + "" ) );
 			this.widgets[trans]["gray_exp_button"].active = false;
 			this.widgets[trans]["disable"].active = false;
-			this.widgets[trans]["item_position"].icon = DataUtil.GetIconName(ICON_TYPE.HERO_MIN_POS2, h.m_id_type - HeroCrazy.Plugin.HERO_ITEM_TYPE.HERO_POS0 + 1);
+			this.widgets[trans]["item_position"].icon = DataUtil.GetIconName(ICON_TYPE.HERO_MIN_POS2, h.nState - HeroCrazy.Plugin.HERO_ITEM_TYPE.HERO_POS0 + 1);
 			break;
 		case HeroCrazy.Plugin.HERO_ITEM_TYPE.HERO_CAPTAIN:
 			this.widgets[trans]["item_base"].text = DocmData.GetLabel(44006);
@@ -134,7 +135,7 @@ public class HeroHallView : BuildingDetailBaseView
 			this.widgets[trans]["item_position"].active = false;
 			break;
 		case HeroCrazy.Plugin.HERO_ITEM_TYPE.HERO_UNEMPLOYED:
-			this.widgets[trans]["item_base"].text = (h.is_married == true) ? DocmData.GetLabel(42022) : DocmData.GetLabel(44007);
+			this.widgets[trans]["item_base"].text = (h.isFree == true) ? DocmData.GetLabel(42022) : DocmData.GetLabel(44007);
 			this.widgets[trans]["add_exp_button"].active = false;
 			this.widgets[trans]["item_position"].active = false;
 			break;

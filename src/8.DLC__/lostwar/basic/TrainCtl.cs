@@ -42,12 +42,12 @@ public class TrainCtl : BuildingDetailBaseCtl
 
 		//building_pos
 		if(!table.ContainsKey("building_pos")){
-			if(CityModel.CurrentBase() == Const.CITYBASE_SELF){
+			if(CityModel.CurrentBase() == Const.ONLINE_BASE_INDEX){
 				this.building_pos = BuildingModel.GetMaxLevelLocation(2, -1);
 			}else{
 				this.building_pos = BuildingModel.GetMaxLevelLocation(117, CityModel.CurrentBase());
 			}
-			if(CityModel.CurrentBase() == Const.CITYBASE_SELF){
+			if(CityModel.CurrentBase() == Const.ONLINE_BASE_INDEX){
 				this.curBuildingLevel = BuildingModel.GetMaxLevel(2, -1);
 			}else{
 				this.curBuildingLevel = BuildingModel.GetMaxLevel(117, CityModel.CurrentBase());
@@ -56,7 +56,7 @@ public class TrainCtl : BuildingDetailBaseCtl
 		}else{
 			this.building_pos = (int)table["building_pos"];
 
-			MdCitySpace oneSpaceInfo = CityModel.GetOneSpaceInfo(this.building_pos);
+			SpaceInfo oneSpaceInfo = CityModel.GetOneSpaceInfo(this.building_pos);
 			this.curBuildingLevel = oneSpaceInfo.level;
 			this.AddParam("building_level",this.curBuildingLevel);
 		}
@@ -165,7 +165,7 @@ public class TrainCtl : BuildingDetailBaseCtl
 		MdNetParam md = ActionModel.RequestCancel(action_id);
         yield return StartCoroutine(NetProtocol.SyncRequest(md));
         int error_code = NetProtocol.GetErrCode(md);
-		if (error_code != (int)Enum_Err.Succeed)
+		if (error_code != (int)ERR_CODE.SUCCESS)
 			yield break;
 
 		MsgManager.Broadcast(MsgHelper.Action("Train","action_training_list_button"), new Hashtable() );
@@ -187,7 +187,7 @@ public class TrainCtl : BuildingDetailBaseCtl
 		MdNetParam md1 = TrainingModel.TrainTroop(this.trainItem.troop_id, train_num);
 		yield return StartCoroutine(NetProtocol.SyncRequest(md1));
 		int error_code = NetProtocol.GetErrCode(md1);
-		if (error_code != (int)Enum_Err.Succeed)
+		if (error_code != (int)ERR_CODE.SUCCESS)
 			yield break;
 
 		MusicManager.Play (Enum_Music.h_train.ToString());
@@ -204,7 +204,7 @@ public class TrainCtl : BuildingDetailBaseCtl
 		MdNetParam md1 = TrainingModel.DismissTroop(this.trainItem.troop_id,train_num);
 		yield return StartCoroutine(NetProtocol.SyncRequest(md1));
         int error_code = NetProtocol.GetErrCode(md1);
-		if(error_code != (int)Enum_Err.Succeed)
+		if(error_code != (int)ERR_CODE.SUCCESS)
 			yield break;
 
 		MsgManager.Broadcast(MsgHelper.Action("Train","action_train_item_button"), new Hashtable() );

@@ -49,6 +49,13 @@ public class ActionModel
 		detail.haveBoost = detail.per > 0;
 		detail.status = detail.finishTime > TimerManager.GameTime () ? ActionDetail.STATUS_RUNNING : ActionDetail.ACTION_STATE_END;
 		detail.actionParam = ParseActionParam (detail, item ["param"]);
+		//行军的名字: 出发的玩家, 其联盟, 目标城
+		JSONObject names = item ["name_info"];
+		if (JSONObject.IsValid (names)) {
+			detail.sourceName = names [0].str;
+			detail.action_user_a_name = names [1].str;
+			detail.t_city_name = names [2].str;
+		}
 		return detail;
 	}
 
@@ -81,6 +88,16 @@ public class ActionModel
 			itemParam.num = (int)param [2].number;
 			itemParam.LeftTime = detail.finishTime - TimerManager.GameTime ();
 			return itemParam;
+		case (int)ACTION_MAIN.MARCH:
+			//英雄ID, 英雄经验, 战力, 各兵种数量, 各科技等级
+			ActionParamMarch march = new ActionParamMarch ();
+			march.fromPlayerId = (int)param [0].number;
+			march.fromHeroPos = (int)param [1].number;
+			march.marchForce = (int)param [2].number;
+			march.troopList = DataUtil.ParseTroopList (param [3]);
+			march.army_size = DataUtil.GetTotalTroopNum (march.troopList);
+			march.research_list = DataUtil.ParseResearchBasicList (param [4]);
+			return march;
 		case ActionAction.ACT_TYPE_HERO:
 			ActionParamHeroRevive hero = new ActionParamHeroRevive ();
 			hero.heroId = (int)param [0].number;
@@ -290,6 +307,27 @@ public class ActionModel
 	{
 		MdNetParam param = new MdNetParam (Const.s_x_request_url, "march_recall", 0);
 		param.AddParam ("key0", actionId);
+		return param;
+	}
+
+	/// <summary>
+	/// 取消一个行为（建造、研究、训练、治疗、复活）
+	/// </summary>
+	public static MdNetParam RequestCancel (long actionId)
+	{
+		MdNetParam param = new MdNetParam (Const.s_x_request_url, "action_cancel", 0);
+		param.AddParam ("key0", actionId);
+		return param;
+	}
+
+	/// <summary>
+	/// 花钻石立即完成一个行为
+	/// </summary>
+	public static MdNetParam RequestGemSpeedUp (long actionId, int gems)
+	{
+		MdNetParam param = new MdNetParam (Const.s_x_request_url, "gem_speed_up", 0);
+		param.AddParam ("key0", actionId);
+		param.AddParam ("key1", gems);
 		return param;
 	}
 }

@@ -175,6 +175,7 @@ public class ResearchModel
 			ActionDetail action = actionDetailList [0];
 			
 			researchDetail.finishTime = action.finishTime;
+			researchDetail.queue_id = action.action_id;
 			
 			if (((ActionParamResearch)action.actionParam).researchId == researchDetail.researchId) {
 				researchDetail.instantCost = 1;				//instant button show finishing 

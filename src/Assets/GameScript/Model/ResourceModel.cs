@@ -64,6 +64,7 @@ public class ResourceModel
 				{
 					resourceItemBrief.buffID = actionDetail.action_id;
 					resourceItemBrief.finishTime = actionDetail.finishTime;
+					resourceItemBrief.BuffStartTime = actionDetail.startTime;
 					
 				}
 				resourceItemBrief.normalAmount = (int)resources [i].number;	
@@ -344,6 +345,7 @@ public class ResourceModel
 			if (resourceTypeDetail.resourceTypeInfo.isBounded) {
 				resourceTypeDetail.resourceTypeInfo.buffID = actionDetail.action_id;
 				resourceTypeDetail.resourceTypeInfo.finishTime = actionDetail.finishTime;
+				resourceTypeDetail.resourceTypeInfo.BuffStartTime = actionDetail.startTime;
 			}
 			
 			//for resource and special resource
@@ -499,6 +501,7 @@ public class ResourceModel
 				{
 					resourceItemBrief.buffID = actionDetail.action_id;
 					resourceItemBrief.finishTime = actionDetail.finishTime;
+					resourceItemBrief.BuffStartTime = actionDetail.startTime;
 					
 				}				
 				resourceListBrief.resourceInfos.Add (resourceItemBrief);
@@ -506,5 +509,14 @@ public class ResourceModel
 		}
         
 		return resourceListBrief;
+	}
+
+	/// <summary>
+	/// Resource ids, as Const numbers them (silver is the coin)
+	/// </summary>
+	public enum TYPE
+	{
+		COIN = Const.SILVER,
+		FOOD = Const.FOOD
 	}
 }

@@ -16,8 +16,8 @@ public class SpeedUpModel : MonoBehaviour {
 		
 		
 		List<int> listType = new List<int> ();		
-		listType.Add ((int)ITEM_FUNCTION.BUILDING_SPEEDUP);
-		listType.Add ((int)ITEM_FUNCTION.RESEARCH_SPEEDUP);
+		listType.Add ((int)ITEM_FUNCTION.SPEED_UP_BUILDING_TIME_PERCENT);
+		listType.Add ((int)ITEM_FUNCTION.SPEED_UP_RESEARCH_TIME_PERCENT);
 		
 		//Filter the item, don't show zero value item
 		List<Item> allItem = ItemModel.GetItemsByFunction (listType);
@@ -25,14 +25,14 @@ public class SpeedUpModel : MonoBehaviour {
 		
 		for (int i = 0, max = allItem.Count; i < max; i++) {			
 			Item item = allItem [i];
-			if (item.isUsed||item.remainNumber>0) {				
+			if (item.canBuy||item.num>0) {				
 				GetSpeedUp.speedUpItemList.Add (item);
 			}
 		}
 		
 		GetSpeedUp.speedUpItemList.Sort (
 			delegate(Item x, Item y) {			
-			return x.itemID.CompareTo (y.itemID); 
+			return x.item_id.CompareTo (y.item_id); 
 		});
 
 		return GetSpeedUp;
@@ -47,15 +47,16 @@ public class SpeedUpModel : MonoBehaviour {
 		speedUpBase.actionType = actionDetail.status;
 		speedUpBase.gems = UserData.GetGems ();
 		
-		speedUpBase.buildingId = actionDetail.actionID;
+		speedUpBase.action_id = actionDetail.action_id;
 		speedUpBase.finishTime = actionDetail.finishTime;		
+		speedUpBase.total_time = actionDetail.total;
 		
-		speedUpBase.isBuilding = actionDetail.isBuilding;
-        speedUpBase.specailResearchType = actionDetail.specailResearchType;
+		speedUpBase.isBuilding = actionDetail.category == (int)ACTION_MAIN.BUILD;
+        speedUpBase.specailResearchType = actionDetail.category;
 				
 		speedUpBase.freeInstantTime = GameData.GetFreeInstantTime ();
 		
-		if(actionDetail.specailResearchType == 0 || actionDetail.specailResearchType == 1)
+		if(actionDetail.category == 0 || actionDetail.category == 1)
 		{
 			int acceleratedTime = (int)(speedUpBase.finishTime - TimerManager.GameTime ()) - GameData.GetFreeInstantTime ();
 

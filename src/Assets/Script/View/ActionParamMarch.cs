@@ -1,7 +1,17 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// 行军行为的参数
 /// </summary>
 public class ActionParamMarch
 {
 	public int m_RefreshTime;
+	public int fromPlayerId;		//带队英雄的ID
+	public int fromHeroPos;			//带队英雄的经验
+	public int marchForce;			//战力
+	public long army_size;			//兵数
+	public List<TroopSize> troopList = new List<TroopSize>();
+	public List<ResearchBasic> research_list = new List<ResearchBasic>();
+	public int hero_exp { get { return fromHeroPos; } }
+	public List<TroopSize> troop_size { get { return troopList; } }
 }

@@ -26,11 +26,11 @@ public class HospitalCtl : BuildingDetailBaseCtl {
             AddParam ("re_position", (bool)info ["re_position"]);
         }
         
-        var name = DocmData.GetBuildingName (Define.Building_t.Hospital);
+        var name = DocmData.GetBuildingName ((int)BUILDING_ID.HOSPITAL);
         AddParam ("building_name", name);
         if (!info.ContainsKey ("building_pos")) {
-            building_pos = BuildingModel.GetMaxLevelLocation (Define.Building_t.Hospital, -1);
-            var level = BuildingModel.GetMaxLevel (Define.Building_t.Hospital, -1);
+            building_pos = BuildingModel.GetMaxLevelLocation ((int)BUILDING_ID.HOSPITAL, -1);
+            var level = BuildingModel.GetMaxLevel ((int)BUILDING_ID.HOSPITAL, -1);
             AddParam ("building_level", level);
         } else {
             building_pos = (int)info ["building_pos"];
@@ -62,7 +62,7 @@ public class HospitalCtl : BuildingDetailBaseCtl {
     }
 
     IEnumerator action_wounded_item_button (Hashtable info) {
-        int hospital_level = BuildingModel.GetMaxLevel (Define.Building_t.Hospital, CityModel.CurrentBase ());
+        int hospital_level = BuildingModel.GetMaxLevel ((int)BUILDING_ID.HOSPITAL, CityModel.CurrentBase ());
         if (hospital_level < 1) {
             SetErrorWindow (DocmData.GetErrorDesc (10106));
             yield break;
@@ -73,7 +73,7 @@ public class HospitalCtl : BuildingDetailBaseCtl {
 
         List<TroopWoundedBrief> wounded_list = new List<TroopWoundedBrief> ();
 
-        wounded_list = peek.woundedDetailList;
+        wounded_list = peek.list;
 
         Debug.Log ("[wounded list count] : " + wounded_list.Count);
 
@@ -125,7 +125,7 @@ public class HospitalCtl : BuildingDetailBaseCtl {
         TroopWoundedBrief brief = new TroopWoundedBrief ();
         if (param.ContainsKey ("troop")) {
             brief = (TroopWoundedBrief)param ["troop"];
-            woundedTroopId = brief.troopId;
+            woundedTroopId = brief.nId;
         }
         TroopDetail detail = new TroopDetail ();
 
@@ -181,7 +181,7 @@ public class HospitalCtl : BuildingDetailBaseCtl {
         }
         var curTotalIds = ActionModel.GetActionDetailList(3, 0, -1);
         int curTotalCount = curTotalIds.Count;
-        int maxCount = BuildingModel.GetTotalCount(Define.Building_t.Hospital, CityModel.CurrentBase());
+        int maxCount = BuildingModel.GetTotalCount((int)BUILDING_ID.HOSPITAL, CityModel.CurrentBase());
         if (curTotalCount >= maxCount) {
             Hashtable param = new Hashtable();
             param.Add("content", DocmData.GetErrorDesc(10043));

@@ -9,24 +9,24 @@ public class EmbassyModel
         List<EnCampBrief> list = new List<EnCampBrief>();
 
         List<ActionDetail> detailList = ActionModel.GetActionDetailListByRelation(
-            ACTION_RELATION.OTHER_BASE);
+            (int)ACTION_RELATION.SELF_PASSIVITY);
         for (int i = 0; i < detailList.Count; i++)
         {
             ActionDetail actionDetail = detailList[i];
-            if (actionDetail.action == 10
-                && (int)actionDetail.progress == 2)
+            if (actionDetail.action_type == 10
+                && (int)actionDetail.status == 2)
             {
                 EnCampBrief item = ParseCampBrief(actionDetail);
                 list.Add(item);
 
-                if (idToNameTable.ContainsKey(item.fromBaseId.ToString()))
+                if (idToNameTable.ContainsKey(item.key.ToString()))
                 {
-                    idToNameTable.Remove(item.fromBaseId.ToString());
-                    idToNameTable.Add(item.fromBaseId.ToString(), item.basename);
+                    idToNameTable.Remove(item.key.ToString());
+                    idToNameTable.Add(item.key.ToString(), item.player_name);
                 }
                 else
                 {
-                    idToNameTable.Add(item.fromBaseId.ToString(), item.basename);
+                    idToNameTable.Add(item.key.ToString(), item.player_name);
                 }
             }
         }
@@ -43,12 +43,12 @@ public class EmbassyModel
         List<EnCampBrief> list = new List<EnCampBrief>();
 
         List<ActionDetail> detailList = ActionModel.GetActionDetailListByRelation(
-            ACTION_RELATION.OTHER_BASE);
+            (int)ACTION_RELATION.SELF_PASSIVITY);
         for (int i = 0; i < detailList.Count; i++)
         {
             ActionDetail actionDetail = detailList[i];
-            if (actionDetail.action == 10
-                && (int)actionDetail.progress == 2
+            if (actionDetail.action_type == 10
+                && (int)actionDetail.status == 2
                 && actionDetail.targetSceneId == cityId)
             {
                 EnCampBrief item = ParseCampBrief(actionDetail);
@@ -72,17 +72,18 @@ public class EmbassyModel
         item.typeName = DocmData.GetMarchTypeLabel(10);
         item.stateName = DocmData.GetMarchStatusLabel(2);
 
-        item.baseName = actionDetail.sourceName;
-        item.baseId = actionDetail.fromBase;
+        item.player_name = actionDetail.sourceName;
+        item.coord = actionDetail.source_coord;
         item.remainSecond = actionDetail.remainSecond;
-        item.totalSecond = actionDetail.totalSecond;
-        item.targetId = (int)actionDetail.targetSceneId;
+        item.totalSecond = actionDetail.total;
+        item.to_coord = actionDetail.m_Coord;
+        item.target_player_name = UserData.GetUserName();
 
-        ActionParamMarch param = (ActionParamMarch)actionDetail.action_param;
+        ActionParamMarch param = (ActionParamMarch)actionDetail.actionParam;
         HeroBrief heroInfo = HeroModel.GetHeroBrief(param.fromPlayerId, param.fromHeroPos);
         item.heroName = heroInfo.name;
-        item.heroIconId = heroInfo.iconId;
-        item.heroLv = heroInfo.level;
+        item.heroIconId = heroInfo.icon;
+        item.heroLv = heroInfo.heroLevel;
 
         item.score = param.marchForce;
         item.troopList = new List<TroopSize>();
@@ -102,16 +103,16 @@ public class EmbassyModel
     public static EnCampBrief ParseCampBrief(ActionDetail detail)
     {
         EnCampBrief item = new EnCampBrief();
-        item.fromBaseId = detail.target;
+        item.key = detail.action_id;
         item.targetId = (int)detail.targetSceneId;
 
-        item.basename = detail.sourceName;
-        item.baseId = detail.fromBase;
-        item.troopSize = ((ActionParamMarch)detail.action_param).troopList.Count;
+        item.player_name = detail.sourceName;
+        item.coord = detail.source_coord;
+        item.troopSize = ((ActionParamMarch)detail.actionParam).troopList.Count;
 
-        ActionParamMarch param = (ActionParamMarch)detail.action_param;
+        ActionParamMarch param = (ActionParamMarch)detail.actionParam;
         HeroBrief heroInfo = HeroModel.GetHeroBrief(param.fromPlayerId, param.fromHeroPos);
-        item.heroIconId = heroInfo.iconId;
+        item.heroIconId = heroInfo.icon;
         item.score = param.marchForce;
         return item;
 

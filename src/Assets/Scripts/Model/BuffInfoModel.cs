@@ -19,6 +19,7 @@ public class BuffInfoModel
             brief.buffID = param.BuffId;
             brief.buff_value = param.num;
             brief.icon_id = ItemModel.GetItemIconName(param.ItemId);
+            brief.content = item.desc;
             brief.isPermanent = false;
             brief.startTime = detail.startTime;
             brief.expireTime = detail.finishTime;
@@ -45,5 +46,24 @@ public class BuffInfoModel
             }
         }
         return false;
+    }
+
+    /// <summary>
+    /// 某个buff的详情：buff本身和能带来这个buff的道具
+    /// </summary>
+    public static BuffinfoDetail GetBuffDetail(int buffId)
+    {
+        BuffinfoDetail detail = new BuffinfoDetail();
+        detail.questList = new List<Item>();
+        foreach (BuffInfoBrief brief in GetBuffBriefList())
+        {
+            if (brief.buffID == buffId)
+            {
+                detail.buffInfo = brief;
+                detail.questList = ItemModel.GetItemsByFunction(brief.buffEffectIDList);
+                break;
+            }
+        }
+        return detail;
     }
 }

@@ -5,5 +5,6 @@ public enum ReqirementType
 {
     Item = 0,
     Resource = 3,
-    Building = 12
+    Building = 12,
+    Research = 13
 }

@@ -16,9 +16,11 @@ public struct HeroBrief {
 
 public struct HeroDetail {
     public int heroId;
+    public int hero_id { get { return heroId; } }
     public string name;
     public int type;
     public int heroLevel;
+    public int level { get { return heroLevel; } }
     public int heroExp;
     public int quality;
     public int heroHp;
@@ -32,6 +34,7 @@ public struct HeroDetail {
     public string sCustomName;
     public int nProgress;
     public int nNextLevelExp;
+    public int m_total_needed_exp { get { return nNextLevelExp; } }
     public int nCost;
     public string sIconName;
     public bool isFree;

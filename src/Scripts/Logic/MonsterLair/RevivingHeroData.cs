@@ -17,8 +17,10 @@ public struct RevivingHeroDetail {
     public string progress;
     public bool isOwn;
     public long total;
+    public long revTotalTime { get { return total; } }
     public int per;
     public int fbTaskId;
     public bool bStopAvailable;
     public string sIconName;
+    public long action_id;
 }

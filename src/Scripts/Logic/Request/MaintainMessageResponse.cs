@@ -16,9 +16,21 @@ public struct SpeedUpBase {
     public int currentServerTime;
     public int botchPoint;
     public int speed;
+    //加速窗口的行为，由SpeedUpModel.GetSpeedUpBase填写
+    public long action_id;
+    public int actionType;              //行为的状态
+    public int specailResearchType;     //行为类别，建造(0)和研究(1)可以免费加速
+    public bool isBuilding;
+    public long finishTime;
+    public long total_time;
+    public int freeInstantTime;
+    public int instantCost;             //立即完成要花的钻石
+    public int gems;                    //玩家的钻石
+    public long finish_time { get { return finishTime; } }
 }
 
 public struct SpeedUp {
     public SpeedUpBase speedUpBase;
     public List<Item> items;
+    public List<Item> speedUpItemList { get { return items; } set { items = value; } }
 }

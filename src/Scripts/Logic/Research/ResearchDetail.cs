@@ -9,6 +9,7 @@ using DG.Tweening.Plugins.Options;
 
 public struct ResearchDetail {
     public int researchId;
+    public int research_id { get { return researchId; } }
     public int level;
     public int maxLevel;
     public int status;
@@ -20,10 +21,12 @@ public struct ResearchDetail {
     public long finishTime;
     public int leftBuildTime;
     public int instantGem;
+    public int gems_to_research { get { return instantGem; } }
     public List<Requirement> require;
     public int buildTime;
     public long effect;
     public int nextLevel;
     public string nextLevelDesc;
     public int instantCost;
+    public long queue_id;
 }

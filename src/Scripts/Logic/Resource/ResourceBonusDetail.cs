@@ -36,16 +36,20 @@ public struct ResourceBonusDetail {
     public float KnightBonus;
     public int BaseAdd;
     public bool ActiveWild;
+    public bool isAm { get { return ActiveWild; } }
     public int WildType;
     public float WildBonus;
     public float WildTime;
+    public long leftTime { get { return (long)WildTime; } set { WildTime = value; } }
     public float WildPoint;
     public float WildSpeed;
     public int WildRes;
+    public int resourceType { get { return WildRes; } }
     public int totalCapacity;
     public float loadPercent;
     public bool isWorking;
     public int maxLoad;
     public long remainResource;
     public long currentStorage;
+    public long chamberLeftTime;
 }

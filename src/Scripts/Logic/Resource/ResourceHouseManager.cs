@@ -21,6 +21,7 @@ public struct ResourceHouseBrief {
     public string iconUrl;
     public long count;
     public long maxCount;
+    public long need_exp { get { return maxCount; } }
     public float capacityPercent;
     public float ratio;
     public int activeStatus;

@@ -9,6 +9,7 @@ using DG.Tweening.Plugins.Options;
 
 public struct ResourceTypeDetail {
     public ResourceItemBrief resourceTypeInfo;
+    public ResourceItemBrief ResItemBrief { get { return resourceTypeInfo; } }
     public List<Item> items;
     public ResourceTag Tag;
 }

@@ -9,4 +9,6 @@ public struct Coord {
 		x = src.x;
 		y = src.y;
 	}
+	public int xIdx { get { return x; } set { x = value; } }
+	public int yIdx { get { return y; } set { y = value; } }
 }

@@ -5,6 +5,7 @@ using System;
 
 public class TrainView : BuildingDetailBaseView
 {
+	TransContainer m_view_list { get { return uit; } }
 	static string[] m_tab_path = new string[]
 	{
 		"create_building_list",
@@ -90,12 +91,12 @@ public class TrainView : BuildingDetailBaseView
 		m_view_list.Prepare(m_tab_path);
 		m_enter_play_tween = m_trans.GetComponent<UIPlayTween>();
 
-		GameObject create_building_item = (GameObject)ResourceManager.Load(PATH_BUILDING_DETAIL_PREFABS + "train_troops_item");
+		GameObject create_building_item = (GameObject)ResourceManager.Load(prefabPath + "train_troops_item");
 		m_train_troops_item_list.Init(m_view_list["create_building_list"].transform, m_view_list["create_building_item_list"].transform,
 		                              create_building_item, m_view_train_item_item_height, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 		m_train_troops_item_list.SetDynamic(this.SetTabTrainItemValue);
 
-		GameObject in_train_item = (GameObject)ResourceManager.Load(PATH_BUILDING_DETAIL_PREFABS + "in_train_list_item");
+		GameObject in_train_item = (GameObject)ResourceManager.Load(prefabPath + "in_train_list_item");
 		m_in_train_troops_item_list.Init(m_view_list["in_training_list"].transform, m_view_list["in_training_item_list"].transform,
 		                                 in_train_item, m_view_in_train_item_item_height, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 		m_in_train_troops_item_list.SetDynamic(this.SetTabInTrainItemValue);
@@ -115,7 +116,7 @@ public class TrainView : BuildingDetailBaseView
 
 		m_need_item_instantian_panel = new InstantianObjList();
 		m_need_item_instantian_panel.Init(m_view_list["train_troop_need_items"].transform, m_view_list["train_troop_need_items"].transform,
-		                                  (GameObject)ResourceManager.Load(PATH_BUILDING_DETAIL_PREFABS + "requirement_list_item"), 38, 0, 1, InstantianObjList.ScrollDirection.Vertical);
+		                                  (GameObject)ResourceManager.Load(prefabPath + "requirement_list_item"), 38, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 
 		m_view_list["train_detail_cur_num"].inputCallBack = TrainInputOverCallBack;
 		m_view_list["train_detail_dismiss_num"].inputCallBack = DismissInputOverCallBack;
@@ -257,7 +258,7 @@ public class TrainView : BuildingDetailBaseView
 		Hashtable troop_ht = new Hashtable();
 		troop_ht.Add("troop", m_troop_brief_list[int.Parse(str_troop_id)]);
 
-		InitTrainTroopDetail(m_troop_brief_list[int.Parse(str_troop_id)].chief_id);
+		InitTrainTroopDetail(m_troop_brief_list[int.Parse(str_troop_id)].troopId);
 		
 		MsgManager.Broadcast(MsgHelper.Action("Train", "action_train_item_list_train"), troop_ht);
 		m_view_list["create_building_list"].active = false;
@@ -291,7 +292,7 @@ public class TrainView : BuildingDetailBaseView
 		m_view_list["train_detail_num_slider"]["Thumb"].active = false;
 		m_view_list["train_detail_num_slider"]["Foreground"].active = false;
 
-		if (m_troop_detail.can_create == 0)
+		if (m_troop_detail.troopState == 0)
 		{
 			float slider_val = 1;
 
@@ -299,19 +300,19 @@ public class TrainView : BuildingDetailBaseView
 			for (int i = 0; i < count; i++)
 			{
 				Requirement req = m_troop_detail.requirement_list[i];
-				if (req.need_fit == false)
+				if (req.enough == false)
 				{
 					continue;
 				}
 
-				if (req.item_type != (int)Requirement.ITEM_TYPE.RESOURCE)
+				if (req.type != (int)ReqirementType.Resource)
 				{
 					continue;
 				}
 				
-				if (req.req_item_type == (int)ResourceModel.TYPE.FOOD || req.req_item_type == (int)ResourceModel.TYPE.COIN)
+				if (req.id == (int)ResourceModel.TYPE.FOOD || req.id == (int)ResourceModel.TYPE.COIN)
 				{
-					if (ResourceModel.GetTotalUpkeep(req.req_item_type) > ResourceModel.GetTotalProduction(req.req_item_type))
+					if (ResourceModel.GetTotalUpkeep(req.id) > ResourceModel.GetTotalProduction(req.id))
 					{
 						slider_val = 0.95f;
 					}
@@ -330,7 +331,7 @@ public class TrainView : BuildingDetailBaseView
 			int init_num = (int)(m_troop_detail.max_count * slider_val);
 
 			m_view_list["train_detail_cur_num"].input.value = init_num.ToString();
-			m_view_list["train_detail_span_time"].text = Util.SecToString(TrainingModel.GetRealTrainTime(m_troop_detail.train_time, init_num));
+			m_view_list["train_detail_span_time"].text = Util.SecToString(TrainingModel.GetRealTrainTime(m_troop_detail.troopId, init_num));
 			
 			if (m_troop_detail.max_count == 0)
 			{
@@ -380,12 +381,12 @@ public class TrainView : BuildingDetailBaseView
 		obj.name = Util.AddParam(idx) + obj.name;
 
 		m_view_list[obj]["troops_item_img"].icon = troop_brief.icon;
-		m_view_list[obj]["troops_item_type"].icon = "10-" + troop_brief.troop_type;
-		m_view_list[obj]["item_name"].text = troop_brief.name;
-		m_view_list[obj]["item_num"].text = DocmData.GetEscLabel(36006, troop_brief.troop_count.ToString());//部队数
-		m_view_list[obj]["item_desc"].text = troop_brief.desc;
+		m_view_list[obj]["troops_item_type"].icon = "10-" + troop_brief.troopType;
+		m_view_list[obj]["item_name"].text = troop_brief.troopName;
+		m_view_list[obj]["item_num"].text = DocmData.GetEscLabel(36006, troop_brief.num.ToString());//部队数
+		m_view_list[obj]["item_desc"].text = troop_brief.troopDesc;
 		
-		if (TrainingModel.GetTroopDetail(troop_brief.chief_id).can_create == 0)
+		if (TrainingModel.GetTroopDetail(troop_brief.troopId).troopState == 0)
 		{
 			m_view_list[obj]["troops_item_img_mask"].active = false;
 		}
@@ -393,12 +394,12 @@ public class TrainView : BuildingDetailBaseView
 
 	void SetTabInTrainItemValue(Transform obj, int idx)
 	{
-		obj.name = Util.AddParam(idx) + Util.AddParam(m_training_list[idx].training_id) + obj.name;
+		obj.name = Util.AddParam(idx) + Util.AddParam(m_training_list[idx].actionId) + obj.name;
 		
-		m_view_list[obj]["item_name"].text = m_training_list[idx].troop_name;
-		m_view_list[obj]["item_num"].text = DocmData.GetEscLabel(36005, m_training_list[idx].troop_count.ToString());
+		m_view_list[obj]["item_name"].text = m_training_list[idx].troopName;
+		m_view_list[obj]["item_num"].text = DocmData.GetEscLabel(36005, m_training_list[idx].trainNum.ToString());
 		m_view_list[obj]["item_img"].icon = m_training_list[idx].icon;
-		m_view_list[obj]["item_type_img"].icon = "10-" + m_training_list[idx].troop_type;
+		m_view_list[obj]["item_type_img"].icon = "10-" + m_training_list[idx].troopType;
 		
 		if (idx == 0)
 		{
@@ -420,7 +421,7 @@ public class TrainView : BuildingDetailBaseView
 			m_view_list[obj]["total_training_time_obj"].active = true;
 			m_view_list[obj]["item_warning"].active = false;
 			m_view_list[obj]["Instant_button"].active = false;
-			m_view_list[obj]["total_training_time"].text = Util.SecToString(m_training_list[idx].total_train_time);
+			m_view_list[obj]["total_training_time"].text = Util.SecToString(m_training_list[idx].total);
 		}
 	}
 	
@@ -447,7 +448,7 @@ public class TrainView : BuildingDetailBaseView
 		}
 		
 		m_view_list[m_in_training_item]["training_progress_bar"].text = Util.SecToString(troop_training_value.end_time - TimerManager.GameTime());
-		m_view_list[m_in_training_item]["training_progress_bar"].sliderValue = (float)((long)troop_training_value.total_train_time - (troop_training_value.end_time - TimerManager.GameTime())) / (float)troop_training_value.total_train_time;
+		m_view_list[m_in_training_item]["training_progress_bar"].sliderValue = (float)((long)troop_training_value.total - (troop_training_value.end_time - TimerManager.GameTime())) / (float)troop_training_value.total;
 	}
 
 	void ShowViewTrainItemListTrain()
@@ -476,7 +477,7 @@ public class TrainView : BuildingDetailBaseView
 	{
 		int count = Mathf.CeilToInt(m_troop_detail.max_count * m_view_list["train_detail_num_slider"].sliderValue);
 		m_view_list["train_detail_cur_num"].input.value = count.ToString();
-		m_view_list["train_detail_span_time"].text = Util.SecToString(TrainingModel.GetRealTrainTime(m_troop_detail.train_time, count));
+		m_view_list["train_detail_span_time"].text = Util.SecToString(TrainingModel.GetRealTrainTime(m_troop_detail.troopId, count));
 	}
 
 	public void OnDismissSliderChange()
@@ -518,7 +519,7 @@ public class TrainView : BuildingDetailBaseView
 		m_view_list["train_detail_num_slider"].sliderValue = val;
 		UIInput.current.value = number.ToString();
 
-		m_view_list["train_detail_span_time"].text = Util.SecToString(TrainingModel.GetRealTrainTime(m_troop_detail.train_time, number));
+		m_view_list["train_detail_span_time"].text = Util.SecToString(TrainingModel.GetRealTrainTime(m_troop_detail.troopId, number));
 	}
 
 	public void DismissInputOverCallBack()
@@ -559,21 +560,21 @@ public class TrainView : BuildingDetailBaseView
 	{
 		TroopDetail troop_detail = TrainingModel.GetTroopDetail(chief_id);
 
-		m_view_list["create_building_title"].text = troop_detail.name;
+		m_view_list["create_building_title"].text = troop_detail.troopName;
 
-		m_view_list["train_troop_building_img"].icon = troop_detail.icon;
-		m_view_list["train_detail_kind"].icon = "10-" + troop_detail.chief_attr.chief_type;
+		m_view_list["train_troop_building_img"].icon = troop_detail.troopIcon;
+		m_view_list["train_detail_kind"].icon = "10-" + troop_detail.attribute.excIron;
 
-		m_view_list["train_troop_building_desc"].text = troop_detail.desc;
+		m_view_list["train_troop_building_desc"].text = troop_detail.troopDesc;
 		m_view_list["train_troop_own_desc"].text = DocmData.GetEscLabel(36007, troop_detail.dismiss_count.ToString());
 
-		m_view_list["train_detail_force"].text = DocmData.GetEscLabel(36008, troop_detail.chief_attr.force.ToString());
-		m_view_list["train_detail_attack"].text = DocmData.GetEscLabel(36010, troop_detail.chief_attr.attack.ToString());
-		m_view_list["train_detail_upkeep"].text = DocmData.GetEscLabel(36009, troop_detail.chief_attr.upkeep.ToString());
-		m_view_list["train_detail_life"].text = DocmData.GetEscLabel(36011, troop_detail.chief_attr.defence.ToString());
-		m_view_list["train_detail_load"].text = DocmData.GetEscLabel(36013, troop_detail.chief_attr.capacity.ToString());
-		m_view_list["train_detail_speed"].text = DocmData.GetEscLabel(36012, troop_detail.chief_attr.speed.ToString());
-		m_view_list["train_detail_range"].text = DocmData.GetEscLabel(36014, troop_detail.chief_attr.range.ToString());
-		m_view_list["train_detail_boosted_range"].text = DocmData.GetEscLabel(36015, troop_detail.chief_attr.radar_radius.ToString());
+		m_view_list["train_detail_force"].text = DocmData.GetEscLabel(36008, troop_detail.attribute.force.ToString());
+		m_view_list["train_detail_attack"].text = DocmData.GetEscLabel(36010, troop_detail.attribute.attack.ToString());
+		m_view_list["train_detail_upkeep"].text = DocmData.GetEscLabel(36009, troop_detail.attribute.food.ToString());
+		m_view_list["train_detail_life"].text = DocmData.GetEscLabel(36011, troop_detail.attribute.speed.ToString());
+		m_view_list["train_detail_load"].text = DocmData.GetEscLabel(36013, troop_detail.attribute.soldier.ToString());
+		m_view_list["train_detail_speed"].text = DocmData.GetEscLabel(36012, troop_detail.attribute.unitSpeed.ToString());
+		m_view_list["train_detail_range"].text = DocmData.GetEscLabel(36014, troop_detail.attribute.defend.ToString());
+		m_view_list["train_detail_boosted_range"].text = DocmData.GetEscLabel(36015, troop_detail.attribute.load.ToString());
 	}
 }

@@ -4,6 +4,7 @@ using System;
 using UnityEngine;
 
 public class EmbassyView : BuildingDetailBaseView {
+	TransContainer m_UIObjs { get { return uit; } }
 
     private UIPlayTween tween;
 
@@ -48,9 +49,9 @@ public class EmbassyView : BuildingDetailBaseView {
             "to_btn"
         }
             );
-        GameObject reinforce = (GameObject)ResourceManager.Load(Def.ui_path + ReinforceItemPath);
+        GameObject reinforce = (GameObject)ResourceManager.Load(prefabPath + ReinforceItemPath);
 
-        GameObject troop = (GameObject)ResourceManager.Load(Def.ui_path + TroopItemPath);
+        GameObject troop = (GameObject)ResourceManager.Load(prefabPath + TroopItemPath);
 
         m_ListReinforce.Init(m_UIObjs["embassy_encamped_list"].transform, m_UIObjs["embassy_encamped_item_list"].transform, reinforce, ReinforceItemHeight);
         m_ListTroop.Init(m_UIObjs["encamp_detail_troop_list"].transform, m_UIObjs["encamp_detail_troop_item_list"].transform, troop, TroopItemHeight);
@@ -97,11 +98,11 @@ public class EmbassyView : BuildingDetailBaseView {
 
         BuildingDetail detail = (BuildingDetail)data["building_detail"];
         SetBuildingDetail(detail, false);
-        if (detail.UpgradeLevel > 0) {
-            m_UIObjs["create_building_title"].text = DocmData.GetEscLabel(0, detail.Name + "&" + detail.UpgradeLevel.ToString());
+        if (detail.currLevel > 0) {
+            m_UIObjs["create_building_title"].text = DocmData.GetEscLabel(0, detail.name + "&" + detail.currLevel.ToString());
         }
         else {
-            m_UIObjs["create_building_title"].text = detail.Name;
+            m_UIObjs["create_building_title"].text = detail.name;
         }
     }
 
@@ -138,24 +139,24 @@ public class EmbassyView : BuildingDetailBaseView {
         m_UIObjs["encamp_detail_root"].active = true;
 
         m_EnCampDetail = (EnCampDetail)data["reinforce_detail"];
-        TroopList = m_EnCampDetail.troop_list;
+        TroopList = m_EnCampDetail.troopList;
 
-        m_UIObjs["encamp_detail_root"]["detail_img"].icon = m_EnCampDetail.type_img.ToString();
+        m_UIObjs["encamp_detail_root"]["detail_img"].icon = m_EnCampDetail.heroIconId.ToString();
         m_UIObjs["encamp_detail_root"]["corner_num"].active = false;
         m_UIObjs["encamp_detail_root"]["corner_img"].active = false;
 
         m_UIObjs["encamp_detail_root"]["detail_desc"]["From"].text = DocmData.GetLabel(40008);
         m_UIObjs["encamp_detail_root"]["detail_desc"]["To"].text = DocmData.GetLabel(40007);
-        m_UIObjs["encamp_detail_root"]["detail_desc"]["Force"].text = DocmData.GetEscLabel(40009, m_EnCampDetail.force.ToString());
+        m_UIObjs["encamp_detail_root"]["detail_desc"]["Force"].text = DocmData.GetEscLabel(40009, m_EnCampDetail.score.ToString());
 
-        m_UIObjs["encamp_detail_root"]["detail_desc"]["Status"].text = DocmData.GetEscLabel(40010, m_EnCampDetail.m_state);
-        m_UIObjs["encamp_detail_root"]["detail_desc"]["Type"].text = DocmData.GetLabel(62) + " " + DocmData.GetEscLabel(1, m_EnCampDetail.type.ToString());
+        m_UIObjs["encamp_detail_root"]["detail_desc"]["Status"].text = DocmData.GetEscLabel(40010, m_EnCampDetail.stateName);
+        m_UIObjs["encamp_detail_root"]["detail_desc"]["Type"].text = DocmData.GetLabel(62) + " " + DocmData.GetEscLabel(1, m_EnCampDetail.heroLv.ToString());
 
-        m_UIObjs["encamp_detail_root"]["detail"]["from_name"].text = UiUtil.ConstrainStringSafe(m_EnCampDetail.attack_player_name, 10);
+        m_UIObjs["encamp_detail_root"]["detail"]["from_name"].text = UiUtil.ConstrainStringSafe(m_EnCampDetail.player_name, 10);
         m_UIObjs["encamp_detail_root"]["detail"]["to_name"].text = UiUtil.ConstrainStringSafe(m_EnCampDetail.target_player_name, 10);
 
-        m_UIObjs["detail"]["from_desc"].text = DocmData.GetEscLabel(17, m_EnCampDetail.from_coord.xIdx.ToString() + "&" + m_EnCampDetail.from_coord.yIdx.ToString());
-        m_UIObjs["detail"]["to_desc"].text = DocmData.GetEscLabel(17, m_EnCampDetail.to_coord.xIdx.ToString() + "&" + m_EnCampDetail.to_coord.yIdx.ToString());
+        m_UIObjs["detail"]["from_desc"].text = DocmData.GetEscLabel(17, m_EnCampDetail.coord.x.ToString() + "&" + m_EnCampDetail.coord.y.ToString());
+        m_UIObjs["detail"]["to_desc"].text = DocmData.GetEscLabel(17, m_EnCampDetail.to_coord.x.ToString() + "&" + m_EnCampDetail.to_coord.y.ToString());
 
         m_ListTroop.SetLayerMaxIdx(TroopList.Count, true);
 
@@ -189,10 +190,10 @@ public class EmbassyView : BuildingDetailBaseView {
         Vector2 ret = new Vector2();
         Util.SkipAndGetCoord(m_UIObjs["from_btn"]["from_desc"].text, ref ret);
 
-        TargetPos.xIdx = (int)ret.x;
-        TargetPos.yIdx = (int)ret.y;
+        TargetPos.x = (int)ret.x;
+        TargetPos.y = (int)ret.y;
 
-        MdUtil.SwitchToWorldMap(TargetPos.xIdx, TargetPos.yIdx, false);
+        MdUtil.SwitchToWorldMap(TargetPos.x, TargetPos.y, false);
 
         MsgManager.Broadcast(MsgHelper.Action("Embassy", "action_close"), new Hashtable());
         InvokeRepeating("DelayOpenMapTip", 0.01f, 1f);
@@ -204,10 +205,10 @@ public class EmbassyView : BuildingDetailBaseView {
         Vector2 ret = new Vector2();
         Util.SkipAndGetCoord(m_UIObjs["to_btn"]["to_desc"].text, ref ret);
 
-        TargetPos.xIdx = (int)ret.x;
-        TargetPos.yIdx = (int)ret.y;
+        TargetPos.x = (int)ret.x;
+        TargetPos.y = (int)ret.y;
 
-        MdUtil.SwitchToWorldMap(TargetPos.xIdx, TargetPos.yIdx, false);
+        MdUtil.SwitchToWorldMap(TargetPos.x, TargetPos.y, false);
 
         MsgManager.Broadcast(MsgHelper.Action("Embassy", "action_close"), new Hashtable());
         InvokeRepeating("DelayOpenMapTip", 0.01f, 1f);
@@ -229,13 +230,13 @@ public class EmbassyView : BuildingDetailBaseView {
         m_UIObjs[obj]["corner_img"].selfActive = false;
         m_UIObjs[obj]["corner_num"].selfActive = false;
 
-        m_UIObjs[obj]["reinforce_img"].icon = enCamp.icon_type;
+        m_UIObjs[obj]["reinforce_img"].icon = enCamp.heroIconId;
         obj.name = Util.AddParam(enCamp.key) + "reinforce_item";
 
-        m_UIObjs[obj]["troop_num"].text = DocmData.GetEscLabel(40004, enCamp.sumBc.ToString());
-        m_UIObjs[obj]["reinforce_name"].text = DocmData.GetEscLabel(40002, enCamp.citizenName);
+        m_UIObjs[obj]["troop_num"].text = DocmData.GetEscLabel(40004, enCamp.troopSize.ToString());
+        m_UIObjs[obj]["reinforce_name"].text = DocmData.GetEscLabel(40002, enCamp.player_name);
 
-        m_UIObjs[obj]["sent_from"].text = DocmData.GetEscLabel(40003, enCamp.from_coord.xIdx.ToString() + "&" + enCamp.from_coord.yIdx.ToString());
+        m_UIObjs[obj]["sent_from"].text = DocmData.GetEscLabel(40003, enCamp.coord.x.ToString() + "&" + enCamp.coord.y.ToString());
     }
 
     private void DelayOpenMapTip() {

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class CastleView : BuildingDetailBaseView {
+	TransContainer m_container { get { return uit; } }
 	protected UIPlayTween _playTween;
 	
 	private GameObject _tempObj;
@@ -34,7 +35,7 @@ public class CastleView : BuildingDetailBaseView {
 	public override void view_init(Hashtable param) {
 		_playTween = m_trans.GetComponent<UIPlayTween>();
 		
-		m_container.Prepare(
+		m_container.Prepare(new string[] {
 			"create_building_title",
 
 			"castle_production_detail",
@@ -64,7 +65,7 @@ public class CastleView : BuildingDetailBaseView {
 			
 			"production_production_desc_3",
 			"production_production_desc_4"
-			);
+			});
 
 		_castleDetailsBtnGroup.InitGroup();
 		_castleDetailsBtnGroup.AddButtonInGroup(m_container["detail_btn"].transform);
@@ -76,14 +77,14 @@ public class CastleView : BuildingDetailBaseView {
 		_troopDppBtnGroup.AddButtonInGroup(m_container["troop_btn"].transform);
 		_troopDppBtnGroup.AddButtonInGroup(m_container["production_btn"].transform);
 
-		_tempObj = ResourceManager.Load(_ChildPrefabRootPath+_itemPrefab) as GameObject;
+		_tempObj = ResourceManager.Load(prefabPath+_itemPrefab) as GameObject;
 
 		_allTroopList.Init(m_container["castle_troop_overview_list"].transform, 
 		                   m_container["castle_troop_overview_item_list"].transform, 
 		                   _tempObj,_perItemHeight,0,1,InstantianObjList.ScrollDirection.Vertical);
 		
 		_itemPrefab = "hero_position_item";
-		_tempObj = ResourceManager.Load(_ChildPrefabRootPath+_itemPrefab) as GameObject;
+		_tempObj = ResourceManager.Load(prefabPath+_itemPrefab) as GameObject;
 		
 		_perItemHeight = 150;
 
@@ -124,11 +125,11 @@ public class CastleView : BuildingDetailBaseView {
 
 		BuildingDetail _temp = (BuildingDetail)param["building_detail"];
 
-		if(_temp.buildNum > 0) {
-			m_container["create_building_title"].text = DocmData.GetEscLabel(0,_temp.buildName + "&" + _temp.buildNum.ToString());
+		if(_temp.currLevel > 0) {
+			m_container["create_building_title"].text = DocmData.GetEscLabel(0,_temp.name + "&" + _temp.currLevel.ToString());
 		}
 		else{
-			m_container["create_building_title"].text = _temp.buildName;
+			m_container["create_building_title"].text = _temp.name;
 		}
 
 		Util.SetActive(m_trans, true);
@@ -194,9 +195,9 @@ public class CastleView : BuildingDetailBaseView {
 			_temp["production_type"].icon = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON,
 			                                                     _resourceListBrief.resourceLists[_idx].iconType);
 			
-			_temp["production_production"].text = DocmData.GetEscLabel(20,_resourceListBrief.resourceLists[_idx].production.ToString());
+			_temp["production_production"].text = DocmData.GetEscLabel(20,_resourceListBrief.resourceLists[_idx].resourceProduction.ToString());
 			
-			_temp["production_upkeep"].text = DocmData.GetEscLabel(20,_resourceListBrief.resourceLists[_idx].upkeep.ToString());
+			_temp["production_upkeep"].text = DocmData.GetEscLabel(20,_resourceListBrief.resourceLists[_idx].resourceUpkeep.ToString());
 		}	
 	}
 	
@@ -215,11 +216,11 @@ public class CastleView : BuildingDetailBaseView {
 		
 		m_container["items_detail"].active = false;
 		
-		m_container["castle_production_detail"]["production_detail_name"].text = _detail.itemData.name;
+		m_container["castle_production_detail"]["production_detail_name"].text = _detail.baseProject.name;
 		
-		m_container["castle_production_detail"]["castle_production_detail_img"].icon = _detail.itemData.icon;
+		m_container["castle_production_detail"]["castle_production_detail_img"].icon = _detail.baseProject.iconUrl;
 		
-		m_container["castle_production_detail"]["production_detail_per_hour"].text = DocmData.GetEscLabel(20,_detail.production.ToString());
+		m_container["castle_production_detail"]["production_detail_per_hour"].text = DocmData.GetEscLabel(20,_detail.RealProduction.ToString());
 		
 		UITransform _temp = m_container["castle_production_detail"]["production_tip"];
 		_temp.text = DocmData.GetLabel(34011);
@@ -229,17 +230,17 @@ public class CastleView : BuildingDetailBaseView {
 		_temp = _productDetail["production_production_desc_1"]["desc"];
 		_temp.text = DocmData.GetLabel(34012);
 		_temp = _productDetail["production_production_desc_1"]["value"];
-		_temp.text = DocmData.GetEscLabel(20,_detail.bonusValuePercent.ToString());
+		_temp.text = DocmData.GetEscLabel(20,_detail.BaseProduction.ToString());
 		
 		_temp = _productDetail["production_production_desc_2"]["desc"];
 		_temp.text = DocmData.GetLabel(34013);
 		_temp = _productDetail["production_production_desc_2"]["value"];
-		_temp.text = DocmData.GetEscLabel(21,_detail.saveBonusValue.ToString());
+		_temp.text = DocmData.GetEscLabel(21,_detail.TypeBonus.ToString());
 		
 		_temp = _productDetail["production_production_desc_3"]["desc"];
 		_temp.text = DocmData.GetLabel(34014);
 		_temp = _productDetail["production_production_desc_3"]["value"];
-		_temp.text = DocmData.GetEscLabel(21,_detail.chamberLeft_layer.ToString());
+		_temp.text = DocmData.GetEscLabel(21,_detail.ResBonus.ToString());
 		
 		bool hasItemBonusTime = false;
 		bool isWild = false;
@@ -255,7 +256,7 @@ public class CastleView : BuildingDetailBaseView {
 		}
 		
 		_temp = _productDetail["production_production_desc_4"]["value"];
-		_temp.text = DocmData.GetEscLabel(21,_detail.uperLimitLeft.ToString());
+		_temp.text = DocmData.GetEscLabel(21,_detail.WildBonus.ToString());
 		
 		_temp = _productDetail["production_production_desc_4"]["desc"];
 		_temp.text = DocmData.GetLabel(35012);
@@ -264,9 +265,9 @@ public class CastleView : BuildingDetailBaseView {
 			_productDetail["production_production_desc_4"]["time_root"].active = false;
 			_productDetail["production_production_desc_4"]["amount_root"].active = true;
 			_productDetail["production_production_desc_4"]["amount_root"]["icon"].icon = 
-				DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON,_detail.itemData.iconType);
+				DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON,_detail.baseProject.resourceId);
 			_productDetail["production_production_desc_4"]["amount_root"]["icon"].MakePixelPerfect();
-			_productDetail["production_production_desc_4"]["amount_left"].text = _detail.conservationNum.ToString();
+			_productDetail["production_production_desc_4"]["amount_left"].text = _detail.WildPoint.ToString();
 			UiUtil.SetWidgetLeftRight(_productDetail["production_production_desc_4"]["value"].transform,
 							_productDetail["production_production_desc_4"]["amount_root"].transform,20,true);
 		}
@@ -297,17 +298,17 @@ public class CastleView : BuildingDetailBaseView {
 		_temp = _productDetail["production_production_desc_5"]["desc"];
 		_temp.text = DocmData.GetLabel(34042);
 		_temp = _productDetail["production_production_desc_5"]["value"];
-		_temp.text = DocmData.GetEscLabel(21,_detail.weaflareDpsBoostValue.ToString());
+		_temp.text = DocmData.GetEscLabel(21,_detail.HeroLevelBonus.ToString());
 		
 		_temp = _productDetail["production_production_desc_6"]["desc"];
 		_temp.text = DocmData.GetLabel(34016);
 		_temp = _productDetail["production_production_desc_6"]["value"];
-		_temp.text = DocmData.GetEscLabel(21,_detail.HpBoostValue.ToString());
+		_temp.text = DocmData.GetEscLabel(21,_detail.KnightBonus.ToString());
 		
 		_temp = _productDetail["production_production_desc_7"]["desc"];
 		_temp.text = DocmData.GetLabel(34017);
 		_temp = _productDetail["production_production_desc_7"]["value"];
-		_temp.text = DocmData.GetEscLabel(20,_detail.training.ToString());
+		_temp.text = DocmData.GetEscLabel(20,_detail.BaseAdd.ToString());
 		
 		for(int idx = 8;idx <= 10;idx++) {
 			_productDetail["production_production_desc_"+idx.ToString()].active = false;
@@ -376,9 +377,9 @@ public class CastleView : BuildingDetailBaseView {
 			for(int _idx = 0;_idx < _containers.Count;_idx++){
 				TransContainer _temp = new TransContainer(_containers[_idx]);
 				
-				_temp["icon"].icon = _troopList[_idx].fullIconName;
-				_temp["name"].text = _troopList[_idx].troopTribe;
-				_temp["num"].text = _troopList[_idx].troopNum.ToString();
+				_temp["icon"].icon = _troopList[_idx].icon;
+				_temp["name"].text = _troopList[_idx].troopName;
+				_temp["num"].text = _troopList[_idx].num.ToString();
 			}
 		}
 		else {
@@ -468,19 +469,19 @@ public class CastleView : BuildingDetailBaseView {
 	void SetHeroPosInfo(Transform trans,int idx) {
 		HeroPosition _hp = _heroPositionItemDetails[idx];
 		
-		trans.name = Util.AddParam(_hp.iD) + trans.name;
+		trans.name = Util.AddParam(_hp.posId) + trans.name;
 		
-		m_container[trans]["item_position"].text = _hp.occupation;
-		m_container[trans]["item_info"].text = _hp.description;
-		m_container[trans]["item_img"].icon = _hp.heroIcon;
-		m_container[trans]["item_position_img"].icon = _hp.occupationImgNmae;
+		m_container[trans]["item_position"].text = _hp.posName;
+		m_container[trans]["item_info"].text = _hp.sNote;
+		m_container[trans]["item_img"].icon = _hp.sIconName;
+		m_container[trans]["item_position_img"].icon = _hp.sMinIconName;
 		
-		if(_hp.isOccupied) {
+		if(_hp.hasHero) {
 			m_container[trans]["item_assign_button"].active = false;
 			m_container[trans]["item_desc"].active = false;
-			m_container[trans]["item_salary_cost"].text = DocmData.GetEscLabel(34035,_hp.salary.ToString());
+			m_container[trans]["item_salary_cost"].text = DocmData.GetEscLabel(34035,_hp.nSalary.ToString());
 			UiUtil.SetWidgetLeftRight(m_container[trans]["item_desc_4"].transform,m_container[trans]["item_salary_cost"].transform,3,true);
-			m_container[trans]["item_name"].text = _hp.heroName;
+			m_container[trans]["item_name"].text = _hp.sHeroName;
 		}
 		else {
 			m_container[trans]["item_desc"].text = DocmData.GetEscLabel(34036,HeroModel.GetHeroSalaryBase().ToString());

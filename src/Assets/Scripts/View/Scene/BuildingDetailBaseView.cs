@@ -54,8 +54,8 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
 
     protected void SetBuildingDetail(BuildingDetail bd, bool isBuilder = false) {
         Util.SetActive(building_detail_content, true);
-        uit["bdc_building_img"].icon = bd.img;
-        uit["bdc_building_desc"].text = bd.desc;
+        uit["bdc_building_img"].icon = bd.otherIconID;
+        uit["bdc_building_desc"].text = bd.buildDes;
         uit["bdc_destory_button"].active = bd.canDestroy;
         CancelInvoke("UpdateBuildingDetailTime");
 
@@ -63,7 +63,7 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
             if (bd.canDestroy) {
                 uit["bdc_destory_button"].text = DocmData.GetLabel(33001);
             }
-            if (bd.count == bd.maxLevel) {
+            if (bd.currLevel == bd.maxLevel) {
                 // 已满级                
                 uit["bdc_require_list"].active = false;
                 building_detail_content_tabgroup.SetTab(uit["bdc_can_upgrade_root"].transform);
@@ -86,16 +86,16 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
 
         if (isBuilder) {
             //升级界面                
-            if (bd.buildingId == 2 || bd.buildingId == 117) {
+            if (bd.index == 2 || bd.index == 117) {
                 //如果是工厂或海上工厂需要检查当前工厂数量是否达上限
-                int factoryCount = BuildingModel.GetTotalCount(2, Const.BuildStatus_Working);
+                int factoryCount = BuildingModel.GetTotalCount(2, Const.ONLINE_BASE_INDEX);
                 factoryCount += BuildingModel.GetTotalCountInAll(117);
                 //在建数量
                 List<ActionDetail> actionDetailList = ActionModel.GetActionDetailList(0, 0, -1);
                 foreach (ActionDetail actionDetail in actionDetailList) {
-                    if (actionDetail.type == ActionType.BuildBuilding) {
-                        ActionParamBuild actionParamBuild = (ActionParamBuild)actionDetail.param;
-                        if (actionParamBuild.buildType == 1) {
+                    if (actionDetail.category == (int)ActionType.BUILD) {
+                        ActionParamBuild actionParamBuild = (ActionParamBuild)actionDetail.actionParam;
+                        if (actionParamBuild.level == 1) {
                             factoryCount += 1;
                         }
                     }
@@ -140,7 +140,7 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
                     }
                     bdc_instant_button.text = DocmData.GetLabel(btnLabelIndex2);
                     button_root["bdc_span_gem"].text = bd.buildGems.ToString();
-                    button_root["bdc_span_time"].text = DocmData.GetEscLabel(33013, Util.SecToString(bd.buildTime));
+                    button_root["bdc_span_time"].text = DocmData.GetEscLabel(33013, Util.SecToString(bd.upgradeTime));
                     break;
                 case 3:
                 case 4:
@@ -184,7 +184,7 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
                     building_detail_content_tabgroup.SetTab(button_root.transform);
                     button_root["bdc_upgrade_cancel_button"].text = DocmData.GetLabel(33008);
                     button_root["bdc_speed_up_button"].text = DocmData.GetLabel(33007);
-                    button_root["bdc_span_time"].text = DocmData.GetEscLabel(33013, Util.SecToString(bd.buildTime));
+                    button_root["bdc_span_time"].text = DocmData.GetEscLabel(33013, Util.SecToString(bd.upgradeTime));
                     spanTime = button_root["bdc_span_time"];
                     spanEndTime = bd.endTime;
                     descType = 33014;
@@ -249,4 +249,6 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
     public override IEnumerator view_close(Hashtable param) {
         yield break;
     }
+
+    protected BuildingDetail m_CurBuildingData;      //子类打开时收到的建筑详情
 }

@@ -55,4 +55,9 @@ public abstract class WindowBaseView : BaseView {
         uit["items_gem_button"].text = UserData.GetGems().ToString();
     }
 
+    // Nothing to show at the base: each window's own view_open shows it (HeroAssignView calls this first).
+    public override IEnumerator view_open(Hashtable param) {
+        yield break;
+    }
+
 }

@@ -21,7 +21,7 @@ public class ResourceCtl : WindowBaseCtl
         }
 
         // 获得相关数据
-        ResourceListBrief brief = null;
+        ResourceListBrief brief = new ResourceListBrief();
         brief = ResourceModel.GetTotalResourceListBrief();
 
         bool pos = true;

@@ -75,7 +75,7 @@ public class HeroAssignCtl : WindowBaseCtl
     IEnumerator action_items_close_button(Hashtable a)
     {
         ClearParam();
-        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"));
+        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
         yield break;
     }
 
@@ -91,7 +91,7 @@ public class HeroAssignCtl : WindowBaseCtl
             yield break;
         }
 
-        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"));
+        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
                     
     }
 

@@ -20,8 +20,8 @@ public class HeroAssignView : WindowBaseView
 
         string res_name = "hero_assign_item";
         float ItemInitPosition = 156;
-        GameObject item_obj = ((GameObject)ResourceManager.Load(cwf + res_name));
-        instantianList.Init(get_transform("hero_experience_list"), get_transform("hero_experience_item_list"),
+        GameObject item_obj = ((GameObject)ResourceManager.Load(prefabPath + res_name));
+        instantianList.Init(get_transform("hero_experience_list").transform, get_transform("hero_experience_item_list").transform,
             item_obj, ItemInitPosition,0, 1, InstantianObjList.ScrollDirection.Vertical);
     }
 
@@ -31,7 +31,7 @@ public class HeroAssignView : WindowBaseView
     {
         yield return StartCoroutine(base.view_open(a));
 
-        m_trans.active = true;
+        uit[m_trans].active = true;
 
         if (m_ui_play_ctl != null)
         {
@@ -79,9 +79,9 @@ public class HeroAssignView : WindowBaseView
         item.name = Util.AddParam(hero_detail.hero_id) + item.name; 
 
         get_transform(item, "item_name").text = hero_detail.name;
-        get_transform(item, "item_img").icon = hero_detail.item_img;
+        get_transform(item, "item_img").icon = hero_detail.sIconName;
         get_transform(item, "item_level").text = DocmData.GetEscLabel((int)Esc.LBL_LEVEL, hero_detail.level.ToString());
-        get_transform(item, "item_cost").text = DocmData.GetEscLabel((int)Esc.LBL_ASSIGN_COST, hero_detail.cost.ToString());
+        get_transform(item, "item_cost").text = DocmData.GetEscLabel((int)Esc.LBL_ASSIGN_COST, hero_detail.nCost.ToString());
 
 
         if (hero_detail.hero_id == m_hero_id)
@@ -118,5 +118,17 @@ public class HeroAssignView : WindowBaseView
             m_select_hero_ui_trans = button;
         }
         
+    }
+
+    //a widget of the window by name
+    UITransform get_transform(string name)
+    {
+        return uit[name];
+    }
+
+    //a widget by name under one of the list's items
+    UITransform get_transform(Transform item, string name)
+    {
+        return uit[item][name];
     }
 }

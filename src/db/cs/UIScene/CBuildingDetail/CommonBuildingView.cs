@@ -4,12 +4,13 @@ using UnityEngine;
 
 public class CommonBuildingView : BuildingDetailBaseView
 {
+	TransContainer uiNodesDic { get { return uit; } }
 	private UIPlayTween m_tween;
 
 	public override void view_init(Hashtable param)
 	{
 		base.view_init (param);
-		uiNodesDic.Prepare("items_gem_button", "create_building_title", "building_detail_content");
+		uiNodesDic.Prepare(new string[] { "items_gem_button", "create_building_title", "building_detail_content" });
 		m_tween = m_trans.GetComponent<UIPlayTween>();
 	}
 

@@ -11,13 +11,13 @@ public class CreateBuildingCtl : BuildingDetailBaseCtl
 
 		build_index= (int)param["building_pos"];
 		SpaceInfo space_info = CityModel.GetOneSpaceInfo(build_index);
-		int build_type = space_info.cfg.type;
+		int build_type = space_info.position.AreaType;
 		AddParam("building_basic_list", BuildingModel.GetBuildingBriefList(build_type));
 	}
 
 	public IEnumerator action_create_building_close_button(Hashtable param)
 	{
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"));
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		yield break;
 	}
 
@@ -38,7 +38,7 @@ public class CreateBuildingCtl : BuildingDetailBaseCtl
 	public IEnumerator action_create_building_back_button(Hashtable param)
 	{
 		SpaceInfo space_info = CityModel.GetOneSpaceInfo(build_index);
-		int build_type = space_info.cfg.type;
+		int build_type = space_info.position.AreaType;
 		AddParam("building_basic_list", BuildingModel.GetBuildingBriefList(build_type));
 		yield break;
 	}

@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class CreateBuildingView : BuildingDetailBaseView
 {
+	TransContainer uiNodesDic { get { return uit; } }
 	private UIPlayTween m_tween;
 
 	public InstantianObjList m_building_list = new InstantianObjList();
@@ -15,12 +16,12 @@ public class CreateBuildingView : BuildingDetailBaseView
 	public override void view_init(Hashtable param)
 	{
 		base.view_init (param);
-		uiNodesDic.Prepare("items_gem_button", "create_building_back_button", "create_building_title"
-			, "create_building_item_list", "create_building_list", "building_detail_content");
+		uiNodesDic.Prepare(new string[] { "items_gem_button", "create_building_back_button", "create_building_title"
+			, "create_building_item_list", "create_building_list", "building_detail_content" });
 
 		float scrollViewHeight = 144;
 
-		GameObject item = (GameObject)ResourceManager.Load(m_isc_res_path + m_itemPrefabName);
+		GameObject item = (GameObject)ResourceManager.Load(prefabPath + m_itemPrefabName);
 		m_building_list.Init(uiNodesDic["create_building_list"].transform
 			, uiNodesDic["create_building_item_list"].transform, item, scrollViewHeight, 0, 1
 			, InstantianObjList.ScrollDirection.Vertical);
@@ -32,10 +33,10 @@ public class CreateBuildingView : BuildingDetailBaseView
 	private void SetCreateBuildingItemValue(Transform arg_go, int arg_layer_idx)
 	{
 		BuildingBrief brief = m_show_buiding_list[arg_layer_idx];
-        arg_go.gameObject.name = Util.AddParam( new object[] { brief.idx })+ m_itemPrefabName;
-		uiNodesDic[arg_go]["item_img"].icon = brief.m_icon;
+        arg_go.gameObject.name = Util.AddParam( new object[] { brief.id })+ m_itemPrefabName;
+		uiNodesDic[arg_go]["item_img"].icon = brief.icon_id;
 		uiNodesDic[arg_go]["item_name"].text = brief.name;
-		uiNodesDic[arg_go]["item_desc"].text = brief.desc;
+		uiNodesDic[arg_go]["item_desc"].text = brief.buildBrief;
 		uiNodesDic[arg_go]["item_recommend"].active = brief.is_recommend;
 		if (brief.enough_condi)
 		{
@@ -81,19 +82,19 @@ public class CreateBuildingView : BuildingDetailBaseView
 		building_detail.isUpgrade = false;
 		SetBuildingDetail(building_detail, true);
 
-		if(building_detail.type == (int)Const.BUILDING_TYPE.FACTORY
-			|| building_detail.type == 117)
+		if(building_detail.index == (int)BUILDING_ID.FACTORY
+			|| building_detail.index == 117)
 		{
 			uiNodesDic["bdc_army_root"].active = true;
-			int count = BuildingModel.GetTotalCount((int)Const.BUILDING_TYPE.FACTORY);
+			int count = BuildingModel.GetTotalCount((int)BUILDING_ID.FACTORY);
 			count +=  BuildingModel.GetTotalCountInAll(117);
-			List<ActionDetail> action_detail_list = ActionModel.GetActionDetailList(0, 0, (int)ActionCacheCtl.SECTION_INDEX.ALL);
+			List<ActionDetail> action_detail_list = ActionModel.GetActionDetailList(0, 0, Const.ALL_BASE);
 			foreach(ActionDetail actionDetail in action_detail_list)
 			{
-				if(actionDetail.type == (int)ActionManager.ACTION_TYPE.BUILD)
+				if(actionDetail.category == (int)ACTION_MAIN.BUILD)
 				{
-					ActionParamBuild actionParam = (ActionParamBuild)actionDetail.param;
-					if(actionParam.cmd_type == (int)ActionManager.BUILDING_CMD.CREATE)
+					ActionParamBuild actionParam = (ActionParamBuild)actionDetail.actionParam;
+					if(actionParam.level == 1)
 					{
 						count ++;
 					}
@@ -104,12 +105,12 @@ public class CreateBuildingView : BuildingDetailBaseView
 			uiNodesDic["bdc_army_root"]["bdc_building_limit"].text = limit.ToString();
 			if(count == limit)
 			{
-				uiNodesDic["bdc_army_root"]["bdc_building_num"].color = UiUtil.GetEnumColor(Item_ColorType.Red);
-				uiNodesDic["bdc_army_root"]["bdc_building_limit"].color = UiUtil.GetEnumColor(Item_ColorType.Red);
+				uiNodesDic["bdc_army_root"]["bdc_building_num"].color = UiUtil.GetEnumColor((int)EnumColor.Red);
+				uiNodesDic["bdc_army_root"]["bdc_building_limit"].color = UiUtil.GetEnumColor((int)EnumColor.Red);
 			}else
 			{
-				uiNodesDic["bdc_army_root"]["bdc_building_num"].color = UiUtil.GetEnumColor(Item_ColorType.White);
-				uiNodesDic["bdc_army_root"]["bdc_building_limit"].color = UiUtil.GetEnumColor(Item_ColorType.White);
+				uiNodesDic["bdc_army_root"]["bdc_building_num"].color = UiUtil.GetEnumColor((int)EnumColor.White);
+				uiNodesDic["bdc_army_root"]["bdc_building_limit"].color = UiUtil.GetEnumColor((int)EnumColor.White);
 			}
 			UiUtil.SetWidgetLeftRight(uiNodesDic["bdc_army_root"]["bdc_building_num_desc"].transform
 				, uiNodesDic["bdc_army_root"]["bdc_building_num"].transform, 5);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 public class AltarView : BuildingDetailBaseView 
 {
+    TransContainer m_refTrans { get { return uit; } }
     UIPlayTween m_tween;
 	List<DeadHeroDetail> m_deadHeroList;
 	List<RevivingHeroDetail> m_revHeroList;
@@ -59,28 +60,28 @@ public class AltarView : BuildingDetailBaseView
 
         float itemHeight = 130;
         string subpath = "altar_dead_troop_list_item";
-        GameObject prefab = (GameObject)ResourceManager.Load(modUIPath + subpath);
+        GameObject prefab = (GameObject)ResourceManager.Load(prefabPath + subpath);
 		m_deadTroopListOrg.Init(m_refTrans["dead_troop_panel"].transform, m_refTrans["dead_troop_list"].transform, prefab, itemHeight, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 
         itemHeight = 124;
         subpath = "altar_dead_troop_detail_list_item";
-        prefab = (GameObject)ResourceManager.Load(modUIPath + subpath);
+        prefab = (GameObject)ResourceManager.Load(prefabPath + subpath);
 		m_deadTroopListDetail.Init(m_refTrans["dead_troop_detail_panel"].transform, m_refTrans["dead_troop_detail_list"].transform, prefab, itemHeight, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 		m_deadTroopListDetail.SetDynamic(SetDeadTroopDetailListInfo);
 
         itemHeight = 134;
         subpath = "altar_dead_hero_list_item";
-        prefab = (GameObject)ResourceManager.Load(modUIPath + subpath);
+        prefab = (GameObject)ResourceManager.Load(prefabPath + subpath);
 		m_deadHeroItemList.Init(m_refTrans["dead_hero_panel"].transform, m_refTrans["dead_hero_list"].transform, prefab, itemHeight, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 		m_deadHeroItemList.SetDynamic(SetDeadHeroListInfo);
 
         subpath = "altar_restore_hero_list_item";
-        prefab = (GameObject)ResourceManager.Load(modUIPath + subpath);
+        prefab = (GameObject)ResourceManager.Load(prefabPath + subpath);
 		m_revingHeroList.Init(m_refTrans["restore_panel"].transform, m_refTrans["restore_list"].transform, prefab, itemHeight, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 
         itemHeight = 40;
         subpath = "requirement_list_item";
-        prefab = (GameObject)ResourceManager.Load(modUIPath + subpath);
+        prefab = (GameObject)ResourceManager.Load(prefabPath + subpath);
 		m_requirePanel.Init(m_refTrans["require_panel"].transform, m_refTrans["require_item_list"].transform, prefab, itemHeight, 0, 1, InstantianObjList.ScrollDirection.Vertical);
 
 
@@ -272,7 +273,7 @@ public class AltarView : BuildingDetailBaseView
 			{
 				SetDeadTroopBriefListInfo(m_deadtroopBriefItemList[i], m_troopDiedBriefList[i]);
 
-				m_deadtroopBriefItemTimeList.Add(m_troopDiedBriefList[i].dclearTime);
+				m_deadtroopBriefItemTimeList.Add(m_troopDiedBriefList[i].deadTime);
 			}
 
 
@@ -347,42 +348,42 @@ public class AltarView : BuildingDetailBaseView
 
 	void SetDeadTroopBriefListInfo(Transform item, TroopDiedBrief d)
 	{
-		item.name = Util.AddParam(d.tempid) +  item.name;
+		item.name = Util.AddParam(d.id) +  item.name;
 
 		m_refTrans[item]["force"].text = DocmData.GetEscLabel(42001, d.totalForce.ToString());
-		m_refTrans[item]["death_time"].text = DocmData.GetEscLabel(42002, Util.GetTimeString(d.diedTime));
-		m_refTrans[item]["item_location"].text = "(" + d.deadPos.x +  ","  + d.deadPos.y + ")";
-		m_refTrans[item]["type"].text = d.typeName;
-		m_refTrans[item]["gems_label"].text = d.needGems.ToString();
-		m_refTrans[item]["number"].text = (d.idx + 1).ToString();
-		m_refTrans[item]["time_left"].text = Util.SecToHMS((int)(d.dclearTime - TimerManager.GameTime()));
-		m_refTrans[item]["icon"].icon = d.icon;
+		m_refTrans[item]["death_time"].text = DocmData.GetEscLabel(42002, Util.GetTimeString(d.deadTime));
+		m_refTrans[item]["item_location"].text = "(" + d.pos.x +  ","  + d.pos.y + ")";
+		m_refTrans[item]["type"].text = d.resurgenceType;
+		m_refTrans[item]["gems_label"].text = d.rebuildCost.ToString();
+		m_refTrans[item]["number"].text = (d.cidx + 1).ToString();
+		m_refTrans[item]["time_left"].text = Util.SecToHMS((int)(d.deadTime - TimerManager.GameTime()));
+		m_refTrans[item]["icon"].icon = d.iconName;
 	}
 	void SetDeadHeroListInfo(Transform a, int idx)
 	{
         DeadHeroDetail d = m_deadHeroList[idx];
-		a.name = Util.AddParam(d.idx) +  a.name;
+		a.name = Util.AddParam(d.nId) +  a.name;
 
-		m_refTrans[a]["icon"].icon = d.building_icon;
+		m_refTrans[a]["icon"].icon = d.sIconName;
 
-		m_refTrans[a]["name"].text = d.building_name;
-		m_refTrans[a]["death_time"].text = DocmData.GetEscLabel(42002, Util.GetTimeString(d.deathTime));
-		m_refTrans[a]["lv"].text = DocmData.GetEscLabel(1, d.building_lv.ToString());
-		m_refTrans[a]["disable"].active = ! d.meet;
+		m_refTrans[a]["name"].text = d.sHeroName;
+		m_refTrans[a]["death_time"].text = DocmData.GetEscLabel(42002, Util.GetTimeString(d.end_time));
+		m_refTrans[a]["lv"].text = DocmData.GetEscLabel(1, d.level.ToString());
+		m_refTrans[a]["disable"].active = ! d.isResEnough;
 	}
 
 	void SetRevHeroListInfo(Transform a, RevivingHeroDetail d)
 	{
-		a.name = Util.AddParam(d.fromDeathTime) +  a.name;
+		a.name = Util.AddParam(d.heroId) +  a.name;
 
 
-		m_refTrans[a]["item_img"].icon = d.building_icon;
-		m_refTrans[a]["item_name"].text = d.building_name;
-		m_refTrans[a]["item_num"].text = DocmData.GetEscLabel(1, d.lv.ToString());
+		m_refTrans[a]["item_img"].icon = d.sIconName;
+		m_refTrans[a]["item_name"].text = d.name;
+		m_refTrans[a]["item_num"].text = DocmData.GetEscLabel(1, d.heroLevel.ToString());
 
 
 
-		if(d.isReving)
+		if(d.bStopAvailable)
 		{
 			m_tagRevHeroList = a;
 
@@ -429,7 +430,7 @@ public class AltarView : BuildingDetailBaseView
         
 
 		m_refTrans[a]["icon"].icon = t.icon;
-		m_refTrans[a]["name"].text = t.name.ToString();
+		m_refTrans[a]["name"].text = t.troopName.ToString();
 		m_refTrans[a]["num"].text = t.num.ToString();
     }
 
@@ -438,15 +439,15 @@ public class AltarView : BuildingDetailBaseView
 	void SetDeadTroopDetail(TroopDiedDetail d)
 	{
 		m_refTrans["dead_troop_detail"]["death_time_label"].text = DocmData.GetEscLabel(42002, Util.GetTimeString(d.diedTime));
-		m_refTrans["dead_troop_detail"]["death_pos"].text = "(" + d.deadPos.x +  ","  + d.deadPos.y + ")";
-		m_refTrans["dead_troop_detail"]["death_type"].text = d.loss.ToString();
+		m_refTrans["dead_troop_detail"]["death_pos"].text = "(" + d.pos.x +  ","  + d.pos.y + ")";
+		m_refTrans["dead_troop_detail"]["death_type"].text = d.typeDesc.ToString();
 		m_refTrans["dead_troop_detail"]["force"].text = d.totalForce.ToString();
-		m_refTrans["dead_troop_detail"]["troops"].text = d.totalNum.ToString();
-		m_refTrans["dead_troop_detail"]["gem_num"].text = d.needGems.ToString();
-		m_refTrans["dead_troop_detail"]["time_left"].text = Util.SecToHMS((int)(d.clearTime - TimerManager.GameTime()));
+		m_refTrans["dead_troop_detail"]["troops"].text = d.troopNumber.ToString();
+		m_refTrans["dead_troop_detail"]["gem_num"].text = d.recuitCostGems.ToString();
+		m_refTrans["dead_troop_detail"]["time_left"].text = Util.SecToHMS((int)(d.diedTime - TimerManager.GameTime()));
 
 
-		m_deadtroopDetailTime = d.clearTime;
+		m_deadtroopDetailTime = d.diedTime;
 
 		CancelInvoke("RefreshDetailTimeLeft");
 		InvokeRepeating("RefreshDetailTimeLeft", 1.0f, 1.0f);
@@ -456,15 +457,15 @@ public class AltarView : BuildingDetailBaseView
 
 	void SetDeadHeroDetail(DeadHeroDetail d)
 	{
-		m_refTrans["dead_hero_detail"]["train_troop_building_img"].icon = d.building_icon;
-		m_refTrans["dead_hero_detail"]["train_troop_own_desc"].text = DocmData.GetEscLabel(1, d.building_lv.ToString());
-		m_refTrans["dead_hero_detail"]["train_troop_building_desc"].text = d.building_name;
-		m_refTrans["dead_hero_detail"]["hero_kill_time"].text = Util.GetTimeString(d.deathTime);
-		m_refTrans["dead_hero_detail"]["train_troop_span_time_desc"].text = Util.SecToString((int)d.revTime);
+		m_refTrans["dead_hero_detail"]["train_troop_building_img"].icon = d.sIconName;
+		m_refTrans["dead_hero_detail"]["train_troop_own_desc"].text = DocmData.GetEscLabel(1, d.level.ToString());
+		m_refTrans["dead_hero_detail"]["train_troop_building_desc"].text = d.sHeroName;
+		m_refTrans["dead_hero_detail"]["hero_kill_time"].text = Util.GetTimeString(d.end_time);
+		m_refTrans["dead_hero_detail"]["train_troop_span_time_desc"].text = Util.SecToString((int)d.totalCountDown);
 
 
 
-		if(d.meet)
+		if(d.isResEnough)
 		{
 			m_refTrans["dead_hero_detail"]["train_detail_not_meet"].active = false;
 		}
@@ -477,7 +478,7 @@ public class AltarView : BuildingDetailBaseView
 
 
 
-		List<Requirement> reqList = d.req;
+		List<Requirement> reqList = d.requireList;
 		List<Transform> selected = new List<Transform>();
 		m_requirePanel.GopInstantiate(reqList.Count, ref selected, true); 
 		DataUtil.SetRequireListValues(selected, reqList);

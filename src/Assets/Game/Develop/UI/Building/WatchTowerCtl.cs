@@ -7,7 +7,7 @@ public class WatchTowerCtl : BuildingDetailBaseCtl
 
     //敵が攻めてくる行動
 
-    ActionDetail m_a_detail = null;
+    ActionDetail m_a_detail;
 
     //************************************************
     //Action
@@ -34,7 +34,7 @@ public class WatchTowerCtl : BuildingDetailBaseCtl
         //建物位置
         if (!owner_info.ContainsKey("building_pos"))
         {
-            n_pos = BuildingModel.GetMaxLevelLocation(5, Const.PLAYER_CITY_KEY);
+            n_pos = BuildingModel.GetMaxLevelLocation(5, Const.ONLINE_BASE_INDEX);
         }
         else
         {
@@ -65,9 +65,9 @@ public class WatchTowerCtl : BuildingDetailBaseCtl
     {
         ClearParam();
 
-        int level = BuildingModel.GetMaxLevel(5, Const.PLAYER_CITY_KEY);
-        role_info = BuildingModel.GetBuildingDetail(5, level, n_pos);
-        AddParam("building_detail", role_info);
+        int level = BuildingModel.GetMaxLevel(5, Const.ONLINE_BASE_INDEX);
+        m_cur_building_detail = BuildingModel.GetBuildingDetail(5, level, n_pos);
+        AddParam("building_detail", m_cur_building_detail);
 
         yield break;
     }
@@ -110,7 +110,7 @@ public class WatchTowerCtl : BuildingDetailBaseCtl
 
     void InitBuildingTitle()
     {
-        int level = BuildingModel.GetMaxLevel(5, Const.PLAYER_CITY_KEY);
+        int level = BuildingModel.GetMaxLevel(5, Const.ONLINE_BASE_INDEX);
         AddParam("building_level", level);
 
         string building_name = DocmData.GetBuildingName(5);

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class WatchTowerView : BuildingDetailBaseView
 {
+    TransContainer m_ui_item_holder { get { return uit; } }
     UIPlayTween m_tween_nya;
 
     InstantianObjList m_coming_attack_basic_list = new InstantianObjList();
@@ -58,14 +59,14 @@ public class WatchTowerView : BuildingDetailBaseView
         float height = 140.0f;
         int layer = 1;
         string prefab_name = "coming_attack_troop_list_item";
-        GameObject prefab_obj = (GameObject)ResourceManager.Load(prefab2_path + prefab_name);
+        GameObject prefab_obj = (GameObject)ResourceManager.Load(prefabPath + prefab_name);
         m_coming_attack_basic_list.Init(m_ui_item_holder["coming_attack_basic_panel"].transform, m_ui_item_holder["coming_attack_basic_list"].transform,
             prefab_obj, height, 0, layer, InstantianObjList.ScrollDirection.Vertical);
 
         height = 90;
         layer = 4;
         prefab_name = "coming_attack_detail_list_item";
-        prefab_obj = (GameObject)ResourceManager.Load(prefab2_path + prefab_name);
+        prefab_obj = (GameObject)ResourceManager.Load(prefabPath + prefab_name);
         m_comming_attack_research_list.Init(m_ui_item_holder["comming_attack_research_detail_panel"].transform, m_ui_item_holder["comming_attack_research_detail_list"].transform,
             prefab_obj, height, 105, layer, InstantianObjList.ScrollDirection.Vertical);
         m_comming_attack_research_list.SetDynamic(SetComingAttackResearchListInfo);
@@ -195,7 +196,7 @@ public class WatchTowerView : BuildingDetailBaseView
             for (int i = 0; i < m_a_detail_list.Count;i++)
             {
                 SetComingAttackBriefListInfo(m_coming_t_list[i], m_a_detail_list[i]);
-                m_arrive_remain_list.Add(m_a_detail_list[i].arrive);
+                m_arrive_remain_list.Add(m_a_detail_list[i].finishTime);
             }
 
             if(m_level > 4)
@@ -244,9 +245,9 @@ public class WatchTowerView : BuildingDetailBaseView
     /// </summary>
     void SetComingAttackBriefListInfo(Transform t, ActionDetail data)
     {
-        t.name = Util.AddParam(data.id) + t.name;
+        t.name = Util.AddParam(data.action_id) + t.name;
 
-        if(data.r_id == Const.PLAYER_CITY_KEY)
+        if(data.r_id == Const.ONLINE_BASE_INDEX)
         {
             m_ui_item_holder[t]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.BASE_ICON, 1);
         }
@@ -267,7 +268,7 @@ public class WatchTowerView : BuildingDetailBaseView
             m_ui_item_holder[t]["number"].active = true;
             m_ui_item_holder[t]["small_icon"].active = true;
             m_ui_item_holder[t]["number"].text = (data.r_id + 1L).ToString();
-            m_ui_item_holder[t]["target"].text = data.t_city_name + "(" + data.t_pos.p_x + "," + data.t_pos.p_y + ")";
+            m_ui_item_holder[t]["target"].text = data.t_city_name + "(" + data.m_Coord.x + "," + data.m_Coord.y + ")";
         }
 
         //着くまでの時間
@@ -277,7 +278,7 @@ public class WatchTowerView : BuildingDetailBaseView
         }
         else
         {
-            m_ui_item_holder[t]["arrive"].text = Util.SecToHMS((int)(data.arrive - TimerManager.GameTime()));
+            m_ui_item_holder[t]["arrive"].text = Util.SecToHMS((int)(data.finishTime - TimerManager.GameTime()));
         }
     }
     /// <summary>
@@ -288,8 +289,8 @@ public class WatchTowerView : BuildingDetailBaseView
         t.name = Util.AddParam(layer) + t.name;
 
         ResearchBasic data = m_research_detail[layer];
-        m_ui_item_holder[t]["icon"].icon = data.icon_filename;
-        m_ui_item_holder[t]["lv"].text = DocmData.GetEscLabel(1, data.r_lv.ToString());
+        m_ui_item_holder[t]["icon"].icon = data.iconUrl;
+        m_ui_item_holder[t]["lv"].text = DocmData.GetEscLabel(1, data.level.ToString());
     }
     //***************************
     //進入詳細の兵隊リストデータを設定する
@@ -298,7 +299,7 @@ public class WatchTowerView : BuildingDetailBaseView
         t.name = Util.AddParam(layer) + t.name;
 
         TroopSize data = m_troop_detail[layer];
-        m_ui_item_holder[t]["icon"].icon = data.icon_filename;
+        m_ui_item_holder[t]["icon"].icon = data.icon;
 
         //監視塔13レベル未満は
         if (m_level < 13)
@@ -308,11 +309,11 @@ public class WatchTowerView : BuildingDetailBaseView
         else if (m_level < 15)
         {
             //監視塔13レベルになったら、概算が出来る
-            m_ui_item_holder[t]["lv"].text = Util.NumberToEstimateDesc(data.s_num);
+            m_ui_item_holder[t]["lv"].text = Util.NumberToEstimateDesc(data.num);
         }
         else
         {
-            m_ui_item_holder[t]["lv"].text = data.s_num.ToString();
+            m_ui_item_holder[t]["lv"].text = data.num.ToString();
         }
     }
 
@@ -328,7 +329,7 @@ public class WatchTowerView : BuildingDetailBaseView
         }
         else
         {
-            m_ui_item_holder["comming_attack_detail"]["target"].text = actionDetail.t_city_name + "\n(" + actionDetail.t_pos.p_x + "," + actionDetail.t_pos.p_y + ")";
+            m_ui_item_holder["comming_attack_detail"]["target"].text = actionDetail.t_city_name + "\n(" + actionDetail.m_Coord.x + "," + actionDetail.m_Coord.y + ")";
         }
         /***到着時間までの残り時間***/
         if(m_level <= 4)
@@ -337,8 +338,8 @@ public class WatchTowerView : BuildingDetailBaseView
         }
         else
         {
-            m_ui_item_holder["comming_attack_detail"]["arrival"].text = Util.SecToHMS((int)(actionDetail.arrive - TimerManager.GameTime()));
-            m_arrive_remain = actionDetail.arrive;
+            m_ui_item_holder["comming_attack_detail"]["arrival"].text = Util.SecToHMS((int)(actionDetail.finishTime - TimerManager.GameTime()));
+            m_arrive_remain = actionDetail.finishTime;
 
             CancelInvoke("RefreshDetailTimeLeft");
             InvokeRepeating("RefreshDetailTimeLeft", 1.0f, 1.0f);
@@ -361,14 +362,14 @@ public class WatchTowerView : BuildingDetailBaseView
         }
         else if (m_level <= 14)
         {
-            m_ui_item_holder["comming_attack_detail"]["army_size"].text = Util.NumberToEstimateDesc(((ActionParamMarch)actionDetail.action_param).army_size);
+            m_ui_item_holder["comming_attack_detail"]["army_size"].text = Util.NumberToEstimateDesc(((ActionParamMarch)actionDetail.actionParam).army_size);
         }
         else
         {
-            m_ui_item_holder["comming_attack_detail"]["army_size"].text = ((ActionParamMarch)actionDetail.action_param).army_size.ToString();
+            m_ui_item_holder["comming_attack_detail"]["army_size"].text = ((ActionParamMarch)actionDetail.actionParam).army_size.ToString();
         }
         //英雄情報は監視塔17レベル以上で見える
-        ActionParamMarch param = (ActionParamMarch)actionDetail.action_param;
+        ActionParamMarch param = (ActionParamMarch)actionDetail.actionParam;
         UiUtil.SetWidgetLeftRight(m_ui_item_holder["comming_attack_detail"]["hero_label"].transform, m_ui_item_holder["comming_attack_detail"]["hero"].transform, 10.0f, true);
 
         if (m_level < 17)
@@ -383,7 +384,7 @@ public class WatchTowerView : BuildingDetailBaseView
         if (m_level > 18)
         {
             m_ui_item_holder["comming_attack_research_detail_panel"].active = true;
-            m_research_detail = ((ActionParamMarch)actionDetail.action_param).research_list;
+            m_research_detail = ((ActionParamMarch)actionDetail.actionParam).research_list;
             m_comming_attack_research_list.SetLayerMaxIdx(m_research_detail.Count, true, true);
         }
         else
@@ -394,7 +395,7 @@ public class WatchTowerView : BuildingDetailBaseView
         if (m_level > 10)
         {
             m_ui_item_holder["comming_attack_troop_detail_panel"].active = true;
-            m_troop_detail = ((ActionParamMarch)actionDetail.action_param).troop_size;
+            m_troop_detail = ((ActionParamMarch)actionDetail.actionParam).troop_size;
             m_comming_attack_troop_list.SetLayerMaxIdx(m_troop_detail.Count, true, true);
         }
         else

@@ -6,7 +6,7 @@ public class ResearchCtl : BuildingDetailBaseCtl
 {
 	int last_click_type = 0;
 	bool g_my_tab = false;
-	ResearchDetail g_r = null;
+	ResearchDetail g_r = new ResearchDetail();
 	
 	public override IEnumerator action_open(Hashtable param)
 	{
@@ -22,9 +22,9 @@ public class ResearchCtl : BuildingDetailBaseCtl
 		AddParam("status", _status);
 		
 		if(!param.ContainsKey("building_pos"))
-			g_building_pos = BuildingModel.GetMaxLevelLocation(4, Const.CITY_MAIN);
+			m_building_pos = BuildingModel.GetMaxLevelLocation(4, Const.ONLINE_BASE_INDEX);
 		else
-			g_building_pos = (int)param["building_pos"];
+			m_building_pos = (int)param["building_pos"];
 		g_my_tab = true;
 		AddParam("last_click_type", last_click_type); // init
 		
@@ -46,9 +46,9 @@ public class ResearchCtl : BuildingDetailBaseCtl
 	IEnumerator action_tab_detail_btn(Hashtable h)
 	{
 		ClearParam();
-		int _lv = BuildingModel.GetMaxLevel(4, Const.CITY_MAIN);
-		g_building_detail = BuildingModel.GetBuildingDetail(4, _lv, g_building_pos);
-		AddParam("building_detail", g_building_detail);
+		int _lv = BuildingModel.GetMaxLevel(4, Const.ONLINE_BASE_INDEX);
+		m_cur_building_detail = BuildingModel.GetBuildingDetail(4, _lv, m_building_pos);
+		AddParam("building_detail", m_cur_building_detail);
 		yield return false;
 	}
 	
@@ -139,13 +139,13 @@ public class ResearchCtl : BuildingDetailBaseCtl
 		ClearParam();
 		
 		int _pos = 0;
-		switch(g_r.type)
+		switch(g_r.instantCost)
 		{
-		case (int)Const.RESEARCH_TYPE.R:
+		case (int)Research_Item_State.Gems_Research_To_Next_lev:
 			_pos = 1;
 			break;
-		case (int)Const.RESEARCH_TYPE.S:
-		case (int)Const.RESEARCH_TYPE.DS:
+		case (int)Research_Item_State.Gems_Upgrading:
+		case (int)Research_Item_State.Cancle_Upgrade:
 			_pos = 2;
 			break;
 		}
@@ -214,7 +214,7 @@ public class ResearchCtl : BuildingDetailBaseCtl
 	
 	void InitBuildingTitle()
 	{
-		int _lv = BuildingModel.GetMaxLevel(4, Const.CITY_MAIN);
+		int _lv = BuildingModel.GetMaxLevel(4, Const.ONLINE_BASE_INDEX);
 		AddParam("building_level", _lv);
 		string _name = DocmData.GetBuildingName(4);
 		AddParam("building_name", _name); 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// 加速(建築, 研究, 訓練)
 /// </summary>
 public class SpeedUpCtl : WindowBaseCtl {
-    private long m_actionID = NumCode.MINUS_ONE;
+    private long m_actionID = ActionDetail.ECK_INVALID;
 	private string m_actionCallback = string.Empty;
 
     /// <summary>
@@ -72,7 +72,7 @@ public class SpeedUpCtl : WindowBaseCtl {
         yield return StartCoroutine(NetProtocol.SyncRequest(mdNet));
 
         int errCode = NetProtocol.GetErrCode(mdNet);
-        if (errCode != (int)ErrorCode.SUCCESS) {
+        if (errCode != (int)ERR_CODE.SUCCESS) {
             yield break;
         }
 
@@ -99,7 +99,7 @@ public class SpeedUpCtl : WindowBaseCtl {
         yield return StartCoroutine(NetProtocol.SyncRequest(mdNet));
 
         int errCode = NetProtocol.GetErrCode(mdNet);
-        if (errCode != (int)ErrorCode.SUCCESS) {
+        if (errCode != (int)ERR_CODE.SUCCESS) {
             yield break;
         }
 
@@ -118,16 +118,16 @@ public class SpeedUpCtl : WindowBaseCtl {
     /// v瞬間完成的按鈕
     /// </summary>
     private IEnumerator action_instant_btn(Hashtable param) {
-        int gems = SpeedUpModel.GetSpeedUpBase(m_actionID).gem;
+        int gems = SpeedUpModel.GetSpeedUpBase(m_actionID).instantCost;
         if (gems > UserData.GetGems()) {
             //不夠錢
             MsgManager.Broadcast(MsgHelper.Action("Iap", "action_open"), null);
         } else {
-            MdNetParam mdNet = ActionModel.RequestGemSpeedUp(m_actionID, SpeedUpModel.GetSpeedUp(m_actionID).gemBase.gem);
+            MdNetParam mdNet = ActionModel.RequestGemSpeedUp(m_actionID, SpeedUpModel.GetSpeedUp(m_actionID).speedUpBase.instantCost);
             yield return StartCoroutine(NetProtocol.SyncRequest(mdNet));
 
             int errCode = NetProtocol.GetErrCode(mdNet);
-            if (errCode != (int)ErrorCode.SUCCESS) {
+            if (errCode != (int)ERR_CODE.SUCCESS) {
                 yield break;
             } else {
                 MusicManager.Play(Enum_Music.g_scout.ToString());
@@ -149,7 +149,7 @@ public class SpeedUpCtl : WindowBaseCtl {
         yield return StartCoroutine(NetProtocol.SyncRequest(mdNet));
 
         int errCode = NetProtocol.GetErrCode(mdNet);
-        if (errCode != (int)ErrorCode.SUCCESS) {
+        if (errCode != (int)ERR_CODE.SUCCESS) {
             yield break;
         } else {
             MusicManager.Play(Enum_Music.g_scout.ToString());

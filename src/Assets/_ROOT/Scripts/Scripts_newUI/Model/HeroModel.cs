@@ -213,6 +213,7 @@ public class HeroModel
             r.per = a.per;
             r.fbTaskId = a.fbTaskId;
             r.endTime = a.finishTime;
+            r.action_id = a.action_id;
 
             ActionParamHeroRevive param = (ActionParamHeroRevive)a.actionParam;
             r.heroId = param.heroId;

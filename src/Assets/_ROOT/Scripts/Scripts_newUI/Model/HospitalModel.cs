@@ -181,6 +181,7 @@ public class HospitalModel
             th.sIconName = DataUtil.GetIconName(ICON_TYPE.TROOP, th.nId);
             th.sTroopName = DocmData.GetTroopName(th.nId);
             th.nType = TrainingModel.GetTroopCategory(th.nId);
+            th.actionId = action.action_id;
             list.Add(th);
         }
 

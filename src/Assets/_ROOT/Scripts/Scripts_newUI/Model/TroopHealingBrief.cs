@@ -16,4 +16,6 @@ public struct TroopHealingBrief
     public string sIconName;
     public string sTroopName;
     public int nType;
+    public long actionId;
+    public long m_timeLeft { get { return endTime; } }
 }

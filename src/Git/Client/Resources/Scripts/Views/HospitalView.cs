@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class HospitalView : BuildingDetailBaseView
 {
+	TransContainer ctrls { get { return uit; } }
 	private UIPlayTween m_tween;
     
 	private InstantianObjList m_requireListPanel;
@@ -38,10 +39,10 @@ public class HospitalView : BuildingDetailBaseView
 		base.view_init(parameters);
 		ctrls.Prepare(m_prepareNames);
 		this.m_tween = m_trans.GetComponent<UIPlayTween>();
-		GameObject batComListItem = ResourceManager.Load(m_prefabPath + "wounded_troops_item") as GameObject;
+		GameObject batComListItem = ResourceManager.Load(prefabPath + "wounded_troops_item") as GameObject;
 		this.m_isInjuredObjList.Init(ctrls["create_building_list"].transform, ctrls["create_building_item_list"].transform, batComListItem, (float)this.m_batComDefaultWidgetHeight, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
 		this.m_isInjuredObjList.SetDynamic(new InstantianObjList.OnInitializeItem(this.SetTabWoundedItemValue));
-		GameObject trainingItem = ResourceManager.Load(m_prefabPath + "in_train_list_item") as GameObject;
+		GameObject trainingItem = ResourceManager.Load(prefabPath + "in_train_list_item") as GameObject;
 		this.m_isBeingTreatedObjList.Init(ctrls["in_training_list"].transform, ctrls["in_training_item_list"].transform, trainingItem, (float)this.m_btDefaultWidgetHeight, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
 		this.m_isBeingTreatedObjList.SetDynamic(new InstantianObjList.OnInitializeItem(this.SetTabHealingItemValue));
 		this.m_infoTabGroup.AddTab(ctrls["building_detail_content"].transform);
@@ -55,7 +56,7 @@ public class HospitalView : BuildingDetailBaseView
 		this.m_detailOpPart.AddButtonInGroup(ctrls["abandon_tap_btn"].transform);
 		this.m_detailOpPart.AddButtonInGroup(ctrls["heal_tap_btn"].transform);
 		this.m_requireListPanel = new InstantianObjList();
-		this.m_requireListPanel.Init(ctrls["heal_troop_need_items"].transform, ctrls["heal_troop_need_items"].transform, ResourceManager.Load(m_prefabPath + "requirement_list_item") as GameObject, 38f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+		this.m_requireListPanel.Init(ctrls["heal_troop_need_items"].transform, ctrls["heal_troop_need_items"].transform, ResourceManager.Load(prefabPath + "requirement_list_item") as GameObject, 38f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
 		this.ctrls["heal_detail_cur_num"].inputCallBack = new EventDelegate.Callback(this.TrainInputOverCallBack);
 		this.ctrls["abandon_detail_cur_num"].inputCallBack = new EventDelegate.Callback(this.AbandonInputOverCallBack);
 		this.ctrls["heal_detail_num_slider"].sliderCallBack = new EventDelegate.Callback(this.OnHealSliderChange);
@@ -122,9 +123,9 @@ public class HospitalView : BuildingDetailBaseView
 		int num = 0;
 		bool flag = true;
 		TroopWoundedPeek troopWoundedPeek = (TroopWoundedPeek)parameters["troop_wounded_peek"];
-		ctrls["total_num_label"].text = DocmData.GetEscLabel(38007, troopWoundedPeek.m_totalAmount.ToString());
-		ctrls["used_num_label"].text = DocmData.GetEscLabel(38008, troopWoundedPeek.m_totalContainTroop.ToString());
-		ctrls["left_num_label"].text = DocmData.GetEscLabel(38009, troopWoundedPeek.m_totalEmpty.ToString());
+		ctrls["total_num_label"].text = DocmData.GetEscLabel(38007, troopWoundedPeek.injuryCountMax.ToString());
+		ctrls["used_num_label"].text = DocmData.GetEscLabel(38008, troopWoundedPeek.injuryCount.ToString());
+		ctrls["left_num_label"].text = DocmData.GetEscLabel(38009, troopWoundedPeek.nTrueSpare.ToString());
 		if (parameters.ContainsKey("re_position"))
 		{
 			flag = false;
@@ -176,7 +177,7 @@ public class HospitalView : BuildingDetailBaseView
 		TroopDetail troopDetail = default(TroopDetail);
 		troopDetail = new TroopDetail();
 		troopDetail = (TroopDetail)parameters["troop_detail"];
-		this.ctrls["create_building_title"].text = troopDetail.m_troopName;
+		this.ctrls["create_building_title"].text = troopDetail.troopName;
 		int num = (int)parameters["index"];
 		ctrls["items_detail"].active = false;
 		ctrls["wounded_content"].active = false;
@@ -200,17 +201,17 @@ public class HospitalView : BuildingDetailBaseView
 		DataUtil.SetRequireListValues(objs, this.m_troopDetail.m_requires, true);
 		ctrls["heal_detail_num_slider"]["Thumb"].active = false;
 		ctrls["heal_detail_num_slider"]["Foreground"].active = false;
-		if (this.m_troopDetail.m_state == 0)
+		if (this.m_troopDetail.troopState == 0)
 		{
 			float num = 1f;
 			for (int i = 0; i < this.m_troopDetail.m_requires.Count; i++)
 			{
 				Requirement requirement = this.m_troopDetail.m_requires[i];
-				if (requirement.IsCoin && requirement.Type == 3)
+				if (requirement.enough && requirement.type == 3)
 				{
-					if (requirement.ResourceType == 0 || requirement.ResourceType == 3)
+					if (requirement.id == 0 || requirement.id == 3)
 					{
-						if (ResourceModel.GetTotalUpkeep(requirement.ResourceType) > ResourceModel.GetTotalProduction(requirement.ResourceType))
+						if (ResourceModel.GetTotalUpkeep(requirement.id) > ResourceModel.GetTotalProduction(requirement.id))
 						{
 							num = 0.95f;
 						}
@@ -226,7 +227,7 @@ public class HospitalView : BuildingDetailBaseView
 			ctrls["heal_detail_not_meet"].active = false;
 			int num2 = (int)((float)this.m_troopDetail.m_leftAmount * num);
 			ctrls["heal_detail_cur_num"].input.value = num2.ToString();
-			ctrls["heal_detail_span_time"].text = Util.SecToString((long)HospitalModel.GetRealTrainTime(this.m_troopDetail.m_woundedTime, num2));
+			ctrls["heal_detail_span_time"].text = Util.SecToString((long)HospitalModel.GetRealTrainTime(this.m_troopDetail.troopId, num2));
 			if (this.m_troopDetail.m_leftAmount == 0)
 			{
 				ctrls["heal_detail_num_slider"].sliderValue = 0f;
@@ -261,12 +262,12 @@ public class HospitalView : BuildingDetailBaseView
 	private void SetTabWoundedItemValue(Transform item, int index)
 	{
 		TroopWoundedBrief troopWoundedBrief = this.m_troopWoundedBriefs[index];
-		item.name = Util.AddParam(index) + Util.AddParam(troopWoundedBrief.m_techID) + item.name;
-		ctrls[item]["troops_item_img"].icon = troopWoundedBrief.m_troopIconTex;
-		ctrls[item]["item_name"].text = troopWoundedBrief.m_troopName;
-		ctrls[item]["item_num"].text = DocmData.GetEscLabel(38014, troopWoundedBrief.m_troopAmount.ToString());
-		ctrls[item]["item_desc"].text = troopWoundedBrief.m_troopDesc;
-		if (HospitalModel.GetWoundedDetail(troopWoundedBrief.m_techID).m_state == 0)
+		item.name = Util.AddParam(index) + Util.AddParam(troopWoundedBrief.nId) + item.name;
+		ctrls[item]["troops_item_img"].icon = troopWoundedBrief.sIconName;
+		ctrls[item]["item_name"].text = troopWoundedBrief.sName;
+		ctrls[item]["item_num"].text = DocmData.GetEscLabel(38014, troopWoundedBrief.nInjury.ToString());
+		ctrls[item]["item_desc"].text = troopWoundedBrief.sNote;
+		if (HospitalModel.GetWoundedDetail(troopWoundedBrief.nId).troopState == 0)
 		{
 			ctrls[item]["troops_item_uimask_img"].active = false;
 		}
@@ -278,13 +279,13 @@ public class HospitalView : BuildingDetailBaseView
 
 	private void SetTabHealingItemValue(Transform item, int index)
 	{
-		item.name = Util.AddParam(index) + Util.AddParam(this.m_troopHealingBriefs[index].m_techID) + item.name;
+		item.name = Util.AddParam(index) + Util.AddParam(this.m_troopHealingBriefs[index].actionId) + item.name;
 		TroopHealingBrief troopHealingBrief = this.m_troopHealingBriefs[index];
-		ctrls[item]["item_name"].text = troopHealingBrief.m_troopName;
+		ctrls[item]["item_name"].text = troopHealingBrief.sTroopName;
 		ctrls[item]["notifi_desc"].text = DocmData.GetLabel(38013);
-		ctrls[item]["item_num"].text = DocmData.GetEscLabel(38005, troopHealingBrief.m_troopAmount.ToString());
-		ctrls[item]["item_img"].icon = troopHealingBrief.m_buildingIconTex;
-		if (troopHealingBrief.m_isHealing)
+		ctrls[item]["item_num"].text = DocmData.GetEscLabel(38005, troopHealingBrief.injuryCount.ToString());
+		ctrls[item]["item_img"].icon = troopHealingBrief.sIconName;
+		if (troopHealingBrief.isUpping)
 		{
 			this.m_bindingTraningProgressBar = item;
 			ctrls[item]["notifi_desc"].active = false;
@@ -301,7 +302,7 @@ public class HospitalView : BuildingDetailBaseView
 			ctrls[item]["total_training_time_obj"].active = true;
 			ctrls[item]["item_warning"].active = false;
 			ctrls[item]["Instant_button"].active = false;
-			ctrls[item]["total_training_time"].text = Util.SecToString(troopHealingBrief.m_timeLimit);
+			ctrls[item]["total_training_time"].text = Util.SecToString(troopHealingBrief.total);
 		}
 	}
 
@@ -323,7 +324,7 @@ public class HospitalView : BuildingDetailBaseView
 			return;
 		}
 		ctrls[this.m_bindingTraningProgressBar]["training_progress_bar"].text = Util.SecToString(troopHealingBrief.m_timeLeft - TimerManager.GameTime());
-		ctrls[this.m_bindingTraningProgressBar]["training_progress_bar"].sliderValue = (float)(troopHealingBrief.m_timeLimit - (troopHealingBrief.m_timeLeft - TimerManager.GameTime())) / (float)troopHealingBrief.m_timeLimit;
+		ctrls[this.m_bindingTraningProgressBar]["training_progress_bar"].sliderValue = (float)(troopHealingBrief.total - (troopHealingBrief.m_timeLeft - TimerManager.GameTime())) / (float)troopHealingBrief.total;
 	}
 
 	private void ShowViewTrainItemListHeal()
@@ -348,23 +349,23 @@ public class HospitalView : BuildingDetailBaseView
 
 	private void InitTrainTroopDetail(TroopDetail troopDetail)
     {
-		ctrls["train_troop_building_img"].icon = troopDetail.m_buildingIconTex;
-		ctrls["train_troop_building_desc"].text = troopDetail.m_buildingName;
+		ctrls["train_troop_building_img"].icon = troopDetail.troopIcon;
+		ctrls["train_troop_building_desc"].text = troopDetail.troopDesc;
 		ctrls["train_troop_own_desc"].text = DocmData.GetEscLabel(38010, troopDetail.m_woundedAmount.ToString());
-		ctrls["train_detail_force"].text = DocmData.GetEscLabel(38017, troopDetail.m_troopInfo.m_troopStrength.ToString());
-		ctrls["train_detail_attack"].text = DocmData.GetEscLabel(38018, troopDetail.m_troopInfo.m_combatPower.ToString());
-		ctrls["train_detail_life"].text = DocmData.GetEscLabel(38022, troopDetail.m_troopInfo.m_troopHitpoints.ToString());
-		ctrls["train_detail_load"].text = DocmData.GetEscLabel(38023, troopDetail.m_troopInfo.m_carryingCapacity.ToString());
-		ctrls["train_detail_speed"].text = DocmData.GetEscLabel(38019, troopDetail.m_troopInfo.m_movingSpeed.ToString());
-		ctrls["train_detail_range"].text = DocmData.GetEscLabel(38020, troopDetail.m_troopInfo.m_attackRange.ToString());
-		ctrls["train_detail_boosted_range"].text = DocmData.GetEscLabel(38024, troopDetail.m_troopInfo.m_scoutingDist.ToString());
+		ctrls["train_detail_force"].text = DocmData.GetEscLabel(38017, troopDetail.attribute.defense.ToString());
+		ctrls["train_detail_attack"].text = DocmData.GetEscLabel(38018, troopDetail.attribute.attack.ToString());
+		ctrls["train_detail_life"].text = DocmData.GetEscLabel(38022, troopDetail.attribute.health.ToString());
+		ctrls["train_detail_load"].text = DocmData.GetEscLabel(38023, troopDetail.attribute.loadWeight.ToString());
+		ctrls["train_detail_speed"].text = DocmData.GetEscLabel(38019, troopDetail.attribute.speed.ToString());
+		ctrls["train_detail_range"].text = DocmData.GetEscLabel(38020, troopDetail.attribute.minAttack.ToString());
+		ctrls["train_detail_boosted_range"].text = DocmData.GetEscLabel(38024, troopDetail.attribute.sight.ToString());
 	}
 
 	private void OnHealSliderChange()
 	{
 		int num = Mathf.CeilToInt((float)this.m_troopDetail.m_leftAmount * ctrls["heal_detail_num_slider"].sliderValue);
 		ctrls["heal_detail_cur_num"].input.value = num.ToString();
-		ctrls["heal_detail_span_time"].text = Util.SecToString((long)HospitalModel.GetRealTrainTime(this.m_troopDetail.m_woundedTime, num));
+		ctrls["heal_detail_span_time"].text = Util.SecToString((long)HospitalModel.GetRealTrainTime(this.m_troopDetail.troopId, num));
 	}
 
 	private void TrainInputOverCallBack()
@@ -391,7 +392,7 @@ public class HospitalView : BuildingDetailBaseView
 		}
 		ctrls["heal_detail_num_slider"].sliderValue = (float)num / (float)this.m_troopDetail.m_leftAmount;
 		UIInput.current.value = num.ToString();
-		int realTrainTime = HospitalModel.GetRealTrainTime(this.m_troopDetail.m_woundedTime, num);
+		int realTrainTime = HospitalModel.GetRealTrainTime(this.m_troopDetail.troopId, num);
 		ctrls["train_troop_span_time_desc"].text = Util.SecToString((long)realTrainTime);
 	}
 

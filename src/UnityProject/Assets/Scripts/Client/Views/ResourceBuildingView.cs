@@ -4,9 +4,11 @@ using UnityEngine;
 
 public class ResourceBuildingView : BuildingDetailBaseView
 {
+	TransContainer m_UiTable { get { return uit; } }
 	private UIPlayTween m_PlayTween;
 	private TabGroup m_TabGroup = new TabGroup();
 	private ButtonGroup m_detailButtonGroup = new ButtonGroup();
+	private BuildingDetail m_CurBuildingData;
 
     public ResourceBuildingView()
     {
@@ -33,9 +35,9 @@ public class ResourceBuildingView : BuildingDetailBaseView
         m_PlayTween.Play(true);
 
         m_CurBuildingData = (BuildingDetail)ht["building_detail"];
-        if (m_CurBuildingData.level > 0)
+        if (m_CurBuildingData.currLevel > 0)
         {
-            m_UiTable["create_building_title"].text = DocmData.GetEscLabel(0, m_CurBuildingData.name + "&" + m_CurBuildingData.level);
+            m_UiTable["create_building_title"].text = DocmData.GetEscLabel(0, m_CurBuildingData.name + "&" + m_CurBuildingData.currLevel);
         }
         else
         {
@@ -78,50 +80,50 @@ public class ResourceBuildingView : BuildingDetailBaseView
         ResourceHouseBrief resourceBuidlingBrief = (ResourceHouseBrief)param["resourcehouse"];
         m_UiTable["production_detail"]["item_info_desc1"].text = DocmData.GetEscLabel(45001, resourceBuidlingBrief.name);
         m_UiTable["production_detail"]["item_info_desc2"].text = DocmData.GetEscLabel(45003, resourceBuidlingBrief.name);
-		m_UiTable["production_detail"]["item_exp"].text = resourceBuidlingBrief.cur_exp + "/" + resourceBuidlingBrief.need_exp;
+		m_UiTable["production_detail"]["item_exp"].text = resourceBuidlingBrief.count + "/" + resourceBuidlingBrief.need_exp;
 		
 		float percent = 1f;
 		if (resourceBuidlingBrief.need_exp != 0)
 		{
-			percent = (float)resourceBuidlingBrief.cur_exp / resourceBuidlingBrief.need_exp;
+			percent = (float)resourceBuidlingBrief.count / resourceBuidlingBrief.need_exp;
 		}
 		else
 		{
 			percent = 0f;
 		}
 
-		m_UiTable["production_detail"]["item_exp"].color = percent < 1 ? UiUtil.GetEnumColor(ColorType.COLOR_GREEN) : UiUtil.GetEnumColor(ColorType.COLOR_WHITE);
+		m_UiTable["production_detail"]["item_exp"].color = percent < 1 ? UiUtil.GetEnumColor((int)EnumColor.TurkeyGreen) : UiUtil.GetEnumColor((int)EnumColor.White);
 		m_UiTable["production_detail"]["exp_progress_bar"].sliderValue = percent;
 
-		m_UiTable["production_detail"]["resource_img"].icon = resourceBuidlingBrief.itemIcon;
-		m_UiTable["production_detail"]["puoduction"].text = DocmData.GetEscLabel(20, resourceBuidlingBrief.gatherCapa.ToString());
-		m_UiTable["production_detail"]["labour"].text = DocmData.GetEscLabel(21, resourceBuidlingBrief.curLaborForce.ToString());
+		m_UiTable["production_detail"]["resource_img"].icon = resourceBuidlingBrief.iconUrl;
+		m_UiTable["production_detail"]["puoduction"].text = DocmData.GetEscLabel(20, resourceBuidlingBrief.totalCapacity.ToString());
+		m_UiTable["production_detail"]["labour"].text = DocmData.GetEscLabel(21, resourceBuidlingBrief.capacityPercent.ToString());
 		m_UiTable["production_detail"]["lack"].active = true;
-		m_UiTable["production_detail"]["labour"].color = resourceBuidlingBrief.curLaborForce < 100 ? UiUtil.GetEnumColor(ColorType.COLOR_WHITE) : UiUtil.GetEnumColor(ColorType.COLOR_GREEN);
-		switch (resourceBuidlingBrief.gatherStatus)
+		m_UiTable["production_detail"]["labour"].color = resourceBuidlingBrief.capacityPercent < 100 ? UiUtil.GetEnumColor((int)EnumColor.White) : UiUtil.GetEnumColor((int)EnumColor.TurkeyGreen);
+		switch (resourceBuidlingBrief.activeStatus)
 		{
 			case 5:
-				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor(ColorType.COLOR_WHITE);
+				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor((int)EnumColor.White);
 				m_UiTable["production_detail"]["lack"]["desc"].text = DocmData.GetLabel(45006);
 				break;
 			case 1:
-				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor(ColorType.COLOR_WHITE);
+				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor((int)EnumColor.White);
 				m_UiTable["production_detail"]["lack"]["desc"].text = DocmData.GetEscLabel(45008, resourceBuidlingBrief.name);
 				break;
 			case 2:
-				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor(ColorType.COLOR_GREEN);
+				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor((int)EnumColor.TurkeyGreen);
 				m_UiTable["production_detail"]["lack"]["desc"].text = DocmData.GetEscLabel(45007, resourceBuidlingBrief.name);
 				break;
 			case 3:
-				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor(ColorType.COLOR_WHITE);
+				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor((int)EnumColor.White);
 				m_UiTable["production_detail"]["lack"]["desc"].text = DocmData.GetLabel(45009);
 				break;
 			case 4:
-				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor(ColorType.COLOR_WHITE);
+				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor((int)EnumColor.White);
                 m_UiTable["production_detail"]["lack"]["desc"].text = DocmData.GetEscLabel(45010, resourceBuidlingBrief.name);
 				break;
 			case 0:
-				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor(ColorType.COLOR_GREEN);
+				m_UiTable["production_detail"]["puoduction"].color = UiUtil.GetEnumColor((int)EnumColor.TurkeyGreen);
 				m_UiTable["production_detail"]["lack"].active = false;
 				break;
 		}

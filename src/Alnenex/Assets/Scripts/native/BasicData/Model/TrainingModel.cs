@@ -156,6 +156,8 @@ public class TrainingModel
             troop.troopName = DocmData.GetTroopName(troop.troopId);
             troop.trainNum = param.num;
             troop.troopType = GetTroopCategory(troop.troopId);
+            troop.actionId = detailLst[i].action_id;
+            troop.total = detailLst[i].total;
             troopTrainingLst.Add(troop);
         }
         return troopTrainingLst;

@@ -16,4 +16,5 @@ public struct TroopBrief
     public bool isDefalut;
     public string troopName;
     public string troopDesc;
+    public int troop_id { get { return troopId; } }
 }

@@ -18,4 +18,10 @@ public struct TroopDetail
     public string troopDesc;
     public int trainNum;
     public int trainTime;
+    public List<Requirement> requirement_list { get { return requireList; } }
+    public List<Requirement> m_requires { get { return requireList; } }
+    public int max_count { get { return trainNum; } }
+    public int m_leftAmount { get { return trainNum; } }
+    public int dismiss_count { get { return troopNum; } }
+    public int m_woundedAmount { get { return troopNum; } }
 }

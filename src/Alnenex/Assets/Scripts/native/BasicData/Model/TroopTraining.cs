@@ -15,4 +15,7 @@ public struct TroopTraining
     public string troopName;
     public int trainNum;
     public int troopType;
+    public long actionId;
+    public long total;
+    public long end_time { get { return endTime; } }
 }

@@ -9,9 +9,9 @@ public class CommonBuildingCtl : BuildingDetailBaseCtl
         yield return StartCoroutine(base.action_open(data));
 
         var building_pos = (int)data["building_pos"];
-        _building_pos = building_pos;
-        _detail = BuildingModel.GetBuildingDetailByPos(building_pos);
-        AddParam("building_detail", _detail);
+        m_building_pos = building_pos;
+        m_cur_building_detail = BuildingModel.GetBuildingDetailByPos(building_pos);
+        AddParam("building_detail", m_cur_building_detail);
     }
 
     public IEnumerator action_create_building_close_button(Hashtable data)

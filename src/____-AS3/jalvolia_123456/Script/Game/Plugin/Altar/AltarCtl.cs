@@ -9,6 +9,7 @@ public class AltarCtl : BuildingDetailBaseCtl
 	private DeadHeroDetail m_dead_hero_detail;
 	private string m_close_callback;
 	private Coord m_cur_map_pos = new Coord();
+	private BuildingDetail m_cur_detail { get { return m_cur_building_detail; } set { m_cur_building_detail = value; } }
 
 	public AltarCtl() : base()
 	{
@@ -33,7 +34,7 @@ public class AltarCtl : BuildingDetailBaseCtl
 		AddParam("status", status);
 
 		if (!p.ContainsKey("building_pos")) {
-			m_building_pos = BuildingModel.GetMaxLevelLocation((int)BuildingType.COLOSSEUM);
+			m_building_pos = BuildingModel.GetMaxLevelLocation((int)BUILDING_ID.ALTAR);
 		} else {
 			m_building_pos = (int)p["building_pos"];
 		}
@@ -127,14 +128,14 @@ public class AltarCtl : BuildingDetailBaseCtl
 	IEnumerator action_revive_dying_btn(Hashtable p)
 	{
 		ClearParam();
-		if (BuildingModel.GetMaxLevelInAll((int)BuildingType.ALTAR) == 0) {
+		if (BuildingModel.GetMaxLevelInAll((int)BUILDING_ID.ALTAR) == 0) {
 			Hashtable data = new Hashtable();
-			data.Add("content", DocmData.GetErrorDesc((int)new_error_id.Altar_Not_Exist));
+			data.Add("content", DocmData.GetErrorDesc((int)ERR_CODE.HAVE_NO_SUCH_BUILDING));
 			MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), data);
 			yield break;
 		}
 
-		MdNetParam np = AltarModel.TroopRevive(m_troop_died_detail.died_id);
+		MdNetParam np = AltarModel.TroopRevive(m_troop_died_detail.diedId);
 		yield return StartCoroutine(NetProtocol.SyncRequest(np, true));
 		int err = NetProtocol.GetErrCode(np);
 		if (err != 0) {
@@ -149,7 +150,7 @@ public class AltarCtl : BuildingDetailBaseCtl
 	{
 		ClearParam();
 		Hashtable data = new Hashtable();
-		data.Add("content", DocmData.GetErrorDesc((int)new_error_id.Abandon_Troop));
+		data.Add("content", DocmData.GetErrorDesc((int)ERR_CODE.SURE_ABANDON_REVING));
 		data.Add("status", 1);
 		data.Add("confirm", MsgHelper.Action("Altar", "action_abandon_dying"));
 		MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), data);
@@ -158,7 +159,7 @@ public class AltarCtl : BuildingDetailBaseCtl
 
 	IEnumerator action_abandon_dying(Hashtable p)
 	{
-		MdNetParam np = AltarModel.TroopAbandon(m_troop_died_detail.died_id);
+		MdNetParam np = AltarModel.TroopAbandon(m_troop_died_detail.diedId);
 		yield return StartCoroutine(NetProtocol.SyncRequest(np, true));
 		int err = NetProtocol.GetErrCode(np);
 		if (err != 0) {
@@ -181,9 +182,9 @@ public class AltarCtl : BuildingDetailBaseCtl
 			Debuger.LogError("Parse error");
 		}
 
-		if (BuildingModel.GetMaxLevelInAll((int)BuildingType.ALTAR) == 0) {
+		if (BuildingModel.GetMaxLevelInAll((int)BUILDING_ID.ALTAR) == 0) {
 			Hashtable data = new Hashtable();
-			data.Add("content", DocmData.GetErrorDesc((int)new_error_id.Altar_Not_Exist));
+			data.Add("content", DocmData.GetErrorDesc((int)ERR_CODE.HAVE_NO_SUCH_BUILDING));
 			MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), data);
 			yield break;
 		}
@@ -247,7 +248,7 @@ public class AltarCtl : BuildingDetailBaseCtl
 	IEnumerator action_hero_revive_button(Hashtable p)
 	{
 		ClearParam();
-		MdNetParam np = HeroModel.ReviveHero(m_dead_hero_detail.hero_id);
+		MdNetParam np = HeroModel.ReviveHero(m_dead_hero_detail.nId);
 		yield return StartCoroutine(NetProtocol.SyncRequest(np, true));
 		int err = NetProtocol.GetErrCode(np);
 		if (err != 0) {
@@ -309,8 +310,8 @@ public class AltarCtl : BuildingDetailBaseCtl
 
 		TroopDiedBrief brief = AltarModel.GetDiedBrief(died_id);
 
-		if (brief.dead_action_type != ActionDetail.ACTION_CITY_DEF) {
-			SwitchToWorldMap(brief.dead_position);
+		if (brief.deadType != ActionDetail.ACTION_CITY_DEF) {
+			SwitchToWorldMap(brief.pos);
 		}
 
 		yield return false;
@@ -318,7 +319,7 @@ public class AltarCtl : BuildingDetailBaseCtl
 
 	IEnumerator action_death_pos(Hashtable p)
 	{
-		SwitchToWorldMap(m_troop_died_detail.from_position);
+		SwitchToWorldMap(m_troop_died_detail.pos);
 
 		yield return false;
 	}
@@ -346,9 +347,9 @@ public class AltarCtl : BuildingDetailBaseCtl
 	void InitBuildingTitle()
 	{
 		m_cur_detail = BuildingModel.GetBuildingDetailByPos(m_building_pos);
-		int level      = m_cur_detail.level;
+		int level      = m_cur_detail.currLevel;
 		
 		AddParam("building_level", level);
-		AddParam("building_name" , m_cur_detail.building_name);
+		AddParam("building_name" , m_cur_detail.name);
 	}
 }
