@@ -75,7 +75,7 @@ public class SpeedUpView : WindowBaseView
     {
         Item item = items[index];
         ui_items[trans]["item_icon"].icon = item.itemNameIcon;
-        trans.name = "[" + index + "][" + item.item_id + "][" + item.gem_count + "]" + trans.name;
+        trans.name = Util.AddParam(index) + Util.AddParam(item.item_id) + Util.AddParam(item.gem_count) + trans.name;
         //当拥有数量为0时，可以购买或者使用
         if (item.num != 0)
         {

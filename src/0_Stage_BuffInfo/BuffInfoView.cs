@@ -205,7 +205,7 @@ public class BuffInfoView : WindowBaseView {
     void SetItemValue(Transform trans, Item item)
     {
         UITransform tran = new UITransform(trans);
-		tran.transform.name = "["+item.item_id + "]" + mUseItemPath;
+		tran.transform.name = Util.AddParam(item.item_id) + mUseItemPath;
         tran["item_icon"].icon = item.itemNameIcon;
         tran["item_name_label"].text = item.itemName;
         tran["item_desc_label"].text = item.desc;

@@ -3,6 +3,7 @@ using System.Collections;
 
 public class AllianceAdvantageView : WindowBaseView
 {
+    TransContainer m_prepare { get { return uit; } }
     // components
     private UIPlayTween m_play_tween;
 

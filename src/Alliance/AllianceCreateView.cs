@@ -3,6 +3,7 @@ using System.Collections;
 
 public class AllianceCreateView : WindowBaseView
 {
+    TransContainer m_prepare { get { return uit; } }
     // components
     private UIPlayTween m_play_tween;
 

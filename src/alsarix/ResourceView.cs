@@ -125,6 +125,7 @@ public class ResourceView : WindowBaseView {
             m_ui["item_boost_upkeep"].active = false;
 
         if (m_resource_type_detail.BufferFlag) {
+            m_ui["item_boost_buff_time"].active = true;
             CancelInvoke("RefreshBuffTime");
             InvokeRepeating("RefreshBuffTime", 1f, 1f);
         }
@@ -156,6 +157,7 @@ public class ResourceView : WindowBaseView {
             m_ui[trans]["item_upkeep"].active = false;
 
         if (m_rdi_list[idx].BufferFlag) {
+            m_ui[trans]["item_buffer_time"].active = true;
             long remain_time = m_rdi_list[idx].BuffEndTime - (long) TimerManager.GameTime();
 
             m_ui[list_realization[idx]]["item_buffer_time"]["label"].text = Util.SecToString(remain_time);

@@ -160,7 +160,7 @@ public partial class GameServer {
         World["svr_tips"] = new JsonArray();   // a tip is told once
         JsonObject alliance = Alliance((int)Player["aid"]);
         if (alliance != null) {
-            answer["svr_alliance"] = AllianceTable(alliance);
+            answer["svr_alliance"] = AllianceState(alliance);
             answer["svr_al_info"] = alliance.DeepClone();
         }
         answer["svr_mail_list"] = Newer(World["mails"], GetInt(q, "mid"));

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIInput: a text field that shows its value on its label, takes focus when selected, and runs onChange and onSubmit.
+// Stand-in for NGUI's UIInput: a text field that shows its value on its label, takes focus when selected, and runs onChange and onSubmit
+// (and onCancel, the game's NGUI's list for a field left without a submit).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,9 +22,11 @@ public class UIInput : MonoBehaviour {
     public OnValidate onValidate;
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    public List<EventDelegate> onCancel = new List<EventDelegate>();
 
     [SerializeField] string m_value = string.Empty;
     [SerializeField] string m_default_text;
+    bool m_submitted;
 
     public string value {
         get { return m_value; }
@@ -61,6 +64,7 @@ public class UIInput : MonoBehaviour {
 
     // Stand-in entry: a person finishes typing (the keyboard's Done key): runs onSubmit.
     public void Submit() {
+        m_submitted = true;
         Run(onSubmit);
     }
 
@@ -81,8 +85,13 @@ public class UIInput : MonoBehaviour {
     }
 
     void OnSelect(bool isSelected) {
-        if (isSelected) s_selection = this;
-        else if (s_selection == this) s_selection = null;
+        if (isSelected) {
+            s_selection = this;
+            m_submitted = false;
+        } else {
+            if (s_selection == this) s_selection = null;
+            if (!m_submitted) Run(onCancel);
+        }
     }
 
     void OnDisable() {

@@ -95,4 +95,5 @@ public struct ActionDetail
     public int r_id { get { return base_id; } }
     public long remainSecond { get { return finishTime - TimerManager.GameTime(); } }
     public const int ACTION_CITY_DEF = (int)ACTION_TYPE.DEFEND;                  //守城时阵亡
+    public long progress { get { return total - remainSecond; } }               //已进行的时长（秒），与total同单位
 }

@@ -57,7 +57,7 @@ public struct MapTileBase
 
 public class MapModel
 {
-    static Hashtable map_cache;
+    static Hashtable map_cache = new Hashtable();
     static MapArea current_request_area;
     static Dictionary<int, long> map_req_time = new Dictionary<int, long>();
     static Dictionary<long, ActionDetail> map_task = new Dictionary<long, ActionDetail>();

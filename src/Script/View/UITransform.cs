@@ -224,6 +224,19 @@ public class UITransform
         }
     }
 
+    // Called when the input is left without a submit.
+    public EventDelegate.Callback inputCancel
+    {
+        set
+        {
+            UIInput input_field = Widget<UIInput>();
+            if (input_field != null)
+            {
+                EventDelegate.Set(input_field.onCancel, value);
+            }
+        }
+    }
+
     public Color color
     {
         get

@@ -38,8 +38,8 @@ public class RankModel
             for (int i = 0; i < champion["rank_list"].list.Count; i++)
             {
                 RankBrief rb = new RankBrief();
-                rb.target = ParseRank(champion["rank_list"][i]);
-                rb.typeName = GetRankDescByType((int)rb.target.type)["name"].str;
+                rb.rankInfo = ParseRank(champion["rank_list"][i]);
+                rb.typeName = GetRankDescByType((int)rb.rankInfo.type)["name"].str;
                 rb.updateTime = updateTime;
                 list.Add(rb);
             }
@@ -52,17 +52,17 @@ public class RankModel
     {
         int rankClass = GetRrankClass(rType);
         RankDetail detail = new RankDetail();
-        detail.list = new List<Rank>();
+        detail.top100s = new List<Rank>();
 
         JSONObject hall = UserData.GetRankByClass(rankClass);
         if (JSONObject.IsValid(hall) && hall.HasField("rank_list"))
         {
             detail.updateTime = hall["compute_time"].longNumber;
-            detail.self = ParseRank(hall["self_rank"]);
-            detail.list = ParseRankList(hall["rank_list"]);
+            detail.myRank = ParseRank(hall["self_rank"]);
+            detail.top100s = ParseRankList(hall["rank_list"]);
             detail.size = (int)hall["total_num"].longNumber;
 
-            detail.rewardDesc = GetRankDescByType(rType)["desc"].str;
+            detail.tips = GetRankDescByType(rType)["desc"].str;
             detail.type = GetRankDescByType(rType)["name"].str;
         }
 
@@ -92,21 +92,21 @@ public class RankModel
         {
             rank.type = (int)json["type"].longNumber;
             rank.rank = (int)json["rank"].longNumber;
-            rank.value = (int)json["value"].longNumber;
+            rank.score = json["value"].longNumber;
 
             json = json["extra_info"];
             if (json.HasField("uid"))
             {
-                rank.playerId = (int)json["uid"].longNumber;
+                rank.id = (int)json["uid"].longNumber;
             }
             if (json.HasField("uname"))
             {
-                rank.playerName = json["uname"].str;
+                rank.name = json["uname"].str;
             }
 
             if (json.HasField("ulevel"))
             {
-                rank.playerLevel = (int)json["ulevel"].longNumber;
+                rank.heroLevel = (int)json["ulevel"].longNumber;
             }
 
             rank.allianceId = (int)json["aid"].longNumber;
@@ -193,7 +193,7 @@ public class RankModel
                 if ((int)rank["uid"].longNumber == playerId)
                 {
                     info.uid = (int)rank["uid"].longNumber;
-                    info.uname = rank["uname"].str;
+                    info.name = rank["uname"].str;
                     info.ulevel = (int)rank["ulevel"].longNumber;
                     info.alname = rank["alname"].str;
                     info.alposition = (int)rank["alposition"].longNumber;

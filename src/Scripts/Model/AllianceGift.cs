@@ -10,6 +10,7 @@ public class AllianceGift
     public bool isCanOpen;
     public int userId;
     public Reward reward;
+    public int effect;
     public string iconName;
     public string desc;
     public string giftName;

@@ -69,6 +69,10 @@ public class AllianceModel
             data.canHelpActionNumber = (int)obj["can_help_action_num"].number;
             //message number
             data.messageNumber = (int)obj["wall_msg_num"].number;
+            //president name
+            data.chancellor = obj["oname"].str;
+            //language
+            data.language = (int)obj["lang"].number;
             long gift = (long)obj["base"][11].number;
             data.levelUpInfo.isUp = true;
             data.levelUpInfo.levelUpCost = giftPoint.list.Count;
@@ -109,6 +113,8 @@ public class AllianceModel
                 var reward = DataUtil.ParseRewardList(gift1[5]);
                 reward.Add(new Reward());
                 giftItem.reward = reward[0];
+                //gift points the gift gave
+                giftItem.effect = (int)gift1[6].number;
                 //title icon 
                 int iconId = GameData.GetAllianceGiftIconId(giftItem.configId);
                 giftItem.iconName = DataUtil.GetIconName(ICON_TYPE.ALLIANC_GIFT, iconId);
@@ -138,6 +144,8 @@ public class AllianceModel
                 item.id = data[0].number;
                 //user id
                 item.authorId = data[1].number;
+                //sent time
+                item.sent_time = (long)data[2].number;
                 //force
                 item.force = (int)data[3].number;
                 //level
@@ -146,6 +154,8 @@ public class AllianceModel
                 item.name = data[5].str;
                 //message
                 item.message = data[6].str;
+                //author's alliance position
+                item.type = (int)data[7].number;
                 result.Add(item);
             }
         }

@@ -111,4 +111,5 @@ public class MdNetParam : NetParam {
        urlBuilder.Append("IPhonePlayer");
 #endif
     }
+    public int type;    //排行请求的类别
 }

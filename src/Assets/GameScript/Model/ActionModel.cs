@@ -48,6 +48,7 @@ public class ActionModel
 		detail.isAccelerating = detail.acceleratingEndTime > TimerManager.GameTime ();
 		detail.haveBoost = detail.per > 0;
 		detail.status = detail.finishTime > TimerManager.GameTime () ? ActionDetail.STATUS_RUNNING : ActionDetail.ACTION_STATE_END;
+		detail.status = basic [3].number > 0 ? (int)basic [3].number : detail.status;	//服务器给的行军状态（如驻扎）
 		detail.actionParam = ParseActionParam (detail, item ["param"]);
 		//行军的名字: 出发的玩家, 其联盟, 目标城
 		JSONObject names = item ["name_info"];

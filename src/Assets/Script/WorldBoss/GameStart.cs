@@ -43,6 +43,7 @@ public class GameStart : MonoBehaviour
 
         Manager.ManagerInit();
 
+        CGameCenter.LogIn();
 		StopCoroutine("CheckIsUserChange");
         StartCoroutine("CheckIsUserChange");
     }

@@ -179,7 +179,7 @@ public class HospitalCtl : BuildingDetailBaseCtl {
         if (number <= 0) {
             yield break;
         }
-        var curTotalIds = ActionModel.GetActionDetailList(3, 0, -1);
+        var curTotalIds = ActionModel.GetActionDetailList(ActionAction.ACT_TYPE_HOSPITAL, 0, -1);
         int curTotalCount = curTotalIds.Count;
         int maxCount = BuildingModel.GetTotalCount((int)BUILDING_ID.HOSPITAL, CityModel.CurrentBase());
         if (curTotalCount >= maxCount) {

@@ -17,7 +17,7 @@ public class BuffInfoModel
             BuffInfoBrief brief = new BuffInfoBrief();
             brief.type = param.BuffId;
             brief.buffID = param.BuffId;
-            brief.buff_value = param.num;
+            brief.buff_value = param.num / 100;
             brief.icon_id = ItemModel.GetItemIconName(param.ItemId);
             brief.content = item.desc;
             brief.isPermanent = false;

@@ -16,6 +16,9 @@ public struct Rank {
     public int headFrame;
     public long score;
     public int id;
+    public int type;
+    public int allianceId;
+    public string alliancelName;
 }
 
 public struct RankPlayerInfo {
@@ -26,12 +29,19 @@ public struct RankPlayerInfo {
     public int headFrame;
     public int headBg;
     public int heroIcon;
+    public int uid;
+    public int ulevel;
+    public string alname;
+    public int alposition;
+    public int uforce;
+    public int aid;
 }
 
 public struct RankBrief {
     public Rank rankInfo;
     public string serverName;
     public long updateTime;
+    public string typeName;
 }
 
 public struct RankDetail {
@@ -41,4 +51,6 @@ public struct RankDetail {
     public Rank myRank;
     public int currentIndex;
     public List<Rank> top100s;
+    public int size;
+    public string type;
 }

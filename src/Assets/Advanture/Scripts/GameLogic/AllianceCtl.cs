@@ -94,7 +94,7 @@ public class AllianceCtl : WindowBaseCtl
 		List<AllianceBrief> alliance_list = AllianceModel.GetAllianceBriefRecommendedList();
         if (alliance_list.Count > 0)
         {
-            m_cur_bonId = alliance_list[0].alliance_id;
+            m_cur_bonId = alliance_list[0].allianceId;
         }
 		AddParam("alliance_list", alliance_list);
         
@@ -157,12 +157,12 @@ public class AllianceCtl : WindowBaseCtl
     public IEnumerator action_alliance_create_button(Hashtable p_params)
     {
         int join_alliance_level = GameData.GetBasicFactor(
-            (int)Enum_ServerConfig_Params.E_JOIN_ALLIANCE_LEVEL
+            (int)GAME_BASIC_FACTOR.ALLIANCE_CREATE_CASTLE_LEVEL
         );
 
         if (BuildingModel.GetMaxLevel(
             0,
-            Const.BUILDING_TOWN
+            Const.ONLINE_BASE_INDEX
         ) >= join_alliance_level)
         {
             MsgManager.Broadcast(MsgHelper.Action("AllianceCreate", "action_open"), new Hashtable());
@@ -415,7 +415,7 @@ public class AllianceCtl : WindowBaseCtl
     {
         Hashtable ret_data = new Hashtable();
 
-        ret_data.Add("type",(int)Enum_Mail_Type.E_TYPE_ALLIANCE_MEMBER);
+        ret_data.Add("type",(int)MAIL_SEND_TYPE.PLAYER_TO_ALLIANCE);
         ret_data.Add("address",UserData.GetAllianceName());
         MsgManager.Broadcast(MsgHelper.Action("SendMail", "action_open"), ret_data);
 
@@ -525,7 +525,7 @@ public class AllianceCtl : WindowBaseCtl
 
         m_cur_page = 1;
         m_cur_searchLabel = string.Empty;
-        m_cur_Filter = (int)Enum_Alliance_Member_View_Filter.ATTRIBUTE_NULL;
+        m_cur_Filter = (int)MEMBER_SORT_TYPE.POSITION;
 
         yield return StartCoroutine(HandleRefreshAllianceMemberList());
     }
@@ -533,7 +533,7 @@ public class AllianceCtl : WindowBaseCtl
     public IEnumerator action_alliance_member_search_button(Hashtable p_params)
     {
         m_cur_page = 1;
-        m_cur_Filter = (int)Enum_Alliance_Member_View_Filter.ATTRIBUTE_NULL;
+        m_cur_Filter = (int)MEMBER_SORT_TYPE.POSITION;
         m_cur_searchLabel = string.Empty;
 
         string content = (string)p_params[
@@ -609,7 +609,7 @@ public class AllianceCtl : WindowBaseCtl
     {
         m_cur_page = 1;
         m_cur_searchLabel = string.Empty;
-        m_cur_Filter = (int)Enum_Alliance_Member_View_Filter.ATTRIBUTE_POSITION;
+        m_cur_Filter = (int)MEMBER_SORT_TYPE.POSITION;
 
         yield return StartCoroutine(HandleRefreshAllianceMemberList());
     }
@@ -618,7 +618,7 @@ public class AllianceCtl : WindowBaseCtl
     {
         m_cur_page = 1;
         m_cur_searchLabel = string.Empty;
-        m_cur_Filter = (int)Enum_Alliance_Member_View_Filter.ATTRIBUTE_LEVEL;
+        m_cur_Filter = (int)MEMBER_SORT_TYPE.CITY_NUMBER;
 
         yield return StartCoroutine(HandleRefreshAllianceMemberList());
     }
@@ -627,7 +627,7 @@ public class AllianceCtl : WindowBaseCtl
     {
         m_cur_page = 1;
         m_cur_searchLabel = string.Empty;
-        m_cur_Filter = (int)Enum_Alliance_Member_View_Filter.ATTRIBUTE_MERIT;
+        m_cur_Filter = (int)MEMBER_SORT_TYPE.CONTRIBUTION;
 
         yield return StartCoroutine(HandleRefreshAllianceMemberList());
     }
@@ -636,7 +636,7 @@ public class AllianceCtl : WindowBaseCtl
     {
         m_cur_page = 1;
         m_cur_searchLabel = string.Empty;
-        m_cur_Filter = (int)Enum_Alliance_Member_View_Filter.ATTRIBUTE_FORCE;
+        m_cur_Filter = (int)MEMBER_SORT_TYPE.FORCE;
 
         yield return StartCoroutine(HandleRefreshAllianceMemberList());
     }
@@ -840,7 +840,7 @@ public class AllianceCtl : WindowBaseCtl
 
     public IEnumerator action_alliance_setting_verify_button(Hashtable param)
     {
-        bool need_verify = AllianceModel.GetSelfAlliance().need_verify;
+        bool need_verify = AllianceModel.GetSelfAlliance().policy;
         MdNetParam request = AllianceModel.RequestChangeApplyMethod(!need_verify);
         yield return StartCoroutine(NetProtocol.SyncRequest(request, true));
         int code = NetProtocol.GetErrCode(request, true);
@@ -939,7 +939,7 @@ public class AllianceCtl : WindowBaseCtl
         ];
         Hashtable ret_data = new Hashtable();
 
-        ret_data.Add("type",(int)Enum_Mail_Type.E_TYPE_USER);
+        ret_data.Add("type",(int)MAIL_SEND_TYPE.PLAYER_TO_PLAYERS);
         ret_data.Add("address",item_name);
         MsgManager.Broadcast(MsgHelper.Action("SendMail", "action_open"), ret_data);
 
@@ -998,7 +998,7 @@ public class AllianceCtl : WindowBaseCtl
         {
             if (m_choosen_selection[i])
             {
-                selected_uid.Add(detail_list[i].uid);
+                selected_uid.Add(detail_list[i].memberId);
             }
         }
 

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class AllianceView : WindowBaseView
 {
+	TransContainer theUITransform { get { return uit; } }
 	private UIPlayTween playTween;
 
 	private TabGroup tabRoot = new TabGroup();
@@ -121,18 +122,18 @@ public class AllianceView : WindowBaseView
         mReportButtonGroup.AddButtonInGroup(theUITransform["alliance_report_all_button"].transform);
         mReportButtonGroup.AddButtonInGroup(theUITransform["alliance_report_incomming_button"].transform);
         mReportButtonGroup.AddButtonInGroup(theUITransform["alliance_report_outgoing_button"].transform);
-        mRecommendAllianceList.Init(theUITransform["alliance_recommend_root"]["alliance_recommend_list"].transform, theUITransform["alliance_recommend_root"]["alliance_recommend_item_list"].transform, ResourceManager.Load(BaseViewPath + "alliance_recommend_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
-        mSearchAllianceList.Init(theUITransform["alliance_search_root"]["alliance_search_list"].transform, theUITransform["alliance_search_root"]["alliance_search_item_list"].transform, ResourceManager.Load(BaseViewPath + "alliance_search_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        mRecommendAllianceList.Init(theUITransform["alliance_recommend_root"]["alliance_recommend_list"].transform, theUITransform["alliance_recommend_root"]["alliance_recommend_item_list"].transform, ResourceManager.Load(prefabPath + "alliance_recommend_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        mSearchAllianceList.Init(theUITransform["alliance_search_root"]["alliance_search_list"].transform, theUITransform["alliance_search_root"]["alliance_search_item_list"].transform, ResourceManager.Load(prefabPath + "alliance_search_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
         mSearchAllianceList.SetDynamic(SetAllianceSearchItemValue);
-        mActionHelpList.Init(theUITransform["alliance_help_root"]["alliance_help_list"].transform, theUITransform["alliance_help_root"]["alliance_help_item_list"].transform, ResourceManager.Load(BaseViewPath + "alliance_help_item") as GameObject, 134f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        mActionHelpList.Init(theUITransform["alliance_help_root"]["alliance_help_list"].transform, theUITransform["alliance_help_root"]["alliance_help_item_list"].transform, ResourceManager.Load(prefabPath + "alliance_help_item") as GameObject, 134f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
         mActionHelpList.SetDynamic(SetAllianceActionHelpItemValue);
-        mAllianceWallMsgList.Init(theUITransform["alliance_notice_root"]["alliance_wall_msg_list"].transform, theUITransform["alliance_notice_root"]["alliance_wall_msg_item_list"].transform, ResourceManager.Load(BaseViewPath + "alliance_wall_msg_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
-        allianceApplyList.Init(theUITransform["alliance_apply_root"]["alliance_apply_list"].transform, theUITransform["alliance_apply_root"]["alliance_apply_item_list"].transform, ResourceManager.Load(BaseViewPath + "alliance_apply_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
-        allianceMemberList.Init(theUITransform["alliance_member_root"]["alliance_member_list"].transform, theUITransform["alliance_member_root"]["alliance_member_item_list"].transform, ResourceManager.Load(BaseViewPath + "alliance_member_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        mAllianceWallMsgList.Init(theUITransform["alliance_notice_root"]["alliance_wall_msg_list"].transform, theUITransform["alliance_notice_root"]["alliance_wall_msg_item_list"].transform, ResourceManager.Load(prefabPath + "alliance_wall_msg_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        allianceApplyList.Init(theUITransform["alliance_apply_root"]["alliance_apply_list"].transform, theUITransform["alliance_apply_root"]["alliance_apply_item_list"].transform, ResourceManager.Load(prefabPath + "alliance_apply_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        allianceMemberList.Init(theUITransform["alliance_member_root"]["alliance_member_list"].transform, theUITransform["alliance_member_root"]["alliance_member_item_list"].transform, ResourceManager.Load(prefabPath + "alliance_member_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
         allianceMemberList.SetDynamic(SetAllianceMemberItemValue);
-        allianceReportList.Init(theUITransform["alliance_report_root"]["alliance_report_list"].transform, theUITransform["alliance_report_root"]["alliance_report_item_list"].transform, ResourceManager.Load(BaseViewPath + "alliance_report_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        allianceReportList.Init(theUITransform["alliance_report_root"]["alliance_report_list"].transform, theUITransform["alliance_report_root"]["alliance_report_item_list"].transform, ResourceManager.Load(prefabPath + "alliance_report_item") as GameObject, 80f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
         allianceReportList.SetDynamic(SetAllianceReportItemValue);
-        allianceGiftList.Init(theUITransform["alliance_gift_root"]["alliance_gift_list"].transform, theUITransform["alliance_gift_root"]["alliance_gift_item_list"].transform, ResourceManager.Load(BaseViewPath + "alliance_gift_item") as GameObject, 122f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        allianceGiftList.Init(theUITransform["alliance_gift_root"]["alliance_gift_list"].transform, theUITransform["alliance_gift_root"]["alliance_gift_item_list"].transform, ResourceManager.Load(prefabPath + "alliance_gift_item") as GameObject, 122f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
         theUITransform["alliance_notice_root"]["alliance_main_wall_msg_edit_button"].inputCallBack = new EventDelegate.Callback(AllianceMainWallMessageEditSubmit);
         theUITransform["alliance_member_root"]["page_input"].inputCallBack = new EventDelegate.Callback(AllianceMemberPageSubmit);
         theUITransform["alliance_report_root"]["page_input"].inputCallBack = new EventDelegate.Callback(AllianceReportPageSubmit);
@@ -184,13 +185,13 @@ public class AllianceView : WindowBaseView
 
 	private void SetAllianceRecommendItemValue(Transform item, AllianceBrief brief)
 	{
-		theUITransform[item]["item_owner"].text = UiUtil.ConstrainStringSafe(brief.chancellor, 10);
-		theUITransform[item]["item_gift_level"].text = brief.esc_level.ToString();
-		theUITransform[item]["items_language"].text = DocmData.GetLanguageShortDesc(brief.language);
+		theUITransform[item]["item_owner"].text = UiUtil.ConstrainStringSafe(brief.presidentName, 10);
+		theUITransform[item]["item_gift_level"].text = brief.giftLevel.ToString();
+		theUITransform[item]["items_language"].text = DocmData.GetLanguageShortDesc(brief.lang);
 		theUITransform[item]["items_language"].active = false;
-		theUITransform[item]["item_force"].text = brief.force.ToString();
-		theUITransform[item]["item_name"].text = UiUtil.ConstrainStringSafe(brief.name, 10);
-		theUITransform[item]["item_members"].text = brief.member_count.ToString();
+		theUITransform[item]["item_force"].text = brief.totalForce.ToString();
+		theUITransform[item]["item_name"].text = UiUtil.ConstrainStringSafe(brief.allianceName, 10);
+		theUITransform[item]["item_members"].text = brief.memberNum.ToString();
 		theUITransform[item]["items_select"].active = false;
 	}
 
@@ -205,7 +206,7 @@ public class AllianceView : WindowBaseView
 		for (int count = briefList.Count; i < count; i++)
 		{
 			SetAllianceRecommendItemValue(items[i], briefList[i]);
-			theUITransform[items[i]].transform.name = Util.AddParam(i) + Util.AddParam(briefList[i].id) + "alliance_recommend_item";
+			theUITransform[items[i]].transform.name = Util.AddParam(i) + Util.AddParam(briefList[i].allianceId) + "alliance_recommend_item";
 		}
 		if (items.Count > 0)
 		{
@@ -250,14 +251,14 @@ public class AllianceView : WindowBaseView
 	private void SetAllianceSearchItemValue(Transform item, int idx)
 	{
 		AllianceBrief brief = mLastSearchAllianceBriefList[idx];
-		theUITransform[item].transform.name = Util.AddParam(brief.id) + "alliance_search_item";
-		theUITransform[item]["item_owner"].text = UiUtil.ConstrainStringSafe(brief.chancellor, 10);
-		theUITransform[item]["item_name"].text = UiUtil.ConstrainStringSafe(brief.name, 10);
-		theUITransform[item]["item_members"].text = brief.member_count.ToString();
-		theUITransform[item]["item_no"].text = brief.short_name.ToString();
-		theUITransform[item]["item_language"].text = DocmData.GetLanguageShortDesc(brief.language);
+		theUITransform[item].transform.name = Util.AddParam(brief.allianceId) + "alliance_search_item";
+		theUITransform[item]["item_owner"].text = UiUtil.ConstrainStringSafe(brief.presidentName, 10);
+		theUITransform[item]["item_name"].text = UiUtil.ConstrainStringSafe(brief.allianceName, 10);
+		theUITransform[item]["item_members"].text = brief.memberNum.ToString();
+		theUITransform[item]["item_no"].text = brief.rank.ToString();
+		theUITransform[item]["item_language"].text = DocmData.GetLanguageShortDesc(brief.lang);
 		theUITransform[item]["item_language"].active = false;
-		theUITransform[item]["item_force"].text = brief.force.ToString();
+		theUITransform[item]["item_force"].text = brief.totalForce.ToString();
 	}
 
 	public void view_alliance_need_verify_button(Hashtable p)
@@ -324,24 +325,24 @@ public class AllianceView : WindowBaseView
 		UITransform uit = theUITransform["alliance_function_root"];
 		User userInfo = UserData.GetUserInfo();
 		uit["alliance_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 3);
-		uit["alliance_info_1_name_desc"].text = detail.name;
+		uit["alliance_info_1_name_desc"].text = detail.allianceName;
 		uit["alliance_info_2_chancellor_desc"].text = UiUtil.ConstrainStringSafe(detail.chancellor, 10);
-		uit["alliance_info_3_members_desc"].text = detail.member_count.ToString();
+		uit["alliance_info_3_members_desc"].text = detail.member.ToString();
 		uit["alliance_info_4_force_desc"].text = detail.force.ToString();
-		uit["gift_level"].text = DocmData.GetEscLabel(1, detail.esc_level.ToString());
-		int post = userInfo.post;
+		uit["gift_level"].text = DocmData.GetEscLabel(1, detail.giftLevel.ToString());
+		int post = userInfo.AlliancePosition;
 		uit["alliance_info_5_position_desc"].text = DocmData.GetAlliancePostDesc(post);
-		if (detail.action_count > 0)
+		if (detail.canHelpActionNumber > 0)
 		{
-			uit["help_num_root"].text = detail.action_count.ToString();
+			uit["help_num_root"].text = detail.canHelpActionNumber.ToString();
 		}
 		else
 		{
 			uit["help_num_root"].active = false;
 		}
-		if (detail.notice_count > 0)
+		if (detail.messageNumber > 0)
 		{
-			uit["notice_num_root"].text = detail.notice_count.ToString();
+			uit["notice_num_root"].text = detail.messageNumber.ToString();
 		}
 		else
 		{
@@ -355,10 +356,10 @@ public class AllianceView : WindowBaseView
 		{
 			uit["request_num_root"].active = false;
 		}
-		if (detail.gift_num > 0)
+		if (detail.giftCanOpenNumber > 0)
 		{
 			uit["no_gift"].active = false;
-			uit["has_gift"]["gift_num"].text = detail.gift_num.ToString();
+			uit["has_gift"]["gift_num"].text = detail.giftCanOpenNumber.ToString();
 		}
 		else
 		{
@@ -447,7 +448,7 @@ public class AllianceView : WindowBaseView
 		int userId = UserData.GetUserId();
 		foreach (ActionDetail item in mLastActionDetailList)
 		{
-			if (item.user != userId)
+			if (item.userId != userId)
 			{
 				hasOtherGuyAction = true;
 				break;
@@ -472,14 +473,14 @@ public class AllianceView : WindowBaseView
 	{
 		int i = idx;
 		ActionDetail detail = mLastActionDetailList[i];
-		item.name = Util.AddParam(detail.home_id) + "alliance_help_item";
+		item.name = Util.AddParam(detail.action_id) + "alliance_help_item";
 		UITransform uit = theUITransform[item];
-		uit["item_title"].text = detail.title;
-		if (detail.param_type == 0)
+		uit["item_title"].text = detail.sourceName;
+		if (detail.category == 0)
 		{
-			ActionParamBuild paramBuild = (ActionParamBuild)detail.param;
+			ActionParamBuild paramBuild = (ActionParamBuild)detail.actionParam;
 			uit["item_icon"].icon = DataUtil.GetIconName(ICON_TYPE.BUILDING, paramBuild.building_type);
-			if (detail.expiry == 0)
+			if (detail.action_type == 0)
 			{
 				uit["item_desc"].text = DocmData.GetEscLabel(10011, paramBuild.level + "&" + DocmData.GetBuildingName(paramBuild.building_type));
 			}
@@ -488,18 +489,18 @@ public class AllianceView : WindowBaseView
 				uit["item_desc"].text = DocmData.GetEscLabel(10121, DocmData.GetBuildingName(paramBuild.building_type));
 			}
 		}
-		else if (detail.param_type == 1)
+		else if (detail.category == 1)
 		{
-			ActionParamResearch paramResearch = (ActionParamResearch)detail.param;
-			uit["item_icon"].icon = DataUtil.GetIconName(ICON_TYPE.RESEARCH, paramResearch.type);
-			uit["item_desc"].text = DocmData.GetEscLabel(10010, paramResearch.round + "&" + DocmData.GetResearchName(paramResearch.type));
+			ActionParamResearch paramResearch = (ActionParamResearch)detail.actionParam;
+			uit["item_icon"].icon = DataUtil.GetIconName(ICON_TYPE.RESEARCH, paramResearch.researchId);
+			uit["item_desc"].text = DocmData.GetEscLabel(10010, paramResearch.m_ToLevel + "&" + DocmData.GetResearchName(paramResearch.researchId));
 		}
 		else
 		{
 			uit["item_icon"].active = false;
 			uit["item_desc"].active = false;
 		}
-		uit["alliance_action_help_btn"].active = detail.user != UserData.GetUserId();
+		uit["alliance_action_help_btn"].active = detail.userId != UserData.GetUserId();
 		uit["process_text"].text = DocmData.GetEscLabel(22, detail.progress + "&" + detail.total);
 		uit["progress_bar"].sliderValue = 1f * detail.progress / detail.total;
 	}
@@ -526,11 +527,11 @@ public class AllianceView : WindowBaseView
 	private void SetAllianceMemberItemValue(Transform item, int idx)
 	{
 		AllianceMemberDetail detail = mLastAllianceMemberDetailList[idx];
-		item.name = Util.AddParam(idx) + Util.AddParam(detail.user) + "alliance_member_item";
-		theUITransform[item]["item_name"].text = UiUtil.ConstrainStringSafe(detail.username, 10);
-		theUITransform[item]["item_position"].text = DocmData.GetAlliancePostDesc(detail.post);
+		item.name = Util.AddParam(idx) + Util.AddParam(detail.memberId) + "alliance_member_item";
+		theUITransform[item]["item_name"].text = UiUtil.ConstrainStringSafe(detail.name, 10);
+		theUITransform[item]["item_position"].text = DocmData.GetAlliancePostDesc(detail.position);
 		theUITransform[item]["item_force"].text = detail.force.ToString();
-		theUITransform[item]["item_base_num"].text = detail.base_num.ToString();
+		theUITransform[item]["item_base_num"].text = detail.cityNumber.ToString();
 		if (detail.contribute_level <= 0 || detail.contribute_level > 5)
 		{
 			theUITransform[item]["item_star"].active = false;
@@ -544,7 +545,7 @@ public class AllianceView : WindowBaseView
 
 	public void view_alliance_member_input_clear_button(Hashtable p)
 	{
-		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_position_button"].gameObject, playSound: false);
+		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_position_button"].gameObject, false);
 		theUITransform["alliance_member_root"]["member_search_input"].input.value = string.Empty;
 		theUITransform["alliance_member_root"]["member_search_insert_label"].text = string.Empty;
 		HandleAllianceMemberDetail(p);
@@ -552,7 +553,7 @@ public class AllianceView : WindowBaseView
 
 	public void view_alliance_member_search_button(Hashtable p)
 	{
-		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_position_button"].gameObject, playSound: false);
+		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_position_button"].gameObject, false);
 		HandleAllianceMemberDetail(p);
 	}
 
@@ -583,25 +584,25 @@ public class AllianceView : WindowBaseView
 
 	public void view_alliance_member_position_button(Hashtable p)
 	{
-		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_position_button"].gameObject, playSound: false);
+		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_position_button"].gameObject, false);
 		HandleAllianceMemberDetail(p);
 	}
 
 	public void view_alliance_member_base_num_button(Hashtable p)
 	{
-		mMemberButtonGroup.ClickOnObject(this.theUITransform["alliance_member_base_num_button"].gameObject, playSound: false);
+		mMemberButtonGroup.ClickOnObject(this.theUITransform["alliance_member_base_num_button"].gameObject, false);
 		HandleAllianceMemberDetail(p);
 	}
 
 	public void view_alliance_member_contribute_button(Hashtable p)
 	{
-		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_contribute_button"].gameObject, playSound: false);
+		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_contribute_button"].gameObject, false);
 		HandleAllianceMemberDetail(p);
 	}
 
 	public void view_alliance_member_force_button(Hashtable p)
 	{
-		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_force_button"].gameObject, playSound: false);
+		mMemberButtonGroup.ClickOnObject(theUITransform["alliance_member_force_button"].gameObject, false);
 		HandleAllianceMemberDetail(p);
 	}
 
@@ -631,20 +632,20 @@ public class AllianceView : WindowBaseView
 		AllianceWallMsg mMsg = mLastAllianceWallMsgList[idx];
 		item.name = Util.AddParam(mMsg.id) + "alliance_wall_msg_item";
 		theUITransform[item]["time"].text = Util.GetTimeString(mMsg.sent_time);
-		theUITransform[item]["content"].text = mMsg.content;
-		bool canDelete = AllianceModel.CanManageAlliance() || mMsg.user == UserData.GetUserId();
+		theUITransform[item]["content"].text = mMsg.message;
+		bool canDelete = AllianceModel.CanManageAlliance() || mMsg.authorId == UserData.GetUserId();
 		theUITransform[item]["alliance_wall_msg_delete_btn"].active = canDelete;
 		if (mMsg.type == 6)
 		{
 			theUITransform[item]["champions"].active = true;
 			theUITransform[item]["members"].active = false;
-			theUITransform[item]["champions"]["name"].text = UiUtil.ConstrainStringSafe(mMsg.username, 10);
+			theUITransform[item]["champions"]["name"].text = UiUtil.ConstrainStringSafe(mMsg.name, 10);
 		}
 		else
 		{
 			theUITransform[item]["champions"].active = false;
 			theUITransform[item]["members"].active = true;
-			theUITransform[item]["members"]["name"].text = UiUtil.ConstrainStringSafe(mMsg.username, 10);
+			theUITransform[item]["members"]["name"].text = UiUtil.ConstrainStringSafe(mMsg.name, 10);
 		}
 		theUITransform[item]["fengge"].transform.localPosition = Vector3.zero;
 		UiUtil.SetWidgetUpDown(item, theUITransform[item]["fengge"].transform, 5f);
@@ -683,8 +684,8 @@ public class AllianceView : WindowBaseView
 	private void SetAllianceReportItemValue(Transform item, int idx)
 	{
 		ReportDetail detail = mLastReportDetailList[idx];
-		item.name = Util.AddParam(detail.id) + "alliacne_report_item";
-		if (detail.win == 0)
+		item.name = Util.AddParam(detail.uid) + "alliacne_report_item";
+		if (detail.result == 0)
 		{
 			theUITransform[item]["item_result_lose"].active = false;
 		}
@@ -692,27 +693,27 @@ public class AllianceView : WindowBaseView
 		{
 			theUITransform[item]["item_result_win"].active = false;
 		}
-		theUITransform[item]["item_type"].icon = detail.type_icon;
-		theUITransform[item]["item_from"].text = UiUtil.ConstrainStringSafe(detail.from_name, 10);
-		if (detail.type == 102 || detail.type == 1500)
+		theUITransform[item]["item_type"].icon = detail.iconType;
+		theUITransform[item]["item_from"].text = UiUtil.ConstrainStringSafe(detail.fromName, 10);
+		if (detail.toTileType == 102 || detail.toTileType == 1500)
 		{
-			theUITransform[item]["item_to"].text = UiUtil.ConstrainStringSafe(detail.to_name, 10);
+			theUITransform[item]["item_to"].text = UiUtil.ConstrainStringSafe(detail.toName, 10);
 		}
 		else
 		{
 			string to = string.Empty;
-			if (detail.type == 100)
+			if (detail.toTileType == 100)
 			{
-				int tileType = MapModel.GetTileTypeByPos(detail.to_pos.x, detail.to_pos.y);
+				int tileType = MapModel.GetTileTypeByPos(detail.toCoord.x, detail.toCoord.y);
 				to = DocmData.TileName(tileType);
 			}
 			else
 			{
-				to = DocmData.TileName(detail.type);
+				to = DocmData.TileName(detail.toTileType);
 			}
 			theUITransform[item]["item_to"].text = UiUtil.ConstrainStringSafe(to, 10);
 		}
-		theUITransform[item]["item_date"].text = Util.GetTimeString(detail.create_time);
+		theUITransform[item]["item_date"].text = Util.GetTimeString(detail.date);
 	}
 
 	private void UpdateGameTime()
@@ -796,8 +797,8 @@ public class AllianceView : WindowBaseView
 			alliance_setting_verify_button["switch_point"].transform.localPosition = pos * 50f;
 			alliance_setting_verify_button["switch_point"].transform.localEulerAngles = new Vector3(0f, ((!detail.need_for_verification) ? 0 : 180));
 		}
-		bool isChancellor = UserData.GetUserInfo().post == 6;
-		if (isChancellor && detail.member_count > 1)
+		bool isChancellor = UserData.GetUserInfo().AlliancePosition == 6;
+		if (isChancellor && detail.member > 1)
 		{
 			theUITransform["alliance_management_root"]["leave_container"]["alliance_leave_button"].active = false;
 		}
@@ -852,8 +853,8 @@ public class AllianceView : WindowBaseView
 	private void SetAllianceApplyItemValue(Transform item, int idx, bool select)
 	{
 		AllianceMemberDetail detail = mLastApplyMemberDetailList[idx];
-		item.name = Util.AddParam(idx) + Util.AddParam(detail.user) + "alliance_apply_item";
-		theUITransform[item]["item_name"].text = detail.username;
+		item.name = Util.AddParam(idx) + Util.AddParam(detail.memberId) + "alliance_apply_item";
+		theUITransform[item]["item_name"].text = detail.name;
 		theUITransform[item]["item_level"].text = detail.level.ToString();
 		theUITransform[item]["item_force"].text = detail.force.ToString();
 		theUITransform[item]["item_selected"].active = select;
@@ -922,21 +923,21 @@ public class AllianceView : WindowBaseView
 	private void HandleRefreshGiftDetail(Hashtable p)
 	{
 		AllianceDetail alliance_detail = (AllianceDetail)p["alliance_detail"];
-		if (alliance_detail.reached_max_level)
+		if (alliance_detail.levelUpInfo.isUp)
 		{
 			theUITransform["alliance_gift_root"]["progress_bar"].sliderValue = 1f;
 			theUITransform["alliance_gift_root"]["progress_text"].text = DocmData.GetLabel(10135);
 		}
 		else
 		{
-			float progressValue = 1f * (float)alliance_detail.esc_exp / (float)alliance_detail.esc_next;
+			float progressValue = 1f * (float)alliance_detail.levelUpInfo.levelUpCurrentContribution / (float)alliance_detail.levelUpInfo.levelUpNeedContribution;
 			theUITransform["alliance_gift_root"]["progress_bar"].sliderValue = progressValue;
-			string progress = DocmData.GetEscLabel(10129, alliance_detail.esc_level + "&" + alliance_detail.esc_exp + "&" + alliance_detail.esc_next);
+			string progress = DocmData.GetEscLabel(10129, alliance_detail.giftLevel + "&" + alliance_detail.levelUpInfo.levelUpCurrentContribution + "&" + alliance_detail.levelUpInfo.levelUpNeedContribution);
 			theUITransform["alliance_gift_root"]["progress_text"].text = progress;
 		}
 		bool re_position = (bool)p["re_position"];
 		CancelInvoke("UpdateAllianceGiftTime");
-		if (alliance_detail.gift_list.Count == 0)
+		if (alliance_detail.giftlist.Count == 0)
 		{
 			theUITransform["alliance_gift_root"]["alliance_gift_empty"].active = true;
 			theUITransform["alliance_gift_root"]["alliance_gift_view"].active = false;
@@ -947,7 +948,7 @@ public class AllianceView : WindowBaseView
 		{
 			theUITransform["alliance_gift_root"]["alliance_gift_empty"].active = false;
 			theUITransform["alliance_gift_root"]["alliance_gift_view"].active = true;
-			mLastAllianceGiftList = alliance_detail.gift_list;
+			mLastAllianceGiftList = alliance_detail.giftlist;
 			allianceGiftList.GopInstantiate(mLastAllianceGiftList.Count, ref transAllianceGiftMat, re_position);
 			bool totalCannotCleared = false;
 			int i = 0;
@@ -977,21 +978,21 @@ public class AllianceView : WindowBaseView
 	{
 		bool hasProp = true;
 		item.name = Util.AddParam(gift.id) + "alliance_gift_item";
-		theUITransform[item]["gift_type"].text = gift.type;
-		theUITransform[item]["gift_desc"].text = gift.content;
-		if (gift.clear)
+		theUITransform[item]["gift_type"].text = gift.giftName;
+		theUITransform[item]["gift_desc"].text = gift.desc;
+		if (!gift.isCanOpen)
 		{
-			theUITransform[item]["gift_name"].text = gift.propFull.name + " * " + gift.propFull.count;
+			theUITransform[item]["gift_name"].text = gift.reward.title + " * " + gift.reward.count;
 			theUITransform[item]["gift_point"].text = DocmData.GetEscLabel(10134, gift.effect.ToString());
-			theUITransform[item]["gift_img"].icon = gift.propFull.icon;
+			theUITransform[item]["gift_img"].icon = gift.reward.icon;
 			theUITransform[item]["alliance_gift_collect_btn"].active = false;
 			theUITransform[item]["gift_status"].text = DocmData.GetLabel(10128);
 		}
 		else
 		{
 			theUITransform[item]["gift_detail"].active = false;
-			theUITransform[item]["gift_img"].icon = gift.other_icon;
-			if (gift.completed)
+			theUITransform[item]["gift_img"].icon = gift.iconName;
+			if (gift.isExpired)
 			{
 				theUITransform[item]["alliance_gift_collect_btn"].active = false;
 				theUITransform[item]["gift_status"].text = DocmData.GetLabel(10125);
@@ -1000,7 +1001,7 @@ public class AllianceView : WindowBaseView
 			{
 				hasProp = false;
 				theUITransform[item]["alliance_gift_clear_btn"].active = false;
-				theUITransform[item]["gift_time"].text = Util.SecToHMS((int)(gift.finish_time - TimerManager.GameTime()));
+				theUITransform[item]["gift_time"].text = Util.SecToHMS((int)(gift.expiredTime - TimerManager.GameTime()));
 			}
 		}
 		return hasProp;
@@ -1017,10 +1018,10 @@ public class AllianceView : WindowBaseView
 		int i = 0;
 		for (int count = mLastAllianceGiftList.Count; i < count; i++)
 		{
-			if (!mLastAllianceGiftList[i].clear && !mLastAllianceGiftList[i].completed)
+			if (mLastAllianceGiftList[i].isCanOpen && !mLastAllianceGiftList[i].isExpired)
 			{
 				hasTime = true;
-				long timeRemain = mLastAllianceGiftList[i].finish_time - TimerManager.GameTime();
+				long timeRemain = (long)mLastAllianceGiftList[i].expiredTime - TimerManager.GameTime();
 				theUITransform[transAllianceGiftMat[i]]["gift_time"].text = Util.SecToHMS((int)timeRemain);
 				if (timeRemain <= 0)
 				{

@@ -42,8 +42,8 @@ public class EmbassyView : BuildingDetailBaseView {
             "encamped_button",
             "encamp_detail_root",
             "detail_img",
-            "encamped_detail_troop_list",
-            "encamped_detail_troop_item_list",
+            "encamp_detail_troop_list",
+            "encamp_detail_troop_item_list",
             "detail",
             "from_btn",
             "to_btn"

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public class AllianceDescriptionView : WindowBaseView
 {
+    TransContainer m_items { get { return uit; } }
     private UIPlayTween m_tween;
     private UIInput m_input;
 

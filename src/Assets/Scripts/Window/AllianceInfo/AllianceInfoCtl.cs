@@ -20,7 +20,7 @@ public class AllianceInfoCtl : WindowBaseCtl
         yield return StartCoroutine(base.action_open(param));
 
         m_alliance_detail = (AllianceBrief)param["alliance_brief"];
-        m_id = m_alliance_detail.m_alliance_id;
+        m_id = m_alliance_detail.allianceId;
 
         AddParam("alliance_brief", m_alliance_detail);
     }
@@ -35,7 +35,7 @@ public class AllianceInfoCtl : WindowBaseCtl
 
     public IEnumerator action_alliance_join_button(Hashtable param)
     {
-        bool isApply = !m_alliance_detail.m_type;
+        bool isApply = !m_alliance_detail.policy;
         MdNetParam mdParam = AllianceModel.RequestJoin(m_id, isApply);
 
         yield return StartCoroutine(NetProtocol.SyncRequest(mdParam));
@@ -52,7 +52,7 @@ public class AllianceInfoCtl : WindowBaseCtl
     public IEnumerator action_alliance_mail_button(Hashtable param)
     {
         Hashtable hash = new Hashtable();
-        hash.Add("address", m_alliance_detail.m_alliance_chancellor);
+        hash.Add("address", m_alliance_detail.presidentName);
         MsgManager.Broadcast(MsgHelper.Action("SendMail", "action_open"), hash);
 
         yield break;

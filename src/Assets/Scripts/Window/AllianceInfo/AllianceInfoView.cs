@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 public class AllianceInfoView : WindowBaseView
 {
+    TransContainer m_items { get { return uit; } }
     UIPlayTween m_tween;
     public AllianceInfoView() : base()
 	{
@@ -37,21 +38,21 @@ public class AllianceInfoView : WindowBaseView
 
         AllianceBrief alliance_brief = (AllianceBrief)param["alliance_brief"];
 
-        m_items["alliance_info_title"].text = alliance_brief.m_alliance_name;
-        m_items["member_1_name_desc"].text = alliance_brief.m_alliance_name;
-        m_items["member_2_chancellor_desc"].text = alliance_brief.m_alliance_chancellor;
-        m_items["member_3_member_desc"].text =  alliance_brief.m_member_count.ToString();
-        m_items["member_4_force_desc"].text = alliance_brief.m_fore_count.ToString();
-        m_items["alliance_language_desc"].text = DocmData.GetLanguageDesc(alliance_brief.m_utf16_name);
+        m_items["alliance_info_title"].text = alliance_brief.allianceName;
+        m_items["member_1_name_desc"].text = alliance_brief.allianceName;
+        m_items["member_2_chancellor_desc"].text = alliance_brief.presidentName;
+        m_items["member_3_member_desc"].text =  alliance_brief.memberNum.ToString();
+        m_items["member_4_force_desc"].text = alliance_brief.totalForce.ToString();
+        m_items["alliance_language_desc"].text = DocmData.GetLanguageDesc(alliance_brief.lang);
         m_items["member_5_language_desc"].active = false;
         m_items["member_5_language"].active = false;
-        m_items["member_5a_gift_desc"].text = alliance_brief.m_contribute_count.ToString();
-        m_items["language_desc_img"].icon = DataUtil.GetIconName(ICON_TYPE.LANGUAGE,alliance_brief.m_utf16_name);
-        m_items["member_7_description"].text = alliance_brief.m_mail_article;
+        m_items["member_5a_gift_desc"].text = alliance_brief.giftLevel.ToString();
+        m_items["language_desc_img"].icon = DataUtil.GetIconName(ICON_TYPE.LANGUAGE,alliance_brief.lang);
+        m_items["member_7_description"].text = alliance_brief.desc;
 
         if (!AllianceModel.HasJoin())
         {
-            bool isApplied = UserData.GetUserInfo().m_applied_id == alliance_brief.m_alliance_id;
+            bool isApplied = UserData.GetUserInfo().AlReqCnt == alliance_brief.allianceId;
             m_items["alliance_join_button"].active = !isApplied;
             m_items["applied_button"].active = isApplied;
         }
@@ -61,7 +62,7 @@ public class AllianceInfoView : WindowBaseView
             m_items["applied_button"].active = false;
         }
 
-        m_items["alliance_mail_button"].active = !(UserData.GetUserId() == alliance_brief.m_target_id);
+        m_items["alliance_mail_button"].active = !(UserData.GetUserId() == alliance_brief.presidentId);
 
         yield break;
     }

@@ -33,7 +33,7 @@ public class CreateBuildingView : BuildingDetailBaseView
 	private void SetCreateBuildingItemValue(Transform arg_go, int arg_layer_idx)
 	{
 		BuildingBrief brief = m_show_buiding_list[arg_layer_idx];
-        arg_go.gameObject.name = Util.AddParam( new object[] { brief.id })+ m_itemPrefabName;
+        arg_go.gameObject.name = Util.AddParam(brief.id) + m_itemPrefabName;
 		uiNodesDic[arg_go]["item_img"].icon = brief.icon_id;
 		uiNodesDic[arg_go]["item_name"].text = brief.name;
 		uiNodesDic[arg_go]["item_desc"].text = brief.buildBrief;

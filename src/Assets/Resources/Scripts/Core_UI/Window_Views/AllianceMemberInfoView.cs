@@ -5,6 +5,7 @@ using System.Collections;
 /// </summary>
 public class AllianceMemberInfoView : WindowBaseView
 {
+	TransContainer widget_table { get { return uit; } }
 	private UIPlayTween ui_plytween = null;
 	TabGroup tab_group = new TabGroup();
     public override void view_init(Hashtable data)
@@ -80,12 +81,12 @@ public class AllianceMemberInfoView : WindowBaseView
         widget_table["alliance_member_root"]["desc_root"]["2_might_desc"].text = member_detail.fix_might.ToString();
         widget_table["alliance_member_root"]["desc_root"]["3_player_level_desc"].text = member_detail.fix_level.ToString();
         widget_table["alliance_member_root"]["desc_root"]["5_position_desc"].text = DocmData.GetAlliancePostDesc(member_detail.fix_position);
-        widget_table["alliance_member_root"]["desc_root"]["4_last_online_desc"].text = Util.GetTimeString( member_detail.fix_last_online_time ).ToString();
-        widget_table["alliance_member_root"]["desc_root"]["6_share_resource_desc"]["num_desc"].text = DocmData.GetEscLabel( 10105, Util.LongValueToString( member_detail.fix_donated_resource, 1 ) );
-        widget_table["alliance_member_root"]["desc_root"]["6_share_resource_desc"]["point_desc"].text = DocmData.GetEscLabel( 10107, member_detail.fix_donated_resource_score.ToString() );
-        widget_table["alliance_member_root"]["desc_root"]["7_reinforce_troops_desc"]["num_desc"].text = DocmData.GetEscLabel( 10106, Util.LongValueToString( member_detail.fix_troop_count, 1 ) ); 
-        widget_table["alliance_member_root"]["desc_root"]["7_reinforce_troops_desc"]["point_desc"].text = DocmData.GetEscLabel( 10107, member_detail.fix_troop_count_score.ToString() );
-        widget_table["alliance_member_root"]["desc_root"]["8_contribution_desc"]["desc"].text = DocmData.GetEscLabel( 10107, member_detail.fix_contribution.ToString() );
+        widget_table["alliance_member_root"]["desc_root"]["4_last_online_desc"].text = Util.GetTimeString( (long)member_detail.lastTime ).ToString();
+        widget_table["alliance_member_root"]["desc_root"]["6_share_resource_desc"]["num_desc"].text = DocmData.GetEscLabel( 10105, Util.LongValueToString( (long)member_detail.resource, 1 ) );
+        widget_table["alliance_member_root"]["desc_root"]["6_share_resource_desc"]["point_desc"].text = DocmData.GetEscLabel( 10107, member_detail.cityPoints.ToString() );
+        widget_table["alliance_member_root"]["desc_root"]["7_reinforce_troops_desc"]["num_desc"].text = DocmData.GetEscLabel( 10106, Util.LongValueToString( (long)member_detail.reinforcements, 1 ) ); 
+        widget_table["alliance_member_root"]["desc_root"]["7_reinforce_troops_desc"]["point_desc"].text = DocmData.GetEscLabel( 10107, member_detail.reinforcePoint.ToString() );
+        widget_table["alliance_member_root"]["desc_root"]["8_contribution_desc"]["desc"].text = DocmData.GetEscLabel( 10107, member_detail.contribution.ToString() );
 
         if (member_detail.fix_contribution_level <= 0 || member_detail.fix_contribution_level > 5)
         {
@@ -117,12 +118,12 @@ public class AllianceMemberInfoView : WindowBaseView
     {
         RankPlayerInfo member_detail = (RankPlayerInfo)data["member_detail"];
 
-        widget_table["player_name"].text = member_detail.fix_name;
+        widget_table["player_name"].text = member_detail.name;
         
-        widget_table["rank_pop_member_root"]["desc_root"]["1_name_desc"].text = member_detail.fix_name;
-        widget_table["rank_pop_member_root"]["desc_root"]["2_might_desc"].text = member_detail.fix_might.ToString();
-        widget_table["rank_pop_member_root"]["desc_root"]["3_player_level_desc"].text = member_detail.fix_level.ToString();
-        if (member_detail.fix_guild_name == null || member_detail.fix_guild_name == string.Empty)
+        widget_table["rank_pop_member_root"]["desc_root"]["1_name_desc"].text = member_detail.name;
+        widget_table["rank_pop_member_root"]["desc_root"]["2_might_desc"].text = member_detail.uforce.ToString();
+        widget_table["rank_pop_member_root"]["desc_root"]["3_player_level_desc"].text = member_detail.ulevel.ToString();
+        if (member_detail.alname == null || member_detail.alname == string.Empty)
         {
             widget_table["rank_pop_member_root"]["desc_root"]["4_alliance_desc"].text = DocmData.GetLabel(19);
             widget_table["rank_pop_member_root"]["desc_root"]["5_position_desc"].text = DocmData.GetLabel(19);
@@ -130,11 +131,11 @@ public class AllianceMemberInfoView : WindowBaseView
         }
         else
         {
-            widget_table["rank_pop_member_root"]["desc_root"]["4_alliance_desc"].text = member_detail.fix_guild_name;
-            widget_table["rank_pop_member_root"]["desc_root"]["5_position_desc"].text = DocmData.GetAlliancePostDesc(member_detail.fix_guild_position);
+            widget_table["rank_pop_member_root"]["desc_root"]["4_alliance_desc"].text = member_detail.alname;
+            widget_table["rank_pop_member_root"]["desc_root"]["5_position_desc"].text = DocmData.GetAlliancePostDesc(member_detail.alposition);
         }
 
-        if (member_detail.fix_uid == UserData.GetUserId())
+        if (member_detail.uid == UserData.GetUserId())
         {
             widget_table["rank_pop_member_root"]["rank_mail_button"].active = false;
         }
@@ -195,7 +196,7 @@ public class AllianceMemberInfoView : WindowBaseView
         widget_table["chat_pop_member_root"]["desc_root"]["1_name_desc"].text = member_detail.fix_name;
         widget_table["chat_pop_member_root"]["desc_root"]["2_might_desc"].text = member_detail.fix_might.ToString();
         widget_table["chat_pop_member_root"]["desc_root"]["3_player_level_desc"].text = member_detail.fix_level.ToString();
-        if (string.IsNullOrEmpty(member_detail.fix_guild_name))
+        if (string.IsNullOrEmpty(member_detail.allianceName))
         {
             widget_table["chat_pop_member_root"]["desc_root"]["4_alliance_desc"].text = DocmData.GetLabel(19);
             widget_table["chat_pop_member_root"]["desc_root"]["5_position_desc"].text = DocmData.GetLabel(19);
@@ -203,7 +204,7 @@ public class AllianceMemberInfoView : WindowBaseView
         }
         else
         {
-            widget_table["chat_pop_member_root"]["desc_root"]["4_alliance_desc"].text = member_detail.fix_guild_name;
+            widget_table["chat_pop_member_root"]["desc_root"]["4_alliance_desc"].text = member_detail.allianceName;
             widget_table["chat_pop_member_root"]["desc_root"]["5_position_desc"].text = DocmData.GetAlliancePostDesc(member_detail.fix_position);
         }
 
@@ -227,12 +228,12 @@ public class AllianceMemberInfoView : WindowBaseView
         widget_table["chat_alliance_member_root"]["desc_root"]["2_might_desc"].text = member_detail.fix_might.ToString();
         widget_table["chat_alliance_member_root"]["desc_root"]["3_player_level_desc"].text = member_detail.fix_level.ToString();
         widget_table["chat_alliance_member_root"]["desc_root"]["5_position_desc"].text = DocmData.GetAlliancePostDesc(member_detail.fix_position);
-        widget_table["chat_alliance_member_root"]["desc_root"]["4_last_online_desc"].text = Util.GetTimeString(member_detail.fix_last_online_time).ToString();
-        widget_table["chat_alliance_member_root"]["desc_root"]["6_share_resource_desc"]["num_desc"].text = DocmData.GetEscLabel(10105, Util.LongValueToString(member_detail.fix_donated_resource, 1));
-        widget_table["chat_alliance_member_root"]["desc_root"]["6_share_resource_desc"]["point_desc"].text = DocmData.GetEscLabel(10107, member_detail.fix_donated_resource_score.ToString());
-        widget_table["chat_alliance_member_root"]["desc_root"]["7_reinforce_troops_desc"]["num_desc"].text = DocmData.GetEscLabel(10106, Util.LongValueToString(member_detail.fix_troop_count, 1));
-        widget_table["chat_alliance_member_root"]["desc_root"]["7_reinforce_troops_desc"]["point_desc"].text = DocmData.GetEscLabel(10107, member_detail.fix_troop_count_score.ToString());
-        widget_table["chat_alliance_member_root"]["desc_root"]["8_contribution_desc"]["desc"].text = DocmData.GetEscLabel(10107, member_detail.fix_contribution.ToString());
+        widget_table["chat_alliance_member_root"]["desc_root"]["4_last_online_desc"].text = Util.GetTimeString((long)member_detail.lastTime).ToString();
+        widget_table["chat_alliance_member_root"]["desc_root"]["6_share_resource_desc"]["num_desc"].text = DocmData.GetEscLabel(10105, Util.LongValueToString((long)member_detail.resource, 1));
+        widget_table["chat_alliance_member_root"]["desc_root"]["6_share_resource_desc"]["point_desc"].text = DocmData.GetEscLabel(10107, member_detail.cityPoints.ToString());
+        widget_table["chat_alliance_member_root"]["desc_root"]["7_reinforce_troops_desc"]["num_desc"].text = DocmData.GetEscLabel(10106, Util.LongValueToString((long)member_detail.reinforcements, 1));
+        widget_table["chat_alliance_member_root"]["desc_root"]["7_reinforce_troops_desc"]["point_desc"].text = DocmData.GetEscLabel(10107, member_detail.reinforcePoint.ToString());
+        widget_table["chat_alliance_member_root"]["desc_root"]["8_contribution_desc"]["desc"].text = DocmData.GetEscLabel(10107, member_detail.contribution.ToString());
 
         if (member_detail.fix_contribution_level <= 0 || member_detail.fix_contribution_level > 5)
         {

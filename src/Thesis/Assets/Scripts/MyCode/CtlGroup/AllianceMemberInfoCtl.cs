@@ -79,14 +79,14 @@ public class AllianceMemberInfoCtl : WindowBaseCtl
 
 	public IEnumerator action_items_close_button(Hashtable a)
 	{
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), (object)null);
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		yield return false;
 	}
 
 	public IEnumerator action_alliance_mail_button()
 	{
 		Hashtable args = new Hashtable();
-		args.Add((object)"address", (object)m_member_detail.Name);
+		args.Add((object)"address", (object)m_member_detail.name);
 		MsgManager.Broadcast(MsgHelper.Action("SendMail", "action_open"), args);
 		yield return false;
 	}
@@ -94,7 +94,7 @@ public class AllianceMemberInfoCtl : WindowBaseCtl
 	public IEnumerator action_chat_mail_button()
 	{
 		Hashtable args = new Hashtable();
-		args.Add((object)"address", (object)m_member_detail.Name);
+		args.Add((object)"address", (object)m_member_detail.name);
 		MsgManager.Broadcast(MsgHelper.Action("SendMail", "action_open"), args);
 		yield return false;
 	}
@@ -111,7 +111,7 @@ public class AllianceMemberInfoCtl : WindowBaseCtl
 		AddParam((object)"position", (object)UserData.GetUserInfo().AlliancePosition);
 		if (errCode != 0)
 		{
-			MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), (object)null);
+			MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		}
 		else
 		{
@@ -132,7 +132,7 @@ public class AllianceMemberInfoCtl : WindowBaseCtl
 		AddParam((object)"position", (object)UserData.GetUserInfo().AlliancePosition);
 		if (errCode != 0)
 		{
-			MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), (object)null);
+			MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		}
 		else
 		{
@@ -152,14 +152,14 @@ public class AllianceMemberInfoCtl : WindowBaseCtl
 		{
 			m_changed = true;
 		}
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), (object)null);
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		yield return false;
 	}
 
 	private IEnumerator action_rank_mail_button(Hashtable param)
 	{
 		Hashtable args = new Hashtable();
-		args.Add((object)"address", (object)m_rank_player.Name);
+		args.Add((object)"address", (object)m_rank_player.name);
 		MsgManager.Broadcast(MsgHelper.Action("SendMail", "action_open"), args);
 		yield return false;
 	}
@@ -174,7 +174,7 @@ public class AllianceMemberInfoCtl : WindowBaseCtl
 
 	private IEnumerator action_rank_alliance_button(Hashtable param)
 	{
-		MdNetParam netParam = AllianceModel.RequestAllianceInfo(m_rank_player.AllianceId);
+		MdNetParam netParam = AllianceModel.RequestAllianceInfo(m_rank_player.aid);
 		yield return StartCoroutine(NetProtocol.SyncRequest(netParam, true));
 		int errCode = NetProtocol.GetErrCode(netParam, true);
 		if (errCode == 0)
@@ -188,7 +188,7 @@ public class AllianceMemberInfoCtl : WindowBaseCtl
 
 	private IEnumerator action_chat_view_alliance_button(Hashtable a)
 	{
-		MdNetParam netParam = AllianceModel.RequestAllianceInfo(m_member_detail.AllianceId);
+		MdNetParam netParam = AllianceModel.RequestAllianceInfo(m_member_detail.allianceId);
 		yield return StartCoroutine(NetProtocol.SyncRequest(netParam, true));
 		int errCode = NetProtocol.GetErrCode(netParam, true);
 		if (errCode == 0)
@@ -207,7 +207,7 @@ public class AllianceMemberInfoCtl : WindowBaseCtl
 			Hashtable args = new Hashtable();
 			MsgManager.Broadcast(m_callback, args);
 		}
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), (object)new Hashtable());
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());
 		yield break;
 	}
 }

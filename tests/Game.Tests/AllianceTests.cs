@@ -1,0 +1,354 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// The alliance (J22 to J29): the alliance window from the main screen's button, as a person uses it.
+public class AllianceTests
+{
+    static void Out(GameServer server)
+    {
+        JsonNode player = server.World["svr_player"];
+        player["aid"] = 0;
+        player["alpos"] = 0;
+        player["alname"] = "";
+    }
+
+    // The player second to the leader, who manages the alliance.
+    static void Chancellor(GameServer server)
+    {
+        server.World["svr_player"]["alpos"] = 5;
+    }
+
+    static JsonNode Player(GameRun game, int uid)
+    {
+        return game.Server.World["players"].AsArray().First(p => (int)p["uid"] == uid);
+    }
+
+    static JsonNode Wolves(GameRun game)
+    {
+        return game.Server.World["alliances"][0];
+    }
+
+    static void Open(GameRun game)
+    {
+        Tap(game, "main_alliance_btn");
+        game.WaitWindow("Alliance");
+        game.Do("wait 1s");
+    }
+
+    static bool Shown(string path)
+    {
+        return Commands.Find(path) != null;
+    }
+
+    // A tap on what is shown once it shows.
+    static void Tap(GameRun game, string path)
+    {
+        Assert.True(Engine.RunUntil(() => Shown(path), 10f), path + " was not shown:\n" + GameRun.Screen() + game.Output);
+        game.Do("tap " + path);
+    }
+
+    // The items a list shows.
+    static int Items(string list)
+    {
+        return Commands.Find(list).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf && t.name.EndsWith("_item"));
+    }
+
+    // J22: a name with signs is refused on the device; a good one founds the alliance, led by the player.
+    [Fact]
+    public void CreateAnAllianceAfterABadName()
+    {
+        using (var game = new GameRun(Out))
+        {
+            Open(game);
+            game.WaitWindow("AllianceAdvantage");
+            Tap(game, "join_alliance_ok_button");
+            Tap(game, "alliance_create_button");
+            game.WaitWindow("AllianceCreate");
+            game.Do("type create_alliance_name_input No way!");
+            Tap(game, "AllianceCreate_uiwindow/alliance_create_button");
+            game.WaitText("Use at least 3 letters, digits, spaces or _.");
+            Assert.DoesNotContain("al_create", game.Server.Commands);
+            Tap(game, "commit_btn");
+            game.Do("type create_alliance_name_input Wolf Pack");
+            game.Do("type create_alliance_desc_input We ride at dawn.");
+            Tap(game, "AllianceCreate_uiwindow/alliance_create_button");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("Alliance", "alliance_info_5_position_desc") == "Leader", 10f));
+            Assert.Equal("Wolf Pack", GameRun.Text("Alliance", "alliance_info_1_name_desc"));
+            JsonNode pack = game.Server.World["alliances"].AsArray().Last();
+            Assert.Equal("We ride at dawn.", (string)pack["desc"]);
+            Assert.Equal((int)pack["aid"], (int)game.Server.World["svr_player"]["aid"]);
+        }
+    }
+
+    // J23: the first-join advantage, recommendations, a search (a too short one refused), an application to an
+    // alliance that checks who joins, then joining an open one from its info.
+    [Fact]
+    public void FindApplyAndJoin()
+    {
+        using (var game = new GameRun(server =>
+        {
+            Out(server);
+            server.World["svr_login"]["first_al_time"] = 0;
+            server.Config["op_game_data"]["basic"][5] = 50;
+        }))
+        {
+            Open(game);
+            game.WaitText("Join an alliance for the first time and get 50 gems.");
+            Tap(game, "join_alliance_ok_button");
+            game.WaitText("Silver Haw..");
+            Tap(game, "alliance_more_button");
+            game.Do("type alliance_search_input ab");
+            Tap(game, "alliance_search_search_button");
+            game.WaitText("Use at least 3 letters, digits, spaces or _.");
+            Tap(game, "commit_btn");
+            game.Do("type alliance_search_input Stone");
+            Tap(game, "alliance_search_search_button");
+            Assert.True(Engine.RunUntil(() => !Shown("8_d_alliance_search_item") && Shown("9_d_alliance_search_item"), 10f));
+            Tap(game, "9_d_alliance_search_item");
+            game.WaitWindow("AllianceInfo");
+            game.WaitText("We check who joins.");
+            Tap(game, "alliance_join_button");
+            game.WaitClosed("Alliance");
+            Assert.Equal(9, (int)game.Server.World["svr_player"]["req_al"]);
+            Assert.Equal(0, (int)game.Server.World["svr_player"]["aid"]);
+
+            Open(game);
+            Tap(game, "join_alliance_ok_button");
+            Tap(game, "alliance_more_button");
+            game.Do("wait 1s");
+            Tap(game, "9_d_alliance_search_item");
+            game.WaitWindow("AllianceInfo");
+            Assert.True(Engine.RunUntil(() => Shown("applied_button") && !Shown("alliance_join_button"), 10f));
+            Tap(game, "AllianceInfo_uiwindow/items_close_button");
+            Tap(game, "8_d_alliance_search_item");
+            game.WaitText("Open to all.");
+            Tap(game, "alliance_join_button");
+            game.WaitClosed("Alliance");
+            Assert.Equal(8, (int)game.Server.World["svr_player"]["aid"]);
+        }
+    }
+
+    // J24: the members by post and by force, a page of them, a search (one with signs refused); a member's info,
+    // promoted, then removed.
+    [Fact]
+    public void MembersSortSearchPromoteAndRemove()
+    {
+        using (var game = new GameRun(server =>
+        {
+            Chancellor(server);
+            for (int i = 1; i <= 8; i++)
+            {
+                JsonNode recruit = server.World["players"][3].DeepClone();
+                recruit["uid"] = 1100 + i;
+                recruit["uname"] = "Recruit" + i;
+                server.World["players"].AsArray().Add(recruit);
+            }
+        }))
+        {
+            Open(game);
+            Tap(game, "alliance_function_member_button");
+            Assert.True(Engine.RunUntil(() => Shown("0_d_1002_d_alliance_member_item") && Shown("2_d_1004_d_alliance_member_item"), 10f));
+            Tap(game, "alliance_member_next_page_button");
+            Assert.True(Engine.RunUntil(() => Items("alliance_member_item_list") == 2 && !Shown("0_d_1002_d_alliance_member_item"), 10f));
+            Tap(game, "alliance_member_force_button");
+            Assert.True(Engine.RunUntil(() => Shown("1_d_1004_d_alliance_member_item") && Shown("2_d_1001_d_alliance_member_item"), 10f));
+
+            game.Do("type member_search_input E!");
+            Tap(game, "alliance_member_search_button");
+            game.WaitText("Use at least 3 letters, digits, spaces or _.");
+            Tap(game, "commit_btn");
+            game.Do("type member_search_input Edr");
+            Tap(game, "alliance_member_search_button");
+            Assert.True(Engine.RunUntil(() => Shown("0_d_1005_d_alliance_member_item") && !Shown("1_d_1002_d_alliance_member_item"), 10f));
+
+            Tap(game, "0_d_1005_d_alliance_member_item");
+            game.WaitWindow("AllianceMemberInfo");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("AllianceMemberInfo", "5_position_desc") == "Recruit", 10f));
+            Assert.Equal("Edric", GameRun.Text("AllianceMemberInfo", "player_name"));
+            Tap(game, "alliance_promote_button");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("AllianceMemberInfo", "5_position_desc") == "Member", 10f));
+            Assert.Equal(2, (int)Player(game, 1005)["alpos"]);
+            Tap(game, "alliance_remove_button");
+            game.WaitClosed("AllianceMemberInfo");
+            Assert.Equal(0, (int)Player(game, 1005)["aid"]);
+        }
+    }
+
+    // J25: the applications: accepting with none chosen sends nothing; one chosen is rejected, the rest, all
+    // chosen, accepted; the setting whether the alliance checks who joins.
+    [Fact]
+    public void ApplicationsAndTheJoinSetting()
+    {
+        using (var game = new GameRun(server =>
+        {
+            Chancellor(server);
+            JsonNode hale = server.World["players"][1].DeepClone();
+            hale["uid"] = 1008;
+            hale["uname"] = "Hale";
+            server.World["players"].AsArray().Add(hale);
+            server.World["alliances"][0]["requests"].AsArray().Add(1008);
+        }))
+        {
+            Open(game);
+            Tap(game, "alliance_function_management_button");
+            game.WaitText("2");
+            Tap(game, "alliance_apply_list_button");
+            game.WaitText("Hale");
+            Tap(game, "alliance_apply_accept_button");
+            game.Do("wait 1s");
+            Assert.DoesNotContain("al_allow_join", game.Server.Commands);
+
+            Tap(game, "1_d_1008_d_alliance_apply_item");
+            Tap(game, "alliance_apply_reject_button");
+            Assert.True(Engine.RunUntil(() => !Shown("1_d_1008_d_alliance_apply_item"), 10f));
+            Tap(game, "alliance_apply_select_all_button");
+            Assert.True(Engine.RunUntil(() => Shown("alliance_apply_all_selected"), 10f));
+            Tap(game, "alliance_apply_accept_button");
+            Assert.True(Engine.RunUntil(() => !Shown("0_d_1003_d_alliance_apply_item"), 10f));
+            Assert.Equal(7, (int)Player(game, 1003)["aid"]);
+            Assert.Equal(0, (int)Player(game, 1008)["aid"]);
+            Assert.Empty(Wolves(game)["requests"].AsArray());
+
+            Tap(game, "alliance_management_back_button");
+            game.WaitText("Checked");
+            Tap(game, "alliance_setting_verify_button");
+            game.WaitText("Open");
+            Assert.Equal(1, (int)Wolves(game)["policy"]);
+        }
+    }
+
+    // J26: the player asks help for an upgrade from the main screen; helps one ally, then all; then nothing
+    // is left to help and the help-all button is grey.
+    [Fact]
+    public void AskHelpHelpOneAndHelpAll()
+    {
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        using (var game = new GameRun(server =>
+        {
+            server.World["svr_action_list"].AsArray().Add(JsonNode.Parse("{\"basic\": [501, 1001, 0, 0, 300300, 0, 0, " + (now - 60)
+                + ", 3600, " + (now + 3540) + ", 0, 0, 0, 0, 0, 0, 0], \"param\": [0, 2, 4]}"));
+            JsonNode dagny = server.World["svr_al_action_list"][0].DeepClone();
+            dagny["basic"][0] = 9002;
+            dagny["basic"][1] = 1004;
+            dagny["name_info"][0] = "Dagny";
+            server.World["svr_al_action_list"].AsArray().Add(dagny);
+            server.World["alliances"][0]["help"].AsArray().Add(9002);
+        }))
+        {
+            Tap(game, "main_build_progress_btn");
+            Tap(game, "501_d_progress_list_item/help_type");
+            Assert.True(Engine.RunUntil(() => Wolves(game)["help"].AsArray().Any(h => (int)h == 501), 10f));
+
+            Tap(game, "main_help_btn");
+            game.WaitWindow("Alliance");
+            game.WaitText("Dagny");
+            Assert.False(Shown("501_d_alliance_help_item/alliance_action_help_btn"));
+            long before = (long)game.Server.World["svr_al_action_list"][0]["basic"][9];
+            Tap(game, "9001_d_alliance_help_item/alliance_action_help_btn");
+            Assert.True(Engine.RunUntil(() => !Shown("9001_d_alliance_help_item"), 10f));
+            Assert.Equal(before - 60, (long)game.Server.World["svr_al_action_list"][0]["basic"][9]);
+            Tap(game, "alliance_action_help_all_btn");
+            Assert.True(Engine.RunUntil(() => !Shown("9002_d_alliance_help_item") && Shown("alliance_gray_help_all_btn"), 10f));
+            Assert.Equal(new long[] { 9001, 9002 }, game.Server.World["helped"].AsArray().Select(h => (long)h));
+        }
+    }
+
+    // J27: an expired gift has no open button; the other opens (its gems come in), the expired one is cleared,
+    // then all that are left.
+    [Fact]
+    public void GiftsOpenClearAndClearAll()
+    {
+        using (var game = new GameRun())
+        {
+            Open(game);
+            Tap(game, "alliance_gift_button");
+            game.WaitText("Expired");
+            Assert.False(Shown("2_d_alliance_gift_item/alliance_gift_collect_btn"));
+            Tap(game, "1_d_alliance_gift_item/alliance_gift_collect_btn");
+            game.WaitText("Opened");
+            Assert.Equal(520, (int)game.Server.World["svr_login"]["gem"]);
+            Tap(game, "2_d_alliance_gift_item/alliance_gift_clear_btn");
+            Assert.True(Engine.RunUntil(() => !Shown("2_d_alliance_gift_item"), 10f));
+            Tap(game, "alliance_gift_clear_all_btn");
+            game.WaitText("No gifts.");
+            Assert.True(Shown("gray_alliance_gift_clear_all_btn"));
+            Assert.Empty(Wolves(game)["gifts"].AsArray());
+        }
+    }
+
+    // J28: the wall: an empty message is not sent, one is added, another deleted; the notice and the description
+    // changed; then the player leaves the alliance.
+    [Fact]
+    public void WallNoticeDescriptionAndLeave()
+    {
+        using (var game = new GameRun(Chancellor))
+        {
+            Open(game);
+            Tap(game, "alliance_function_notice_button");
+            game.WaitText("Welcome, wolves.");
+            Tap(game, "alliance_wall_msg_send_button");
+            game.Do("wait 1s");
+            Assert.DoesNotContain("al_wall_msg_add", game.Server.Commands);
+            game.Do("type Input Hold the pass.");
+            Tap(game, "alliance_wall_msg_send_button");
+            game.WaitText("Hold the pass.");
+            Tap(game, "1_d_alliance_wall_msg_item/alliance_wall_msg_delete_btn");
+            Assert.True(Engine.RunUntil(() => !GameRun.Screen().Contains("Welcome, wolves."), 10f));
+            Assert.Single(Wolves(game)["wall"].AsArray());
+            game.Do("type alliance_main_wall_msg_edit_button Gather at dawn.");
+            Assert.True(Engine.RunUntil(() => (string)Wolves(game)["notice"] == "Gather at dawn.", 10f));
+
+            Tap(game, "alliance_function_back_button");
+            Tap(game, "alliance_info_6_description_desc");
+            game.WaitWindow("AllianceDescription");
+            game.WaitText("We hold the north.");
+            Tap(game, "desc_edit_button");
+            game.Do("type desc_edit_button North and south.");
+            game.WaitText("North and south.");
+            Assert.Equal("North and south.", (string)Wolves(game)["desc"]);
+            Tap(game, "AllianceDescription_uiwindow/items_close_button");
+            game.WaitClosed("AllianceDescription");
+
+            Tap(game, "alliance_function_management_button");
+            Tap(game, "alliance_leave_button");
+            game.WaitText("Leave the alliance?");
+            Tap(game, "confirm_btn");
+            game.WaitClosed("Alliance");
+            Assert.Equal(0, (int)game.Server.World["svr_player"]["aid"]);
+        }
+    }
+
+    // J29: the alliance's reports, all, outgoing and incoming, by pages; a page past the last goes to the last.
+    [Fact]
+    public void ReportsByKindAndPage()
+    {
+        using (var game = new GameRun(server =>
+        {
+            JsonArray reports = server.World["alliances"][0]["reports"].AsArray();
+            for (int i = 0; i < 10; i++)
+            {
+                JsonNode more = reports[0].DeepClone();
+                more["base"][0] = 20 + i;
+                more["base"][1] = 1700005000 + i;
+                reports.Add(more);
+            }
+        }))
+        {
+            Open(game);
+            Tap(game, "alliance_function_report_button");
+            Assert.True(Engine.RunUntil(() => Shown("29_d_alliacne_report_item") && !Shown("11_d_alliacne_report_item"), 10f));
+            game.Do("type page_input 9");
+            Tap(game, "alliance_report_go_page_button");
+            Assert.True(Engine.RunUntil(() => Shown("11_d_alliacne_report_item") && Shown("12_d_alliacne_report_item"), 10f));
+            Tap(game, "alliance_report_incomming_button");
+            Assert.True(Engine.RunUntil(() => Shown("12_d_alliacne_report_item") && !Shown("11_d_alliacne_report_item"), 10f));
+            game.WaitText("Dagny's ho..");
+            Tap(game, "alliance_report_outgoing_button");
+            Assert.True(Engine.RunUntil(() => Shown("20_d_alliacne_report_item") && !Shown("12_d_alliacne_report_item"), 10f));
+            game.WaitText("Brenna");
+        }
+    }
+}

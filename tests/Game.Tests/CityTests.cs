@@ -1,0 +1,173 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// The city (J8, J9, J10, J20): the city scene, building on an empty place, a building's detail and the speed-up window.
+public class CityTests
+{
+    static JsonNode City(GameRun game) { return game.Server.World["svr_city_list"][0]; }
+    static JsonArray Actions(GameRun game) { return game.Server.World["svr_action_list"].AsArray(); }
+
+    static void Tap(GameRun game, string node)
+    {
+        Assert.True(Engine.RunUntil(() => Commands.Find(node) != null, 10f), node + " is not on the screen:\n" + GameRun.Screen() + game.Output);
+        game.Do("tap " + node);
+    }
+
+    // Opens the window of a place and waits until it shows what it opened for.
+    static void Open(GameRun game, int place, string window)
+    {
+        game.WaitClosed("Mask");
+        game.WaitClosed(window);
+        Tap(game, place + "_d_place");
+        Shown(game, window);
+    }
+
+    static void Shown(GameRun game, string window)
+    {
+        game.WaitWindow(window);
+        game.Do("wait 10");
+    }
+
+    // J8: the buildings stand on their places; a tap on a place opens its window; a locked place opens nothing.
+    [Fact]
+    public void TheBuildingsStandOnTheirPlacesAndATapOpensTheirWindow()
+    {
+        using (var game = new GameRun(server => server.Config["op_game_data"]["space_open"]["19"] = new JsonArray(0, 10)))
+        {
+            Assert.NotNull(Commands.Find("3_d_place/building_root/3-1"));
+            Assert.NotNull(Commands.Find("6_d_place/building_root/19-2"));
+            Assert.NotNull(Commands.Find("9_d_place/building_root/Empty-0"));
+            Assert.NotNull(Commands.Find("19_d_place/building_root/Lock-1"));
+
+            Open(game, 3, "CommonBuilding");
+            game.WaitText("House Lv.2");
+            game.Do("tap create_building_close_button");
+            game.WaitClosed("CommonBuilding");
+
+            Open(game, 9, "CreateBuilding");
+            game.WaitText("Warehouse");
+            game.Do("tap create_building_close_button");
+            game.WaitClosed("CreateBuilding");
+
+            game.Do("tap 19_d_place");
+            game.Do("wait 1s");
+            Assert.Null(GameRun.Window("CreateBuilding"));
+            Assert.Null(GameRun.Window("CommonBuilding"));
+        }
+    }
+
+    // J9: a warehouse goes up on the empty place 9; the rally field wants more silver than the city has.
+    [Fact]
+    public void AWarehouseGoesUpOnAnEmptyPlace()
+    {
+        using (var game = new GameRun())
+        {
+            Open(game, 9, "CreateBuilding");
+            Tap(game, "9_d_create_building_item");
+            game.WaitText("Not enough resources.");
+            Assert.Contains("\"8000\"", GameRun.Screen());
+            Assert.Null(Commands.Find("bdc_upgrade_button"));
+
+            game.Do("tap create_building_back_button");
+            Tap(game, "8_d_create_building_item");
+            game.WaitText("Keeps resources safe.");
+            game.Do("tap bdc_upgrade_button");
+            game.WaitClosed("CreateBuilding");
+            Assert.True(Engine.RunUntil(() => Commands.Find("9_d_place/building_root/building-1") != null, 10f));
+            Assert.Equal("[9,8,1]", Actions(game).Single()["param"].ToJsonString());
+            Assert.Equal(4500, (long)City(game)["resource"][0]);
+            Assert.True(Engine.RunUntil(() => GameRun.Screen().Contains("\"Warehouse to level 1: 00:0"), 10f), GameRun.Screen());
+        }
+    }
+
+    // J10: the house is upgraded, the upgrade cancelled, finished at once with gems and taken down;
+    // the wall lacks an item.
+    [Fact]
+    public void TheHouseIsUpgradedCancelledFinishedWithGemsAndTakenDown()
+    {
+        using (var game = new GameRun())
+        {
+            Open(game, 6, "CommonBuilding");
+            game.WaitText("Missing requirements");
+            Assert.Contains("\"Mason's Plan\"", GameRun.Screen());
+            Assert.NotNull(Commands.Find("bdc_buy_item_button"));
+            game.Do("tap create_building_close_button");
+            game.WaitClosed("CommonBuilding");
+
+            Open(game, 3, "CommonBuilding");
+            game.WaitText("Room for 400");
+            game.Do("tap bdc_upgrade_button");
+            game.WaitClosed("CommonBuilding");
+            Assert.Equal("[3,3,3]", Actions(game).Single()["param"].ToJsonString());
+            Assert.Equal(2500, (long)City(game)["resource"][1]);
+
+            Open(game, 3, "CommonBuilding");
+            game.WaitText("Cancel");
+            game.Do("tap bdc_upgrade_cancel_button");
+            game.WaitClosed("CommonBuilding");
+            Assert.Empty(Actions(game));
+            Assert.Equal(3000, (long)City(game)["resource"][1]);
+
+            Open(game, 3, "CommonBuilding");
+            game.WaitText("Upgrade now");
+            game.Do("tap bdc_instant_button");
+            game.WaitClosed("CommonBuilding");
+            Assert.Equal(470, (int)game.Server.World["svr_login"]["gem"]);
+            Assert.Equal("[3,3]", City(game)["building"]["3"].ToJsonString());
+
+            Open(game, 3, "CommonBuilding");
+            game.WaitText("House Lv.3");
+            game.Do("tap bdc_destory_button");
+            game.WaitClosed("CommonBuilding");
+            Assert.Equal("[3,3,0]", Actions(game).Single()["param"].ToJsonString());
+        }
+    }
+
+    // J20: a new warehouse is finished for free, the house's upgrade takes an item and is finished with gems;
+    // the next upgrade costs more gems than are left and is not sent.
+    [Fact]
+    public void SpeedUpForFreeWithItemsAndWithGems()
+    {
+        using (var game = new GameRun(server => server.World["svr_login"]["gem"] = 40))
+        {
+            Open(game, 9, "CreateBuilding");
+            Tap(game, "8_d_create_building_item");
+            game.Do("tap bdc_upgrade_button");
+            Open(game, 9, "CommonBuilding");
+            game.Do("tap bdc_speed_up_button");
+            Shown(game, "SpeedUp");
+            Tap(game, "free_button_root");
+            game.WaitClosed("SpeedUp");
+            game.WaitClosed("CommonBuilding");
+            Assert.Equal("[8,1]", City(game)["building"]["9"].ToJsonString());
+            Assert.Empty(Actions(game));
+
+            Open(game, 3, "CommonBuilding");
+            game.Do("tap bdc_upgrade_button");
+            Open(game, 3, "CommonBuilding");
+            game.Do("tap bdc_speed_up_button");
+            Shown(game, "SpeedUp");
+            Assert.Equal("30", GameRun.Text("SpeedUp", "instant_gems_label"));
+            Tap(game, "instant_btn");
+            game.WaitClosed("SpeedUp");
+            Assert.Equal(10, (int)game.Server.World["svr_login"]["gem"]);
+            Assert.Equal("[3,3]", City(game)["building"]["3"].ToJsonString());
+
+            Open(game, 3, "CommonBuilding");
+            game.Do("tap bdc_upgrade_button");
+            Open(game, 3, "CommonBuilding");
+            game.Do("tap bdc_speed_up_button");
+            Shown(game, "SpeedUp");
+            game.WaitText("Speed-up 5m");
+            Tap(game, "use_item_btn");
+            Assert.True(Engine.RunUntil(() => (int?)game.Server.World["svr_bag"]["item_list"]["401"] is null or 0, 10f));
+            game.Do("wait 1s");
+            game.Do("tap instant_btn");
+            game.Do("wait 1s");
+            Assert.Single(game.Server.Commands, c => c == "gem_speed_up");
+            Assert.Single(Actions(game));
+        }
+    }
+}
