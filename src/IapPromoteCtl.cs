@@ -136,12 +136,12 @@ public class IapPromoteCtl : WindowBaseCtl
     {
         string address = DocmData.GetChargeMailAddress(UserData.GetServerId());
         HelpItem info = DocmData.GetChargeMailInfo();
-        BaseBasic user_data = UserData.GetCurrentBaseBasic(Const.CITY_COORD);
-        string url = "mailto:" + address + "?&subject=" + info.cathectic_text + "&body=";
-        url += UserData.GetUserName() + "    (" + user_data.level + ")    CID:" + DataUtil.CoordToId(user_data.coord);
+        BaseBasic user_data = UserData.GetCurrentBaseBasic(Const.CURRENT_BASE);
+        string url = "mailto:" + address + "?&subject=" + info.question + "&body=";
+        url += UserData.GetUserName() + "    (" + user_data.AtlasLevel + ")    CID:" + DataUtil.CoordToId(user_data.Pos);
         url += ", SID:" + UserData.GetServerId() + ", UID:" + UserData.GetUserId();
         url += ", GID:" + CGameCenter.GetLocalUser() + "\n";
-        url += info.descript + "\n";
+        url += info.answer + "\n";
         url += IapPurchase.GetRecentLocalIap();
         Application.OpenURL(Uri.EscapeUriString(url));
         yield return null;

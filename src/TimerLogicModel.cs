@@ -1,6 +1,7 @@
 public struct TimeQuest {
 	public long remainTime;
 	public TimeQuestList timeQuestData;
+	public TimeQuestList list { get { return timeQuestData; } }
 
 	public void Init() {
 		remainTime = 0;

@@ -21,6 +21,9 @@ public struct QuestList {
 	public List<Quest> claimableList;
 	public Quest recommendedQuest;
 	public bool hasRecommended;
+	public List<Quest> war_list;
+	public List<Quest> other_list;
+	public List<Quest> top_quest_list { get { return claimableList; } }
 
 	public void NewList() {
 		mainlineList = new List<Quest>();
@@ -37,5 +40,7 @@ public struct QuestList {
 		buildingList = new List<Quest>();
 		finishedList = new List<Quest>();
 		claimableList = new List<Quest>();
+		war_list = new List<Quest>();
+		other_list = new List<Quest>();
 	}
 }

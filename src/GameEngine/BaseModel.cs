@@ -39,6 +39,29 @@ public struct BaseGuideStep
     public int btnClick;//执行按键
     public int fixDirection;//文字框的方向
     public string text;//按钮文字{BuildName}{BuildPosition}
+    // a quest guide's step, as BaseGuideUtil reads it from the quest guide config
+    public int actionType;
+    public int sceneType;
+    public int baseId;
+    public int clickButtonType;
+    public string clickObj;
+    public string subClickObj;
+    public bool forceCheck;
+    public string camera;
+    public string scrollCamera;
+    public float scrollCameraPos;
+    public int scrollCameraDirection;
+    public bool blackLayer;
+    public int labelId;
+    public string people;
+    public int captionStatus;
+    public string param;
+    public int action_type { get { return actionType; } }
+    public int caption_type { get { return captionStatus; } }
+    public int need_switch_culture { get { return sceneType; } }
+    public int culture_type { get { return baseId; } }
+    public string obj_name { get { return clickObj; } }
+    public string ngui_camera_tag { get { return camera; } }
 };
 
 
@@ -212,6 +235,10 @@ public struct Chat
     public string m_PlayerName { get { return player_name; } }
     public bool m_InAlliance { get { return category == 1; } }     //联盟频道的消息
     public bool m_Blocked;                                          //发言者已被屏蔽
+    public string alliance_name { get { return alliance_tag; } set { alliance_tag = value; } }
+    public long create_time { get { return timestamp; } set { timestamp = value; } }
+    public string sender_name { get { return player_name; } }
+    public bool self { get { return IsSelf; } }
 }
 
 public struct Chest
@@ -233,6 +260,7 @@ public struct Chest
     public int NowPrice;
     public int OriginPrice;
     public int TimeLimit;
+    public int ch_id { get { return chestID; } }
 };
 
 public enum DATA_ERROR

@@ -84,7 +84,7 @@ public class IapPurchase
 					_googlePurchase = new GooglePurchase(itempurchase);
 					yield return new WaitForSeconds(2);
 				}
-				else if (Application.platform == RuntimePlatform.Android)
+				else
 				{
 					int appleResult = 0;
 					currentPurchaseStep = IAP_PURCHASE_STEP.SEND_APPLE_BEGIN;

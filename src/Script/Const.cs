@@ -97,4 +97,25 @@ public class Const
     public const int SERVER_UNAVAILABLE = 0;
     // the main window shows the player's name without the server id before it.
     public static bool HIDE_SERVER_ID = false;
+    // a battle report's rows: troop types, and the defender with the reinforcements that helped it.
+    public const int MAX_TROOPS_TYPE_NUM = 14;
+    public const int MAX_REINFORCE_NUM = 6;
+    // the chat window keeps this many lines of a channel on the screen.
+    public const int CHAT_VIEW_SHOW_MESSAGE_MAX = 50;
+    // the event detail shows the event's id.
+    public static bool isHideEventId = false;
+    // the main city's base, where the quest guide leads the inner (city) steps.
+    public const int AREA_BUILDINGS_INNER_MAIN = ONLINE_BASE_INDEX;
+    public const int g_wizard_guide_wall_id = ONLINE_BASE_INDEX;
+    // the quest guide's kinds (QuestGuideModel's guide ids) and the steps it goes on with between the city and the world map.
+    public enum QUEST_GUIDE_TYPE
+    {
+        BASE_UPGRADE = 100, BASE_BUILD = 101, BASE_TECH = 102, BASE_TECH_UPG = 111,
+        BASE_WORLD_MAP_ATTACK_PVE_1 = 200, BASE_WORLD_MAP_ATTACK_PVE_2, BASE_CHAMGE_WORLD, BASE_CHAMGE_WORLD_AND_CHANGE_TO_SWITCH_BASE,
+        BASE_CHAMGE_WORLD_AND_CHANGE_TO_SWITCH_BASE_AND_UPG, BASE_CHANGE_UPG, BASE_CLOSE_UPG_MAINBASE, BASE_CLOSE_UPG_SWITCH_BASE
+    }
+    // the error dialog's retry and mail buttons (ErrorView "status" 2), after a purchase the server did not confirm.
+    public const int ERR_OP_TYPE_PURCHASE = 2;
+    // the platform's gem packages in op_client_conf.
+    public const string OS_NAME = "android";
 }

@@ -226,4 +226,12 @@ public class Util
         }
         return "~" + LongValueToString(num / scale * scale, 1);
     }
+
+    // The coordinate in a coordinate text ("X:12 Y:34").
+    public static Coord StringToCrood(string text)
+    {
+        Vector2 coord = Vector2.zero;
+        SkipAndGetCoord(text, ref coord);
+        return new Coord((int)coord.x, (int)coord.y);
+    }
 }

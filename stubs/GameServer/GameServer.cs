@@ -260,7 +260,13 @@ public partial class GameServer {
                 (string)Player["name"], Get(q, "txt") ?? "", Get(q, "aln") ?? "", id, 0,
                 Get(q, "wishper") == "1" ? 1 : 0, Get(q, "wishper_name") ?? ""));
         }
-        answer["svr_chat"] = chat.DeepClone();
+        // the lines newer than the last the client has of each list (gtime, atime)
+        long.TryParse(Get(q, "gtime"), out long gtime);
+        long.TryParse(Get(q, "atime"), out long atime);
+        answer["svr_chat"] = new JsonObject {
+            ["global_list"] = new JsonArray(chat["global_list"].AsArray().Where(c => (long)c[0] > gtime).Select(c => c.DeepClone()).ToArray()),
+            ["group_list"] = new JsonArray(chat["group_list"].AsArray().Where(c => (long)c[0] > atime).Select(c => c.DeepClone()).ToArray()),
+            ["push_list"] = chat["push_list"].DeepClone() };
         return 0;
     }
 

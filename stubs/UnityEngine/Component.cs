@@ -73,6 +73,15 @@ namespace UnityEngine {
             m_destroyed = true;
             m_game_object.m_components.Remove(this);
         }
+
+        // the component on this object or the nearest parent that has one.
+        public T GetComponentInParent<T>() {
+            for (Transform t = transform; t != null; t = t.parent) {
+                T found = t.gameObject.GetComponent<T>();
+                if (found != null) return found;
+            }
+            return default(T);
+        }
     }
 
     public class Behaviour : Component {

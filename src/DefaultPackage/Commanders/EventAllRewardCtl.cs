@@ -21,7 +21,7 @@ public class EventAllRewardCtl : WindowBaseCtl
 
 	private IEnumerator action_items_close_button(Hashtable param)
 	{
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"));
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		yield break;
 	}
 }

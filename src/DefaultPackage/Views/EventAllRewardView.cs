@@ -6,6 +6,7 @@ using System.Collections.Generic;
 //♀活动盛典领奖view
 public class EventAllRewardView : WindowBaseView
 {
+	TransContainer m_controls { get { return uit; } }
 	private UIPlayTween m_tweener;
 	private InstantianObjList m_instantian = new InstantianObjList ();
 
@@ -25,8 +26,8 @@ public class EventAllRewardView : WindowBaseView
 		);
 
 		List<GameObject> gos = new List<GameObject> ();
-		gos.Add(ResourceManager.Load(UI_PATH + "event_all_reward_split_item") as GameObject);
-		gos.Add(ResourceManager.Load(UI_PATH + "event_all_reward_item") as GameObject);
+		gos.Add(ResourceManager.Load(prefabPath + "event_all_reward_split_item") as GameObject);
+		gos.Add(ResourceManager.Load(prefabPath + "event_all_reward_item") as GameObject);
 		List<Vector3> offset = new List<Vector3> ();
 		offset.Add (new Vector3 (41, 0, 1));
 		offset.Add (new Vector3 (100, 0, 1));
@@ -63,11 +64,11 @@ public class EventAllRewardView : WindowBaseView
 		m_instantian.GopInstantiate(0, ref created_trans, 0, true, true, false);
 		//create_reward_title
 		if (status == 0) {
-			for(int ii=0,max=detail.point_rewards.Count; ii<max; ii++)
+			for(int ii=0,max=detail.goalRewards.Count; ii<max; ii++)
 			{
 				m_instantian.GopInstantiate(1, ref created_trans, 0, false, true, false);
-				m_controls[created_trans[0]].text = DocmData.GetEscLabel(43056, detail.point_rewards[ii].max_value.ToString());
-				List<Reward> cur_details = detail.point_rewards[ii].reward_list;
+				m_controls[created_trans[0]].text = DocmData.GetEscLabel(43056, detail.goalRewards[ii].endIndex.ToString());
+				List<Reward> cur_details = detail.goalRewards[ii].Reward;
 				m_instantian.GopInstantiate(cur_details.Count, ref created_trans, 1, false, true, false);
 				for(int jj=0,max2=cur_details.Count; jj<max2; jj++)
 				{
@@ -78,15 +79,15 @@ public class EventAllRewardView : WindowBaseView
 			for(int ii=0,max=detail.rank_rewards.Count; ii<max; ii++)
 			{
 				m_instantian.GopInstantiate(1, ref created_trans, 0, false, true, false);
-				if(detail.rank_rewards[ii].max_value == detail.rank_rewards[ii].min_value)
+				if(detail.rank_rewards[ii].endIndex == detail.rank_rewards[ii].beginIndex)
 				{
-					m_controls[created_trans[0]].text = DocmData.GetEscLabel(43057, detail.rank_rewards[ii].max_value.ToString());
+					m_controls[created_trans[0]].text = DocmData.GetEscLabel(43057, detail.rank_rewards[ii].endIndex.ToString());
 				}
 				else
 				{
-					m_controls[created_trans[0]].text = DocmData.GetEscLabel(43058, detail.rank_rewards[ii].min_value+"&"+detail.rank_rewards[ii].max_value);
+					m_controls[created_trans[0]].text = DocmData.GetEscLabel(43058, detail.rank_rewards[ii].beginIndex+"&"+detail.rank_rewards[ii].endIndex);
 				}
-				List<Reward> cur_details = detail.rank_rewards[ii].reward_list;
+				List<Reward> cur_details = detail.rank_rewards[ii].Reward;
 				m_instantian.GopInstantiate(cur_details.Count, ref created_trans, 1, false, true, false);
 				for(int jj=0,max2=cur_details.Count; jj<max2; jj++)
 				{
@@ -98,7 +99,7 @@ public class EventAllRewardView : WindowBaseView
 
 	private void SetRewardItemValue(Transform cur_trans, Reward detail)
 	{
-		m_controls [cur_trans] ["event_title"].text = detail.name;
+		m_controls [cur_trans] ["event_title"].text = detail.title;
 		m_controls [cur_trans] ["item_detail"].text = detail.desc;
 		m_controls [cur_trans] ["detail_img"].icon = detail.icon;
 		m_controls [cur_trans] ["event_count"].text = DocmData.GetEscLabel (59, detail.count.ToString ());

@@ -8,6 +8,9 @@ public struct TimeQuestList
     public List<TimeQuestBrief> doingList;
     public List<TimeQuestBrief> finishedList;
     public List<TimeQuestBrief> expiredList;
+    public List<TimeQuestBrief> have_list { get { return doingList; } }
+    public List<TimeQuestBrief> use_list { get { return waitingList; } }
+    public List<TimeQuestBrief> finish_list { get { return finishedList; } }
 
     public void Init()
     {
@@ -72,6 +75,14 @@ public class QuestModel
 
                     case (int)QUEST_CATEGORY.BUILDING:
                         questList.buildingList.Add(quest);
+                        break;
+
+                    case (int)QUEST_CATEGORY.WAR:
+                        questList.war_list.Add(quest);
+                        break;
+
+                    case (int)QUEST_CATEGORY.OTHER:
+                        questList.other_list.Add(quest);
                         break;
                     default:
                         Debug.LogError("category type is not right type: " + categoryType);
@@ -723,4 +734,13 @@ public class QuestModel
     }
 
     #endregion
+
+    /// <summary>
+    /// What an item bought in the fast item shop is for ("type" of FastItemShop:action_open): 1 refreshes a time quest (refresh_time_quest)
+    /// </summary>
+    public enum TimeQuestType
+    {
+        Normal = 0,
+        FakeTeleport = 1,
+    }
 }

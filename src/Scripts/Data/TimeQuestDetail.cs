@@ -15,4 +15,6 @@ public struct TimeQuestDetail
     public string iconName;
     public long begTime;
     public List<Reward> rewardList;
+    public int time { get { return costTime; } }
+    public long start_time { get { return begTime; } }
 }

@@ -245,6 +245,9 @@ public class ResearchView : BuildingDetailBaseView
     void SetResearchDetail(ResearchDetail rd)
     {
         m_comp["normal_frame"]["create_building_title"].text = DocmData.GetEscLabel(Enum_Docm.DOCM_DefaultLabel, rd.name + "&" + rd.level);
+        //每个状态只隐藏不用的部分：先把它们都显示回来
+        foreach (string part in new string[] { "top_lev_info", "detail_btn", "research_detail", "notice_panel", "notice", "buy_upgrade", "speed_up" })
+            m_comp["detail_info"][part].active = true;
 
         //顶级的情况
         if (rd.level == rd.maxLevel)

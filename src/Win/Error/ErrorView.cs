@@ -35,6 +35,8 @@ public class ErrorView : WindowBaseView
         int err_status = param.ContainsKey("status") ? (int)param["status"] : 0;
 
         m_hMemberVar["error_window_desc"].text = content;
+        foreach (string btn in new[] { "confirm_btn", "cancel_btn", "commit_btn", "three_parent" })
+            m_hMemberVar[btn].active = true;    //each status hides the buttons it doesn't use: show those an earlier one hid
 
         switch (err_status)
         {

@@ -3,6 +3,7 @@ using System.Collections;
 
 public class InspireView : WindowBaseView
 {
+    TransContainer m_packageWindow { get { return uit; } }
     protected string prefab_path = "animation/InspireFireworks/";
     private int m_current_index = 0;
     private InspireDetail m_inspir = new InspireDetail();
@@ -16,7 +17,7 @@ public class InspireView : WindowBaseView
     {
         string[] nodes = new string[] { "low_detail", "middle_detail", "adv_detail", "info_content", "inspire_desc" };
         this.m_packageWindow.Prepare(nodes);
-        this.m_depth = 80;
+        this.m_CameraType = 80;
     }
 
     public override IEnumerator view_open(Hashtable paramsTable)
@@ -42,7 +43,7 @@ public class InspireView : WindowBaseView
     //鼓舞播放完毕,鼓舞提示关闭事件处理
     public void view_inspire_next_button(Hashtable paramsTable)
     {
-        if (m_current_index < m_inspir.inspire_value.Count)
+        if (m_current_index < m_inspir.label_ids.Count)
         {
             InspireDetail detail = m_inspir;
             SetInspireDetailView(detail);
@@ -66,25 +67,25 @@ public class InspireView : WindowBaseView
 
     private IEnumerator AutoExit()
     {
-        yield return new WaitForSeconds(InspireModel.ANIMATION_TIME);
+        yield return new WaitForSeconds(InspireModel.InspireInterval);
         MsgManager.Broadcast(MsgHelper.Action("Inspire", "action_close"), new Hashtable());
         yield return false;
     }
 
     private void SetInspireDetailView(InspireDetail inspir)
     {
-        switch (inspir.inspire_type)
+        switch (inspir.level)
         {
-            case InspireType.LOW_DETAIL:
+            case (int)INSPIRE_LEVEL.LOW:
                 SetInpireLowLevel(inspir);
                 break;
-            case InspireType.MDL_DETAIL:
+            case (int)INSPIRE_LEVEL.MIDDLE:
                 SetInpireMiddleLevel(inspir);
                 break;
-            case InspireType.ADV_DETAIL:
+            case (int)INSPIRE_LEVEL.ADV:
                 SetInpireAdvLevel(inspir);
                 break;
-            case InspireType.COM_DETAIL:
+            case (int)INSPIRE_LEVEL.LEVEL_UP:
                 SetInpireLevelUp(inspir);
                 break;
         }
@@ -108,9 +109,9 @@ public class InspireView : WindowBaseView
         this.m_packageWindow["info_content"].active = true;
         this.m_packageWindow["middle_detail"]["patical"].active = false;
 
-        if (m_current_index < inspir.inspire_value.Count)
+        if (m_current_index < inspir.label_ids.Count)
         {
-            this.m_packageWindow["inspire_desc"].text = DocmData.GetGuideLabel(inspir.inspire_value[m_current_index++]);
+            this.m_packageWindow["inspire_desc"].text = DocmData.GetGuideLabel(inspir.label_ids[m_current_index++]);
         }
 
     }
@@ -123,9 +124,9 @@ public class InspireView : WindowBaseView
         this.m_packageWindow["adv_detail"].active = true;
         this.m_packageWindow["info_content"].active = true;
         this.m_packageWindow["adv_detail"]["cha_back_lit"].active = false;
-        if (m_current_index < inspir.inspire_value.Count)
+        if (m_current_index < inspir.label_ids.Count)
         {
-            this.m_packageWindow["inspire_desc"].text = DocmData.GetGuideLabel(inspir.inspire_value[m_current_index++]);
+            this.m_packageWindow["inspire_desc"].text = DocmData.GetGuideLabel(inspir.label_ids[m_current_index++]);
         }
     }
 

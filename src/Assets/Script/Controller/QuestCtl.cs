@@ -40,15 +40,15 @@ public class QuestCtl : WindowBaseCtl
 		{
 			quest_time_status = (int)p["status"];
 		}
-		else if (quest_list.finish_list.Count > 0)
+		else if (quest_list.claimableList.Count > 0)
 		{
 			quest_time_status = 0;
 		}
-		else if (daily_list.done_list.Count <= 0 && daily_list.wait_list.Count > 0)
+		else if (daily_list.doingList.Count <= 0 && daily_list.waitingList.Count > 0)
 		{
 			quest_time_status = 1;
 		}
-		else if (alliance_list.done_list.Count <= 0 && alliance_list.wait_list.Count > 0)
+		else if (alliance_list.doingList.Count <= 0 && alliance_list.waitingList.Count > 0)
 		{
 			quest_time_status = 2;
 		}
@@ -84,7 +84,7 @@ public class QuestCtl : WindowBaseCtl
 		if (p.ContainsKey("force") && (bool)p["force"])
         {//强制刷新
 			QuestList quest_list = QuestModel.GetQuestList();
-			int top_quest_id = quest_list.quest_info.id;
+			int top_quest_id = quest_list.recommendedQuest.id;
 			AddParam ("top_quest_id", top_quest_id);
 			AddParam("force", (bool)p["force"]);
 			yield break;
@@ -106,7 +106,7 @@ public class QuestCtl : WindowBaseCtl
 		TimeQuest daily_quest = QuestModel.GetTimeQuest(1);
 		long refresh_time = 0;
 		TimeQuestList time_quest_list = default(TimeQuestList);
-		refresh_time = daily_quest.refresh_time;
+		refresh_time = daily_quest.remainTime;
 		time_quest_list = daily_quest.list;
 
 		bool re_pos = true;
@@ -131,7 +131,7 @@ public class QuestCtl : WindowBaseCtl
 		if (AllianceModel.HasJoin ()) 
 		{
 			alliance_quest = QuestModel.GetTimeQuest(2);
-			refresh_time = alliance_quest.refresh_time;
+			refresh_time = alliance_quest.remainTime;
 			time_quest_list = alliance_quest.list;
 		}
 		bool re_pos = true;
@@ -356,7 +356,7 @@ public class QuestCtl : WindowBaseCtl
 			yield break;
 		}
 		Item item = ItemModel.GetItemById (item_id);
-		MdNetParam api_param = QuestModel.RefreshTimeQuest (_cur_view,item.price,item_id);
+		MdNetParam api_param = QuestModel.RefreshTimeQuest (_cur_view,item.gem_count,item_id);
 		yield return StartCoroutine(NetProtocol.SyncRequest(api_param));
 		int err_code = NetProtocol.GetErrCode(api_param);
 		if (err_code != 0) {
@@ -371,8 +371,8 @@ public class QuestCtl : WindowBaseCtl
 	IEnumerator action_quest_detail_guide_btn(Hashtable p){
 		BaseQuestGuide bqg = QuestGuideModel.GetBaseQuestGuide (quest_detail);
 		Hashtable _p = new Hashtable ();
-		_p.Add ("quest_guide_type", bqg.guide_type);
-		_p.Add ("id", bqg.guide_id);
+		_p.Add ("quest_guide_type", bqg.step);
+		_p.Add ("id", bqg.quest_id);
 		MsgManager.Broadcast (MsgHelper.Action("QuestGuide", "action_open"), _p);
 		yield break;
 	}

@@ -181,4 +181,14 @@ public class IapPromoteModel
                                     REQUSET_QUIETY, false, false);
         return np;
     }
+
+    /// <summary>
+    /// 推广礼包的类型 (op_iap_sale promote 的 type): 0/1 单次, 5 限量
+    /// </summary>
+    public enum PackageType
+    {
+        SINGLE = 0,
+        ROUTINE = 1,
+        LIMITED = 5,
+    }
 }

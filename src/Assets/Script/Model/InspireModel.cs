@@ -74,7 +74,7 @@ public class InspireModel
 
             insD.label_ids = new List<int>();
 
-            for (int j = 0; j < intemJo["label_id"].Count; j++)
+            for (int j = 0; j < intemJo["label_id"].list.Count; j++)
             {
                 insD.label_ids.Add((int)intemJo["label_id"][j].number);
             }
@@ -123,7 +123,7 @@ public class InspireModel
 
             insD.label_ids = new List<int>();
 
-            for (int j = 0; j < intemJo["label_id"].Count; j++)
+            for (int j = 0; j < intemJo["label_id"].list.Count; j++)
             {
                 insD.label_ids.Add((int)intemJo["label_id"][j].number);
             }
@@ -158,7 +158,7 @@ public class InspireModel
             insTri.type = (int)intemJo["type"].number;
             insTri.target_ids = new List<object>();
 
-            for (int j = 0; j < targetIdList.Count; j++)
+            for (int j = 0; j < targetIdList.list.Count; j++)
             {
                 object obj = targetIdList[j].str;
                 insTri.target_ids.Add(obj);
@@ -208,7 +208,7 @@ public class InspireModel
             insTri.type = (int)intemJo["type"].number;
             insTri.target_ids = new List<object>();
 
-            for (int j = 0; j < targetIdList.Count; j++)
+            for (int j = 0; j < targetIdList.list.Count; j++)
             {
                 object obj = targetIdList[j].str;
                 insTri.target_ids.Add(obj);
@@ -233,7 +233,7 @@ public class InspireModel
         int spacePos = int.Parse(paramList[0]);
 
         SpaceInfo spaceInfo = CityModel.GetOneSpaceInfo(spacePos);
-        int bIndex = spaceInfo.bindex;
+        int bIndex = spaceInfo.type;
 
         for(int i = 0, cnt = inspireTriggers.Count; i < cnt; i++)
         {
@@ -243,7 +243,7 @@ public class InspireModel
                 continue;
             }
 
-            if (inspireTrigger.type == Const.INSPIRE_TRIGGER_TYPE_BUILD_CHOOSE)
+            if (inspireTrigger.type == (int)INSPIRE_TYPE.BUILD_CHOOSE)
             {
                 HandleBuildChoose(inspireTrigger, bIndex);
             }
@@ -268,7 +268,7 @@ public class InspireModel
 
         MapTileBase mapTile = MapModel.GetTile(new Coord(x, y));
 
-        Debuger.LogWarning(string.Empty + mapTile.type +"," + mapTile.resourceType+","+ mapTile.fakeType);
+        Debuger.LogWarning(string.Empty + mapTile.tile_type +"," + mapTile.resource_type+","+ mapTile.wild_type);
 
         for (int i = 0, cnt = inspireTriggers.Count; i < cnt; i++)
         {
@@ -278,9 +278,9 @@ public class InspireModel
                 continue;
             }
 
-            if (inspireTrigger.type == Const.INSPIRE_TRIGGER_TYPE_MAP_CHOOSE)
+            if (inspireTrigger.type == (int)INSPIRE_TYPE.WORLDMAP_CHOOSE)
             {
-                HandleWorldMapChoose(inspireTrigger, mapTile.resourceType);
+                HandleWorldMapChoose(inspireTrigger, mapTile.resource_type);
             }
         }
     }
@@ -297,22 +297,22 @@ public class InspireModel
 
             switch (inspireTrigger.type)
             {
-                case Const.INSPIRE_TRIGGER_TYPE_BUILD_COMPLETE :
+                case (int)INSPIRE_TYPE.BUILD_COMPLETE :
                     HandleBuildComplete(inspireTrigger);
                     break;
-                case Const.INSPIRE_TRIGGER_TYPE_TROOP_TRAIN :
+                case (int)INSPIRE_TYPE.TRAIN_TROOPS :
                     HandleTrainTroops(inspireTrigger);
                     break;
-                case Const.INSPIRE_TRIGGER_TYPE_PRODUCTION :
+                case (int)INSPIRE_TYPE.PRODUCTION :
                     HandleProduction(inspireTrigger);
                     break;
-                case Const.INSPIRE_TRIGGER_TYPE_HERO_GET :
+                case (int)INSPIRE_TYPE.HERO_GET :
                     HandleHeroGet(inspireTrigger);
                     break;
-                case Const.INSPIRE_TRIGGER_TYPE_QUEST_CLAIM :
+                case (int)INSPIRE_TYPE.QUEST_CLAIM :
                     HandleQuestClaim(inspireTrigger);
                     break;
-                case Const.INSPIRE_TRIGGER_TYPE_QUEST_COMPLETE:
+                case (int)INSPIRE_TYPE.QUEST_COMPLETE:
                     HandleQuestComplete(inspireTrigger);
                     break;
             }
@@ -338,7 +338,7 @@ public class InspireModel
                 continue;
             }
 
-            if (inspireTrigger.type == Const.INSPIRE_TRIGGER_TYPE_MAINSCENEITEM_CHOOSE)
+            if (inspireTrigger.type == (int)INSPIRE_TYPE.MAINSCENE_ITEM_CHOOSE)
             {
                 HandleMainsceneItemChoose(inspireTrigger, module);
             }
@@ -412,7 +412,7 @@ public class InspireModel
     public static MdNetParam RequestFinish(int tutorialId)
     {
         MdNetParam np = new MdNetParam(Const.s_x_request_url, "set_guide_flag",
-                                    MdNetParam.REQUSET_NORMAL, false, false);
+                                    0, false, false);
         np.AddParam("key0", tutorialId);
         return np;
     }
@@ -438,7 +438,7 @@ public class InspireModel
         {
             return;
         }
-        for (int i = 0, cnt = ja.Count; i < cnt; i++)
+        for (int i = 0, cnt = ja.list.Count; i < cnt; i++)
         {
             int id = (int)(ja[i].number);
             AddInspireDetail(id);
@@ -448,7 +448,7 @@ public class InspireModel
     private static void HandleBuildComplete(InspireTrigger inspireTrigger)
     {
         int bindex = 0;
-        if (inspireTrigger.target_ids.Count > 0 && int.TryParse((string)inspireTrigger.target_ids[0], out bindex) && BuildingModel.HasBuilding(bindex) && BuildingModel.GetMaxLevel(bindex) == inspireTrigger.target_num)
+        if (inspireTrigger.target_ids.Count > 0 && int.TryParse((string)inspireTrigger.target_ids[0], out bindex) && BuildingModel.GetTotalCount(bindex) > 0 && BuildingModel.GetMaxLevel(bindex) == inspireTrigger.target_num)
         {
             RecordInspireByID(inspireTrigger.tutorial_id);
         }

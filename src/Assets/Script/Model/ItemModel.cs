@@ -1,11 +1,16 @@
 public class Item
 {
     public int item_id;
+    public int id { get { return item_id; } }
     public string itemName;
+    public string name { get { return itemName; } }
     public string itemNameIcon;
+    public string icon { get { return itemNameIcon; } }
     public int price_type;
     public int num;
+    public int own_count { get { return num; } }
     public int gem_count;
+    public int gold { get { return gem_count; } }
     public bool useable;
     public bool canBuy;
     public int base_gem_count;

@@ -24,6 +24,8 @@ public class EventPlayer
     public string playerName;
     public int sid;
     public string svrName;
+    public string allianceTag;
+    public string name { get { return playerName; } }
 }
 
 public struct EventDetail
@@ -69,4 +71,16 @@ public struct EventDetail
     public int selfStatus;
     public List<int> goalStatus;
     public static long INVALID_EVENT_ID = -1;
+    // 1 rank rewards, 2 goal rewards, 3 both
+    public int rewardMode;
+    public static long DEFAULT_EVENT_ID { get { return INVALID_EVENT_ID; } }
+    public long event_id { get { return id; } }
+    public int status { get { return state; } }
+    public bool isCrossServer { get { return isCrossSvr; } }
+    public EventPlayer selfPlayer { get { return mySelfInfo; } }
+    public List<EventReward> goals { get { return goalRewards; } }
+    public List<EventReward> rank_rewards { get { return rankRewards; } }
+    public List<EventPlayer> ranks { get { return rankResult; } }
+    public List<EventPlayer> participants { get { return allianceResult; } }
+    public List<EventScoreRule> scoreRules { get { return scoreRuleList; } }
 }

@@ -320,6 +320,7 @@ public static class EventModel
             eventDetail.allianceResult = new List<EventPlayer>();
         }
         eventDetail.topRewards = ParseRewardList(topRewardJson);
+        eventDetail.rewardMode = (eventDetail.rankRewards.Count > 0 ? 1 : 0) + (eventDetail.goalRewards.Count > 0 ? 2 : 0);
 
         eventDetail.selfStatus = (int)ParseToEventResultStatus(eventDetail, (int)json["claim_able"].number, (int)json["claim"].number);
 
@@ -464,6 +465,7 @@ public static class EventModel
         player.playerName = json["name"].str;
         player.score = (int)json["score"].number;
         player.rank = (int)json["rank"].number;
+        player.allianceTag = json.HasField("al_tag") ? json["al_tag"].str : string.Empty;
         if (json.HasField("sid"))
         {
             player.sid = (int)json["sid"].number;

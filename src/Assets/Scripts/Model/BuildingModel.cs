@@ -414,4 +414,24 @@ public class BuildingModel
         param.AddParam("key3", configId);
         return param;
     }
+
+    public static int GetMinLevel(int buildingType, int baseId = -1)
+    {
+        List<int> levels = GetLevelList(buildingType, baseId);
+        levels.Sort();
+        return levels.Count == 0 ? 0 : levels[0];
+    }
+
+    /// <summary>
+    /// 建筑在其车位类型的新建列表中的位置，没有时为-1
+    /// </summary>
+    public static int GetIndexInBuildingBriefListByID(int id)
+    {
+        JSONObject building = GameData.GetBuildingList()[id.ToString()];
+        if (!JSONObject.IsValid(building))
+        {
+            return -1;
+        }
+        return GetBuildingBriefList((int)building["a"]["a4"].number).FindIndex(b => b.id == id);
+    }
 }

@@ -17,4 +17,5 @@ public struct Reward {
     public string desc;
     public int num2;
     public int num3;
+    public int amount { get { return count; } }
 }

@@ -17,6 +17,7 @@ public struct IapPromoteDetail {
     public int promoteId;
     public long startTime;
     public long endTime;
+    public long end_time { get { return endTime; } }
     public long limitTime;
     public bool onlyOneBuy;
     public string promoteName;
@@ -32,10 +33,12 @@ public struct IapPromoteDetail {
     public bool activation;
     // 该商品关联的商品
     public string relateIap;
+    public string product_id { get { return relateIap; } }
     // 角部标签文本路径
     public string cornerTag;
     public int VipLvRequired;
     public List<Reward> rewards;
+    public List<Reward> iap_promote_briefs { get { return rewards; } }
     public Reward chooseReward;
     public int type;
     public bool finish;

@@ -25,4 +25,22 @@ public struct GuideStep {
     public string Book;
     public string BookBG;
     public string TitleBG;
+    // a new player's guide step, as GuidUtil reads it from op_guide
+    public int ui_type;
+    public string click_object;
+    public int isblack;
+    public int captionStatus;
+    public int arrow;
+    public int caption;
+    public string target;
+    public bool check;
+    public string camera;
+    public string iconName;
+    public string act;
+    public string actParam;
+    public string subClick;
+    public int isClick { get { return ui_type; } }
+    public string uiCameraName { get { return camera; } }
+    public string dizzyGuideName { get { return target; } }
+    public int firstGuideModel { get { return captionStatus; } }
 }

@@ -28,4 +28,6 @@ public struct QuestDetail {
     public string iconName;
     public int target;
     public int targetId { get { return rewardSubType; } }
+    public string icon { get { return iconName; } }
+    public List<Reward> reward_list { get { return awards; } }
 }

@@ -21,10 +21,12 @@ public enum QUEST_RELATE_TYPE {
 
 public enum QUEST_CATEGORY {
     ECONOMY,
-    RESEARCH,
+    RESEARCH = 3,
     ARMY,
     WAR,
-    OTHER,
-    ALLIANCE,
-    BUILDING
+    OTHER = 7,
+    ALLIANCE = 2,
+    BUILDING = 6,
+    // the quest window's tabs are ECONOMY (the empire's quests), DAILY and ALLIANCE, as the time quests' types 1 and 2
+    DAILY = 1
 }

@@ -70,4 +70,15 @@ public struct ReportDetail {
     public string iconType;
     public string iconName;
     public int category;
+    public int m_warResultType { get { return warType; } }
+    public object m_reportParam { get { return target; } }
+    public int m_reportType { get { return toTileType; } }
+    public int m_viewToward { get { return category; } }
+    /// <summary>
+    /// 1: the player's own report (sent or received), 0: an alliance member's
+    /// </summary>
+    public int m_reportOwner { get { return fromUid == UserData.GetUserId() || toUid == UserData.GetUserId() ? 1 : 0; } }
+    public string m_reportUser { get { return fromName; } }
+    public string m_retTargetName { get { return toName; } }
+    public Coord m_retTargetPoint { get { return toCoord; } }
 }

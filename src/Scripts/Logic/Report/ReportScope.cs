@@ -17,4 +17,5 @@ public struct ReportAggressionParam {
     public ReportHero heroInfo;
     public ReportWarTroopsResult attacker;
     public ReportWarTroopsResult defender;
+    public List<ReportHelperReinforce> m_items { get { return helperReinforces; } }
 }

@@ -24,6 +24,10 @@ public struct ReportWarTroopsResult {
     public int leftNum;
     public int deadNum;
     public int woundNum;
+    public List<TroopSize> m_fought_troops { get { return initTroops; } set { initTroops = value; } }
+    public List<TroopSize> m_survived_troops { get { return troopLeft; } set { troopLeft = value; } }
+    public List<TroopSize> m_attDie_troops { get { return troopDead; } set { troopDead = value; } }
+    public List<TroopSize> m_defDie_troops { get { return troopWound; } set { troopWound = value; } }
 }
 
 public struct ReportHero {
@@ -48,4 +52,6 @@ public struct ReportHelperReinforce {
     public ReportHero helperHero;
     public int uid;
     public string uName;
+    public ReportWarTroopsResult m_rwtr { get { return reinforceTroops; } }
+    public ReportHero m_rheroi { get { return helperHero; } }
 }

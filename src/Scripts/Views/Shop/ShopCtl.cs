@@ -350,7 +350,7 @@ public class ShopCtl : WindowBaseCtl
             MsgManager.Broadcast(MsgHelper.Action("Shop","action_refresh"), request_parmas);
 
             chest = ItemModel.GetChestById(chest_id);
-            if (chest.item_num <= 0) 
+            if (chest.count <= 0) 
             {
                 MsgManager.Broadcast(MsgHelper.Action("Shop", "action_back_btn"), new Hashtable());
             }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public class SendMailView : WindowBaseView
 {
+	TransContainer m_ControlManager { get { return uit; } }
 	UIPlayTween m_Tweener;
 
 	Vector3 m_ListRootPos = new Vector3();
@@ -116,8 +117,8 @@ public class SendMailView : WindowBaseView
 			yield break;
 		}
 		SendMail sendMail = new SendMail();
-		sendMail.aryAddressee = new List<string>();
-		sendMail.type = type;
+		sendMail.to = new List<string>();
+		sendMail.to_type = type;
 
 		if(type == 0)
 		{
@@ -133,12 +134,12 @@ public class SendMailView : WindowBaseView
 					yield break;
 				}
 
-				sendMail.aryAddressee.Add(aryName[i]);
+				sendMail.to.Add(aryName[i]);
 			}
 		}
 		else if(type == 1)
 		{
-			sendMail.group = recieverAddress;
+			sendMail.alliance = recieverAddress;
 
 			EnumErrType ErrType = Util.CheckInputName(recieverAddress, 3);
 			if (ErrType != EnumErrType.none)

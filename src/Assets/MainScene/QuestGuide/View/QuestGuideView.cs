@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 public class QuestGuideView : WindowBaseView 
 {
+	TransContainer m_widgets { get { return uit; } }
 	/*指引实现工具*/
 	private BaseGuideUtil m_guide_util = null;
 	/*备份当前的步骤*/
@@ -41,7 +42,7 @@ public class QuestGuideView : WindowBaseView
 	 * */
 	public override void view_init (Hashtable ht)
 	{
-		m_depth = 85;
+		m_CameraType = 85;
 	}
 	/*
 	 *做一些初始化的工作
@@ -118,7 +119,7 @@ public class QuestGuideView : WindowBaseView
 	 * */
 	public IEnumerator view_ui_mask_layer_hide(Hashtable ht)
 	{
-		if(m_bak_cur_step.is_ok)
+		if(m_bak_cur_step.forceCheck)
 		{}
 		else
 		{
@@ -158,7 +159,7 @@ public class QuestGuideView : WindowBaseView
 		m_widgets["new_hand_caption"].active = false;
 
 		/*是否开场这个遮罩层*/
-		m_widgets["ui_mask_layer"].active = m_bak_cur_step.is_ui_mask_layer;
+		m_widgets["ui_mask_layer"].active = m_bak_cur_step.blackLayer;
 
 		if(0 == m_bak_cur_step.caption_type)
 		{
@@ -168,8 +169,8 @@ public class QuestGuideView : WindowBaseView
 		{
 			MusicManager.Play(Enum_Music.people_talk_music.ToString(), false);
 			m_widgets["new_hand_caption"].active = true;
-			m_widgets["new_hand_desc"].text = DocmData.GetGuideLabel(m_bak_cur_step.content_id);
-			m_widgets["bg_people"].icon = m_bak_cur_step.m_people_tex;
+			m_widgets["new_hand_desc"].text = DocmData.GetGuideLabel(m_bak_cur_step.labelId);
+			m_widgets["bg_people"].icon = m_bak_cur_step.people;
 			m_widgets["bg_people"].limit_tex_size = 472f;
 
 			m_widgets["new_hand_caption_ok_button"].active = false;
@@ -178,8 +179,8 @@ public class QuestGuideView : WindowBaseView
 		{
 			MusicManager.Play(Enum_Music.people_talk_music.ToString(), false);
 			m_widgets["new_hand_caption"].active = true;
-			m_widgets["new_hand_desc"].text = DocmData.GetGuideLabel(m_bak_cur_step.content_id);
-			m_widgets["bg_people"].icon = m_bak_cur_step.m_people_tex;
+			m_widgets["new_hand_desc"].text = DocmData.GetGuideLabel(m_bak_cur_step.labelId);
+			m_widgets["bg_people"].icon = m_bak_cur_step.people;
 			m_widgets["bg_people"].limit_tex_size = 472f;
 
 			m_widgets["new_hand_caption_next_button"].active = false;
@@ -286,7 +287,7 @@ public class QuestGuideView : WindowBaseView
 
 			/*移动摄像机*/
 			case 6:
-				Debug.Log("[move scoll camera]:" + m_bak_cur_step.obj_pos);
+				Debug.Log("[move scoll camera]:" + m_bak_cur_step.scrollCamera);
 				StartCoroutine("SetScrollCameraView");
 				break;
 
@@ -314,11 +315,11 @@ public class QuestGuideView : WindowBaseView
 		}
 
 		Vector3 bak_pos = target_obj.transform.localPosition;
-		target_obj.transform.localPosition = new Vector3(bak_pos.x , m_bak_cur_step.scroll_pos , bak_pos.z);
+		target_obj.transform.localPosition = new Vector3(bak_pos.x , m_bak_cur_step.scrollCameraPos , bak_pos.z);
 
 		UIPanel target_obj_panel_parent = target_obj.GetComponent<UIPanel>();
 		Vector2 bak_offest =  target_obj_panel_parent.clipOffset;
-		target_obj_panel_parent.clipOffset = new Vector2(bak_offest.x , int.Parse(m_bak_cur_step.scroll_offset));
+		target_obj_panel_parent.clipOffset = new Vector2(bak_offest.x , int.Parse(m_bak_cur_step.param));
 		MoveToNextStep();
 	}
 	/*
@@ -329,7 +330,7 @@ public class QuestGuideView : WindowBaseView
 		GameObject target_obj = null;
 		while(null == target_obj)
 		{
-			target_obj = GameObject.Find(m_bak_cur_step.obj_pos);
+			target_obj = GameObject.Find(m_bak_cur_step.scrollCamera);
 			yield return new WaitForSeconds(0.01f);
 		}
 
@@ -412,9 +413,9 @@ public class QuestGuideView : WindowBaseView
 		m_fake_click_button_obj = target_obj;
 
 		/*屏蔽路径的寻找*/
-		if(m_bak_cur_step.obj_parent_path != string.Empty)
+		if(m_bak_cur_step.subClickObj != string.Empty)
 		{
-			m_fake_click_button_obj = Util.GetTrans(m_fake_click_button_obj.transform  , m_bak_cur_step.obj_parent_path).gameObject;
+			m_fake_click_button_obj = Util.GetTrans(m_fake_click_button_obj.transform  , m_bak_cur_step.subClickObj).gameObject;
 		}
 
 		Debug.Log("[find]:" + target_obj);

@@ -6,6 +6,7 @@ using UnityEngine;
 
 public class QuestRewardView : WindowBaseView
 {
+    TransContainer m_transform_dict { get { return uit; } }
     UIPlayTween m_tween;
     List<Reward> m_reward_list = new List<Reward>();
 
@@ -28,7 +29,7 @@ public class QuestRewardView : WindowBaseView
 
         m_transform_dict.Prepare(_key);
 
-        GameObject item_prefab = (GameObject)ResourceManager.Load(res_path + m_reward_item_prefab_name);
+        GameObject item_prefab = (GameObject)ResourceManager.Load(prefabPath + m_reward_item_prefab_name);
         m_reward_obj_list.Init(this.m_transform_dict["reward_list_root"].transform, this.m_transform_dict["reward_item_list"].transform, item_prefab, m_reward_item_height, 0, 1, InstantianObjList.ScrollDirection.Vertical);
         m_reward_obj_list.SetDynamic(this.SetRewardItemValue);
     }
@@ -97,7 +98,7 @@ public class QuestRewardView : WindowBaseView
 
         m_transform_dict[trans]["item_item_img"].icon = reward.icon;
         m_transform_dict[trans]["item_desc"].text = reward.desc;
-        m_transform_dict[trans]["item_name"].text = reward.name;
-        m_transform_dict[trans]["item_num"].text = "*" + reward.num.ToString();
+        m_transform_dict[trans]["item_name"].text = reward.title;
+        m_transform_dict[trans]["item_num"].text = "*" + reward.count.ToString();
     }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 public class QuestView : WindowBaseView
 {
+    TransContainer binder { get { return uit; } }
     #region [UI Prefab]
 
     private UIPlayTween tween;
@@ -36,7 +37,7 @@ public class QuestView : WindowBaseView
 
     private ArrayList use_row = new ArrayList();
 
-    private string empire_quest_item_prefab_url = "quest_normal_item";
+    private string empire_quest_item_prefab_url = "normal_quest";
     private string empire_quest_bar_item_prefab_url = "quest_normal_split_item";
     private string empire_quest_recommended_item_prefab_url = "quest_recommended_item";
     private string empire_quest_recommended_bar_item_prefab_url = "quest_recommended_split_item";
@@ -77,16 +78,16 @@ public class QuestView : WindowBaseView
          };
         binder.Prepare(view_ui_name_vec);
 
-        empire_quest_item_prefab = (GameObject)ResourceManager.Load(quest_config_path + empire_quest_item_prefab_url);
-        empire_quest_bar_item_prefab = (GameObject)ResourceManager.Load(quest_config_path + empire_quest_bar_item_prefab_url);
-        empire_quest_recommended_item_prefab = (GameObject)ResourceManager.Load(quest_config_path + empire_quest_recommended_item_prefab_url);
-        empire_quest_recommended_bar_item_prefab = (GameObject)ResourceManager.Load(quest_config_path + empire_quest_recommended_bar_item_prefab_url);
-        empire_quest_reward_item_prefab = (GameObject)ResourceManager.Load(quest_config_path + empire_quest_reward_item_prefab_url);
+        empire_quest_item_prefab = (GameObject)ResourceManager.Load(prefabPath + empire_quest_item_prefab_url);
+        empire_quest_bar_item_prefab = (GameObject)ResourceManager.Load(prefabPath + empire_quest_bar_item_prefab_url);
+        empire_quest_recommended_item_prefab = (GameObject)ResourceManager.Load(prefabPath + empire_quest_recommended_item_prefab_url);
+        empire_quest_recommended_bar_item_prefab = (GameObject)ResourceManager.Load(prefabPath + empire_quest_recommended_bar_item_prefab_url);
+        empire_quest_reward_item_prefab = (GameObject)ResourceManager.Load(prefabPath + empire_quest_reward_item_prefab_url);
 
         //time quest
-        t_quest_item_prefab = (GameObject)ResourceManager.Load(quest_config_path + t_quest_item_prefab_url);
-        t_quest_ongoing_item_prefab = (GameObject)ResourceManager.Load(quest_config_path + t_quest_ongoing_item_prefab_url);
-        top_quest_item_prefab = (GameObject)ResourceManager.Load(quest_config_path + top_quest_to_claim_item_prefab_url);
+        t_quest_item_prefab = (GameObject)ResourceManager.Load(prefabPath + t_quest_item_prefab_url);
+        t_quest_ongoing_item_prefab = (GameObject)ResourceManager.Load(prefabPath + t_quest_ongoing_item_prefab_url);
+        top_quest_item_prefab = (GameObject)ResourceManager.Load(prefabPath + top_quest_to_claim_item_prefab_url);
 
         ORIGIN_LIST_POS = binder["empire_quest_list"]["empire_quest_scroll_camera"].transform.localPosition;
         RESET_LIST_POS = new Vector3(0, 5.3f, 0);
@@ -340,14 +341,14 @@ public class QuestView : WindowBaseView
         quest_detail["quest_detail_start_btn"].active = false;
         quest_detail["quest_detail_clock_root"].active = false;
         quest_detail["quest_detail_progress_label"].active = false;
-        quest_detail["quest_detail_guide_btn"].active = QuestGuideModel.HasQuestGuide(detail.quest_id, detail.achieve_name);
+        quest_detail["quest_detail_guide_btn"].active = QuestGuideModel.HasQuestGuide(detail.rewardType, detail.targetId);
         /*额外处理：解决引导按钮容易让人迷糊。外部的引导还有缺陷-->起始建筑升级离开时不再显示之后依然可以显示之前挖的坑
          主任务进入城内从世界转场又有问题，异常终止会导致从推荐任务进入时对应字段无法清除，直接隐藏即可*/
         if(SceneManager.GetCurScene() == "WorldMap" || !QuestModel.ShowGuideBtn())
             quest_detail["quest_detail_guide_btn"].active = false;
 
         binder["quest_detail"]["title_label"].text = detail.title;
-        binder["quest_detail"]["desc_label"].text = detail.desc;
+        binder["quest_detail"]["desc_label"].text = detail.content;
 
         reward_list = detail.reward_list;
         reward_list_obj.SetLayerMaxIdx(detail.reward_list.Count, true, false);
@@ -379,7 +380,7 @@ public class QuestView : WindowBaseView
         binder["quest_detail"]["top_quest_icon"]["icon_img"].icon = detail.icon;
 
         binder["quest_detail"]["title_label"].text = detail.title;
-        binder["quest_detail"]["desc_label"].text = detail.desc;
+        binder["quest_detail"]["desc_label"].text = detail.content;
 
         reward_list = detail.reward_list;
         reward_list_obj.SetLayerMaxIdx(detail.reward_list.Count, true, false);
@@ -446,7 +447,7 @@ public class QuestView : WindowBaseView
         binder["quest_detail"]["top_quest_icon"]["icon_img"].icon = detail.icon;
 
         binder["quest_detail"]["title_label"].text = detail.title;
-        binder["quest_detail"]["desc_label"].text = detail.desc;
+        binder["quest_detail"]["desc_label"].text = detail.content;
 
         reward_list = detail.reward_list;
         reward_list_obj.SetLayerMaxIdx(detail.reward_list.Count, true, false);
@@ -476,17 +477,17 @@ public class QuestView : WindowBaseView
         //item
         Item item = ItemModel.GetItemById(item_id);
 
-        time_quest_empty_root["item_icon"].icon = item.icon;
-        time_quest_empty_root["item_name_label"].text = item.name;
+        time_quest_empty_root["item_icon"].icon = item.itemNameIcon;
+        time_quest_empty_root["item_name_label"].text = item.itemName;
         time_quest_empty_root["item_desc_label"].text = item.desc;
 
-        binder["time_quest_empty_root"]["gems_label"].text = item.value.ToString();
-        if (item.count > 0)
+        binder["time_quest_empty_root"]["gems_label"].text = item.gem_count.ToString();
+        if (item.num > 0)
         {
             time_quest_empty_root["use_root"].active = true;
             time_quest_empty_root["buy_and_use_root"].active = false;
             //own
-            time_quest_empty_root["own_num_label"].text = DocmData.GetEscLabel(18017, item.count.ToString());
+            time_quest_empty_root["own_num_label"].text = DocmData.GetEscLabel(18017, item.num.ToString());
         }
         else
         {
@@ -546,12 +547,12 @@ public class QuestView : WindowBaseView
         binder["quest_detail"]["top_quest_icon"].active = false;
         binder["quest_detail"]["time_quest_icon"].active = true;
 
-        binder["quest_detail"]["title_label"].text = native_data.quest_name;
+        binder["quest_detail"]["title_label"].text = native_data.name;
         binder["quest_detail"]["desc_label"].text = native_data.desc;
-        binder["quest_detail"]["time_quest_icon"]["icon_img"].icon = native_data.icon;
+        binder["quest_detail"]["time_quest_icon"]["icon_img"].icon = native_data.iconName;
 
-        reward_list = native_data.reward_list;
-        reward_list_obj.SetLayerMaxIdx(native_data.reward_list.Count, true, false);
+        reward_list = native_data.rewardList;
+        reward_list_obj.SetLayerMaxIdx(native_data.rewardList.Count, true, false);
 
         if (native_data.status == 2)
         {
@@ -602,7 +603,7 @@ public class QuestView : WindowBaseView
 
         TimeQuestDetail native_data = new TimeQuestDetail();
         TimeQuest native_time_quest = QuestModel.GetTimeQuest(index);
-        if (native_time_quest.have_quest.have_list.Count > 0)
+        if (native_time_quest.timeQuestData.have_list.Count > 0)
         {
             native_data = QuestModel.GetTimeQuestDetailByIdx(window_tap_status, task_idx);
         }
@@ -746,7 +747,7 @@ public class QuestView : WindowBaseView
         {
             native_data = use_list[i];
             cur_Y -= REFRESH_TIMER_QUEST_ITEM_HEIGHT / 2;
-            string go_name = Util.AddParam(native_data.quest_id) + t_quest_item_prefab_url;
+            string go_name = Util.AddParam(native_data.id) + t_quest_item_prefab_url;
             go = ReuseObject(ref use_row, go_name);
             if (go == null)
             {
@@ -808,7 +809,7 @@ public class QuestView : WindowBaseView
             native_data = finish_list[i];
 
             cur_Y -= TIMER_QUEST_ITEM_HEIGHT / 2;
-            string go_name = Util.AddParam(native_data.quest_id) + t_quest_ongoing_item_prefab_url;
+            string go_name = Util.AddParam(native_data.id) + t_quest_ongoing_item_prefab_url;
             go = ReuseObject(ref use_row, go_name);
 
             if (go == null)
@@ -865,7 +866,7 @@ public class QuestView : WindowBaseView
         cur_Y -= BAR_POS / 2.0f;
 
         TimeQuestBrief native_data = have_list[0];
-        long time_cost = native_data.cur_time + native_data.cur_start_time - TimerManager.GameTime();
+        long time_cost = native_data.costTime + native_data.begTime - TimerManager.GameTime();
 
         if (time_cost > 0)
         {
@@ -877,7 +878,7 @@ public class QuestView : WindowBaseView
         }
 
         cur_Y -= TIMER_QUEST_ITEM_HEIGHT / 2;
-        string go_name = Util.AddParam(native_data.quest_id) + t_quest_ongoing_item_prefab_url;
+        string go_name = Util.AddParam(native_data.id) + t_quest_ongoing_item_prefab_url;
         go = ReuseObject(ref use_row, go_name);
         if (go == null)
         {
@@ -907,15 +908,15 @@ public class QuestView : WindowBaseView
     /// <param name="native_data"></param>
     private void SetRunningOrFinishTimeQuestItem(ref Transform go, TimeQuestBrief native_data)
     {
-        binder[go]["time_quest_name"].text = native_data.title;
-        binder[go]["time_quest_icon"].icon = native_data.icon;
+        binder[go]["time_quest_name"].text = native_data.name;
+        binder[go]["time_quest_icon"].icon = native_data.iconName;
 
-        binder[go]["time_cost"].text = Util.SecToString(native_data.cur_time);
+        binder[go]["time_cost"].text = Util.SecToString(native_data.costTime);
         refresh_name = string.Empty;
 
         if (native_data.status == 2)
         {
-            long time_cost = native_data.cur_time + native_data.cur_start_time - TimerManager.GameTime();
+            long time_cost = native_data.costTime + native_data.begTime - TimerManager.GameTime();
             if (time_cost > 0)
             {
                 binder[go]["collect_btn"].active = false;
@@ -943,9 +944,9 @@ public class QuestView : WindowBaseView
 
     private void SetTimeWaitQuestItem(ref Transform go, TimeQuestBrief native_data, bool can_start_flag)
     {
-        binder[go]["quest_icon"].icon = native_data.icon;
-        binder[go]["quest_name"].text = native_data.title;
-        binder[go]["time_cost"].text = Util.SecToString(native_data.cur_time);
+        binder[go]["quest_icon"].icon = native_data.iconName;
+        binder[go]["quest_name"].text = native_data.name;
+        binder[go]["time_cost"].text = Util.SecToString(native_data.costTime);
 
         if (can_start_flag)
         {
@@ -983,16 +984,16 @@ public class QuestView : WindowBaseView
 
         TimeQuestBrief native_data = new TimeQuestBrief();
         TimeQuest native_time_quest = QuestModel.GetTimeQuest(index);
-        if (native_time_quest.have_quest.have_list.Count > 0)
+        if (native_time_quest.timeQuestData.have_list.Count > 0)
         {
             TimeQuest Native_data = QuestModel.GetTimeQuest(index);
-            native_data = Native_data.have_quest.have_list[0];
+            native_data = Native_data.timeQuestData.have_list[0];
         }
 
-        if (TimerManager.GameTime() > (native_data.cur_time + native_data.cur_start_time) || !Util.GetActive(m_trans.gameObject) || Util.GetActive(binder["quest_detail"].gameObject))
+        if (TimerManager.GameTime() > (native_data.costTime + native_data.begTime) || !Util.GetActive(m_trans.gameObject) || Util.GetActive(binder["quest_detail"].gameObject))
         {
             CancelInvoke("CheckTaskStatus");
-            if (TimerManager.GameTime() >= (native_data.cur_time + native_data.cur_start_time) && Util.GetActive(m_trans.gameObject) && check_task_id == window_tap_status)
+            if (TimerManager.GameTime() >= (native_data.costTime + native_data.begTime) && Util.GetActive(m_trans.gameObject) && check_task_id == window_tap_status)
             {
                 MsgManager.Broadcast(MsgHelper.Action("Quest", "action_login_get"), null);
             }
@@ -1003,14 +1004,14 @@ public class QuestView : WindowBaseView
 
     public void UpdateTimeQuestProgress(TimeQuestBrief native_data)
     {
-        long time_cost = native_data.cur_time + native_data.cur_start_time - TimerManager.GameTime();
+        long time_cost = native_data.costTime + native_data.begTime - TimerManager.GameTime();
 
         UITransform quest = binder["daily_quest"];
         if (window_tap_status == (int)QUEST_CATEGORY.ALLIANCE)
             quest = binder["alliance_quest"];
 
         quest[refresh_name]["progress_scroll"]["rest_time_label"].text = DocmData.GetEscLabel(18027, Util.SecToString(time_cost));
-        quest[refresh_name]["progress_scroll"].sliderValue = (float)(TimerManager.GameTime() - native_data.cur_start_time) / (float)native_data.cur_time;
+        quest[refresh_name]["progress_scroll"].sliderValue = (float)(TimerManager.GameTime() - native_data.begTime) / (float)native_data.costTime;
     }
 
     #endregion
@@ -1029,7 +1030,7 @@ public class QuestView : WindowBaseView
             use_row.Add(binder["empire_quest_list"]["item_list"].transform.GetChild(i));
         }
 
-        if (native_data.top_quest_exist)
+        if (native_data.hasRecommended)
         {
             float last_height = cur_Y;
 
@@ -1049,14 +1050,14 @@ public class QuestView : WindowBaseView
             binder[top_quest_item]["bar_title"].text = DocmData.GetLabel(18033);
             cur_Y -= BAR_POS / 2.0f;
 
-            Quest quest = native_data.top_quest;
+            Quest quest = native_data.recommendedQuest;
             if (quest.status == 0 || quest.status == 3)
             {
             }
             else
             {
                 cur_Y -= OPEN_CLOSE_POS_X / 2.0f;
-                string go_name = Util.AddParam(quest.quest_id) + empire_quest_recommended_item_prefab_url;
+                string go_name = Util.AddParam(quest.id) + empire_quest_recommended_item_prefab_url;
                 top_quest_item = ReuseObject(ref use_row, go_name);
                 if (top_quest_item == null)
                 {
@@ -1085,21 +1086,21 @@ public class QuestView : WindowBaseView
         }
 
         //经济类
-        if (native_data.econ_list != null && native_data.econ_list.Count > 0)
+        if (native_data.economicList != null && native_data.economicList.Count > 0)
         {
-            SetNormalItem(ref use_row, native_data.econ_list, QUEST_CATEGORY.ECONOMY);
+            SetNormalItem(ref use_row, native_data.economicList, QUEST_CATEGORY.ECONOMY);
         }
 
         //研究类
-        if (native_data.rese_list != null && native_data.rese_list.Count > 0)
+        if (native_data.researchList != null && native_data.researchList.Count > 0)
         {
-            SetNormalItem(ref use_row, native_data.rese_list, QUEST_CATEGORY.RESEARCH);
+            SetNormalItem(ref use_row, native_data.researchList, QUEST_CATEGORY.RESEARCH);
         }
 
         //军事类
-        if (native_data.army_list != null && native_data.army_list.Count > 0)
+        if (native_data.militaryList != null && native_data.militaryList.Count > 0)
         {
-            SetNormalItem(ref use_row, native_data.army_list, QUEST_CATEGORY.ARMY);
+            SetNormalItem(ref use_row, native_data.militaryList, QUEST_CATEGORY.ARMY);
         }
 
         //战争类
@@ -1143,7 +1144,7 @@ public class QuestView : WindowBaseView
             else
             {
                 cur_Y -= REFRESH_TIMER_QUEST_ITEM_HEIGHT / 2;
-                string go_name = Util.AddParam(native_data.quest_id) + top_quest_to_claim_item_prefab_url;
+                string go_name = Util.AddParam(native_data.id) + top_quest_to_claim_item_prefab_url;
                 top_quest_to_claim_item = ReuseObject(ref use_row, go_name);
                 if (top_quest_to_claim_item == null)
                 {
@@ -1179,8 +1180,8 @@ public class QuestView : WindowBaseView
         }
 
         UITransform top_quest = binder[top_quest_to_claim_item];
-        top_quest["time_quest_icon"].icon = native_data.icon;
-        top_quest["time_quest_name"].text = native_data.title;
+        top_quest["time_quest_icon"].icon = native_data.iconName;
+        top_quest["time_quest_name"].text = native_data.name;
     }
 
     private void SetNormalItem(ref ArrayList use_row, List<Quest> list, QUEST_CATEGORY type)
@@ -1228,7 +1229,7 @@ public class QuestView : WindowBaseView
             else
             {
                 cur_Y -= OPEN_POS_X / 2.0f;
-                string go_name = Util.AddParam(native_data.quest_id) + "normal_quest";
+                string go_name = Util.AddParam(native_data.id) + "normal_quest";
                 recommend_quest_item = ReuseObject(ref use_row, go_name);
                 if (recommend_quest_item == null)
                 {
@@ -1255,16 +1256,16 @@ public class QuestView : WindowBaseView
     private void SetTopQuestValue(ref Transform go, Quest native_data)
     {
         binder[go].transform.GetComponent<UIDragCamera>().draggableCamera = binder["empire_quest_list"]["empire_quest_scroll_camera"].transform.GetComponent<UIDraggableCamera>();
-        binder[go]["icon"].icon = native_data.icon;
-        binder[go]["recommended_quest_name"].text = native_data.title;
+        binder[go]["icon"].icon = native_data.iconName;
+        binder[go]["recommended_quest_name"].text = native_data.name;
         binder[go]["progress_label"].active = false;
     }
 
     private void SetNormalItemValue(ref Transform go, Quest native_data)
     {
         binder[go].transform.GetComponent<UIDragCamera>().draggableCamera = binder["empire_quest_list"]["empire_quest_scroll_camera"].transform.GetComponent<UIDraggableCamera>();
-        binder[go]["icon"].icon = native_data.icon;
-        binder[go]["detail_btn"]["quest_name"].text = native_data.title;
+        binder[go]["icon"].icon = native_data.iconName;
+        binder[go]["detail_btn"]["quest_name"].text = native_data.name;
     }
 
     private void SetRewardItemValue(Transform tran, int layer_depth)
@@ -1272,14 +1273,14 @@ public class QuestView : WindowBaseView
         Reward reward = reward_list[layer_depth];
 
         binder[tran]["item_item_img"].icon = reward.icon;
-        binder[tran]["item_name"].text = reward.name;
+        binder[tran]["item_name"].text = reward.title;
         if (reward.type == 6)
         {
-            binder[tran]["item_num"].text = DocmData.GetEscLabel(61, reward.num.ToString());
+            binder[tran]["item_num"].text = DocmData.GetEscLabel(61, reward.count.ToString());
         }
         else
         {
-            binder[tran]["item_num"].text = DocmData.GetEscLabel(59, reward.num.ToString());
+            binder[tran]["item_num"].text = DocmData.GetEscLabel(59, reward.count.ToString());
         }
 
         if (reward.type == 3)

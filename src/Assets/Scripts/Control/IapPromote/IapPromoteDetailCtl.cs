@@ -19,9 +19,9 @@ public class IapPromoteDetailCtl : WindowBaseCtl
         ClearParam();
 
         promote_detail = (IapPromoteDetail)ht["iap_promote"];
-        if (promote_detail.first_buy_package_reward.amount > 0)
+        if (promote_detail.bonusGamePart.amount > 0)
         {
-            promote_detail.iap_promote_briefs.Insert(0, promote_detail.first_buy_package_reward);
+            promote_detail.iap_promote_briefs.Insert(0, promote_detail.bonusGamePart);
         }
         AddParam("iap_promote", promote_detail);
     }

@@ -70,8 +70,8 @@ public class InspireCtl : WindowBaseCtl
     {
         if (current_inspire_detail != null)
         {
-            Debuger.LogWarning("send finish request: " + current_inspire_detail.inspire_id);
-            MdNetParam md_param = InspireModel.RequestFinish(current_inspire_detail.inspire_id);
+            Debuger.LogWarning("send finish request: " + current_inspire_detail.tutorial_id);
+            MdNetParam md_param = InspireModel.RequestFinish(current_inspire_detail.tutorial_id);
             NetProtocol.AsyncRequest(md_param);
         }
         current_inspire_detail = null;

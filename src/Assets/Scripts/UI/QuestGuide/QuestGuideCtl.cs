@@ -273,7 +273,7 @@ public class QuestGuideCtl : WindowBaseCtl {
 			need_update_base = true;
 			int nMinLv = BuildingModel.GetMinLevel (id, -1);
 			int nMinLevelLocation = BuildingModel.GetMinLevelLocation (id, -1);
-			int mybd = BuildingModel.GetBuildingDetailByPos (nMinLevelLocation, -1).brd;
+			int mybd = BuildingModel.GetBuildingDetailByPos (nMinLevelLocation, -1).currLevel;
 
 			if (nMinLv == mybd || nMinLv <= 0) {
 				has_empty_space = false;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class EventView : WindowBaseView
 {
+    TransContainer m_uiObjects { get { return uit; } }
     private UIPlayTween play_tween;
 
     private TabGroup m_overallTabGroup = new TabGroup();
@@ -101,22 +102,22 @@ public class EventView : WindowBaseView
         m_switchTabButtonGroup.AddButtonInGroup(m_uiObjects["button_group_goal_rank_participant"]["goals_button"].transform);
         m_switchTabButtonGroup.AddButtonInGroup(m_uiObjects["button_group_goal_rank_participant"]["participants_button"].transform);
 
-        m_typeListInstantianList.Init(m_uiObjects["event_type_list_content"]["event_type_list"].transform, m_uiObjects["event_type_list_content"]["event_type_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_type_list_item") as GameObject, 220f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        m_typeListInstantianList.Init(m_uiObjects["event_type_list_content"]["event_type_list"].transform, m_uiObjects["event_type_list_content"]["event_type_item_list"].transform, ResourceManager.Load(prefabPath + "event_type_list_item") as GameObject, 220f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
 
-        m_goalRewardInstantian.Init(m_uiObjects["event_goal_tab_scroll"]["goal_reward_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_reward_goal_split_item") as GameObject, 0f, 0f, 1);
-        m_goalRewardGoalInstantian.Init(m_uiObjects["event_goal_tab_scroll"]["goal_reward_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_reward_brief_item") as GameObject, 0f, 0f, 1);
+        m_goalRewardInstantian.Init(m_uiObjects["event_goal_tab_scroll"]["goal_reward_item_list"].transform, ResourceManager.Load(prefabPath + "event_reward_goal_split_item") as GameObject, 0f, 0f, 1);
+        m_goalRewardGoalInstantian.Init(m_uiObjects["event_goal_tab_scroll"]["goal_reward_item_list"].transform, ResourceManager.Load(prefabPath + "event_reward_brief_item") as GameObject, 0f, 0f, 1);
 
-        m_rankRewardInstantian.Init(m_uiObjects["event_rank_tab_scroll"]["rank_reward_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_reward_brief_item") as GameObject, 140f, 250f, 3);
-        m_rankPlayerInstantian.Init(m_uiObjects["event_rank_tab_scroll"]["rank_player_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_rank_player_item") as GameObject, 38f, 0f, 1);
+        m_rankRewardInstantian.Init(m_uiObjects["event_rank_tab_scroll"]["rank_reward_item_list"].transform, ResourceManager.Load(prefabPath + "event_reward_brief_item") as GameObject, 140f, 250f, 3);
+        m_rankPlayerInstantian.Init(m_uiObjects["event_rank_tab_scroll"]["rank_player_item_list"].transform, ResourceManager.Load(prefabPath + "event_rank_player_item") as GameObject, 38f, 0f, 1);
 
-        m_goingRewardInstantian.Init(m_uiObjects["root_event_going"]["reward_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_reward_brief_item") as GameObject, 140f, 250f, 3);
-        m_endRewardInstantian.Init(m_uiObjects["root_event_end"]["reward_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_reward_brief_item") as GameObject, 140f, 250f, 3);
+        m_goingRewardInstantian.Init(m_uiObjects["root_event_going"]["reward_item_list"].transform, ResourceManager.Load(prefabPath + "event_reward_brief_item") as GameObject, 140f, 250f, 3);
+        m_endRewardInstantian.Init(m_uiObjects["root_event_end"]["reward_item_list"].transform, ResourceManager.Load(prefabPath + "event_reward_brief_item") as GameObject, 140f, 250f, 3);
 
-        m_ruleInstantian.Init(m_uiObjects["event_detail_tab_scroll"]["rule_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_rule_item") as GameObject, 30f, 250f, 1);
+        m_ruleInstantian.Init(m_uiObjects["event_detail_tab_scroll"]["rule_item_list"].transform, ResourceManager.Load(prefabPath + "event_rule_item") as GameObject, 30f, 250f, 1);
 
-        m_historyListInstantianList.Init(m_uiObjects["event_history_list_content"]["event_history_list"].transform, m_uiObjects["event_history_list_content"]["event_history_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_history_item") as GameObject, 140f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
+        m_historyListInstantianList.Init(m_uiObjects["event_history_list_content"]["event_history_list"].transform, m_uiObjects["event_history_list_content"]["event_history_item_list"].transform, ResourceManager.Load(prefabPath + "event_history_item") as GameObject, 140f, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
 
-        m_participantPlayerInstantian.Init(m_uiObjects["event_participant_tab_scroll"]["participant_player_item_list"].transform, ResourceManager.Load(UI_RES_EVENT + "event_rank_player_item") as GameObject, 38f, 0f, 1);
+        m_participantPlayerInstantian.Init(m_uiObjects["event_participant_tab_scroll"]["participant_player_item_list"].transform, ResourceManager.Load(prefabPath + "event_rank_player_item") as GameObject, 38f, 0f, 1);
 
         m_detailCameraPos = m_uiObjects["event_detail_tab_scroll_camera"].transform.localPosition;
         m_goalCameraPos = m_uiObjects["event_goal_tab_scroll_camera"].transform.localPosition;
@@ -199,14 +200,14 @@ public class EventView : WindowBaseView
 
     private void SetMainEventItemValue(Transform trans, EventBreif brief)
     {
-        trans.name = Util.AddParam(brief.type) + Util.AddParam(brief.eventId) + "event_type_list_item";
+        trans.name = Util.AddParam(brief.type) + Util.AddParam(brief.uid) + "event_type_list_item";
 
         UITransform ui_trans = m_uiObjects[trans];
 
-        ui_trans["detail_img"].icon = brief.icon;
-        ui_trans["event_type"].text = brief.typeName;
-        ui_trans["event_title"].text = brief.title;
-        ui_trans["cross_svr_img"].active = brief.isCrossServer;
+        ui_trans["detail_img"].icon = brief.iconName;
+        ui_trans["event_type"].text = brief.typeString;
+        ui_trans["event_title"].text = brief.name;
+        ui_trans["cross_svr_img"].active = brief.isCrossSvr;
         ui_trans["type_bg"].sprite = GetEventTypeSpriteName(brief.type);
         ui_trans["light"].active = (brief.status == 1);
 
@@ -216,14 +217,14 @@ public class EventView : WindowBaseView
         ui_trans["button_arrow"].active = !(brief.status == -1);
 
 
-        if (brief.unclaimedCount > 0)
-            ui_trans["not_claim_num"].text = brief.unclaimedCount.ToString();
+        if (brief.hisCanClaimCount > 0)
+            ui_trans["not_claim_num"].text = brief.hisCanClaimCount.ToString();
         else
             ui_trans["type_history_button"].active = false;
 
         if (brief.status != -1)
         {
-            EventDetail detail = EventModel.GetEventDetail(brief.eventId);
+            EventDetail detail = EventModel.GetEventDetail(brief.uid);
             foreach (int r in detail.goalStatus)
             {
                 if (r == 0)
@@ -266,7 +267,7 @@ public class EventView : WindowBaseView
         switch (brief.status)
         {
             case 0:
-                time_second = (int)(brief.beginTime - TimerManager.GameTime());
+                time_second = (int)(brief.starttime - TimerManager.GameTime());
                 time_value = Util.SecToString(time_second);
                 event_time["label"].text = DocmData.GetLabel(43005);
                 event_time["time"].text = time_value;
@@ -277,7 +278,7 @@ public class EventView : WindowBaseView
                 break;
 
             case 1:
-                time_second = (int)(brief.endTime - TimerManager.GameTime());
+                time_second = (int)(brief.endtime - TimerManager.GameTime());
                 time_value = Util.SecToString(time_second);
                 event_time["label"].text = DocmData.GetLabel(43006);
                 event_time["time"].text = time_value;
@@ -371,8 +372,8 @@ public class EventView : WindowBaseView
     {
         trans.name = Util.AddParam(detail.id) + "event_history_item";
 
-        m_uiObjects[trans]["detail_img"].icon = detail.icon;
-        m_uiObjects[trans]["event_title"].text = detail.title;
+        m_uiObjects[trans]["detail_img"].icon = detail.iconName;
+        m_uiObjects[trans]["event_title"].text = detail.titleDes;
         m_uiObjects[trans]["event_desc"].text = detail.desc;
 
         int time_label_id;
@@ -495,7 +496,7 @@ public class EventView : WindowBaseView
     private void SetRewardItemValue(Transform trans, Reward item)
     {
         m_uiObjects[trans]["icon"].icon = item.icon;
-        m_uiObjects[trans]["type_name"].text = item.name;
+        m_uiObjects[trans]["type_name"].text = item.title;
         m_uiObjects[trans]["type_num"].text = item.count.ToString();
         m_uiObjects[trans]["type_owner"].active = (item.type == 15);
     }
@@ -605,8 +606,8 @@ public class EventView : WindowBaseView
     {
         UITransform base_info = m_uiObjects["event_detail_tab_scroll"]["base_info"];
 
-        base_info["detail_img"].icon = detail.icon;
-        base_info["event_title"].text = detail.title;
+        base_info["detail_img"].icon = detail.iconName;
+        base_info["event_title"].text = detail.titleDes;
         base_info["event_desc"].text = detail.desc;
         base_info["cross_svr_img"].active = detail.isCrossServer;
 
@@ -649,7 +650,7 @@ public class EventView : WindowBaseView
             m_uiObjects["event_detail_tab"]["rank_desc"].text = DocmData.GetLabel(43015) + desc_rank;
 
             Color desc_color = Color.white;
-            if (detail.rankRewardStatus == 0)
+            if (detail.selfStatus == 0)
                 desc_color = Color.yellow;
             m_uiObjects["event_detail_tab"]["rank_desc"].color = desc_color;
         }
@@ -663,7 +664,7 @@ public class EventView : WindowBaseView
             int i = 0;
             foreach (EventReward goal in detail.goals)
             {
-                if (detail.selfPlayer.score >= goal.point)
+                if (detail.selfPlayer.score >= goal.endIndex)
                     i += 1;
                 else
                     break;
@@ -717,7 +718,7 @@ public class EventView : WindowBaseView
                     {
                         if (detail.goalStatus[i] == 0)
                         {
-                            reward_list = EventModel.GetSelfReward(detail.goals[i].rewards);
+                            reward_list = EventModel.GetSelfReward(detail.goals[i].Reward);
                             m_uiObjects["root_event_going"]["root_event_has_reward"]["rewards_tip"].text = DocmData.GetEscLabel(43016, (i + 1).ToString());
                             break;
                         }
@@ -784,7 +785,7 @@ public class EventView : WindowBaseView
                 }
 
 
-                List<Reward> reward_list = EventModel.GetSelfReward(detail.selfPlayer.rewards);
+                List<Reward> reward_list = EventModel.GetSelfReward(detail.selfPlayer.reward);
 
                 List<Transform> new_trans_list = new List<Transform>();
                 m_endRewardInstantian.Instantiate(reward_list.Count, ref new_trans_list);
@@ -802,7 +803,7 @@ public class EventView : WindowBaseView
 
                 bool has_alliance_reward = false;
 
-                if (EventModel.GetAllianceReward(detail.selfPlayer.rewards).Count > 0)
+                if (EventModel.GetAllianceReward(detail.selfPlayer.reward).Count > 0)
                     has_alliance_reward = true;
 
                 int reward_tip_label_id = 0;
@@ -828,7 +829,7 @@ public class EventView : WindowBaseView
                             reward_tip_label_id = 43041;
                         }
                     }
-                    else if (detail.selfPlayer.id > 0)
+                    else if (detail.selfPlayer.uid > 0)
                     {
                         reward_tip_label_id = 43059;
                     }
@@ -869,7 +870,7 @@ public class EventView : WindowBaseView
             m_ruleInstantian.Instantiate(detail.scoreRules.Count, ref new_trans_list);
             for (int i = 0, length = detail.scoreRules.Count; i < length; i++)
             {
-                m_uiObjects[new_trans_list[i]]["item_brief"].text = detail.scoreRules[i].brief;
+                m_uiObjects[new_trans_list[i]]["item_brief"].text = detail.scoreRules[i].label;
                 m_uiObjects[new_trans_list[i]]["item_score"].text = DocmData.GetEscLabel(10134, detail.scoreRules[i].score.ToString());
             }
 
@@ -909,7 +910,7 @@ public class EventView : WindowBaseView
         switch (item.status)
         {
             case 0:
-                time_second = (int)(item.beginTime - TimerManager.GameTime());
+                time_second = (int)(item.campaignStartAt - TimerManager.GameTime());
                 time_value = Util.SecToString(time_second);
                 event_time["label"].text = DocmData.GetLabel(43005);
                 event_time["time"].text = time_value;
@@ -920,7 +921,7 @@ public class EventView : WindowBaseView
                 break;
 
             case 1:
-                time_second = (int)(item.endTime - TimerManager.GameTime());
+                time_second = (int)(item.campaignEndAt - TimerManager.GameTime());
                 time_value = Util.SecToString(time_second);
                 event_time["label"].text = DocmData.GetLabel(43006);
                 event_time["time"].text = time_value;
@@ -987,7 +988,7 @@ public class EventView : WindowBaseView
         List<int> progress_point = new List<int>();
         foreach (EventReward goal in detail.goals)
         {
-            progress_point.Add(goal.point);
+            progress_point.Add(goal.endIndex);
         }
         MyProgress progress_bar = m_uiObjects["event_goal_tab_scroll"]["point_progress_bar"].transform.GetComponent<MyProgress>();
         progress_bar.InitProgress(progress_point, detail.selfPlayer.score);
@@ -1017,10 +1018,10 @@ public class EventView : WindowBaseView
         for (int i = 0; i < event_reward.Count; i++)
         {
             EventReward des_goal = event_reward[i];
-            List<Reward> rewardRecord = des_goal.rewards;
+            List<Reward> rewardRecord = des_goal.Reward;
 
             Transform goal_trans = m_goalRewardInstantian.AddItem();
-            SetGoalSplitItemValue(goal_trans, des_goal.point, detail.selfPlayer.score, detail.goalStatus[i]);    // 等级，得分，是否领奖
+            SetGoalSplitItemValue(goal_trans, des_goal.endIndex, detail.selfPlayer.score, detail.goalStatus[i]);    // 等级，得分，是否领奖
 
             goal_trans.localPosition = CalculateNextPos(true, i);
 
@@ -1139,7 +1140,7 @@ public class EventView : WindowBaseView
         }
         else
         {
-            shown_reward.AddRange(detail.rankRewards[0].rewards);     //self_rewards
+            shown_reward.AddRange(detail.rankRewards[0].Reward);     //self_rewards
         }
 
         if (detail.status == 3 && shown_reward.Count == 0)
@@ -1182,7 +1183,7 @@ public class EventView : WindowBaseView
         UiUtil.SetWidgetUpDown(rank_reward_trans, m_uiObjects["event_rank_tab_scroll"]["all_rank_user_list"].transform, 10f, true);
 
         //排行倒计时
-        m_uiObjects["event_rank_tab_scroll"]["rank_tips"].text = DocmData.GetLabel(43030) + Util.GetTimeString(detail.rankTime);
+        m_uiObjects["event_rank_tab_scroll"]["rank_tips"].text = DocmData.GetLabel(43030) + Util.GetTimeString(detail.updateTime);
 
 
         //排行榜界面
@@ -1207,12 +1208,12 @@ public class EventView : WindowBaseView
         }
 
         List<EventPlayer> show_list = new List<EventPlayer>(0);
-        List<EventPlayer> list_record = detail.rankPlayers;
+        List<EventPlayer> list_record = detail.rankResult;
         EventPlayer self_rank_data = detail.selfPlayer;
 
         int player_list_count = list_record.Count;
 
-        int max_item_per_page = Const.MAX_SHOW_ITEM_A_PAGE;
+        int max_item_per_page = Const.LIST_MAX_COUNT;
 
         UITransform dynamic_board = m_uiObjects["event_rank_tab_scroll"]["all_rank_user_list"];
 
@@ -1347,7 +1348,7 @@ public class EventView : WindowBaseView
         m_uiObjects["event_participant_tab_scroll_camera"].active = false;
 
 
-        m_uiObjects["event_participant_tab_scroll"]["rank_tips"].text = DocmData.GetLabel(43030) + Util.GetTimeString(detail.rankTime);
+        m_uiObjects["event_participant_tab_scroll"]["rank_tips"].text = DocmData.GetLabel(43030) + Util.GetTimeString(detail.updateTime);
 
 
         //排行榜界面
@@ -1382,7 +1383,7 @@ public class EventView : WindowBaseView
 
         for (int i = 0, length = list_record.Count; i < length; i++)
         {
-            if (list_record[i].id == my_user_id)
+            if (list_record[i].uid == my_user_id)
             {
                 self_player_data = list_record[i];
             }
@@ -1390,7 +1391,7 @@ public class EventView : WindowBaseView
 
         int player_list_count = list_record.Count;
 
-        int max_item_per_page = Const.MAX_SHOW_ITEM_A_PAGE;
+        int max_item_per_page = Const.LIST_MAX_COUNT;
 
 
 

@@ -42,9 +42,9 @@ public class IapCtl:WindowBaseCtl
 			List<IapBrief> brief_list = IapModel.GetIapBriefList();
 			for(int i = 0;i < brief_list.Count;i++)
 			{
-				if(!is_refresh && brief_list[i].default_selected)
+				if(!is_refresh && brief_list[i].isBest)
 				{
-					this.selected_iap = brief_list[i].key;
+					this.selected_iap = brief_list[i].id;
 				}
 			}
 			if(IapPromoteModel.HasIapPromote())
@@ -117,7 +117,7 @@ public class IapCtl:WindowBaseCtl
 		{
 			MsgManager.Broadcast(MsgHelper.Action(this.m_cur_plugin,"action_open"),null);
 		}else{
-			yield return StartCoroutine(IapPurchase.Purchase(this.iap_promote_detail.Pi.key));
+			yield return StartCoroutine(IapPurchase.Purchase(this.iap_promote_detail.product_id));
 			int result = IapPurchase.GetLastErrorCode();
 			Hashtable args = new Hashtable();
 			switch(result)
@@ -174,13 +174,13 @@ public class IapCtl:WindowBaseCtl
 	{
 		string mailaddress = DocmData.GetChargeMailAddress(UserData.GetServerId());
 		HelpItem mail_info = DocmData.GetChargeMailInfo();
-		BaseBasic bb = UserData.GetCurrentBaseBasic(Const.CATEGORY_CITY);
-		string recipentEmail= "mailto:" + mailaddress + "?&subject=" + mail_info.sub + "&body=";
-		recipentEmail = recipentEmail + UserData.GetUserName() + "    (" + bb.level  + ")    CID:"+  DataUtil.CoordToId(bb.coord);
+		BaseBasic bb = UserData.GetCurrentBaseBasic(Const.CURRENT_BASE);
+		string recipentEmail= "mailto:" + mailaddress + "?&subject=" + mail_info.question + "&body=";
+		recipentEmail = recipentEmail + UserData.GetUserName() + "    (" + bb.AtlasLevel  + ")    CID:"+  DataUtil.CoordToId(bb.Pos);
 		recipentEmail = recipentEmail + ", SID:" + UserData.GetServerId() + ", UID:" + UserData.GetUserId();
 		recipentEmail = recipentEmail + ", GID:" + CGameCenter.GetLocalUser(); 
 		recipentEmail = recipentEmail + "\n";
-		recipentEmail = recipentEmail + mail_info.ct + "\n";
+		recipentEmail = recipentEmail + mail_info.answer + "\n";
 		recipentEmail = recipentEmail + IapPurchase.GetRecentLocalIap();
 
 		Application.OpenURL(System.Uri.EscapeUriString(recipentEmail));

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public class IapPromoteDetailView : WindowBaseView
 {
+    TransContainer m_items { get { return uit; } }
     private UIPlayTween m_ui_tween_ctrl;
     private InstantianObjList m_instant_scroll_list = new InstantianObjList();
     private IapPromoteDetail m_iap_promote_detail = new IapPromoteDetail();
@@ -15,7 +16,7 @@ public class IapPromoteDetailView : WindowBaseView
 
         float delt_height = 117;
         string prefab_name = "iap_promote_item_detail_item";
-        GameObject item_pre = (GameObject)ResourceManager.Load(IapPromotePath.iap_req_path + prefab_name);
+        GameObject item_pre = (GameObject)ResourceManager.Load(prefabPath + prefab_name);
 
         m_instant_scroll_list.Init(
             m_items["onsale_item_panel"].transform,
@@ -58,10 +59,10 @@ public class IapPromoteDetailView : WindowBaseView
     {
         Reward reward = m_iap_promote_detail.iap_promote_briefs[index];
 
-        trans.name = Util.AddParam(reward.package_uid) + trans.name;
-        m_items[trans]["icon_img"].icon = reward.m_texture;
-        m_items[trans]["item_info_name"].text = reward.name;
-        if (reward.type == (Int32)ItemType.RESOURCE_COIN)
+        trans.name = Util.AddParam(reward.id) + trans.name;
+        m_items[trans]["icon_img"].icon = reward.icon;
+        m_items[trans]["item_info_name"].text = reward.title;
+        if (reward.type == (Int32)RewardType.GEM)
         {
             m_items[trans]["item_info_count"].active = false;
             m_items[trans]["item_info_desc"].text = reward.amount.ToString();
@@ -69,7 +70,7 @@ public class IapPromoteDetailView : WindowBaseView
         else
         {
             m_items[trans]["item_info_count"].text = "x" + reward.amount.ToString();
-            m_items[trans]["item_info_desc"].text = reward.intro.ToString();
+            m_items[trans]["item_info_desc"].text = reward.desc.ToString();
         }
     }
 }

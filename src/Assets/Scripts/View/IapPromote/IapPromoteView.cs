@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public class IapPromoteView : WindowBaseView
 {
+    TransContainer m_items { get { return uit; } }
     private UIPlayTween m_ui_tween_ctrl;
     private InstantianObjList m_iap_single_instant_scroll_list = new InstantianObjList();
     private InstantianObjList m_iap_limit_instant_scroll_list = new InstantianObjList();
@@ -20,7 +21,7 @@ public class IapPromoteView : WindowBaseView
         float delt_height = 57;
         string prefab_name = "iap_promote_default_item";
 
-        GameObject item_pre = (GameObject)ResourceManager.Load(IapPromotePath.iap_req_path + prefab_name);
+        GameObject item_pre = (GameObject)ResourceManager.Load(prefabPath + prefab_name);
 
         m_iap_single_instant_scroll_list.Init(
             m_items["buy_iap_chest_item_panel"].transform,
@@ -51,13 +52,13 @@ public class IapPromoteView : WindowBaseView
                 m_ui_tween_ctrl.Play(true);
             }
             m_iap_promote_detail = ((IapPromoteDetail)ht["iap_promote"]);
-            if (!m_iap_promote_detail.previewing)
+            if (!m_iap_promote_detail.activation)
             {
                 MsgManager.Broadcast(MsgHelper.Action("IapPromote", "action_close"), null);
                 yield break;
             }
 
-            switch (m_iap_promote_detail.__type)
+            switch (m_iap_promote_detail.type)
             {
                 case 0:
                 case 1:
@@ -96,10 +97,10 @@ public class IapPromoteView : WindowBaseView
     {
         Reward brief_item = m_iap_promote_detail.iap_promote_briefs[index];
 
-        trans.name = Util.AddParam(brief_item.package_uid) + trans.name;
-        m_items[trans]["item_img"].icon = brief_item.m_texture;
-        m_items[trans]["item_name"].text = DocmData.GetEscLabel(36, brief_item.name + "&" + brief_item.amount);
-        m_items[trans]["gem_cost"].text = DocmData.GetEscLabel(36, brief_item.iap_price + "&" + brief_item.amount);
+        trans.name = Util.AddParam(brief_item.id) + trans.name;
+        m_items[trans]["item_img"].icon = brief_item.icon;
+        m_items[trans]["item_name"].text = DocmData.GetEscLabel(36, brief_item.title + "&" + brief_item.amount);
+        m_items[trans]["gem_cost"].text = DocmData.GetEscLabel(36, brief_item.num2 + "&" + brief_item.amount);
     }
 
     private void RefreshTimeLeft()
@@ -124,12 +125,12 @@ public class IapPromoteView : WindowBaseView
     {
         m_coin_buy_tab.SetTab(m_items["iap_promote_brief"].transform);
 
-        m_items["iap_promote_brief"]["iap_gem_num"].text = DocmData.GetEscLabel(26004, m_iap_promote_detail.gem_num.ToString());
-        m_items["iap_promote_brief"]["iap_sale_title"].text = m_iap_promote_detail.title;
+        m_items["iap_promote_brief"]["iap_gem_num"].text = DocmData.GetEscLabel(26004, m_iap_promote_detail.acquired_gems.ToString());
+        m_items["iap_promote_brief"]["iap_sale_title"].text = m_iap_promote_detail.promoteName;
 
         m_items["iap_promote_brief"]["time_left_label"].text = Util.SecToHMS((int)(m_iap_promote_detail.end_time - TimerManager.GameTime()));
 
-        int more_free_gem_num = Mathf.CeilToInt((float)m_iap_promote_detail.extra_free_gem_num / (float)m_iap_promote_detail.base_gem_num * 100);
+        int more_free_gem_num = Mathf.CeilToInt((float)m_iap_promote_detail.totalBouns / (float)m_iap_promote_detail.base_gem_num * 100);
 
         if (more_free_gem_num <= 0)
         {
@@ -151,10 +152,10 @@ public class IapPromoteView : WindowBaseView
     {
         m_coin_buy_tab.SetTab(m_items["iap_limit"].transform);
 
-        m_items["iap_limit"]["iap_gem_num"].text = DocmData.GetEscLabel(26004, m_iap_promote_detail.gem_num.ToString());
-        m_items["iap_limit"]["iap_sale_title"].text = m_iap_promote_detail.title;
+        m_items["iap_limit"]["iap_gem_num"].text = DocmData.GetEscLabel(26004, m_iap_promote_detail.acquired_gems.ToString());
+        m_items["iap_limit"]["iap_sale_title"].text = m_iap_promote_detail.promoteName;
 
-        int more_free_gem_num = Mathf.CeilToInt((float)m_iap_promote_detail.extra_free_gem_num / (float)m_iap_promote_detail.base_gem_num * 100);
+        int more_free_gem_num = Mathf.CeilToInt((float)m_iap_promote_detail.totalBouns / (float)m_iap_promote_detail.base_gem_num * 100);
 
         if (more_free_gem_num <= 0)
         {
@@ -167,7 +168,7 @@ public class IapPromoteView : WindowBaseView
             m_items["iap_limit"]["iap_more_free"].text = DocmData.GetEscLabel(26005, more_free_gem_num.ToString());
         }
 
-        m_items["iap_limit"]["package_left"].text = DocmData.GetEscLabel(63, m_iap_promote_detail.package_num.ToString());
+        m_items["iap_limit"]["package_left"].text = DocmData.GetEscLabel(63, m_iap_promote_detail.left.ToString());
 
         m_items["iap_limit"]["buy_btn_label"].text = DocmData.GetEscLabel(26006, m_iap_promote_detail.product_id);
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections;
 
 public class NewHandGuideView : WindowBaseView {
+	TransContainer m_wnd_list { get { return uit; } }
 	//當前被引導的物件
 	private GameObject clickObj;
 	//引導定位的物件
@@ -33,7 +34,7 @@ public class NewHandGuideView : WindowBaseView {
 	private Vector3 mouse = Vector3.zero;
 	
 	public override void view_init(Hashtable argume) {
-		clientSafeWidth = 85;
+		m_CameraType = 85;
 	}
 	
 	public override IEnumerator view_open (Hashtable argume){
@@ -59,7 +60,7 @@ public class NewHandGuideView : WindowBaseView {
 
     private void view_ui_mask_layer_hide(Hashtable argume)
     {
-        if (!curStep.isFirstGuide)
+        if (!curStep.check)
         {
             MsgManager.Broadcast(MsgHelper.Action("NewHandGuide", "action_close"), null);
         }
@@ -108,7 +109,7 @@ public class NewHandGuideView : WindowBaseView {
 
 		if(!isClose){
 
-			string moveFuncName = curStep.moveFunName;
+			string moveFuncName = curStep.act;
 			switch(moveFuncName)
 			{
 				case "MOVE_SCENE_CAMERA_OBJECT":
@@ -275,12 +276,12 @@ public class NewHandGuideView : WindowBaseView {
 		m_wnd_list["new_hand_caption"].active = false;
 
 		//各步驟引導面板顯示方式
-		if (step.curModel == 0)				//前遮罩無顯示,人物不顯示
+		if (step.isblack == 0)				//前遮罩無顯示,人物不顯示
 		{
 			//預設防呆按鈕
 			m_wnd_list["ui_mask_layer"].active = false;
 		}
-		else if (step.curModel == 1)		//前遮罩有顯示,人物不顯示
+		else if (step.isblack == 1)		//前遮罩有顯示,人物不顯示
 		{
 			//預設防呆按鈕
 			m_wnd_list["ui_mask_layer"].active = true;
@@ -300,8 +301,8 @@ public class NewHandGuideView : WindowBaseView {
 			m_wnd_list["new_hand_caption"].active = true;
 			m_wnd_list["new_hand_caption_next_button"].active = false;
 
-			m_wnd_list["new_hand_desc"].text = DocmData.GetGuideLabel(curStep.guideText);
-			m_wnd_list["bg_people"].icon = step.leadPic;
+			m_wnd_list["new_hand_desc"].text = DocmData.GetGuideLabel(curStep.caption);
+			m_wnd_list["bg_people"].icon = step.iconName;
 			m_wnd_list["bg_people"].limit_tex_size = 472f;
 			m_wnd_list["new_hand_caption_ok_button"].active = false;
 			//預設防呆按鈕
@@ -316,8 +317,8 @@ public class NewHandGuideView : WindowBaseView {
 			m_wnd_list["new_hand_caption"].active = true;
 			m_wnd_list["new_hand_caption_next_button"].active = false;
 
-			m_wnd_list["new_hand_desc"].text = DocmData.GetGuideLabel(curStep.guideText);
-			m_wnd_list["bg_people"].icon = step.leadPic;
+			m_wnd_list["new_hand_desc"].text = DocmData.GetGuideLabel(curStep.caption);
+			m_wnd_list["bg_people"].icon = step.iconName;
 			m_wnd_list["bg_people"].limit_tex_size = 472f;
 			m_wnd_list["new_hand_caption_next_button"].active = false;
 			//預設防呆按鈕
@@ -363,14 +364,14 @@ public class NewHandGuideView : WindowBaseView {
 			while (true) {
 				foundTarget = null;
 				//找到遊戲物件
-				foundTarget = GameObject.Find(curStep.hitObj);
+				foundTarget = GameObject.Find(curStep.target);
 				yield return new WaitForSeconds(0.01f);
 				//還沒找到目標物件
 				if (foundTarget == null) continue;
 
 				clickObj = foundTarget;
-				if (curStep.deepThinObj != string.Empty) {
-					clickObj = Util.GetTrans(clickObj.transform, curStep.deepThinObj).gameObject;
+				if (curStep.subClick != string.Empty) {
+					clickObj = Util.GetTrans(clickObj.transform, curStep.subClick).gameObject;
 				}
 
 				isNeedHandle = true;

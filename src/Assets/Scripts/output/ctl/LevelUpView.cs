@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 public class LevelUpView : WindowBaseView
 {
+	TransContainer ref_objs { get { return uit; } }
 	private UIPlayTween anima;
 	private InstantianObjList objs_list = new InstantianObjList();
 	private List<Reward> reward_list = new List<Reward>();
@@ -21,7 +22,7 @@ public class LevelUpView : WindowBaseView
 		float ox = 150f;
 		float oy = 140f;
 		string item_name = "level_up_reward_list_item";
-		GameObject item_prefab = (GameObject)ResourceManager.Load(Util.GUI_PREFAB_PATH + item_name);
+		GameObject item_prefab = (GameObject)ResourceManager.Load(prefabPath + item_name);
 		objs_list.Init(ref_objs["level_up_reward_panel"].transform, ref_objs["level_up_reward_list"].transform, item_prefab, ox, oy, 5, InstantianObjList.ScrollDirection.Vertical);
 	}
 
@@ -75,10 +76,10 @@ public class LevelUpView : WindowBaseView
 	void SetRewardItemInfo(Transform obj, int idx)
 	{
 		Reward data = reward_list[idx];
-		obj.name = Util.AddParam(data.base_id) + obj.name;
+		obj.name = Util.AddParam(data.id) + obj.name;
 
-		ref_objs[obj]["item_img"].icon = data.icon_name;
-		ref_objs[obj]["item_name"].text = data.name;
+		ref_objs[obj]["item_img"].icon = data.icon;
+		ref_objs[obj]["item_name"].text = data.title;
 		ref_objs[obj]["item_num"].text = "x" + data.count;
 	}
 }

@@ -5,6 +5,8 @@ public class Doc
 {
     public enum DLABEL_ID
     {
-        HELP_NORMAL_PANEL_TITLE = 11036
+        HELP_NORMAL_PANEL_TITLE = 11036,
+        CHEST_BUY_OWN_NUM = 17016,
+        CHEST_BUY_REQUIRE_NUM = 17017
     }
 }

@@ -2,6 +2,7 @@ using System.Collections;
 
 public class FastItemShopView : WindowBaseView
 {
+    TransContainer m_widgets { get { return uit; } }
     UIPlayTween m_play_tween;
     int m_require_num = 0;
 
@@ -57,15 +58,15 @@ public class FastItemShopView : WindowBaseView
 
         m_widgets["item_icon"].icon = item.icon;
         m_widgets["item_name_label"].text = item.name;
-        m_widgets["item_desc_label"].text = item.descr;
+        m_widgets["item_desc_label"].text = item.desc;
         m_widgets["item_own_label"].text = DocmData.GetEscLabel((int)Doc.DLABEL_ID.CHEST_BUY_OWN_NUM, item.own_count.ToString());
         if (item.own_count >= m_require_num)
         {
-            m_widgets["item_own_label"].color = UiUtil.GetEnumColor(PopupTextColorType.Green);
+            m_widgets["item_own_label"].color = UiUtil.GetEnumColor((int)EnumColor.TurkeyGreen);
         }
         else
         {
-            m_widgets["item_own_label"].color = UiUtil.GetEnumColor(PopupTextColorType.Red);
+            m_widgets["item_own_label"].color = UiUtil.GetEnumColor((int)EnumColor.Red);
         }
         m_widgets["item_require_label"].text = DocmData.GetEscLabel((int)Doc.DLABEL_ID.CHEST_BUY_REQUIRE_NUM, m_require_num.ToString());
 
@@ -83,15 +84,15 @@ public class FastItemShopView : WindowBaseView
         m_widgets["buy_root"]["gems_cost"].text = item.gold.ToString();
         m_widgets["item_icon"].icon = item.icon;
         m_widgets["item_name_label"].text = item.name;
-        m_widgets["item_desc_label"].text = item.descr;
+        m_widgets["item_desc_label"].text = item.desc;
         m_widgets["item_own_label"].text = DocmData.GetEscLabel((int)Doc.DLABEL_ID.CHEST_BUY_OWN_NUM, item.own_count.ToString());
         if (item.own_count >= m_require_num)
         {
-            m_widgets["item_own_label"].color = UiUtil.GetEnumColor(PopupTextColorType.Green);
+            m_widgets["item_own_label"].color = UiUtil.GetEnumColor((int)EnumColor.TurkeyGreen);
         }
         else
         {
-            m_widgets["item_own_label"].color = UiUtil.GetEnumColor(PopupTextColorType.Red);
+            m_widgets["item_own_label"].color = UiUtil.GetEnumColor((int)EnumColor.Red);
         }
     }
 

@@ -69,7 +69,7 @@ internal class BaseGuideUtil {
 
 		var buildingId = -1;
 		stepCount = 0;
-		for (var i = 0; i < steps.Count && !isInvalid; i++) {
+		for (var i = 0; i < steps.list.Count && !isInvalid; i++) {
 			var json = steps[i];
 			var step = new BaseGuideStep();
 			step.actionType = (int) json["actiontype"].number;
@@ -132,10 +132,10 @@ internal class BaseGuideUtil {
 	// location of the building to upgrade, by max or min level
 	private int GetUpgradeLocation() {
 		if (levelMode == 0) {
-			return BuildingModel.GetMaxLevelCommonStatusLocation(guideParam, -1);
+			return BuildingModel.GetMaxLevelCommonStatusLocation(guideParam);
 		}
 
-		return BuildingModel.GetMinLevelCommonStatusLocation(guideParam, -1);
+		return BuildingModel.GetMinLevelLocation(guideParam, -1);
 	}
 
 	// building that trains troops in the current base
@@ -190,7 +190,7 @@ internal class BaseGuideUtil {
 				break;
 			case QuestGuideModel.GUIDE_TROOP_TRAIN:
 				if (buttonType == 2) {
-					location = BuildingModel.GetMaxLevelCommonStatusLocation(GetTrainBuildingId(), -1);
+					location = BuildingModel.GetMaxLevelCommonStatusLocation(GetTrainBuildingId());
 					CheckTarget(location);
 					clickObj = GetPlaceName(location);
 				} else if (buttonType == 1) {
@@ -225,12 +225,12 @@ internal class BaseGuideUtil {
 				targetObj = GetPlaceName(location);
 				break;
 			case QuestGuideModel.GUIDE_RESEARCH_UPGRADE:
-				location = BuildingModel.GetMaxLevelCommonStatusLocation(4, -1);
+				location = BuildingModel.GetMaxLevelCommonStatusLocation(4);
 				CheckTarget(location);
 				targetObj = GetPlaceName(location);
 				break;
 			case QuestGuideModel.GUIDE_TROOP_TRAIN:
-				location = BuildingModel.GetMaxLevelCommonStatusLocation(GetTrainBuildingId(), -1);
+				location = BuildingModel.GetMaxLevelCommonStatusLocation(GetTrainBuildingId());
 				CheckTarget(location);
 				if (isInvalid) {
 					ShowError(10018);

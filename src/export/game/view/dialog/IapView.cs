@@ -5,6 +5,7 @@ using System;
 
 public class IapView : WindowBaseView
 {
+    TransContainer m_wpanel { get { return uit; } }
     private UIPlayTween m_tween;
     private InstantianObjList m_iap_lst = new InstantianObjList();
     private InstantianObjList m_iap_promote_list = new InstantianObjList();
@@ -22,7 +23,7 @@ public class IapView : WindowBaseView
 
         GameObject iap_item_obj;
         string name = "iap_item";
-        iap_item_obj = (GameObject)ResourceManager.Load(ResourceManager.GetUiPrefabPath() + name);
+        iap_item_obj = (GameObject)ResourceManager.Load(prefabPath + name);
         m_iap_lst.Init(
            m_wpanel["item_scroll_list"].transform, m_wpanel["item_scroll_list"]["item_list"].transform, iap_item_obj,
             needed_height, 0, 1, InstantianObjList.ScrollDirection.Vertical);
@@ -64,7 +65,7 @@ public class IapView : WindowBaseView
                 }
                 m_wpanel["promote"].active = true;
                 m_iap_promote = (IapPromoteDetail)ht["ipd"];
-                switch (m_iap_promote.package_type)
+                switch ((IapPromoteModel.PackageType)m_iap_promote.m_PackageType)
                 {
                     case IapPromoteModel.PackageType.SINGLE:
                     case IapPromoteModel.PackageType.ROUTINE:
@@ -132,32 +133,32 @@ public class IapView : WindowBaseView
         trans.name = Util.AddParam(brief.id) + trans.name;
         m_wpanel[trans]["selected"].sprite = "4_0_1";
         m_wpanel[trans]["bg"].sprite = "2_4_7";
-        m_wpanel[trans]["gems_num_sprite"].icon = brief.icon_gems;
-        Debuger.LogWarning(m_wpanel[trans]["price_label"].transform.name + " , " + brief.price.ToString());
+        m_wpanel[trans]["gems_num_sprite"].icon = brief.icon;
+        Debuger.LogWarning(m_wpanel[trans]["price_label"].transform.name + " , " + brief.name.ToString());
         m_wpanel[trans]["sale_label"].color = UiUtil.GetEnumColor(28);
         m_wpanel[trans]["price_label"].color = UiUtil.GetEnumColor(28);
-        m_wpanel[trans]["price_label"].text = brief.price.ToString();
-        if (brief.sale_percent == 0)
+        m_wpanel[trans]["price_label"].text = brief.name.ToString();
+        if (brief.bonus == 0)
         {
             m_wpanel[trans]["sale_label"].active = false;
         }
         else
         {
             m_wpanel[trans]["sale_label"].active = true;
-            m_wpanel[trans]["sale_label"].text = DocmData.GetEscLabel(25002, brief.sale_percent.ToString());
+            m_wpanel[trans]["sale_label"].text = DocmData.GetEscLabel(25002, brief.bonus.ToString());
         }
 
-        if (brief.promote)
+        if (brief.isRecom)
         {
             m_wpanel[trans]["sale_sprite"].sprite = "6_3_4";
             m_wpanel[trans]["sale_type_label"].text = DocmData.GetLabel(25004);
         }
-        else if (brief.double_gems)
+        else if (brief.isFirst)
         {
             m_wpanel[trans]["sale_sprite"].sprite = "6_3_3";
             m_wpanel[trans]["sale_type_label"].text = DocmData.GetLabel(25005);
         }
-        else if (brief.sale)
+        else if (brief.isBest)
         {
             m_wpanel[trans]["sale_sprite"].sprite = "6_3_18";
             m_wpanel[trans]["sale_type_label"].text = DocmData.GetLabel(25003);
@@ -187,7 +188,7 @@ public class IapView : WindowBaseView
     private void SetSingleInfo()
     {
         m_wpanel["promote"]["package_left_root"].active = false;
-        int percent = Mathf.CeilToInt((float)m_iap_promote.extra_gems / (float)m_iap_promote.more_free_gems * 100);
+        int percent = Mathf.CeilToInt((float)m_iap_promote.totalBouns / (float)m_iap_promote.base_gem_num * 100);
         if (percent <= 0)
         {
             m_wpanel["promote"]["more_free"].active = false;
@@ -197,10 +198,10 @@ public class IapView : WindowBaseView
             m_wpanel["promote"]["more_free"].active = true;
             m_wpanel["promote"]["more_free"].text = DocmData.GetEscLabel(26005, percent.ToString());
         }
-        m_wpanel["promote"]["label"].text = DocmData.GetEscLabel(26006, m_iap_promote.price);
+        m_wpanel["promote"]["label"].text = DocmData.GetEscLabel(26006, m_iap_promote.productDescription);
         m_wpanel["promote"]["time"].text = Util.SecToHMS((int)(m_iap_promote.end_time - TimerManager.GameTime()));
-        m_wpanel["promote"]["gems"].text = DocmData.GetEscLabel(26004, m_iap_promote.gems.ToString());
-        m_wpanel["promote"]["gems_desc"].text = DocmData.GetEscLabel(66, m_iap_promote.more_free_desc_id.ToString());
+        m_wpanel["promote"]["gems"].text = DocmData.GetEscLabel(26004, m_iap_promote.acquired_gems.ToString());
+        m_wpanel["promote"]["gems_desc"].text = DocmData.GetEscLabel(66, m_iap_promote.new_bonus_val.ToString());
 
 
     }
@@ -208,7 +209,7 @@ public class IapView : WindowBaseView
     private void SetLimitInfo()
     {
         m_wpanel["promote"]["time_root"].active = false;
-        int percent = Mathf.CeilToInt((float)m_iap_promote.extra_gems / (float)m_iap_promote.more_free_gems * 100);
+        int percent = Mathf.CeilToInt((float)m_iap_promote.totalBouns / (float)m_iap_promote.base_gem_num * 100);
 
         if (percent <= 0)
         {
@@ -220,10 +221,10 @@ public class IapView : WindowBaseView
             m_wpanel["promote"]["more_free"].text = DocmData.GetEscLabel(26005, percent.ToString());
         }
 
-        m_wpanel["promote"]["label"].text = DocmData.GetEscLabel(26006, m_iap_promote.price);
-        m_wpanel["promote"]["package_left"].text = DocmData.GetEscLabel(67, m_iap_promote.left_times.ToString());
-        m_wpanel["promote"]["gems"].text = DocmData.GetEscLabel(26004, m_iap_promote.gems.ToString());
-        m_wpanel["promote"]["gems_desc"].text = DocmData.GetEscLabel(66, m_iap_promote.more_free_desc_id.ToString());
+        m_wpanel["promote"]["label"].text = DocmData.GetEscLabel(26006, m_iap_promote.productDescription);
+        m_wpanel["promote"]["package_left"].text = DocmData.GetEscLabel(67, m_iap_promote.left.ToString());
+        m_wpanel["promote"]["gems"].text = DocmData.GetEscLabel(26004, m_iap_promote.acquired_gems.ToString());
+        m_wpanel["promote"]["gems_desc"].text = DocmData.GetEscLabel(66, m_iap_promote.new_bonus_val.ToString());
 
 
     }

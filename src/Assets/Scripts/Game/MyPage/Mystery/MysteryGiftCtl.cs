@@ -28,7 +28,7 @@ public class MysteryGiftCtl : WindowBaseCtl
         m_mystery_gift = UserData.GetMysteryGift();
         AddParam("gift", m_mystery_gift);
 
-        if (m_mystery_gift.can_collect == false)
+        if (m_mystery_gift.openOrNot == false)
         {
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
         }

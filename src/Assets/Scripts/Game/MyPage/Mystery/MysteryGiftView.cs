@@ -2,6 +2,7 @@ using System.Collections;
 
 public class MysteryGiftView : WindowBaseView
 {
+    TransContainer m_parm { get { return uit; } }
     UIPlayTween m_ui_play_tween;
     MysteryGift m_mystery_gift;
     TabGroup m_collect_tab = new TabGroup();
@@ -16,19 +17,19 @@ public class MysteryGiftView : WindowBaseView
     public override IEnumerator view_open(Hashtable ht)
     {
         m_mystery_gift = (MysteryGift)ht["gift"];
-        if (m_mystery_gift.can_collect)
+        if (m_mystery_gift.openOrNot)
         {
             Util.SetActive(m_trans, true);
             m_ui_play_tween.Play(true);
             SetMysteryGiftDetail();
-            m_parm["beauty_bg"].icon = DataUtil.GetIconName(ICON_TYPE.PERSON_ILLUST);
+            m_parm["beauty_bg"].icon = DataUtil.GetIconName(ICON_TYPE.PERSON_ILLUST, (int)ILLUSTRATION.DorranexPet);
         }
         yield break;
     }
     void view_refresh_gift(Hashtable ht)
     {
         m_mystery_gift = (MysteryGift)ht["gift"];
-        if (m_mystery_gift.can_collect)
+        if (m_mystery_gift.openOrNot)
         {
             SetMysteryGiftDetail();
         }
@@ -36,13 +37,13 @@ public class MysteryGiftView : WindowBaseView
     void SetMysteryGiftDetail()
     {
         CancelInvoke("RefreshMysteryBoxTimeLeft");
-        long time_left = m_mystery_gift.rest_time - TimerManager.GameTime();
+        long time_left = m_mystery_gift.validEndTime - TimerManager.GameTime();
         if (time_left <= 0)
         {
             m_collect_tab.SetTab(m_parm["can_collect"].transform);
-            m_parm["collect_img"].icon = m_mystery_gift.gift_info.item_bundlename;
-            m_parm["collect_desc"].text = m_mystery_gift.gift_info.item_name;
-            m_parm["collect_num"].text = " x " + m_mystery_gift.gift_info.item_num;
+            m_parm["collect_img"].icon = m_mystery_gift.mysteryGift.icon;
+            m_parm["collect_desc"].text = m_mystery_gift.mysteryGift.title;
+            m_parm["collect_num"].text = " x " + m_mystery_gift.mysteryGift.count;
         }
         else
         {
@@ -57,7 +58,7 @@ public class MysteryGiftView : WindowBaseView
             CancelInvoke("RefreshMysteryBoxTimeLeft");
             return;
         }
-        long time_left = m_mystery_gift.rest_time - TimerManager.GameTime();
+        long time_left = m_mystery_gift.validEndTime - TimerManager.GameTime();
         if (time_left <= 0)
         {
             SetMysteryGiftDetail();

@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class ChatView : WindowBaseView
 {
+    TransContainer _trans_list { get { return uit; } }
     private struct ChatTranform
     {
         public Chat chat;
@@ -151,75 +152,75 @@ public class ChatView : WindowBaseView
 		_tab_group.AddTab(message_item_root["world_group"].transform);
 		_tab_group.AddTab(message_item_root["alliance_group"].transform);
 
-        switch(chat.chat.from)
+        switch(chat.chat.category)
         {
             case 0:
                 var world_group = message_item_root["world_group"];
                 _tab_group.SetTab(world_group.transform);
-                chat.obj_transform.name = Util.AddParam(chat.chat.chat_id) + Util.AddParam(chat.chat.sender_name) + "world_chat_message_item";
+                chat.obj_transform.name = Util.AddParam(chat.chat.palyer_game_id) + Util.AddParam(chat.chat.sender_name) + "world_chat_message_item";
                 //Set Value
-                world_group["message"].text = chat.chat.desc_txt;
+                world_group["message"].text = chat.chat.message;
                 UiUtil.SetWidgetUpDown(world_group["message"].transform, world_group["line"].transform, 5f, true);
                 world_group["alliance_name"].text = chat.chat.alliance_name;
 
                 world_group["time"].text = DocmData.GetEscLabel(22024, Util.GetHourTime(chat.chat.create_time));
 
-                if (chat.chat.has_code)
+                if (chat.chat.IsWishper)
                 {
                     if (chat.chat.self)
                     {
-                        world_group["title"].text = DocmData.GetEscLabel(22022, chat.chat.code);
-                        world_group["title"].color = UiUtil.GetEnumColor(Color.World_Color);
+                        world_group["title"].text = DocmData.GetEscLabel(22022, chat.chat.WispherUserName);
+                        world_group["title"].color = UiUtil.GetEnumColor(26);
                     }
                     else
                     {
                         world_group["title"].text = DocmData.GetLabel(22021);
-                        world_group["title"].color = UiUtil.GetEnumColor(Color.World_Color);
+                        world_group["title"].color = UiUtil.GetEnumColor(26);
                     }
                 }
                 else if(chat.chat.self)
                 {
                     world_group["title"].text = DocmData.GetEscLabel(22023, chat.chat.sender_name);
-                    world_group["title"].color = UiUtil.GetEnumColor(Color.World_Color);
+                    world_group["title"].color = UiUtil.GetEnumColor(26);
                 }
                 else
                 {
                     world_group["title"].text = chat.chat.sender_name;
-                    world_group["title"].color = UiUtil.GetEnumColor(Color.World_Self_Color);
+                    world_group["title"].color = UiUtil.GetEnumColor(25);
                 }
 
                 break;
 			case 1:
                 var alliance_goup = message_item_root["alliance_group"];
 				_tab_group.SetTab (alliance_goup.transform);
-				chat.obj_transform.name = Util.AddParam(chat.chat.chat_id) + Util.AddParam(chat.chat.sender_name) + "alliance_chat_message_item";
+				chat.obj_transform.name = Util.AddParam(chat.chat.palyer_game_id) + Util.AddParam(chat.chat.sender_name) + "alliance_chat_message_item";
 				alliance_goup["title"].text = chat.chat.sender_name;
-				alliance_goup["message"].text = chat.chat.desc_txt;
+				alliance_goup["message"].text = chat.chat.message;
 				UiUtil.SetWidgetUpDown(alliance_goup["message"].transform, alliance_goup["line"].transform, 5f, true);
 				alliance_goup["time"].text = Util.GetHourTime(chat.chat.create_time);
 
-                if (chat.chat.has_code)
+                if (chat.chat.IsWishper)
                 {
                     if (chat.chat.self)
                     {
-                        alliance_goup["title"].text = DocmData.GetEscLabel(22022, chat.chat.code);
-                        alliance_goup["title"].color = UiUtil.GetEnumColor(Color.World_Color);
+                        alliance_goup["title"].text = DocmData.GetEscLabel(22022, chat.chat.WispherUserName);
+                        alliance_goup["title"].color = UiUtil.GetEnumColor(26);
                     }
                     else
                     {
                         alliance_goup["title"].text = DocmData.GetLabel(22021);
-                        alliance_goup["title"].color = UiUtil.GetEnumColor(Color.World_Color);
+                        alliance_goup["title"].color = UiUtil.GetEnumColor(26);
                     }
                 }
                 else if (chat.chat.self)
                 {
                     alliance_goup["title"].text = DocmData.GetEscLabel(22023, chat.chat.sender_name);
-                    alliance_goup["title"].color = UiUtil.GetEnumColor(Color.World_Color);
+                    alliance_goup["title"].color = UiUtil.GetEnumColor(26);
                 }
                 else
                 {
                     alliance_goup["title"].text = chat.chat.sender_name;
-                    alliance_goup["title"].color = UiUtil.GetEnumColor(Color.World_Self_Color);
+                    alliance_goup["title"].color = UiUtil.GetEnumColor(25);
                 }
 
                 break;
@@ -434,7 +435,7 @@ public class ChatView : WindowBaseView
         {
             var instance = new ChatTranform();
             instance.chat = chat;
-            var transform = ResourceManager.LoadInstantiate(m_res_root + "chat_message_item");
+            var transform = ResourceManager.LoadInstantiate(prefabPath + "chat_message_item");
             instance.obj_transform = transform.transform;
             instance.obj_transform.parent = _trans_list[_path_name].transform;
             instance.obj_transform.localRotation = Quaternion.identity;

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class CloudView : WindowBaseView
 {
+    TransContainer _trans_list { get { return uit; } }
     private UIPlayTween _ui_tween;
     private NeedTrans _need_trans;
     private List<string> _action_list;
@@ -48,7 +49,7 @@ public class CloudView : WindowBaseView
 
         SetAnimationTime(false);
 
-        layer = 70;
+        m_CameraType = 70;
     }
 
     public override IEnumerator view_close (Hashtable data)

@@ -32,7 +32,7 @@ public class ItemChestCtl : WindowBaseCtl
 
     IEnumerator action_buy_btn(Hashtable res)
     {
-        MdNetParam param = ItemModel.ItemBuyUse(m_chestObj.ch_id, m_chestObj.price, -1);
+        MdNetParam param = ItemModel.ItemBuyUse(m_chestObj.ch_id, m_chestObj.NowPrice, -1);
         yield return StartCoroutine(NetProtocol.SyncRequest(param));
 
         m_chestObj = ItemModel.GetUseChestReward(m_chestObj.ch_id);
@@ -53,7 +53,7 @@ public class ItemChestCtl : WindowBaseCtl
         MsgManager.Broadcast(MsgHelper.Action("ItemChest", "action_close"), new Hashtable());
         if (string.IsNullOrEmpty(m_call_back) == false)
         {
-            MsgManager.Broadcast(m_call_back);
+            MsgManager.Broadcast(m_call_back, new Hashtable());
         }
 
         yield break;
@@ -64,7 +64,7 @@ public class ItemChestCtl : WindowBaseCtl
         MsgManager.Broadcast(MsgHelper.Action("ItemChest", "action_close"), new Hashtable());
         if (string.IsNullOrEmpty(m_call_back) == false)
         {
-            MsgManager.Broadcast(m_call_back);
+            MsgManager.Broadcast(m_call_back, new Hashtable());
         }
 
         yield break;

@@ -60,7 +60,7 @@ public class IapModel
         if (IapUtil.IsProductListValide())
         {
             brief.gems = IapUtil.GetGemByProductId(brief.id);
-            brief.name = IapUtil.GetProductById(brief.id).chargeParam;
+            brief.name = IapUtil.GetProductById(brief.id).ProductShortDesc;
             baseGems = IapUtil.GetBaseFreeByGems(brief.gems);
         }
         else

@@ -39,12 +39,12 @@ public class ReportViewDetailCtl : WindowBaseCtl
 		WindowManager.CloseAllWindow(new List<string>(){"Main_uiwindow", "Login_uiwindow", "NewHandGuide_uiwindow"});
         MdUtil.SwitchToWorldMap(point.x, point.y);
 
-		if (SceneManager.GetCurScene() == SceneManager.Scene_Name.MainScene.ToString())
+		if (SceneManager.GetCurScene() == "MainScene")
 		{
 			worldMapPoint = point;
 			InvokeRepeating("DelayOpenMapTip", 0.01f, 1.0f);
 		}
-		else if (SceneManager.GetCurScene() == SceneManager.Scene_Name.WorldMap.ToString())
+		else if (SceneManager.GetCurScene() == "WorldMap")
 		{
 			worldMapPoint = point;
 			InvokeRepeating("DelayOpenMapTipOnWorldMap", 0.01f, 1.0f);
@@ -53,7 +53,7 @@ public class ReportViewDetailCtl : WindowBaseCtl
 
 	private void DelayOpenMapTip()
 	{
-		if (SceneManager.GetCurScene() != SceneManager.Scene_Name.MainScene.ToString())
+		if (SceneManager.GetCurScene() != "MainScene")
 		{
 			CancelInvoke("DelayOpenMapTip");
 			Hashtable ht = new Hashtable();

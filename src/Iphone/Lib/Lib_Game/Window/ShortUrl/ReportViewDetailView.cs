@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class ReportViewDetailView : WindowBaseView
 {
+	TransContainer m_res { get { return uit; } }
 
     private UIPlayTween up = null;
     private CameraQueueObj uiCamera = new CameraQueueObj();
@@ -26,7 +27,7 @@ public class ReportViewDetailView : WindowBaseView
     public override IEnumerator view_open(Hashtable param)
     {
         ReportDetail tempReportDetail = (ReportDetail)param["report_detail"];
-        if (tempReportDetail.m_reportId == -1)
+        if (tempReportDetail.uid == -1)
         {
             yield break;
         }
@@ -46,8 +47,8 @@ public class ReportViewDetailView : WindowBaseView
             case 0:
                 m_res["the_battle_detail"].active = false;
                 ReportScoutParam tempRsp = (ReportScoutParam)tempReportDetail.m_reportParam;
-                SetAttackInfo(tempRsp.m_attackResult, tempReportDetail);
-                SetDefenderInfo(tempRsp.m_defendResult, tempReportDetail);
+                SetAttackInfo(tempRsp.attacker, tempReportDetail);
+                SetDefenderInfo(tempRsp.defender, tempReportDetail);
                 UiUtil.SetWidgetUpDown(m_res["the_battle_title"].transform, m_res["attacker_troop_root"].transform, 10.0f, true);
                 yield return new WaitForEndOfFrame();
                 UiUtil.SetWidgetUpDown(m_res["attacker_troop_root"].transform, m_res["defender_troop_root"].transform, 10.0f, true);
@@ -58,8 +59,8 @@ public class ReportViewDetailView : WindowBaseView
             case 3:
             case 7:
                 ReportAggressionParam tempRap = (ReportAggressionParam)tempReportDetail.m_reportParam;
-                SetAttackInfo(tempRap.m_attackResult, tempReportDetail);
-                SetDefenderInfo(tempRap.m_warResult, tempReportDetail);
+                SetAttackInfo(tempRap.attacker, tempReportDetail);
+                SetDefenderInfo(tempRap.defender, tempReportDetail);
                 UiUtil.SetWidgetUpDown(m_res["the_battle_title"].transform, m_res["attacker_troop_root"].transform, 10.0f, true);
                 yield return new WaitForEndOfFrame();
                 UiUtil.SetWidgetUpDown(m_res["attacker_troop_root"].transform, m_res["defender_troop_root"].transform, 10.0f, true);
@@ -81,39 +82,39 @@ public class ReportViewDetailView : WindowBaseView
                 }
                 break;
         }
-        Util.SetActiveSelf(m_res["the_battle"].transform, false);
-        Util.SetActiveSelf(m_res["the_battle"].transform, true);
-        Util.SetActiveSelf(m_res["the_battle_detail"].transform, false);
-        Util.SetActiveSelf(m_res["the_battle_detail"].transform, true);
+        Util.SetActive(m_res["the_battle"].transform, false);
+        Util.SetActive(m_res["the_battle"].transform, true);
+        Util.SetActive(m_res["the_battle_detail"].transform, false);
+        Util.SetActive(m_res["the_battle_detail"].transform, true);
     }
     private void SetDefenderDetailInfo(ReportDetail tempDefReportDetail)
     {
         ReportAggressionParam tempRap = (ReportAggressionParam)tempDefReportDetail.m_reportParam;
-        ReportWarTroopsResult tempWarTroopsRes = tempRap.m_warResult;
+        ReportWarTroopsResult tempWarTroopsRes = tempRap.defender;
         m_res["the_battle_defense"].active = true;
         UITransform temptransforms = m_res["defend_detail_troops_list"];
 
         int temptItemno = 0;
         temptransforms[temptItemno.ToString("D2")]["user_name"].text = UiUtil.ConstrainStringSafe(tempDefReportDetail.m_retTargetName, 10);
-        temptransforms[temptItemno.ToString("D2")]["user_fought"].text = tempWarTroopsRes.m_fought.ToString();
-        temptransforms[temptItemno.ToString("D2")]["user_survived"].text = tempWarTroopsRes.m_survived.ToString();
-        temptransforms[temptItemno.ToString("D2")]["user_killed"].text = tempWarTroopsRes.m_killed.ToString();
+        temptransforms[temptItemno.ToString("D2")]["user_fought"].text = tempWarTroopsRes.initNum.ToString();
+        temptransforms[temptItemno.ToString("D2")]["user_survived"].text = tempWarTroopsRes.leftNum.ToString();
+        temptransforms[temptItemno.ToString("D2")]["user_killed"].text = tempWarTroopsRes.deadNum.ToString();
         temptransforms[temptItemno.ToString("D2")]["user_crood"].text = DocmData.GetEscLabel(17, tempDefReportDetail.m_retTargetPoint.x + "&" + tempDefReportDetail.m_retTargetPoint.y);
         temptransforms[temptItemno.ToString("D2")]["user_troop_info"].transform.localPosition = new Vector3(-12, 28, 0);
         temptransforms[temptItemno.ToString("D2")]["user_hero_info"].active = false;
         for (temptItemno = 0; temptItemno < tempRap.m_items.Count; temptItemno++)
         {
-            temptransforms[(temptItemno + 1).ToString("D2")]["user_name"].text = UiUtil.ConstrainStringSafe(tempRap.m_items[temptItemno].m_troopName, 10);
-            temptransforms[(temptItemno + 1).ToString("D2")]["user_fought"].text = tempRap.m_items[temptItemno].m_rwtr.m_fought.ToString();
-            temptransforms[(temptItemno + 1).ToString("D2")]["user_survived"].text = tempRap.m_items[temptItemno].m_rwtr.m_survived.ToString();
-            temptransforms[(temptItemno + 1).ToString("D2")]["user_killed"].text = tempRap.m_items[temptItemno].m_rwtr.m_killed.ToString();
-            temptransforms[(temptItemno + 1).ToString("D2")]["user_crood"].text = DocmData.GetEscLabel(17, tempRap.m_items[temptItemno].m_single_center_point.x + "&" + tempRap.m_items[temptItemno].m_single_center_point.y);
-            if (tempRap.m_items[temptItemno].m_rheroi.m_show)
+            temptransforms[(temptItemno + 1).ToString("D2")]["user_name"].text = UiUtil.ConstrainStringSafe(tempRap.m_items[temptItemno].uName, 10);
+            temptransforms[(temptItemno + 1).ToString("D2")]["user_fought"].text = tempRap.m_items[temptItemno].m_rwtr.initNum.ToString();
+            temptransforms[(temptItemno + 1).ToString("D2")]["user_survived"].text = tempRap.m_items[temptItemno].m_rwtr.leftNum.ToString();
+            temptransforms[(temptItemno + 1).ToString("D2")]["user_killed"].text = tempRap.m_items[temptItemno].m_rwtr.deadNum.ToString();
+            temptransforms[(temptItemno + 1).ToString("D2")]["user_crood"].text = DocmData.GetEscLabel(17, tempRap.m_items[temptItemno].bornPoint.x + "&" + tempRap.m_items[temptItemno].bornPoint.y);
+            if (tempRap.m_items[temptItemno].m_rheroi.dataValid)
             {
                 temptransforms[(temptItemno + 1).ToString("D2")]["user_hero_info"].active = true;
                 UiUtil.SetWidgetUpDown(temptransforms[(temptItemno + 1).ToString("D2")]["user_hero_info"].transform, temptransforms[(temptItemno + 1).ToString("D2")]["user_troop_info"].transform, 10.0f, true);
-                temptransforms[(temptItemno + 1).ToString("D2")]["user_hero_icon"].icon = DataUtil.GetIconName(32, tempRap.m_items[temptItemno].m_rheroi.m_icon);
-                temptransforms[(temptItemno + 1).ToString("D2")]["user_hero_level"].text = DocmData.GetEscLabel(1, HeroModel.HeroExpToLevel(tempRap.m_items[temptItemno].m_rheroi.m_exp).ToString());
+                temptransforms[(temptItemno + 1).ToString("D2")]["user_hero_icon"].icon = DataUtil.GetIconName(32, tempRap.m_items[temptItemno].m_rheroi.heroId);
+                temptransforms[(temptItemno + 1).ToString("D2")]["user_hero_level"].text = DocmData.GetEscLabel(1, HeroModel.HeroExpToLevel(tempRap.m_items[temptItemno].m_rheroi.exp).ToString());
             }
             else
             {
@@ -133,17 +134,17 @@ public class ReportViewDetailView : WindowBaseView
     private void SetAttackerDetailInfo(ReportDetail tempReportDetail)
     {
         ReportAggressionParam tempRap = (ReportAggressionParam)tempReportDetail.m_reportParam;
-        ReportWarTroopsResult tempWarTroopsRes = tempRap.m_attackResult;
+        ReportWarTroopsResult tempWarTroopsRes = tempRap.attacker;
         m_res["the_battle_attack"].active = true;
         UITransform temptransforms = m_res["attack_detail_troops_list"];
 
 
         int temptItemno = 0;
         temptransforms[temptItemno.ToString("D2")]["user_name"].text = UiUtil.ConstrainStringSafe(tempReportDetail.m_reportUser, 10);
-        temptransforms[temptItemno.ToString("D2")]["user_fought"].text = tempWarTroopsRes.m_fought.ToString();
-        temptransforms[temptItemno.ToString("D2")]["user_survived"].text = tempWarTroopsRes.m_survived.ToString();
-        temptransforms[temptItemno.ToString("D2")]["user_killed"].text = tempWarTroopsRes.m_killed.ToString();
-        temptransforms[temptItemno.ToString("D2")]["user_crood"].text = DocmData.GetEscLabel(17, tempReportDetail.m_retUserPoint.x + "&" + tempReportDetail.m_retUserPoint.y);
+        temptransforms[temptItemno.ToString("D2")]["user_fought"].text = tempWarTroopsRes.initNum.ToString();
+        temptransforms[temptItemno.ToString("D2")]["user_survived"].text = tempWarTroopsRes.leftNum.ToString();
+        temptransforms[temptItemno.ToString("D2")]["user_killed"].text = tempWarTroopsRes.deadNum.ToString();
+        temptransforms[temptItemno.ToString("D2")]["user_crood"].text = DocmData.GetEscLabel(17, tempReportDetail.fromCoord.x + "&" + tempReportDetail.fromCoord.y);
     }
 
     private void SetDefenderInfo(ReportWarTroopsResult tempWarTroopsRes, ReportDetail tempReportDetail)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public class ShopView : WindowBaseView
 {
+    TransContainer m_view_controls { get { return uit; } }
     private UIPlayTween shop_v_tween;//UI动画组件
     private ButtonGroup button_group = new ButtonGroup();//主页签：杂货，材料，宝箱，道具，武将碎片按钮
     private ButtonGroup sub_button_group = new ButtonGroup();//二级页签，我的道具或者是我的商店按钮
@@ -35,9 +36,9 @@ public class ShopView : WindowBaseView
         shop_v_tween = m_trans.GetComponent<UIPlayTween>();
         shop_v_tween.tweenTarget = m_trans.gameObject;
 
-        GameObject n_item = (GameObject)ResourceManager.Load(m_prefab_path + normal_item_list_item);//物品条目资源
-        GameObject c_item = (GameObject)Resources.Load(m_prefab_path + chest_item_list_item);//宝箱条目资源
-        GameObject r_item = (GameObject)Resources.Load(m_prefab_path + item_chest_reward_list_item);//奖励条目资源
+        GameObject n_item = (GameObject)ResourceManager.Load(prefabPath + normal_item_list_item);//物品条目资源
+        GameObject c_item = (GameObject)Resources.Load(prefabPath + chest_item_list_item);//宝箱条目资源
+        GameObject r_item = (GameObject)Resources.Load(prefabPath + item_chest_reward_list_item);//奖励条目资源
 
         normal_tap_instantian_list.Init(m_view_controls["items_normal_panel"].transform, m_view_controls["items_normal_list"].transform, n_item, nomal_item_height);
         chest_tap_instantian_list.Init(m_view_controls["items_chest_panel"].transform, m_view_controls["items_chest_list"].transform, c_item, chest_item_height);
@@ -342,21 +343,21 @@ public class ShopView : WindowBaseView
     private void SetNormalItemValue(Transform item, int idx)
     {
         Item obj = list_normal_item_data[idx];
-        item.name = "[" + obj.id.ToString() + "]normal_item";
+        item.name = Util.AddParam(obj.id) + "normal_item";
         m_view_controls[item]["use_btn"].active = false;
         m_view_controls[item]["buy_btn"].active = true;
         m_view_controls[item]["item_item_img"].icon = obj.icon;
         m_view_controls[item]["item_name"].text = obj.name;
         m_view_controls[item]["item_desc"].text = obj.desc;
         m_view_controls[item]["item_num"].text = DocmData.GetEscLabel(17015, obj.num.ToString());
-        m_view_controls[item]["item_price"]["gem_price"].text = obj.cost.ToString();
+        m_view_controls[item]["item_price"]["gem_price"].text = obj.gem_count.ToString();
     }
 
     private void SetNormalPlayerItemValue(Transform item, int idx)
     {
         PlayerItem obj = list_normal_player_item[idx];
-        item.name = "[" + obj._iid.ToString() + "]normal_item";
-        if (obj.canUse)
+        item.name = Util.AddParam(obj.itemId) + "normal_item";
+        if (obj.AllowUse)
         {
             m_view_controls[item]["use_btn"].active = true;
         }
@@ -368,26 +369,26 @@ public class ShopView : WindowBaseView
         m_view_controls[item]["item_item_img"].icon = obj.icon;
         m_view_controls[item]["item_name"].text = obj.name;
         m_view_controls[item]["item_desc"].text = obj.desc;
-        m_view_controls[item]["item_num"].text = DocmData.GetEscLabel(17015, obj.num.ToString());
+        m_view_controls[item]["item_num"].text = DocmData.GetEscLabel(17015, obj.count.ToString());
     }
 
     private void SetChestItemValue(Transform item, int idx)
     {
         Item obj = list_normal_item_data[idx];
-        item.name = "[" + obj.id.ToString() + "]chest_item";
+        item.name = Util.AddParam(obj.id) + "chest_item";
         m_view_controls[item]["buy_btn"].active = true;
         m_view_controls[item]["use_btn"].active = false;
         m_view_controls[item]["item_item_img"].icon = obj.icon;
         m_view_controls[item]["item_name"].text = obj.name;
         m_view_controls[item]["item_num"].text = DocmData.GetEscLabel(17015, obj.num.ToString());
-        m_view_controls[item]["item_price"]["gem_price"].text = obj.cost.ToString();
+        m_view_controls[item]["item_price"]["gem_price"].text = obj.gem_count.ToString();
     }
 
     private void SetChestPlayerItemValue(Transform item, int idx)
     {
         PlayerItem obj = list_normal_player_item[idx];
-        item.name = "[" + obj._iid.ToString() + "]chest_item";
-        if (obj.canUse)
+        item.name = Util.AddParam(obj.itemId) + "chest_item";
+        if (obj.AllowUse)
         {
             m_view_controls[item]["use_btn"].active = true;
         }
@@ -399,7 +400,7 @@ public class ShopView : WindowBaseView
         m_view_controls[item]["item_price"].active = false;
         m_view_controls[item]["item_item_img"].icon = obj.icon;
         m_view_controls[item]["item_name"].text = obj.name;
-        m_view_controls[item]["item_num"].text = DocmData.GetEscLabel(17015, obj.num.ToString());
+        m_view_controls[item]["item_num"].text = DocmData.GetEscLabel(17015, obj.count.ToString());
     }
 
     private IEnumerator view_back_btn(Hashtable data) {
@@ -440,20 +441,20 @@ public class ShopView : WindowBaseView
         Chest _chest = (Chest)data["Chest"];
         ItemButton.TAB_TYPE _tab = (ItemButton.TAB_TYPE)(int)data["Tab"];
         
-        m_view_controls["item_chest_item_img"].icon = _chest.icon;
-        m_view_controls["item_chest_desc"].text = _chest.desc;
-        m_view_controls["item_chest_name"].text = _chest.name;
+        m_view_controls["item_chest_item_img"].icon = _chest.iconID;
+        m_view_controls["item_chest_desc"].text = _chest.chestDes;
+        m_view_controls["item_chest_name"].text = _chest.chestName;
         m_view_controls["back_btn"].active = true;
         m_view_controls["on_sale_flag"].active = false;
         if (_tab == ItemButton.TAB_TYPE.SHOP) {
             m_view_controls["items_chest_cur_list_item"]["item_chest_use_root"].active = false;
             m_view_controls["items_chest_cur_list_item"]["item_chest_buy_root"].active = true;
-            m_view_controls["items_chest_cur_list_item"]["item_chest_buy_root"]["item_price"]["gem_num_desc"].text = _chest.cost.ToString();
+            m_view_controls["items_chest_cur_list_item"]["item_chest_buy_root"]["item_price"]["gem_num_desc"].text = _chest.NowPrice.ToString();
         }
         else {
             m_view_controls["items_chest_cur_list_item"]["item_chest_buy_root"].active = false;
-            PlayerItem player = ItemModel.GetPlayerItemById(_chest._iid);
-            m_view_controls["items_chest_cur_list_item"]["item_chest_use_root"].active = player.canUse;
+            PlayerItem player = ItemModel.GetPlayerItemById(_chest.chestID);
+            m_view_controls["items_chest_cur_list_item"]["item_chest_use_root"].active = player.AllowUse;
         }
         m_view_controls["item_chest_mistery_desc"].active = false;
         SetRewardDetail(_chest);
@@ -466,7 +467,7 @@ public class ShopView : WindowBaseView
     /// <param name="chest">宝箱.</param>
     private void SetRewardDetail(Chest chest)
     {
-        List<Reward> list_reword = chest.list_reward;
+        List<Reward> list_reword = chest.list;
         List<Transform> reward_transforms = new List<Transform>();
         reward_tap_instantian_list.GopInstantiate(list_reword.Count, ref reward_transforms);
         Reward tempReward = new Reward();
@@ -474,8 +475,8 @@ public class ShopView : WindowBaseView
 		{
 			tempReward = list_reword[i];
 			Transform item = reward_transforms[i];
-			m_view_controls[item]["item_name"].text = tempReward.name;
-			m_view_controls[item]["item_num"].text = "*" + tempReward.num.ToString();
+			m_view_controls[item]["item_name"].text = tempReward.title;
+			m_view_controls[item]["item_num"].text = "*" + tempReward.count.ToString();
 			m_view_controls[item]["item_desc"].text = tempReward.desc;
 			m_view_controls[item]["item_item_img"].icon = tempReward.icon;
 		}

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class EventCtl : WindowBaseCtl
 {
-	private EventDetail m_event_detail = null;
+	private EventDetail m_event_detail;
 
     private int m_cur_rank_page = 1;
     private int m_cur_participant_page = 1;
@@ -32,7 +32,7 @@ public class EventCtl : WindowBaseCtl
 	{
 		Transform btn = (Transform)param["button"];
 		List<string> list = Util.GetParamList(btn.name);
-        long eid = Util.LongParse(list[1]);
+        long eid = long.Parse(list[1]);
 
         m_event_detail = EventModel.GetEventDetail(eid);
         AddParam("event_detail", m_event_detail);
@@ -66,7 +66,7 @@ public class EventCtl : WindowBaseCtl
 	{
 		Transform btn = (Transform)param["button"];
 		List<string> list = Util.GetParamList(btn.name);
-        long eid = Util.LongParse(list[0]);
+        long eid = long.Parse(list[0]);
 
         m_event_detail = EventModel.GetEventDetail(eid);
         AddParam("event_detail", m_event_detail);
@@ -77,7 +77,7 @@ public class EventCtl : WindowBaseCtl
 	{
 		Transform btn = (Transform)param["button"];
 		List<string> list = Util.GetParamList(btn.parent.name);
-        long event_id = Util.LongParse(list[0]);
+        long event_id = long.Parse(list[0]);
 		MdNetParam md = EventModel.RequestClaimEvent(event_id, 4);
 		yield return StartCoroutine(NetProtocol.SyncRequest(md));
 		List<EventDetail> history_list = EventModel.GetHistoryEventsByType(m_event_detail.type);
@@ -140,8 +140,8 @@ public class EventCtl : WindowBaseCtl
     {
         Hashtable p = new Hashtable();
         p.Add("status", 2);
-        p.Add("title", m_event_detail.help_title);
-        p.Add("content", m_event_detail.help_desc);
+        p.Add("title", m_event_detail.titleDes);
+        p.Add("content", m_event_detail.desc);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), p);
         yield break;
     }
@@ -153,7 +153,7 @@ public class EventCtl : WindowBaseCtl
         {
             for (int i = 0; i < m_event_detail.goals.Count; ++i)
             {
-                if (m_event_detail.goals[i] == 0)
+                if (m_event_detail.goalStatus[i] == 0)
                 {
                     type = i;
                     break;
@@ -201,7 +201,7 @@ public class EventCtl : WindowBaseCtl
     {
         int tmp;
         int.TryParse((string)param["rank_page_insert_label"], out tmp);
-        int page_count = (m_event_detail.ranks.Count + Const.EVENT_MAX_RANK_IN_PAGE - 1) / Const.EVENT_MAX_RANK_IN_PAGE;
+        int page_count = (m_event_detail.ranks.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
         if (page_count == 0)
         {
             page_count = 1;
@@ -214,7 +214,7 @@ public class EventCtl : WindowBaseCtl
 
     IEnumerator action_rank_forward_page_button(Hashtable param)
     {
-        int page_count = (m_event_detail.ranks.Count + Const.EVENT_MAX_RANK_IN_PAGE - 1) / Const.EVENT_MAX_RANK_IN_PAGE;
+        int page_count = (m_event_detail.ranks.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
         if (page_count == 0)
         {
             page_count = 1;
@@ -235,7 +235,7 @@ public class EventCtl : WindowBaseCtl
 
     IEnumerator action_rank_last_page_button(Hashtable param)
     {
-        int page_count = (m_event_detail.ranks.Count + Const.EVENT_MAX_RANK_IN_PAGE - 1) / Const.EVENT_MAX_RANK_IN_PAGE;
+        int page_count = (m_event_detail.ranks.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
         if (page_count == 0)
         {
             page_count = 1;
@@ -248,7 +248,7 @@ public class EventCtl : WindowBaseCtl
 
     IEnumerator action_rank_next_page_button(Hashtable param)
     {
-        int page_count = (m_event_detail.ranks.Count + Const.EVENT_MAX_RANK_IN_PAGE - 1) / Const.EVENT_MAX_RANK_IN_PAGE;
+        int page_count = (m_event_detail.ranks.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
         if (page_count == 0)
         {
             page_count = 1;
@@ -263,7 +263,7 @@ public class EventCtl : WindowBaseCtl
     {
         int tmp;
         int.TryParse((string)param["participant_page_insert_label"], out tmp);
-        int page_count = (m_event_detail.participants.Count + Const.EVENT_MAX_PARTICIPANT_IN_PAGE - 1) / Const.EVENT_MAX_PARTICIPANT_IN_PAGE;
+        int page_count = (m_event_detail.participants.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
         if (page_count == 0)
         {
             page_count = 1;
@@ -276,7 +276,7 @@ public class EventCtl : WindowBaseCtl
 
     IEnumerator action_participant_forward_page_button(Hashtable param)
     {
-        int page_count = (m_event_detail.participants.Count + Const.EVENT_MAX_PARTICIPANT_IN_PAGE - 1) / Const.EVENT_MAX_PARTICIPANT_IN_PAGE;
+        int page_count = (m_event_detail.participants.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
         if (page_count == 0)
         {
             page_count = 1;
@@ -297,7 +297,7 @@ public class EventCtl : WindowBaseCtl
 
     IEnumerator action_participant_last_page_button(Hashtable param)
     {
-        int page_count = (m_event_detail.participants.Count + Const.EVENT_MAX_PARTICIPANT_IN_PAGE - 1) / Const.EVENT_MAX_PARTICIPANT_IN_PAGE;
+        int page_count = (m_event_detail.participants.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
         if (page_count == 0)
         {
             page_count = 1;
@@ -310,7 +310,7 @@ public class EventCtl : WindowBaseCtl
 
     IEnumerator action_participant_next_page_button(Hashtable param)
     {
-        int page_count = (m_event_detail.participants.Count + Const.EVENT_MAX_PARTICIPANT_IN_PAGE - 1) / Const.EVENT_MAX_PARTICIPANT_IN_PAGE;
+        int page_count = (m_event_detail.participants.Count + Const.LIST_MAX_COUNT - 1) / Const.LIST_MAX_COUNT;
         if (page_count == 0)
         {
             page_count = 1;

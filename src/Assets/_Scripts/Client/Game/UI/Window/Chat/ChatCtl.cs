@@ -85,15 +85,15 @@ public class ChatCtl : WindowBaseCtl
         {
             Chat chat = new Chat();
             chat.category = m_category;
-            chat.user_name = UserData.GetUserName();
-            chat.user_id = UserData.GetUserId();
+            chat.player_name = UserData.GetUserName();
+            chat.palyer_game_id = UserData.GetUserId();
             chat.alliance_name = UserData.GetAllianceName();
-            chat.is_mine = true;
-            chat.is_wispher = is_wispher;
-            chat.wispher_name = wispher_name;
+            chat.IsSelf = true;
+            chat.IsWishper = is_wispher;
+            chat.WispherUserName = wispher_name;
             chat.message = message_text;
             chat.create_time = TimerManager.GameTime();
-            chat.id = m_world_max_chat_time + 1L;
+            chat.chat_id = m_world_max_chat_time + 1L;
             AddParam("empty_text", false);
             AddParam("is_wispher", is_wispher);
             AddParam("wispher_name", wispher_name);
@@ -121,15 +121,15 @@ public class ChatCtl : WindowBaseCtl
         {
             Chat chat = new Chat();
             chat.category = m_category;
-            chat.user_name = UserData.GetUserName();
-            chat.user_id = UserData.GetUserId();
+            chat.player_name = UserData.GetUserName();
+            chat.palyer_game_id = UserData.GetUserId();
             chat.alliance_name = UserData.GetAllianceName();
-            chat.is_mine = true;
-            chat.is_wispher = is_wispher;
-            chat.wispher_name = wispher_name;
+            chat.IsSelf = true;
+            chat.IsWishper = is_wispher;
+            chat.WispherUserName = wispher_name;
             chat.message = message_text;
             chat.create_time = TimerManager.GameTime();
-            chat.id = m_alliance_max_chat_time + 1L;
+            chat.chat_id = m_alliance_max_chat_time + 1L;
             AddParam("empty_text", false);
             AddParam("is_wispher", is_wispher);
             AddParam("wispher_name", wispher_name);
@@ -145,7 +145,7 @@ public class ChatCtl : WindowBaseCtl
             List<Chat> list = ChatModel.GetChatList(m_category, m_world_max_chat_time);
             if (list.Count > 0)
             {
-                m_world_max_chat_time = list[list.Count - 1].id;
+                m_world_max_chat_time = list[list.Count - 1].timestamp;
             }
             AddParam("chat_list", list);
         }
@@ -154,7 +154,7 @@ public class ChatCtl : WindowBaseCtl
             List<Chat> list = ChatModel.GetChatList(m_category, m_alliance_max_chat_time);
             if (list.Count > 0)
             {
-                m_alliance_max_chat_time = list[list.Count - 1].id;
+                m_alliance_max_chat_time = list[list.Count - 1].timestamp;
             }
             AddParam("chat_list", list);
         }
@@ -210,7 +210,7 @@ public class ChatCtl : WindowBaseCtl
         int err = NetProtocol.GetErrCode(req, true);
         if (err == 0)
         {
-            if (user_id == AllianceModel.GetAllianceMemberById(user_id).user_id)
+            if (user_id == AllianceModel.GetAllianceMemberById(user_id).memberId)
             {
                 m_wispher_name = param_list[1];
                 Hashtable ht = new Hashtable();

@@ -43,22 +43,22 @@ public class ReportMailCtl : WindowBaseCtl
     private void SetLastSelectType(string theTabName) {
         m_LastSelectTab = theTabName;
         if (m_LastSelectTab.Equals("action_reports_all_button")) {
-            lastOpenRpMlTab = (int)ReportModel.REPORT_TYPE.AllReport;
+            lastOpenRpMlTab = (int)REPORT_CATEGORY.ALL;
         }
         else if (m_LastSelectTab.Equals("action_in_comming_button")) {
-            lastOpenRpMlTab = (int)ReportModel.REPORT_TYPE.AllianceReport;
+            lastOpenRpMlTab = (int)REPORT_CATEGORY.INCOMING;
         }
         else if (m_LastSelectTab.Equals("action_out_going_button")) {
-            lastOpenRpMlTab = (int)ReportModel.REPORT_TYPE.SelfReport;
+            lastOpenRpMlTab = (int)REPORT_CATEGORY.OUTGOING;
         }
         else if (m_LastSelectTab.Equals("action_resource_report_button")) {
-            lastOpenRpMlTab = (int)ReportModel.REPORT_TYPE.ResourceReport;
+            lastOpenRpMlTab = (int)REPORT_CATEGORY.RESOURCE;
         }
         else if (m_LastSelectTab.Equals("action_mail_inbox_button")) {
-            lastOpenRpMlTab = (int)MailModel.REPORT_TYPE.MailInbox;
+            lastOpenRpMlTab = (int)MAIL_TYPE.RECEIVE;
         }
         else if (m_LastSelectTab.Equals("action_mail_sent_button")) {
-            lastOpenRpMlTab = (int)MailModel.REPORT_TYPE.MailSent;
+            lastOpenRpMlTab = (int)MAIL_TYPE.SEND;
         }
     }
 
@@ -133,7 +133,7 @@ public class ReportMailCtl : WindowBaseCtl
         }
 
         int unUnreadMailNum = MailModel.GetUnreadMailNum();
-        int totalMailNum = MailModel.GetTotalMailNum((int)MailModel.REPORT_TYPE.MailInbox);
+        int totalMailNum = MailModel.GetTotalMailNum((int)MAIL_TYPE.RECEIVE);
 
         currentRpMlTab = (int)REPORT_MAIL_TAB.MAIL;
 
@@ -183,7 +183,7 @@ public class ReportMailCtl : WindowBaseCtl
         }
 
         int unReadReportNum = ReportModel.GetUnReadeReportNum();
-        int totalReportNum = ReportModel.GetTotalReportNum((int)ReportModel.REPORT_TYPE.AllReport);
+        int totalReportNum = ReportModel.GetTotalReportNum((int)REPORT_CATEGORY.ALL);
 
         currentRpMlTab = (int)REPORT_MAIL_TAB.REPORT;
         ClearParam();
@@ -209,9 +209,9 @@ public class ReportMailCtl : WindowBaseCtl
      * @return
      */
     public IEnumerator action_items_close_button(Hashtable param_list) {
-        MsgManager.Broadcast(MsgHelper.Action("system", "action_close_mail"));
+        MsgManager.Broadcast(MsgHelper.Action("system", "action_close_mail"), new Hashtable());
 
-        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"));
+        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());
 
         yield break;
     }
@@ -278,7 +278,7 @@ public class ReportMailCtl : WindowBaseCtl
         int status = lastOpenRpMlTab;
         List<long> temp_list = new List<long>();
         List<MailBrief> mailBriefList = MailModel.GetMailBriefList(status, currentPageNumber);
-        long one_mial_id = mailBriefList[currentItemIndex].mail_id;
+        long one_mial_id = mailBriefList[currentItemIndex].uid;
         temp_list.Add(one_mial_id);
         MailModel.DeleteMail(status, temp_list);
 
@@ -354,15 +354,15 @@ public class ReportMailCtl : WindowBaseCtl
             isAllSelect = true;
             m_SelectMailList.Clear();
             if (m_LastSelectTab.Equals("action_mail_inbox_button")) {
-                List<MailBrief> inbox_mail_brief_list = MailModel.GetMailBriefList((int)MailModel.REPORT_TYPE.MailInbox, currentPageNumber);
+                List<MailBrief> inbox_mail_brief_list = MailModel.GetMailBriefList((int)MAIL_TYPE.RECEIVE, currentPageNumber);
                 foreach (MailBrief one_mail_brief in inbox_mail_brief_list) {
-                    m_SelectMailList.Add(one_mail_brief.mail_id);
+                    m_SelectMailList.Add(one_mail_brief.uid);
                 }
             }
             else {
-                List<MailBrief> sent_mail_brief_list = MailModel.GetMailBriefList((int)MailModel.REPORT_TYPE.MailSent, currentPageNumber);
+                List<MailBrief> sent_mail_brief_list = MailModel.GetMailBriefList((int)MAIL_TYPE.SEND, currentPageNumber);
                 foreach (MailBrief one_mail_brief in sent_mail_brief_list) {
-                    m_SelectMailList.Add(one_mail_brief.mail_id);
+                    m_SelectMailList.Add(one_mail_brief.uid);
                 }
             }
         }
@@ -385,21 +385,21 @@ public class ReportMailCtl : WindowBaseCtl
             m_SelectReportList.Clear();
             int status = -1;
             if (m_LastSelectTab.Equals("action_reports_all_button")) {
-                status = (int)ReportModel.REPORT_TYPE.AllReport;
+                status = (int)REPORT_CATEGORY.ALL;
             }
             else if (m_LastSelectTab.Equals("action_in_comming_button")) {
-                status = (int)ReportModel.REPORT_TYPE.AllianceReport;
+                status = (int)REPORT_CATEGORY.INCOMING;
             }
             else if (m_LastSelectTab.Equals("action_out_going_button")) {
-                status = (int)ReportModel.REPORT_TYPE.SelfReport;
+                status = (int)REPORT_CATEGORY.OUTGOING;
             }
             else if (m_LastSelectTab.Equals("action_resource_report_button")) {
-                status = (int)ReportModel.REPORT_TYPE.ResourceReport;
+                status = (int)REPORT_CATEGORY.RESOURCE;
             }
 
             List<ReportDetail> reportBriefList = ReportModel.GetReportDetailList(status, currentPageNumber);
             foreach (ReportDetail one_report_brief in reportBriefList) {
-                m_SelectReportList.Add(one_report_brief.report_id);
+                m_SelectReportList.Add(one_report_brief.uid);
             }
         }
 
@@ -451,7 +451,7 @@ public class ReportMailCtl : WindowBaseCtl
         }
 
         //洗入数据库对象，对象内容在详情时再调取
-        List<MailBrief> inbox_mail_brief_list = MailModel.GetMailBriefList((int)MailModel.REPORT_TYPE.MailInbox, currentPageNumber);
+        List<MailBrief> inbox_mail_brief_list = MailModel.GetMailBriefList((int)MAIL_TYPE.RECEIVE, currentPageNumber);
         
         //Save Last Type & TabID
         SetLastSelectType("action_mail_inbox_button");
@@ -488,7 +488,7 @@ public class ReportMailCtl : WindowBaseCtl
             currentPageNumber = 1;
         }
 
-        List<MailBrief> sent_mail_brief_list = MailModel.GetMailBriefList((int)MailModel.REPORT_TYPE.MailSent, currentPageNumber);
+        List<MailBrief> sent_mail_brief_list = MailModel.GetMailBriefList((int)MAIL_TYPE.SEND, currentPageNumber);
         
         SetLastSelectType("action_mail_sent_button");
 
@@ -505,7 +505,7 @@ public class ReportMailCtl : WindowBaseCtl
 
     public IEnumerator action_mails_compost_button(Hashtable prama_list) {
         Hashtable send_mail_prama = new Hashtable();
-        if (lastOpenRpMlTab == (int)MailModel.REPORT_TYPE.MailSent) {
+        if (lastOpenRpMlTab == (int)MAIL_TYPE.SEND) {
             send_mail_prama.Add("status", 0);
         }
 
@@ -515,10 +515,10 @@ public class ReportMailCtl : WindowBaseCtl
 
     public IEnumerator action_mail_detail_reply_button(Hashtable prama_list) {
         List<MailBrief> mailBriefList = new List<MailBrief>();
-        mailBriefList = MailModel.GetMailBriefList((int)MailModel.REPORT_TYPE.MailInbox, currentPageNumber);
+        mailBriefList = MailModel.GetMailBriefList((int)MAIL_TYPE.RECEIVE, currentPageNumber);
 
         Hashtable send_mail_prama = new Hashtable();
-        send_mail_prama.Add("address", mailBriefList[currentItemIndex].from_player);
+        send_mail_prama.Add("address", mailBriefList[currentItemIndex].title);
         MsgManager.Broadcast(MsgHelper.Action("SendMail", "action_open"), send_mail_prama);
         yield break;
     }
@@ -550,7 +550,7 @@ public class ReportMailCtl : WindowBaseCtl
 
         //洗入数据库对象，对象内容在详情时再调取
         List<ReportDetail> report_brief_list = new List<ReportDetail>();
-        report_brief_list = ReportModel.GetReportDetailList((int)ReportModel.REPORT_TYPE.AllReport, currentPageNumber);
+        report_brief_list = ReportModel.GetReportDetailList((int)REPORT_CATEGORY.ALL, currentPageNumber);
 
         AddParam("report_brief_list", report_brief_list);
         AddParam("re_pos", re_pos);
@@ -575,7 +575,7 @@ public class ReportMailCtl : WindowBaseCtl
             currentPageNumber = 1;
         }
 
-        List<ReportDetail> report_brief_list = ReportModel.GetReportDetailList((int)ReportModel.REPORT_TYPE.AllianceReport, currentPageNumber);
+        List<ReportDetail> report_brief_list = ReportModel.GetReportDetailList((int)REPORT_CATEGORY.INCOMING, currentPageNumber);
 
         SetLastSelectType("action_in_comming_button");
 
@@ -605,7 +605,7 @@ public class ReportMailCtl : WindowBaseCtl
             currentPageNumber = 1;
         }
 
-        List<ReportDetail> report_brief_list = ReportModel.GetReportDetailList((int)ReportModel.REPORT_TYPE.SelfReport, currentPageNumber);
+        List<ReportDetail> report_brief_list = ReportModel.GetReportDetailList((int)REPORT_CATEGORY.OUTGOING, currentPageNumber);
 
         SetLastSelectType("action_out_going_button");
 
@@ -635,7 +635,7 @@ public class ReportMailCtl : WindowBaseCtl
             currentPageNumber = 1;
         }
 
-        List<ReportDetail> report_brief_list = ReportModel.GetReportDetailList((int)ReportModel.REPORT_TYPE.ResourceReport, currentPageNumber);
+        List<ReportDetail> report_brief_list = ReportModel.GetReportDetailList((int)REPORT_CATEGORY.RESOURCE, currentPageNumber);
 
         SetLastSelectType("action_resource_report_button");
 
@@ -691,7 +691,7 @@ public class ReportMailCtl : WindowBaseCtl
         MailDetail mailDetail = new MailDetail();
         int type = lastOpenRpMlTab;
         mailDetail = MailModel.GetMailDetail(type, mail_id);
-        if (mailDetail.read_status != true) {
+        if (mailDetail.hasRead != true) {
             MailModel.MarkMailAsRead(type, mail_id);
         }
         // 1. Reset All LocalData
@@ -733,7 +733,7 @@ public class ReportMailCtl : WindowBaseCtl
         Hashtable getMailDetailParam = new Hashtable();
         long mail_id = 0L;
         if (currentItemIndex + 1 < mailBriefList.Count) {
-            mail_id = mailBriefList[++currentItemIndex].mail_id;
+            mail_id = mailBriefList[++currentItemIndex].uid;
             getMailDetailParam.Add("mail_id", mail_id);
             MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_mail_item"), getMailDetailParam);
         }
@@ -742,7 +742,7 @@ public class ReportMailCtl : WindowBaseCtl
             currentPageNumber++;
             mailBriefList = MailModel.GetMailBriefList(status, currentPageNumber);
             currentItemIndex = 0;
-            mail_id = mailBriefList[currentItemIndex].mail_id;
+            mail_id = mailBriefList[currentItemIndex].uid;
             getMailDetailParam.Add("mail_id", mail_id);
             MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_mail_item"), getMailDetailParam);
         }
@@ -761,7 +761,7 @@ public class ReportMailCtl : WindowBaseCtl
         long mail_id = 0l;
         Hashtable getMailDetailParam;
         if (currentItemIndex - 1 >= 0) {
-            mail_id = mailBriefList[--currentItemIndex].mail_id;
+            mail_id = mailBriefList[--currentItemIndex].uid;
             getMailDetailParam = new Hashtable();
             getMailDetailParam.Add("mail_id", mail_id);
             MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_mail_item"), getMailDetailParam);
@@ -772,13 +772,13 @@ public class ReportMailCtl : WindowBaseCtl
                 currentPageNumber--;
                 mailBriefList = MailModel.GetMailBriefList(status, currentPageNumber);
                 currentItemIndex = mailBriefList.Count - 1;
-                mail_id = mailBriefList[currentItemIndex].mail_id;
+                mail_id = mailBriefList[currentItemIndex].uid;
                 getMailDetailParam = new Hashtable();
                 getMailDetailParam.Add("mail_id", mail_id);
                 MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_mail_item"), getMailDetailParam);
             }
             else {
-                mail_id = mailBriefList[currentItemIndex].mail_id;
+                mail_id = mailBriefList[currentItemIndex].uid;
                 getMailDetailParam = new Hashtable();
                 getMailDetailParam.Add("mail_id", mail_id);
                 MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_mail_item"), getMailDetailParam);
@@ -876,14 +876,14 @@ public class ReportMailCtl : WindowBaseCtl
             currentItemIndex = int.Parse(Util.GetParamList(button_trans.name)[0]);
             long report_id = long.Parse(Util.GetParamList(button_trans.name)[1]);
             report_detail = ReportModel.GetReportDetail(report_id);
-            if (report_detail.read_status != true) {
+            if (report_detail.isRead != true) {
                 ReportModel.MarkReportAsRead(report_id);
             }
 
         } else if (param_list.ContainsKey("report_id")) {            
             long report_id = (long)param_list["report_id"];
             report_detail = ReportModel.GetReportDetail(report_id);
-            if (report_detail.read_status != true) {
+            if (report_detail.isRead != true) {
                 ReportModel.MarkReportAsRead(report_id);
             }
         } else if (param_list.ContainsKey("status")) {
@@ -901,7 +901,7 @@ public class ReportMailCtl : WindowBaseCtl
         if (currentPageNumber == 1 && currentItemIndex == 0) {
             disble_pre_btn = true;
         }
-        if (currentPageNumber == ReportModel.GetTotalPageNum((int)ReportModel.REPORT_TYPE.AllReport)
+        if (currentPageNumber == ReportModel.GetTotalPageNum((int)REPORT_CATEGORY.ALL)
             && currentItemIndex == ReportModel.GetReportDetailList(lastOpenRpMlTab, currentPageNumber).Count - 1) {
             disble_next_btn = true;
         }
@@ -909,13 +909,13 @@ public class ReportMailCtl : WindowBaseCtl
         AddParam("disable_next_btn", disble_next_btn);
 
         //Save Local Data for Scene's Destroy
-        if (report_detail.report_id != 8l) {    
+        if (report_detail.uid != ReportDetail.INVALID_UID) {    
                 AddParam("report_detail", report_detail);
                 AddParam("status", status);
         }
         else {
-            Debug.LogError("[invalid report id]: " + report_detail.report_id);
-            MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action_close"));
+            Debug.LogError("[invalid report id]: " + report_detail.uid);
+            MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action_close"), new Hashtable());
             yield break;
         }
     }
@@ -993,7 +993,7 @@ public class ReportMailCtl : WindowBaseCtl
         int status = lastOpenRpMlTab;
         List<long> temp_list = new List<long>();
         List<ReportDetail> reportBriefList = ReportModel.GetReportDetailList(status, currentPageNumber);
-        long report_brief = reportBriefList[currentItemIndex].report_id;
+        long report_brief = reportBriefList[currentItemIndex].uid;
         temp_list.Add(report_brief);
         ReportModel.DeleteReport(temp_list);
         
@@ -1010,7 +1010,7 @@ public class ReportMailCtl : WindowBaseCtl
         List<ReportDetail> reportBriefList = ReportModel.GetReportDetailList(status, currentPageNumber);
         long report_id;
         if (currentItemIndex - 1 >= 0) {
-            report_id = reportBriefList[--currentItemIndex].report_id;
+            report_id = reportBriefList[--currentItemIndex].uid;
             Hashtable get_repot_detail_prama = new Hashtable();
             get_repot_detail_prama.Add("report_id", report_id);
             MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_report_item"), get_repot_detail_prama);
@@ -1021,13 +1021,13 @@ public class ReportMailCtl : WindowBaseCtl
                 currentPageNumber--;
                 reportBriefList = ReportModel.GetReportDetailList(status, currentPageNumber);
                 currentItemIndex = reportBriefList.Count - 1;
-                report_id = reportBriefList[currentItemIndex].report_id;
+                report_id = reportBriefList[currentItemIndex].uid;
                 Hashtable get_repot_detail_prama = new Hashtable();
                 get_repot_detail_prama.Add("report_id", report_id);
                 MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_report_item"), get_repot_detail_prama);
             }
             else {
-                report_id = reportBriefList[currentItemIndex].report_id;
+                report_id = reportBriefList[currentItemIndex].uid;
                 Hashtable get_repot_detail_prama = new Hashtable();
                 get_repot_detail_prama.Add("report_id", report_id);
                 MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_report_item"), get_repot_detail_prama);
@@ -1044,7 +1044,7 @@ public class ReportMailCtl : WindowBaseCtl
         long report_id = 0;
         Hashtable getReportDetailPrama;
         if (currentItemIndex + 1 < reportBriefList.Count) {
-            report_id = reportBriefList[++currentItemIndex].report_id;
+            report_id = reportBriefList[++currentItemIndex].uid;
             getReportDetailPrama = new Hashtable();
             getReportDetailPrama.Add("report_id", report_id);
             MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_report_item"), getReportDetailPrama);
@@ -1053,13 +1053,13 @@ public class ReportMailCtl : WindowBaseCtl
             currentPageNumber++;
             reportBriefList = ReportModel.GetReportDetailList(status, currentPageNumber);
             currentItemIndex = 0;
-            report_id = reportBriefList[currentItemIndex].report_id;
+            report_id = reportBriefList[currentItemIndex].uid;
             getReportDetailPrama = new Hashtable();
             getReportDetailPrama.Add("report_id", report_id);
             MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_report_item"), getReportDetailPrama);
         }
         else {
-            report_id = reportBriefList[currentItemIndex].report_id;
+            report_id = reportBriefList[currentItemIndex].uid;
             getReportDetailPrama = new Hashtable();
             getReportDetailPrama.Add("report_id", report_id);
             MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_report_item"), getReportDetailPrama);
@@ -1075,7 +1075,7 @@ public class ReportMailCtl : WindowBaseCtl
             report_detail = reportBriefList[currentItemIndex];
         }
         else {
-            if (m_selReptDetail.report_id != 8l) {
+            if (m_selReptDetail.uid != ReportDetail.INVALID_UID) {
                 report_detail = m_selReptDetail;
             }
         }
@@ -1093,15 +1093,15 @@ public class ReportMailCtl : WindowBaseCtl
         ReportDetail report_brief = reportBriefList[currentItemIndex];
 
         string user = string.Empty;
-        if (UserData.GetUserId() == report_brief.attacker_uid
-            || (UserData.GetAllianceId() == report_brief.attacker_alliance_id && UserData.GetAllianceId() != 0)) {
-            user = report_brief.attacker_username;
-            if (UserData.GetUserId() == report_brief.attacker_uid) {
-                user = report_brief.defender_username;
+        if (UserData.GetUserId() == report_brief.fromUid
+            || (UserData.GetAllianceId() == report_brief.fromAGid && UserData.GetAllianceId() != 0)) {
+            user = report_brief.fromName;
+            if (UserData.GetUserId() == report_brief.fromUid) {
+                user = report_brief.toName;
             }
         }
         else {
-            user = report_brief.defender_username;
+            user = report_brief.toName;
         }
 
         Hashtable send_mail_prama = new Hashtable();
@@ -1159,7 +1159,7 @@ public class ReportMailCtl : WindowBaseCtl
 
     private void SwitchToWorldMap(Coord pos) {
         WindowManager.CloseAllWindow(new List<string> { "Main_uiwindow", "Login_uiwindow", "NewHandGuide_uiwindow" });
-        MdUtil.SwitchToWorldMap(pos.Key, pos.Value, false);
+        MdUtil.SwitchToWorldMap(pos.x, pos.y, false);
 
         if (SceneManager.GetCurScene() == "MainScene") {
             m_Coord = pos;

@@ -1,0 +1,161 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Mail, reports and chat (J30 to J33): the mail window from the main screen's button and the chat widget, as a person uses them.
+public class MailTests
+{
+    static void Tap(GameRun game, string node)
+    {
+        Assert.True(Engine.RunUntil(() => Commands.Find(node) != null, 10f), node + " is not on the screen:\n" + GameRun.Screen() + game.Output);
+        game.Do("tap " + node);
+    }
+
+    static void OpenMail(GameRun game)
+    {
+        Tap(game, "main_mail_btn");
+        game.WaitWindow("ReportMail");
+        game.Do("wait 10");
+    }
+
+    // J30: the inbox lists the mails over pages, the newest first on a page; a mail is read, the next one shown,
+    // one selected and deleted; the page before the first is not there.
+    [Fact]
+    public void TheInboxListsPagesReadsAndDeletes()
+    {
+        using (var game = new GameRun(server =>
+        {
+            for (int i = 3; i <= 11; i++)
+            {
+                server.World["mails"].AsArray().Add(JsonNode.Parse("{\"base\": [" + i + ", " + (1700001000 + i) + ", 1, 1002, \"Brenna\", 0, 1], \"to\": \"Commander\", \"text\": {\"title\": \"Old news " + i + "\", \"content\": \"News " + i + "\"}}"));
+            }
+        }))
+        {
+            OpenMail(game);
+            game.WaitText("1/2");
+            game.WaitText("Supplies");
+            Assert.NotNull(Commands.Find("0_d_2_d_mail_item"));
+            game.Do("tap mail_forward_page_button");
+            game.WaitText("1/2");
+            game.Do("tap mail_next_page_button");
+            game.WaitText("2/2");
+            game.WaitText("Welcome");
+            game.Do("tap mail_forward_page_button");
+            game.WaitText("1/2");
+
+            Tap(game, "0_d_2_d_mail_item");
+            game.WaitText("Your supplies have arrived.");
+            Assert.Equal("Gwen", GameRun.Text("ReportMail", "mail_detail_sender"));
+            game.Do("tap mail_detail_next_button");
+            game.WaitText("News 11");
+            game.Do("tap mail_detail_back_button");
+            Assert.True(Engine.RunUntil(() => Commands.Find("0_d_2_d_mail_item") != null, 10f));
+            Assert.True(Engine.RunUntil(() => Commands.Find("0_d_2_d_mail_item/mail_unread") == null, 10f));
+            Assert.NotNull(Commands.Find("2_d_10_d_mail_item/mail_unread"));
+
+            game.Do("tap 1_d_11_d_mail_item/select_root/item_click_under");
+            game.Do("wait 5");
+            game.Do("tap mails_delete_button");
+            Assert.True(Engine.RunUntil(() => Commands.Find("1_d_10_d_mail_item") != null, 10f), GameRun.Screen());
+            Assert.DoesNotContain("\"Old news 11\"", GameRun.Screen());
+        }
+    }
+
+    // J31: a mail is written and sent, and shows in the sent list; a reply is addressed to the sender;
+    // an empty text is refused on the device, an unknown receiver by the server.
+    [Fact]
+    public void AMailIsWrittenSentAndRepliedTo()
+    {
+        using (var game = new GameRun())
+        {
+            OpenMail(game);
+            Tap(game, "mails_compost_button");
+            game.WaitWindow("SendMail");
+            game.Do("wait 10");
+            game.Do("type mail_reciever_insert Brenna");
+            game.Do("tap mail_send_button");
+            game.WaitText("The mail is empty.");
+            game.Do("tap commit_btn");
+            game.WaitClosed("Error");
+
+            game.Do("type mail_reciever_insert Nobody");
+            game.Do("type mail_scroll_ctl Meet at dawn.");
+            game.Do("tap mail_send_button");
+            game.WaitText("No player or alliance by that name.");
+            game.Do("tap commit_btn");
+            game.WaitClosed("Error");
+
+            game.Do("type mail_reciever_insert Brenna");
+            game.Do("tap mail_send_button");
+            game.WaitClosed("SendMail");
+            Assert.Equal("{\"to\":\"Brenna\",\"title\":\"Meet at dawn.\",\"content\":\"Meet at dawn.\"}", game.Server.World["sent"][0].ToJsonString());
+            game.Do("tap mail_sent_button");
+            game.WaitText("Meet at dawn.");
+
+            game.Do("tap mail_inbox_button");
+            Tap(game, "1_d_1_d_mail_item");
+            game.WaitText("Welcome to the north, Commander.");
+            game.Do("tap mail_detail_reply_button");
+            game.WaitWindow("SendMail");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("SendMail", "mail_reciever_insert") == "Brenna", 10f));
+        }
+    }
+
+    // J32: the reports, all and outgoing; a battle report's detail and the next, a scout report.
+    [Fact]
+    public void ReportsAreListedByKindAndRead()
+    {
+        using (var game = new GameRun())
+        {
+            OpenMail(game);
+            game.Do("tap report_button");
+            game.WaitText("You held your city against Faelan from X:298 Y:300.");
+            game.WaitText("Your camp at Lumber camp (X:301 Y:302) was turned back.");
+            game.Do("tap out_going_button");
+            Assert.True(Engine.RunUntil(() => !GameRun.Screen().Contains("Faelan from"), 10f));
+            game.WaitText("You attacked Corvin at X:299 Y:301.");
+
+            Tap(game, "1_d_2_d_report_item");
+            game.WaitText("X:299 Y:301");
+            Assert.Equal("You attacked Corvin at X:299 Y:301.", GameRun.Text("ReportMail", "report_detail_desc"));
+            game.Do("tap report_detail_previous_button");
+            game.WaitText("You scouted Faelan at X:298 Y:300.");
+            game.Do("tap report_detail_back_button");
+            Assert.True(Engine.RunUntil(() => Commands.Find("0_d_3_d_report_item") != null, 10f));
+            Assert.True(Engine.RunUntil(() => Commands.Find("0_d_3_d_report_item/report_unread") == null, 10f));
+        }
+    }
+
+    // J33: the world chat shows the lines and sends one and a whisper; an empty line is not sent;
+    // the alliance tab shows the alliance's lines.
+    [Fact]
+    public void WorldAndAllianceChat()
+    {
+        using (var game = new GameRun())
+        {
+            Tap(game, "main_chat_world_btn");
+            game.WaitWindow("Chat");
+            game.WaitText("Hello, north!");
+            game.Do("type world_input  ");
+            game.Do("tap world_send_btn");
+            game.Do("wait 1s");
+            Assert.Single(game.Server.World["chat"]["global_list"].AsArray());
+
+            game.Do("type world_input Good day");
+            game.Do("tap world_send_btn");
+            Assert.True(Engine.RunUntil(() => game.Server.World["chat"]["global_list"].AsArray().Count == 2, 10f));
+            game.WaitText("Good day");
+            game.Do("type world_input /Brenna psst");
+            game.Do("tap world_send_btn");
+            Assert.True(Engine.RunUntil(() => game.Server.World["chat"]["global_list"].AsArray().Count == 3, 10f));
+            JsonNode whisper = game.Server.World["chat"]["global_list"][2];
+            Assert.Equal("psst", (string)whisper[3]);
+            Assert.Equal("Brenna", (string)whisper[8]);
+            Assert.Equal(1, (int)whisper[7]);
+
+            game.Do("tap alliance_tab_btn");
+            game.WaitText("Wolves, gather.");
+        }
+    }
+}

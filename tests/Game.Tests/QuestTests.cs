@@ -1,0 +1,49 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Quests, events and guides (J34): the quest window's empire, daily and alliance quests.
+public class QuestTests
+{
+    static void Tap(GameRun game, string node)
+    {
+        Assert.True(Engine.RunUntil(() => Commands.Find(node) != null, 10f), node + " is not on the screen:\n" + GameRun.Screen() + game.Output);
+        game.Do("tap " + node);
+    }
+
+    static JsonArray Daily(GameServer server) { return server.World["svr_time_quest"]["daily"]["quest_list"].AsArray(); }
+
+    // J34: a finished empire quest is claimed; a daily quest whose time is over is collected and the next one started;
+    // the empty alliance list can't be refreshed without the item or gems.
+    [Fact]
+    public void QuestsAreClaimedCollectedAndStarted()
+    {
+        using (var game = new GameRun(server => Daily(server).Insert(0, JsonNode.Parse(
+            "{\"cost_time\": 600, \"status\": 2, \"lv\": 1, \"begin_time\": 1, \"reward\": [[1, 0, 5]]}"))))
+        {
+            game.Do("tap main_quests_btn");
+            game.WaitWindow("Quest");
+            game.WaitText("Drill");
+            Tap(game, "top_quest_collect_btn");
+            Assert.True(Engine.RunUntil(() => game.Server.World["svr_quest"]["top_quest_list"].AsArray().Count == 2, 10f));
+            Assert.Equal(510, (int)game.Server.World["svr_login"]["gem"]);
+
+            Tap(game, "daily_btn");
+            game.WaitText("Finished");
+            Tap(game, "collect_btn");
+            Assert.True(Engine.RunUntil(() => Daily(game.Server).Count == 1, 10f));
+            Assert.Equal(515, (int)game.Server.World["svr_login"]["gem"]);
+            game.WaitText("Waiting");
+            Tap(game, "start_btn");
+            Assert.True(Engine.RunUntil(() => (int)Daily(game.Server)[0]["status"] == 2, 10f));
+            game.WaitText("Under way");
+
+            Tap(game, "alliance_btn");
+            game.WaitText("No alliance quests left");
+            Tap(game, "buy_and_use_item_btn");
+            game.WaitText("You have no refresh item and not enough gems.");
+            Assert.Empty(game.Server.World["svr_time_quest"]["alliance"]["quest_list"].AsArray());
+        }
+    }
+}
