@@ -8,6 +8,7 @@ public struct BaseBrief
     public List<string> cityMarkArr;
     public string mainIcon;
     public int maxCnt;
+    public List<string> harm_liberty_pics { get { return cityMarkArr; } }
 };
 
 

@@ -227,11 +227,17 @@ public class Util
         return "~" + LongValueToString(num / scale * scale, 1);
     }
 
-    // The coordinate in a coordinate text ("X:12 Y:34").
+    // An input's validator: the typed character, or none (0) for control characters and emoji halves.
+    public static char OnValidate(string text, int charIndex, char addedChar)
+    {
+        return char.IsControl(addedChar) || char.IsSurrogate(addedChar) ? (char)0 : addedChar;
+    }
+
+    // The coordinate in a text, its first two numbers ("X:12 Y:34" gives 12, 34).
     public static Coord StringToCrood(string text)
     {
-        Vector2 coord = Vector2.zero;
-        SkipAndGetCoord(text, ref coord);
-        return new Coord((int)coord.x, (int)coord.y);
+        Vector2 pos = Vector2.zero;
+        SkipAndGetCoord(text, ref pos);
+        return new Coord((int)pos.x, (int)pos.y);
     }
 }

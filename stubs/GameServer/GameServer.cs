@@ -92,7 +92,7 @@ public partial class GameServer {
             context.Response.OutputStream.Write(body, 0, body.Length);
         } catch (Exception e) {
             Console.Error.WriteLine("[GameServer] " + e);
-            context.Response.StatusCode = 500;
+            try { context.Response.StatusCode = 500; } catch (Exception) { }   // the answer may be under way already
         } finally {
             try { context.Response.Close(); } catch (Exception) { }
         }

@@ -13,7 +13,7 @@ public static class Commands {
     public static bool StartGame(TextWriter output) {
         Type start = Type.GetType("GameStart, Game");
         if (start == null) {
-            output.WriteLine("GameStart is not in the build yet (src/NotYetCompiling.props).");
+            output.WriteLine("GameStart is not in the build.");
             return false;
         }
         var go = new GameObject("GameStart");

@@ -252,13 +252,14 @@ namespace UnityEngine {
             foreach (Behaviour b in LiveBehaviours(Scene())) Send(b, "OnApplicationPause", paused);
         }
 
-        // Destroys the whole scene and forgets every routine and timer, for a new start.
+        // Destroys the whole scene and forgets every routine, timer and loaded asset, for a new start.
         public static void Reset() {
             foreach (GameObject root in s_roots.ToArray()) Object.DestroyImmediate(root);
             s_routines.Clear();
             s_invokes.Clear();
             s_destroys.Clear();
             Time.Reset();
+            Resources.Forget();
         }
 
         class Invocation {

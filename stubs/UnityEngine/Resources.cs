@@ -37,6 +37,11 @@ namespace UnityEngine {
             return asset;
         }
 
+        // A new start loads every asset afresh.
+        internal static void Forget() {
+            s_loaded.Clear();
+        }
+
         public static void UnloadAsset(Object asset) {
             foreach (var pair in new List<KeyValuePair<string, Object>>(s_loaded)) {
                 if (ReferenceEquals(pair.Value, asset)) s_loaded.Remove(pair.Key);

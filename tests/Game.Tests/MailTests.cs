@@ -158,4 +158,51 @@ public class MailTests
             game.WaitText("Wolves, gather.");
         }
     }
+
+    // The label's text at that path while it is on the screen, else null.
+    static string Label(string path)
+    {
+        GameObject label = Commands.Find(path);
+        return label == null ? null : label.GetComponent<UILabel>().text;
+    }
+
+    // A troop row of the report's troop detail: kind, fought, survived, killed.
+    static string Row(string list, string row)
+    {
+        return Label(list + "/" + row + "/troops_name") + " " + string.Join(" ", new[] { "fought", "survived", "killed" }.Select(n => Label(list + "/" + row + "/troops_" + n)));
+    }
+
+    // J32: a battle report's troop detail shows each side's troops and losses, the defenders with their reinforcement,
+    // and every troop row of the next report read.
+    [Fact]
+    public void ABattleReportShowsTheTroopsAndLosses()
+    {
+        using (var game = new GameRun())
+        {
+            OpenMail(game);
+            game.Do("tap report_button");
+            Tap(game, "0_d_4_d_report_item");
+            game.WaitText("You held your city against Faelan from X:298 Y:300.");
+            game.Do("tap report_detail_troop_button");
+            game.WaitWindow("ReportViewDetail");
+            Assert.True(Engine.RunUntil(() => Label("defend_detail_troops_list/01/user_name") == "Brenna", 10f), GameRun.Screen() + game.Output);
+            Assert.Equal("Faelan's army", Label("attkers_title_user"));
+            Assert.Equal("Militia 60 5 55", Row("attacker_troops_list", "00"));
+            Assert.Null(Commands.Find("attacker_troops_list/01"));
+            Assert.Equal("Commander", Label("defender_title_user"));
+            Assert.Equal("Militia 130 105 25", Row("defender_troops_list", "00"));
+            Assert.Equal("Archer 60 60 0", Row("defender_troops_list", "01"));
+            Assert.Equal(new[] { "40", "35", "5" }, new[] { "fought", "survived", "killed" }.Select(n => Label("defend_detail_troops_list/01/user_troop_info/user_" + n)));
+
+            game.Do("tap ReportViewDetail_uiwindow/items_close_button");
+            game.WaitClosed("ReportViewDetail");
+            game.Do("tap report_detail_next_button");
+            game.WaitText("You scouted Faelan at X:298 Y:300.");
+            game.Do("tap report_detail_next_button");
+            game.WaitText("You attacked Corvin at X:299 Y:301.");
+            game.Do("tap report_detail_troop_button");
+            Assert.True(Engine.RunUntil(() => Row("attacker_troops_list", "01") == "Archer 50 50 0", 10f), GameRun.Screen() + game.Output);
+            Assert.Equal("Militia 80 20 60 / 0", Row("defender_troops_list", "00"));
+        }
+    }
 }

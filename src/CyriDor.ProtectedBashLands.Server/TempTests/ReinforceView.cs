@@ -6,6 +6,7 @@ using UnityEngine;
 
 public class ReinforceView : WindowBaseView
 {	
+	TransContainer m_view_panel { get { return uit; } }
 	private UIPlayTween m_tween;
     private string m_item_name = "reinforce_item";
     private string m_troop_item = "embassy_troop_item";
@@ -33,10 +34,10 @@ public class ReinforceView : WindowBaseView
 		m_view_panel.Prepare(
 			new string[]{"back_btn","close_btn","create_building_title",
                         "embassy_encamped_root","embassy_encamped_list","embassy_encamped_item_list",
-                        "empty_encamped_list_desc", "encamp_detail_root","encamped_detail_troop_list", "encamped_detail_troop_item_list", "detail"});
+                        "empty_encamped_list_desc", "encamp_detail_root","encamp_detail_troop_list", "encamp_detail_troop_item_list", "detail"});
 
-        GameObject obj_item = (GameObject)ResourceManager.Load(AssetBundleInfo.CTRL_WINDOW_REINFORCE_DIR + m_item_name);
-        GameObject obj_troop_item = (GameObject)ResourceManager.Load(AssetBundleInfo.CTRL_WINDOW_REINFORCE_DIR + m_troop_item);
+        GameObject obj_item = (GameObject)ResourceManager.Load(prefabPath + m_item_name);
+        GameObject obj_troop_item = (GameObject)ResourceManager.Load(prefabPath + m_troop_item);
         m_reinforce_item_list.Init(m_view_panel["embassy_encamped_list"].transform, m_view_panel["embassy_encamped_item_list"].transform, obj_item, m_item_reinforce_height, 0, 1, InstantianObjList.ScrollDirection.Vertical);
         m_troop_item_list.Init(m_view_panel["encamp_detail_troop_list"].transform, m_view_panel["encamp_detail_troop_item_list"].transform, obj_troop_item, m_item_troop_height, 0, 1, InstantianObjList.ScrollDirection.Vertical);
         m_reinforce_item_list.SetDynamic(SetReinforceItemValue);
@@ -48,9 +49,9 @@ public class ReinforceView : WindowBaseView
     {
 
         TroopSize d_item = m_troop_list[_layerIdx];
-        m_view_panel[trans]["troop_img"].icon = d_item.btd.ToString();
-        m_view_panel[trans]["troop_name"].text = d_item.btb;
-        m_view_panel[trans]["troop_num"].text = d_item.ࡣ.ToString();
+        m_view_panel[trans]["troop_img"].icon = d_item.icon.ToString();
+        m_view_panel[trans]["troop_name"].text = d_item.name;
+        m_view_panel[trans]["troop_num"].text = d_item.num.ToString();
     }
 
     private void SetReinforceItemValue(Transform trans, int _layerIdx)
@@ -58,12 +59,12 @@ public class ReinforceView : WindowBaseView
         EnCampBrief d_item = m_encampbrief_list[_layerIdx];
         string desc_icon_name = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 13);
 
-        trans.name = Util.AddParam(d_item.ࡿ) + "reinforce_item";
+        trans.name = Util.AddParam(d_item.key) + "reinforce_item";
 
-        m_view_panel[trans]["reinforce_img"].icon = d_item.btm;
-        m_view_panel[trans]["item_troop"].text = DocmData.GetEscLabel(40004, d_item.bto.ToString() );
-        m_view_panel[trans]["item_name"].text = DocmData.GetEscLabel(40002,d_item.ࣆ);
-        m_view_panel[trans]["item_from"].text =  DocmData.GetEscLabel(40003, d_item.ࠁ.ࡷ+ "&"+d_item.ࠁ.bso);
+        m_view_panel[trans]["reinforce_img"].icon = d_item.heroIconId;
+        m_view_panel[trans]["item_troop"].text = DocmData.GetEscLabel(40004, d_item.troopSize.ToString() );
+        m_view_panel[trans]["item_name"].text = DocmData.GetEscLabel(40002,d_item.player_name);
+        m_view_panel[trans]["item_from"].text =  DocmData.GetEscLabel(40003, d_item.coord.x+ "&"+d_item.coord.y);
 
     }
 
@@ -82,7 +83,7 @@ public class ReinforceView : WindowBaseView
         m_view_panel["back_btn"].active = false;
         m_view_panel["encamp_detail_root"].active = false;
 
-        m_view_panel["create_building_title"].text = DocmData.GetEscLabel(54, coord.ࡷ + "&" + coord.bso);
+        m_view_panel["create_building_title"].text = DocmData.GetEscLabel(54, coord.x + "&" + coord.y);
         if (m_encampbrief_list == null || m_encampbrief_list.Count == 0)
         {
             m_view_panel["embassy_encamped_list"].active = false;
@@ -120,14 +121,14 @@ public class ReinforceView : WindowBaseView
         m_view_panel["encamp_detail_root"].active = true;
 
         m_embassy_detail = (EnCampDetail)ht["reinforce_detail"];
-        m_troop_list = m_embassy_detail.ࡈ;
+        m_troop_list = m_embassy_detail.troopList;
 
-        m_view_panel["encamp_detail_root"]["item_img"].icon = m_embassy_detail.ࡱ;
-        m_view_panel["encamp_detail_root"]["detail_desc"]["target"].text = DocmData.GetEscLabel(23003, UiUtil.ConstrainStringSafe(m_embassy_detail.btp, CONSTRAIN_STRING_SIZE.NAME_LENGTH_CHAR));
-        m_view_panel["encamp_detail_root"]["detail_desc"]["Name"].text = DocmData.GetLabel(22000) + " " + m_embassy_detail.btr;
-        m_view_panel["encamp_detail_root"]["detail_desc"]["player_name"].text = DocmData.GetEscLabel(15006, UiUtil.ConstrainStringSafe(m_embassy_detail.ࢾ, CONSTRAIN_STRING_SIZE.NAME_LENGTH_CHAR));
-        m_view_panel["encamp_detail_root"]["detail_desc"]["Lv"].text = DocmData.GetLabel(65) + "  " + m_embassy_detail.ࡣ;
-        m_view_panel["encamp_detail_root"]["detail_desc"]["Status"].text = DocmData.GetEscLabel(15002, m_embassy_detail.ࢥ);
+        m_view_panel["encamp_detail_root"]["item_img"].icon = m_embassy_detail.heroIconId;
+        m_view_panel["encamp_detail_root"]["detail_desc"]["target"].text = DocmData.GetEscLabel(23003, UiUtil.ConstrainStringSafe(m_embassy_detail.target_player_name, CONSTRAIN_STRING_SIZE.NAME_LENGTH_CHAR));
+        m_view_panel["encamp_detail_root"]["detail_desc"]["Name"].text = DocmData.GetLabel(22000) + " " + m_embassy_detail.heroName;
+        m_view_panel["encamp_detail_root"]["detail_desc"]["player_name"].text = DocmData.GetEscLabel(15006, UiUtil.ConstrainStringSafe(m_embassy_detail.player_name, CONSTRAIN_STRING_SIZE.NAME_LENGTH_CHAR));
+        m_view_panel["encamp_detail_root"]["detail_desc"]["Lv"].text = DocmData.GetLabel(65) + "  " + m_embassy_detail.heroLv;
+        m_view_panel["encamp_detail_root"]["detail_desc"]["Status"].text = DocmData.GetEscLabel(15002, m_embassy_detail.stateName);
         m_troop_item_list.SetLayerMaxIdx(m_troop_list.Count, false);
         yield return null;
     }

@@ -96,4 +96,26 @@ public struct ActionDetail
     public long remainSecond { get { return finishTime - TimerManager.GameTime(); } }
     public const int ACTION_CITY_DEF = (int)ACTION_TYPE.DEFEND;                  //守城时阵亡
     public long progress { get { return total - remainSecond; } }               //已进行的时长（秒），与total同单位
+
+    // 行军列表（MarchArmy）与地图上的行军（WorldMapArrow）读的值
+    public int ActionStatus { get { return status == STATUS_RUNNING ? m_ActionStatus : 2; } }     //0出发 1返回 2驻扎
+    public long StatusTime { get { return finishTime; } }
+    public long TotalStatusTime { get { return total; } }
+    public int UserId { get { return userId; } }
+    public long index { get { return action_id; } }
+    public object param { get { return actionParam; } }
+    public int marchType { get { return action_type; } }                        //MarchModel的行军类型
+    public string targetName { get { return t_city_name; } }
+    public string userName { get { return sourceName; } }
+    public Coord targetPoint { get { return m_Coord; } }
+    public Coord tilePoint { get { return source_coord; } }                     //出发的城
+    public string tileName { get { return UserData.GetCurrentBaseBasic(base_id).Name; } }
+    public int tileCount { get { return base_id; } }
+    public const int ATT_Base = 0;                                              //没有地图上的目标
+    public int action_target_type { get { return target_id > 0 ? 1 : ATT_Base; } }
+    public int alliance_id { get { return relation >= (int)ACTION_RELATION.ALLIANCE_ACTIVE ? UserData.GetAllianceId() : 0; } }
+    public long Duration() { return finishTime; }
+    public long GetTimeLonggot() { return total; }
+    public int Flow() { return ActionStatus; }
+    public ActionType Type() { return (ActionType)action_type; }
 }

@@ -53,6 +53,32 @@ public struct MapTileBase
              +" , "+owner_alliance_code
              +" , "+age_icon);
     }
+
+    // 地块提示（MapTipView/MapTipCtl）读的值
+    public int mapTileType { get { return tile_type <= (int)SVR_WILD_TYPE.TITANIUM ? tile_type : (tile_type == (int)SVR_WILD_TYPE.CITY || tile_type == (int)SVR_WILD_TYPE.SUB_CITY ? (int)CLNT_WILD_TYPE.CITY : (int)CLNT_WILD_TYPE.NORMAL); } }
+    public int wildnessType { get { return tile_type; } }
+    public int playerRel { get { return owner_type; } }                 //TILE_BELONG_TYPE
+    public int limitedType { get { return res_total_amount > 0 ? resource_type : (int)CLNT_WILD_TYPE.NORMAL; } }
+    public bool hasWar { get { return MapModel.GetMapTaskDetail(tile_id).action_id != 0; } }
+    public string name { get { return tile_name; } }
+    public int macroDataId { get { return locale_sub_type; } }          //等级
+    public string resName { get { return resource_name; } }
+    public int resLevel { get { return locale_sub_type; } }
+    public string iconAtlas { get { return icon_name; } }
+    public string playerName { get { return alliance_name; } }          //basic[8]: 占领的玩家
+    public int playerLv { get { return alliance_key; } }                //basic[7]: 其等级
+    public long force { get { return morale; } }                        //basic[5]: 战力
+    public int playerGuildId { get { return owner_alliance_key; } }
+    public string GuildName { get { return owner_alliance_code; } }
+    public string requirement { get { return forlog_name_key; } }
+    public int requireLevel { get { return player_level; } }
+    public int econType { get { return speed > 0 ? 1 : 0; } }           //1: 按时产出
+    public long baseExtProduce { get { return res_total_amount > 0 ? res_left_amount * 100 / res_total_amount : 0; } }
+    public long resRemainSupply { get { return res_left_amount; } }
+    public long resSupplyTimestamp { get { return TimerManager.GameTime(); } }
+    public long resPerHourProduceRate { get { return speed; } }
+    public bool resRemainValid { get { return speed > 0; } }
+    public long resRemainTime { get { return end_time; } }
 }
 
 public class MapModel

@@ -15,6 +15,7 @@ public class RankModel
         md.type = rankClass;
 
         md.AddParam("key0", type);
+        md.AddParam("key2", rankClass);     //页：RankCtl传的第二个参数是要看的页
         if (!string.IsNullOrEmpty(param))
         {
             md.AddParam("key1", param);

@@ -98,6 +98,7 @@ public class ActionModel
 			march.troopList = DataUtil.ParseTroopList (param [3]);
 			march.army_size = DataUtil.GetTotalTroopNum (march.troopList);
 			march.research_list = DataUtil.ParseResearchBasicList (param [4]);
+			march.m_toTileType = JSONObject.IsValid (param [5]) ? (int)param [5].number : 0;	//目标地块的类型
 			return march;
 		case ActionAction.ACT_TYPE_HERO:
 			ActionParamHeroRevive hero = new ActionParamHeroRevive ();

@@ -14,4 +14,10 @@ public class ActionParamMarch
 	public List<ResearchBasic> research_list = new List<ResearchBasic>();
 	public int hero_exp { get { return fromHeroPos; } }
 	public List<TroopSize> troop_size { get { return troopList; } }
+	public int m_toTileType;		//目标地块的类型
+	public bool is_hero { get { return fromPlayerId > 0; } }
+	public int m_heroUuid { get { return fromPlayerId; } }
+	public int m_heroUniqueId { get { return fromHeroPos; } }
+	public long m_troopsSize { get { return army_size; } }
+	public List<TroopSize> TroopSize { get { return troopList; } }
 }

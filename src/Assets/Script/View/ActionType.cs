@@ -17,4 +17,9 @@ public enum ActionType
 	TRADE,
 	RALLY,
 	DRAGON_ATTACK,
+	DISCOVERY = 1,		//侦查（MarchModel的行军类型）
+	ATTACK_PLAYER = 3,	//进攻
+	TRANSLATION = 4,	//运输
+	REDEPLOY = 6,		//调遣
+	ATTACK_MONSTER = 7,	//进攻特殊地块
 }

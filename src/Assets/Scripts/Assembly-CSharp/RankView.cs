@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class RankView : WindowBaseView
 {
+    TransContainer controls { get { return uit; } }
     public override void view_init(Hashtable parameters)
     {
         this.m_play_tween = this.m_trans.GetComponent<UIPlayTween>();
@@ -16,8 +17,8 @@ public class RankView : WindowBaseView
             "normal_frame", "close_btn"
         };
         this.controls.Prepare(controls);
-        GameObject rankTypeItemPrefab = (GameObject)ResourceManager.Load(this.prefab_root + this.RankTypeItemPath);
-        GameObject rankItemPrefab = (GameObject)ResourceManager.Load(this.prefab_root + this.RankItemPath);
+        GameObject rankTypeItemPrefab = (GameObject)ResourceManager.Load(this.prefabPath + this.RankTypeItemPath);
+        GameObject rankItemPrefab = (GameObject)ResourceManager.Load(this.prefabPath + this.RankItemPath);
         this.alliance_rank_type_list.Init(this.controls["alliance_rank_type_list"].transform, this.controls["alliance_rank_type_item_list"].transform, rankTypeItemPrefab, this.RankTypeItemHeight, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
         this.empire_rank_type_list.Init(this.controls["empire_rank_type_list"].transform, this.controls["empire_rank_type_item_list"].transform, rankTypeItemPrefab, this.RankTypeItemHeight, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
         this.rank_item_list.Init(this.controls["rank_content_list"].transform, this.controls["rank_content_item_list"].transform, rankItemPrefab, this.RankItemHeight, 0f, 1, InstantianObjList.ScrollDirection.Vertical);
@@ -134,12 +135,12 @@ public class RankView : WindowBaseView
     private void SetRankItemValue(Transform item, int layerIdx)
     {
         RankBrief rankBrief = this.m_rank_brief_list[layerIdx];
-        item.name = Util.AddParam(rankBrief.rank.rank_type) + "rank_item";
-        this.controls[item]["item_might_num"].text = rankBrief.rank.Might.ToString();
-        this.controls[item]["item_rank_type"].text = rankBrief.rank_type_title;
+        item.name = Util.AddParam(rankBrief.rank.type) + "rank_item";
+        this.controls[item]["item_might_num"].text = rankBrief.rank.score.ToString();
+        this.controls[item]["item_rank_type"].text = rankBrief.typeName;
         if (rankBrief.rank.name == string.Empty || rankBrief.rank.name == null)
         {
-            this.controls[item]["item_name"].text = UiUtil.ConstrainStringSafe(rankBrief.rank.allname, 10);
+            this.controls[item]["item_name"].text = UiUtil.ConstrainStringSafe(rankBrief.rank.alliancelName, 10);
         }
         else
         {
@@ -165,17 +166,17 @@ public class RankView : WindowBaseView
         string searchMatch = (string)parameters["search_match"];
         this.total_page = (int)parameters["total_page"];
         RankDetail rankDetail = (RankDetail)parameters["rank_detail"];
-        this.m_rank_list = rankDetail.rank_list;
-        this.controls["m_last_refresh_time"].text = Util.SecToString(rankDetail.refresh_time_dif);
-        this.controls["my_rank_no"].text = rankDetail.my_rank.RankNo.ToString();
-        this.controls["my_rank_value"].text = rankDetail.my_rank.Might.ToString();
-        this.controls["my_note_desc"].text = rankDetail.my_note;
+        this.m_rank_list = rankDetail.top100s;
+        this.controls["m_last_refresh_time"].text = Util.SecToString(rankDetail.updateTime);
+        this.controls["my_rank_no"].text = rankDetail.myRank.rank.ToString();
+        this.controls["my_rank_value"].text = rankDetail.myRank.score.ToString();
+        this.controls["my_note_desc"].text = rankDetail.tips;
         this.controls["page_num_label"].text = page.ToString();
         this.controls["search_input_label"].text = searchMatch;
         this.controls["rank_view_window"]["search_input"]["input"]["search_input_bar"].input.value = searchMatch;
-        this.controls["rank_view_window"]["rank_result_view"]["rank_list_view"]["title_bar"]["might_label"].text = rankDetail.might_title;
-        this.controls["rank_view_window"]["my_rank"]["m_last_refresh_time"].text = Util.GetTimeString(rankDetail.refresh_time_dif);
-        this.controls["create_building_title"].text = rankDetail.might_title;
+        this.controls["rank_view_window"]["rank_result_view"]["rank_list_view"]["title_bar"]["might_label"].text = rankDetail.type;
+        this.controls["rank_view_window"]["my_rank"]["m_last_refresh_time"].text = Util.GetTimeString(rankDetail.updateTime);
+        this.controls["create_building_title"].text = rankDetail.type;
         if (rankClass == 0)
         {
             this.rank_item_list.SetDynamic(new InstantianObjList.OnInitializeItem(this.SetPlayerSearchItemValue));
@@ -192,21 +193,21 @@ public class RankView : WindowBaseView
     {
         this.controls[item]["player_rank"].active = false;
         Rank rank = this.m_rank_list[layerIdx];
-        item.name = Util.AddParam(rank.alliance_id) + "alliance";
-        this.controls[item]["item_might"].text = rank.Might.ToString();
-        this.controls[item]["item_name"].text = UiUtil.ConstrainStringSafe(rank.allname, 10);
-        this.controls[item]["item_no"].text = rank.RankNo.ToString();
+        item.name = Util.AddParam(rank.allianceId) + "alliance";
+        this.controls[item]["item_might"].text = rank.score.ToString();
+        this.controls[item]["item_name"].text = UiUtil.ConstrainStringSafe(rank.alliancelName, 10);
+        this.controls[item]["item_no"].text = rank.rank.ToString();
     }
 
     private void SetPlayerSearchItemValue(Transform item, int layerIdx)
     {
         this.controls[item]["alliance_rank"].active = false;
         Rank rank = this.m_rank_list[layerIdx];
-        item.name = Util.AddParam(rank.player_id) + "player";
-        this.controls[item]["item_alliance"].text = rank.allname;
-        this.controls[item]["item_might__1"].text = rank.Might.ToString();
+        item.name = Util.AddParam(rank.id) + "player";
+        this.controls[item]["item_alliance"].text = rank.alliancelName;
+        this.controls[item]["item_might__1"].text = rank.score.ToString();
         this.controls[item]["item_name__1"].text = rank.name;
-        this.controls[item]["item_no__1"].text = rank.RankNo.ToString();
+        this.controls[item]["item_no__1"].text = rank.rank.ToString();
     }
 
     private void SetErrorWindow()

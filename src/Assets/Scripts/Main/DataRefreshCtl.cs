@@ -275,9 +275,9 @@ public class DataRefreshCtl
     static void action_svr_map_update(System.Collections.Hashtable msg)
     {
         DataTable data_table = DataManager.GetTable("svr_map");
-        if (data_table != null && msg.ContainsKey("svr_map"))
+        if (data_table != null && msg.ContainsKey("net_param"))
         {
-            NetParam param = (NetParam)msg["svr_map"];
+            NetParam param = (NetParam)msg["net_param"];
             Debuger.LogWarning("m_seq_num: " + param.session_id);
             MapModel.Save(param, data_table.json);
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 public class MapTipView : WindowBaseView
 {
+	TransContainer widgets { get { return uit; } }
 	#region module fields
 
 	private UIPlayTween playtween = null;
@@ -200,7 +201,7 @@ public class MapTipView : WindowBaseView
 				percent.transform.localPosition = supply.transform.localPosition;
 				percent.transform.localPosition += new Vector3(localSize.x + img.localSize.x + 20, 0, 0);
 
-				widgets[panelName]["resource_info"]["percent"].text = mapTip.objBasic.baseExtProduce.ToString() + "%";
+				widgets[panelName]["resource_info"]["percent"].text = mapTip.baseExtProduce.ToString() + "%";
 				widgets[panelName]["resource_info"]["resource_img"].icon = mapTip.iconAtlas;
 				break;
 			case 4:
@@ -221,7 +222,7 @@ public class MapTipView : WindowBaseView
 				percent.transform.localPosition = supply.transform.localPosition;
 				percent.transform.localPosition += new Vector3(localSize.x + img.localSize.x + 20, 0, 0);
 
-				widgets[panelName]["resource_info"]["percent"].text = mapTip.objBasic.baseExtProduce.ToString() + "%";
+				widgets[panelName]["resource_info"]["percent"].text = mapTip.baseExtProduce.ToString() + "%";
 				widgets[panelName]["resource_info"]["resource_img"].icon = mapTip.iconAtlas;
 				break;
 			default:
@@ -296,6 +297,7 @@ public class MapTipView : WindowBaseView
     /// <param name="hasWar"></param>
     private void SetButtonStatus(string panelName, int type, bool hasWar)
     {
+        widgets[panelName]["btn_group"]["personal"].active = widgets[panelName]["btn_group"]["reinforce"].active = widgets[panelName]["btn_group"]["other"].active = true;    // 窗口重用：先显示全部再按关系隐藏
         switch (type)
         {
             case 1:
@@ -334,7 +336,7 @@ public class MapTipView : WindowBaseView
 			widgets["base_info"]["resource_info"]["resource_run_out"].active = false;
 		}
 		
-		if (mapTip.objBasic.econType == 1)
+		if (mapTip.econType == 1)
 		{
 			widgets[panelName]["resource_info"]["limited_time"].active = false;
 			UILabel profitDesc = widgets[panelName]["resource_info"]["limited_product"]["profit_desc"].transform.GetComponent<UILabel>();

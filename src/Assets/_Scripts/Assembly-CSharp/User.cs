@@ -33,4 +33,9 @@ public class User {
 	public int NextLevelExp;
 	public List<int> Research = new List<int>();
 	public Item CurrentCrystal;
+
+	public static User GetInstance() { return UserData.GetUserInfo(); }
+	public bool IsMyTroop(int userId) { return userId == UserData.GetUserId(); }
+	public bool IsMyAlliance(int allianceId) { return allianceId > 0 && allianceId == UserData.GetAllianceId(); }
+	public bool IsResDetail(int coordId) { return MapModel.GetTile(CityModel.IdToCoord(coordId)).is_resource_tile; }	//行军的目标是资源地
 }

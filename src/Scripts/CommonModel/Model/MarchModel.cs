@@ -38,6 +38,7 @@ public class MarchModel : MonoBehaviour {
 			}
 
 			briefTemp.leader = list[i].basic;
+			briefTemp.icon = list[i].mainIcon;
 			briefTemp.distance = CalDistance(briefTemp.leader.Pos, targetCoord);
 			briefTemp.scoutTroopNum = TrainingModel.GetScoutTroopForce(briefTemp.leader.BaseId);
 			briefTemp.allTroopNum = TrainingModel.GetTroopForceExceptScout(briefTemp.leader.BaseId);

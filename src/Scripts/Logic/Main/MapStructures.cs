@@ -37,6 +37,7 @@ public struct MarchBaseBrief {
     public long scoutTroopNum;
     public long allTroopNum;
     public int maxBuildingLevel;
+    public string icon;
 }
 
 public struct MapCacheNode {

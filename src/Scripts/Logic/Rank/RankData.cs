@@ -42,6 +42,7 @@ public struct RankBrief {
     public string serverName;
     public long updateTime;
     public string typeName;
+    public Rank rank { get { return rankInfo; } }
 }
 
 public struct RankDetail {
@@ -53,4 +54,6 @@ public struct RankDetail {
     public List<Rank> top100s;
     public int size;
     public string type;
+    public const int PAGE_SIZE = 10;            //每页的名次数
+    public int total_page { get { return Mathf.Max(1, (size + PAGE_SIZE - 1) / PAGE_SIZE); } }
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class MyBasesView : WindowBaseView
 {
+	TransContainer m_widget_ctl { get { return uit; } }
 	private string my_bases_item = "my_bases_item";
 
 	private InstantianObjList m_base_list
@@ -34,7 +35,7 @@ public class MyBasesView : WindowBaseView
 		m_widget_ctl.Prepare( widget_list );
         m_Playtween = gameObject.GetComponent<UIPlayTween>();
 
-        GameObject item_template = (GameObject)ResourceManager.Load(prefab_path + my_bases_item);
+        GameObject item_template = (GameObject)ResourceManager.Load(prefabPath + my_bases_item);
         m_base_list.Init(m_widget_ctl["bases_list"].transform, m_widget_ctl["bases_item_list"].transform,
             item_template, base_item_size, 0, 1, InstantianObjList.ScrollDirection.Vertical);
         m_base_list.SetDynamic(new InstantianObjList.OnInitializeItem(SetBaseValue));
@@ -91,17 +92,17 @@ public class MyBasesView : WindowBaseView
         BaseBrief base_brief = m_Bs[no];
 
         // default
-        m_widget_ctl[item]["reinforce_img"].icon = base_brief.reinforce_img;
-        item.name = Util.AddParam(base_brief.MyBase.BaseNo) + "Base";
-        m_widget_ctl[item]["reinforce_name"].text = base_brief.MyBase.Name;
+        m_widget_ctl[item]["reinforce_img"].icon = base_brief.mainIcon;
+        item.name = Util.AddParam(base_brief.basic.BaseId) + "Base";
+        m_widget_ctl[item]["reinforce_name"].text = base_brief.basic.Name;
         m_widget_ctl[item]["coord_num"].text = DocmData.GetEscLabel(17, //沙贼坐标：{0}
-            base_brief.MyBase.Crood.x.ToString() + "&" + base_brief.MyBase.Crood.y.ToString());
-        m_widget_ctl[item]["corner_num"].text = (base_brief.MyBase.BaseNo+1).ToString();
+            base_brief.basic.Pos.x.ToString() + "&" + base_brief.basic.Pos.y.ToString());
+        m_widget_ctl[item]["corner_num"].text = (base_brief.basic.BaseId+1).ToString();
         UILabel UILb = m_widget_ctl[item]["reinforce_name"].transform.GetComponent<UILabel>();
         m_widget_ctl[item]["coord_num"].transform.localPosition = UILb.transform.localPosition;
         m_widget_ctl[item]["coord_num"].transform.localPosition += new Vector3(UILb.localSize.x + 10, 0, 0);
 
-		if(base_brief.MyBase.BaseNo == m_eLastNo)
+		if(base_brief.basic.BaseId == m_eLastNo)
 		{
 			m_widget_ctl[item]["choose_bg"].active = true;
 		}

@@ -11,4 +11,6 @@ public struct Coord {
 	}
 	public int xIdx { get { return x; } set { x = value; } }
 	public int yIdx { get { return y; } set { y = value; } }
+	public int tileX { get { return x; } }
+	public int tileY { get { return y; } }
 }

@@ -7,7 +7,7 @@ public class InspireHelper : MonoBehaviour
 
     void Update()
     {
-		if(Time.frameCount % 5 == 0 && DataManager.isConnecting)			
+		if(Time.frameCount % 5 == 0 && !DataManager.isConnecting)			
 		{
         	PopInspire();
 		}

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 public class MarchSelectView : WindowBaseView {
+    TransContainer _child { get { return uit; } }
     private InstantianObjList _base_list = new InstantianObjList ();
     private InstantianObjList _hero_list = new InstantianObjList ();
     private InstantianObjList _troop_list = new InstantianObjList ();
@@ -78,14 +79,14 @@ public class MarchSelectView : WindowBaseView {
 		string item_name;
 		GameObject item;
 		item_name = "select_base_list_item";
-		item = (GameObject)ResourceManager.Load (swf_item_path + item_name);
+		item = (GameObject)ResourceManager.Load (prefabPath + item_name);
 		_base_list.Init (_child ["select_base_panel"].transform,
 		                 _child ["select_base_panel"] ["select_base_list"].transform,
 		                 item, 
 		                 spacing, 0);
 
 		item_name = "select_move_base_list_item";
-		item = (GameObject)ResourceManager.Load (swf_item_path + item_name);
+		item = (GameObject)ResourceManager.Load (prefabPath + item_name);
 		_move_base_list.Init (_child ["select_move_base_panel"].transform,
 		                      _child ["select_move_base_panel"] ["select_move_base_list"].transform,
 		                      item, 
@@ -93,14 +94,14 @@ public class MarchSelectView : WindowBaseView {
 
 		spacing = 120;
 		item_name = "select_hero_list_item";
-		item = (GameObject)ResourceManager.Load (swf_item_path + item_name);
+		item = (GameObject)ResourceManager.Load (prefabPath + item_name);
 		_hero_list.Init (_child ["select_hero_panel"].transform, 
 						 _child ["select_hero_panel"]["select_hero_list"].transform, 
 		                 item, 
 		                 spacing, 0);
 
 		item_name = "select_troop_list_item";
-		item = (GameObject)ResourceManager.Load (swf_item_path + item_name);
+		item = (GameObject)ResourceManager.Load (prefabPath + item_name);
 		_troop_list.Init (_child ["select_troop_panel"].transform, 
 		                  _child ["select_troop_panel"]["select_troop_list"].transform, 
 		                  item, 
@@ -113,7 +114,7 @@ public class MarchSelectView : WindowBaseView {
 
 
 		item_name = "select_item_list_item";
-		item = (GameObject)ResourceManager.Load (swf_item_path + item_name);
+		item = (GameObject)ResourceManager.Load (prefabPath + item_name);
 		_item_list.Init (_child ["select_item_panel"].transform,
 						_child ["select_item_panel"]["select_item_list"].transform, 
 		                item, 
@@ -121,7 +122,7 @@ public class MarchSelectView : WindowBaseView {
         _item_list.SetDynamic(SetItemInfo);
 
         item_name = "select_build_base_item_list_item";
-        item = (GameObject)ResourceManager.Load(swf_item_path + item_name);
+        item = (GameObject)ResourceManager.Load(prefabPath + item_name);
         _build_base_item_list.Init(_child["select_build_base_item_panel"].transform,  
                         _child["select_build_base_item_panel"]["select_build_base_item_list"].transform,
                         item,
@@ -576,7 +577,7 @@ public class MarchSelectView : WindowBaseView {
         {
             for (int i = 0; i < _march_troop_list.Count; i++) 
             {
-                _march_troop_hash.Add(_march_troop_list[i].id, 0);
+                _march_troop_hash.Add(_march_troop_list[i].troopId, 0);
             }
         }
 
@@ -649,7 +650,7 @@ public class MarchSelectView : WindowBaseView {
         {
             for (int i = 0; i < _transportable_resource_list.Count; i++)
             {
-                _march_resource_hash.Add(_transportable_resource_list[i].id, 0);
+                _march_resource_hash.Add(_transportable_resource_list[i].resourceId, 0);
             }
         }
 
@@ -784,7 +785,7 @@ public class MarchSelectView : WindowBaseView {
         _check_requirement = (CheckRequirement)param["requirement"];
         _build_prices = (List<int>)param["price_list"];
 
-        if (_check_requirement.result == 0)
+        if (_check_requirement.checkResult == 0)
         {
             _child["march_select_build_base_item_root"]["build_btn"]["Background"].sprite = "0_1_1";
             UiUtil.SetSelfClickable(_child["march_select_build_base_item_root"]["build_btn"].transform, true);
@@ -796,14 +797,14 @@ public class MarchSelectView : WindowBaseView {
         }
 
         _child["march_time_spend_total"].text = Util.SecToString(march_time);
-        _build_base_item_list.SetLayerMaxIdx(_check_requirement.requirements.Count, re_pos);
+        _build_base_item_list.SetLayerMaxIdx(_check_requirement.Requirements.Count, re_pos);
     }
 
 	private void SetBaseInfo (Transform item, MarchBaseBrief data)
 	{
-		item.name = Util.AddParam (data.base_info.index) + item.name;
+		item.name = Util.AddParam (data.leader.BaseId) + item.name;
 
-		_child [item] ["name"].text = DocmData.GetEscLabel (0,  data.base_info.name + "&" + data.position);
+		_child [item] ["name"].text = DocmData.GetEscLabel (0,  data.leader.Name + "&" + data.maxBuildingLevel);
 
 		int dis = Mathf.CeilToInt ((float)data.distance);
 		string dis_desc;
@@ -814,9 +815,9 @@ public class MarchSelectView : WindowBaseView {
         }
 
         _child[item]["distance"].text = dis_desc;
-		_child [item] ["number"].text = (data.base_info.index + 1).ToString ();
+		_child [item] ["number"].text = (data.leader.BaseId + 1).ToString ();
 
-		if (data.base_info.index == _selected_base) 
+		if (data.leader.BaseId == _selected_base) 
 		{
 			_child [item] ["select"].active = true;
 			_selected_item_node = item;
@@ -829,11 +830,11 @@ public class MarchSelectView : WindowBaseView {
 		
 		if(_type == 1)
 		{
-			_child [item] ["force"].text = DocmData.GetEscLabel (14013, data.power.ToString());
+			_child [item] ["force"].text = DocmData.GetEscLabel (14013, data.scoutTroopNum.ToString());
 		}
 		else
 		{
-			_child [item] ["force"].text = DocmData.GetEscLabel (14005, data.capacity.ToString ());
+			_child [item] ["force"].text = DocmData.GetEscLabel (14005, data.allTroopNum.ToString ());
 		}
 
 		_child [item] ["icon"].icon = data.icon;
@@ -841,32 +842,32 @@ public class MarchSelectView : WindowBaseView {
 
 	private void SetHeroInfo (Transform item, HeroDetail data)
 	{
-		item.name = Util.AddParam (data.id) + item.name;
+		item.name = Util.AddParam (data.heroId) + item.name;
 		
 		_child [item] ["item_name"].text = data.name;
-		_child [item] ["item_img"].icon = data.icon;
+		_child [item] ["item_img"].icon = data.sIconName;
 		_child [item] ["item_level"].text = DocmData.GetEscLabel (1, data.level.ToString ());
-		_child [item] ["item_exp"].text = DocmData.GetEscLabel (5, data.exp + "&" + data.next_exp);
+		_child [item] ["item_exp"].text = DocmData.GetEscLabel (5, data.heroExp + "&" + data.nNextLevelExp);
 		if (data.level >= GameData.GetHeroItemMaxLevel ()) {
 			_child [item] ["training_progress_bar"].active = false;
-			if(HeroModel.GetExpItemList(data.id).Count == 0)
+			if(HeroModel.GetExpItemList(data.heroId).Count == 0)
 			{
 				_child [item] ["add_exp_button"].active = false;
 			}
 		}
 		else
         {
-            if (data.next_exp <= 0)
+            if (data.nNextLevelExp <= 0)
 			{
 				_child[item]["training_progress_bar"].sliderValue = 1;
 			}
 			else
 			{
-				_child[item]["training_progress_bar"].sliderValue = (float)data.exp/(float)data.next_exp;
+				_child[item]["training_progress_bar"].sliderValue = (float)data.heroExp/(float)data.nNextLevelExp;
 			}
 		}
 
-		if (data.id == _selected_hero) {
+		if (data.heroId == _selected_hero) {
 			_child [item] ["select"].active = true;
 			_selected_item_node = item;
 		}
@@ -878,21 +879,21 @@ public class MarchSelectView : WindowBaseView {
 
     private void SetTroopInfo(Transform item, TroopBrief data)
 	{
-		item.name = Util.AddParam (data.id) + item.name;
+		item.name = Util.AddParam (data.troopId) + item.name;
 		_child [item] ["march_input"].inputCallBack = null;
 		_child [item] ["item_slider"].sliderCallBack = null;
 
         _child[item]["item_img"].icon = data.icon;
-        _child [item] ["item_name"].text = data.name;
+        _child [item] ["item_name"].text = data.troopName;
 		_child [item] ["item_max"].text = data.num.ToString ();
 
 		if (data.num == 0) {
             _child[item]["item_slider"].sliderValue = 1;
         } else {
-            _child [item] ["item_slider"].sliderValue = (float)((int)_march_troop_hash[data.id]) / (float)data.num;
+            _child [item] ["item_slider"].sliderValue = (float)((int)_march_troop_hash[data.troopId]) / (float)data.num;
         }
 
-		_child [item] ["march_input"].input.value = _march_troop_hash [data.id].ToString ();
+		_child [item] ["march_input"].input.value = _march_troop_hash [data.troopId].ToString ();
 
 		_child [item] ["march_input"].inputCallBack = new EventDelegate.Callback (TroopInputOverCallBack);
 		_child [item] ["item_slider"].sliderCallBack = new EventDelegate.Callback (OnTroopSliderChange);
@@ -900,21 +901,21 @@ public class MarchSelectView : WindowBaseView {
 
 	private void SetResourceInfo (Transform item, Resource data)
 	{
-		item.name = Util.AddParam (data.id) + item.name;
+		item.name = Util.AddParam (data.resourceId) + item.name;
 		_child [item] ["march_input"].inputCallBack = null;
 		_child [item] ["item_slider"].sliderCallBack = null;
 
-        _child[item]["item_img"].icon = data.icon;
+        _child[item]["item_img"].icon = data.iconUrl;
         _child [item] ["item_name"].text = data.name;
-		_child [item] ["item_max"].text = data.num.ToString ();
+		_child [item] ["item_max"].text = data.count.ToString ();
 
-		if (data.num == 0) {
+		if (data.count == 0) {
             _child[item]["item_slider"].sliderValue = 1;
         } else {
-            _child[item]["item_slider"].sliderValue = (float)((int)_march_resource_hash[data.id]) / (float)data.num;
+            _child[item]["item_slider"].sliderValue = (float)((int)_march_resource_hash[data.resourceId]) / (float)data.count;
         }
 
-		_child [item] ["march_input"].input.value = ((int)_march_resource_hash [data.id]).ToString ();
+		_child [item] ["march_input"].input.value = ((int)_march_resource_hash [data.resourceId]).ToString ();
 
         _child[item]["march_input"].inputCallBack = new EventDelegate.Callback(ResourceInputOverCallBack);
         _child[item]["item_slider"].sliderCallBack = new EventDelegate.Callback(OnResourceSliderChange);
@@ -925,14 +926,14 @@ public class MarchSelectView : WindowBaseView {
 	private void SetItemInfo (Transform item, int index)
 	{
 		Item data = _march_item_list [index];
-		item.name = Util.AddParam (data.id) + item.name;
+		item.name = Util.AddParam (data.item_id) + item.name;
 
-		_child [item] ["item_img"].icon = data.icon;
-		_child [item] ["item_name"].text = data.name;
+		_child [item] ["item_img"].icon = data.itemNameIcon;
+		_child [item] ["item_name"].text = data.itemName;
 		_child [item] ["item_desc"].text = data.desc;
 		if(data.num > 0)
 		{
-			if(data.can_use)
+			if(data.useable)
 			{
 				_child[item]["buy_use_btn"].active = false;
 				_child[item]["item_num"].text = DocmData.GetEscLabel(17015, data.num.ToString());
@@ -941,16 +942,16 @@ public class MarchSelectView : WindowBaseView {
 		else
 		{
 			_child [item]["use_btn"].active = false;
-			_child [item] ["gems_label"].text = data.price.ToString ();
+			_child [item] ["gems_label"].text = data.gem_count.ToString ();
 		}
 
 	}
 	
 	private void SetMoveBaseInfo (Transform item, MarchBaseBrief data)
 	{
-		item.name = Util.AddParam (data.base_info.index) + item.name;
+		item.name = Util.AddParam (data.leader.BaseId) + item.name;
 		
-		_child [item] ["name"].text = DocmData.GetEscLabel (0,  data.base_info.name + "&" + data.position);
+		_child [item] ["name"].text = DocmData.GetEscLabel (0,  data.leader.Name + "&" + data.maxBuildingLevel);
 
 		int dis = Mathf.CeilToInt ((float)data.distance);
 		string dis_desc;
@@ -961,9 +962,9 @@ public class MarchSelectView : WindowBaseView {
         }
 
         _child[item]["distance"].text = dis_desc;
-		_child [item] ["number"].text = (data.base_info.index + 1).ToString ();
+		_child [item] ["number"].text = (data.leader.BaseId + 1).ToString ();
 
-        if (data.base_info.index == _selected_move_base)
+        if (data.leader.BaseId == _selected_move_base)
         {
             _child[item]["select"].active = true;
 			_selected_item_node = item;
@@ -978,15 +979,15 @@ public class MarchSelectView : WindowBaseView {
     
     private void SetBuildBaseItemInfo(Transform item, int index)
     {
-        Requirement data = _check_requirement.requirements[index];
+        Requirement data = _check_requirement.Requirements[index];
         item.name = Util.AddParam (data.id) + item.name;
 
         _child[item]["item_img"].icon = data.icon;
         _child[item]["item_name"].text = data.name;
-        _child[item]["item_desc"].text = data.desc;
-        _child[item]["item_required"].text = DocmData.GetEscLabel(5, data.current + "&" + data.required);
+        _child[item]["item_desc"].text = data.content;
+        _child[item]["item_required"].text = DocmData.GetEscLabel(5, data.current + "&" + data.num);
 
-        if (data.current >= data.required)
+        if (data.current >= data.num)
         {
             _child[item]["buy_btn"].active = false;
             _child[item]["item_required"].color = UiUtil.GetEnumColor(EnItemQualityNameColor.ITEM_COMPLETE);

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class PopChangeNameView : WindowBaseView
 {
+    TransContainer m_ui { get { return uit; } }
     //------------------------------------------------------------------------
 	private	UIPlayTween m_playTween;
 	

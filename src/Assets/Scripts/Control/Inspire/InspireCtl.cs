@@ -7,6 +7,12 @@ public class InspireCtl : WindowBaseCtl
 {
     private InspireDetail current_inspire_detail = null;
 
+    // the inspire messages start with their config (op_guide), which comes with the login
+    public static void Init()
+    {
+        MsgManager.AddListener("data:action_op_guide_update", (Hashtable ht) => InspireModel.Init());
+    }
+
     public override IEnumerator action_init(Hashtable param)
     {
         return base.action_init(param);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 public class MarchArmyView : WindowBaseView
 {
+    TransContainer uis_ { get { return uit; } }
     UIPlayTween tween;
     string march_army_title_item_path = "march_army_title_item";
     string march_army_item_path = "march_army_item";
@@ -65,9 +66,9 @@ public class MarchArmyView : WindowBaseView
         tween.tweenTarget = m_trans.gameObject;
 
         // 아이템 로딩
-        var march_army_title_item = (GameObject)ResourceManager.Load(ui_prefab_path + march_army_title_item_path);
-        var march_army_item = (GameObject)ResourceManager.Load(ui_prefab_path + march_army_item_path);
-        var troop_show_item = (GameObject)Resources.Load(ui_prefab_path + troop_show_path);
+        var march_army_title_item = (GameObject)ResourceManager.Load(prefabPath + march_army_title_item_path);
+        var march_army_item = (GameObject)ResourceManager.Load(prefabPath + march_army_item_path);
+        var troop_show_item = (GameObject)Resources.Load(prefabPath + troop_show_path);
 
         // 행군 규모 출력에 사용될 부품 설정
         // 부품1 = march_army_title_item
@@ -173,13 +174,13 @@ public class MarchArmyView : WindowBaseView
 
             panels.Clear();
 
-            march_army_list.GopInstantiate(1, ref panels);
+            march_army_list.GopInstantiate(1, ref panels, 0, false);
             if( panels.Count > 0 )
                 SetMarchArmyTitleItem(panels[0], action);
 
             panels.Clear();
 
-            march_army_list.GopInstantiate(child_lists.Count, ref panels, 1);
+            march_army_list.GopInstantiate(child_lists.Count, ref panels, 1, false);
             for( int j = 0,max2=child_lists.Count;j<max2;j++ )
             {
                 SetMarchArmyItem(panels[j], child_lists[j]);
@@ -202,7 +203,7 @@ public class MarchArmyView : WindowBaseView
         if( action.marchType == 10 )
         {
             var hero = HeroModel.GetHeroBrief(param.m_heroUuid, param.m_heroUniqueId);
-            uis_[trans]["march_icon"].icon = hero.Icon;
+            uis_[trans]["march_icon"].icon = hero.icon;
         }
         else
             uis_[trans]["march_icon"].icon = DataUtil.GetIconName(ICON_TYPE.MARCH, action.marchType);
@@ -331,7 +332,7 @@ public class MarchArmyView : WindowBaseView
         if( action.marchType == 10 && param.is_hero )
         {
             var hero = HeroModel.GetHeroBrief(param.m_heroUuid, param.m_heroUniqueId);
-            uis_["march_icon"].icon = hero.Icon;
+            uis_["march_icon"].icon = hero.icon;
         }
         else
             uis_["march_icon"].icon = DataUtil.GetIconName(ICON_TYPE.MARCH, action.marchType);
@@ -377,10 +378,10 @@ public class MarchArmyView : WindowBaseView
             uis_["non_hero_info"].active = false;
 
             uis_["hero_name_desc"].text = DocmData.GetLabel(23011);
-            uis_["hero_name"].text = hero.Name;
+            uis_["hero_name"].text = hero.name;
 
             uis_["hero_level_desc"].text = DocmData.GetLabel(23012);
-            uis_["hero_level"].text = hero.Level.ToString();
+            uis_["hero_level"].text = hero.heroLevel.ToString();
 
             uis_["march_status_desc"].text = DocmData.GetLabel(23013);
             uis_["march_status"].text = DocmData.GetMarchStatusLabel(action.ActionStatus);
@@ -433,9 +434,9 @@ public class MarchArmyView : WindowBaseView
     // 세부 항목 표시
     void SetTroopsItemDetail(Transform trans,int idx)
     {
-        uis_[trans]["name"].text = detailTroopSize[idx].troopName;
+        uis_[trans]["name"].text = detailTroopSize[idx].name;
         uis_[trans]["icon"].icon = detailTroopSize[idx].icon;
-        uis_[trans]["num"].text = detailTroopSize[idx].troops.ToString();
+        uis_[trans]["num"].text = detailTroopSize[idx].num.ToString();
     }
 
     // 출정하고 있는 행군이 하나도 없을 시

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 public class DesignMoveView : WindowBaseView
 {
+    TransContainer m_controls { get { return uit; } }
     private UIPlayTween m_play_tween;
     public override void view_init(System.Collections.Hashtable param)
     {

@@ -110,7 +110,7 @@ public class MarchArmyCtl : WindowBaseCtl
 	
 	private IEnumerator action_march_location( Hashtable data )
 	{
-		SwitchToWorldMap(_action_detail.target_location);
+		SwitchToWorldMap(_action_detail.m_Coord);
 		yield return false;
 	}
 	
@@ -127,13 +127,13 @@ public class MarchArmyCtl : WindowBaseCtl
 		ActionDetail action_detail = ActionModel.GetActionDetail(id);
 		if (action_detail.action_target_type != ActionDetail.ATT_Base)
 		{
-			SwitchToWorldMap(action_detail.target_location);
+			SwitchToWorldMap(action_detail.m_Coord);
 		}
 		yield return false;
 	}
 	private void SwitchToWorldMap( Coord coord )
 	{
-		MdUtil.SwitchToWorldMap(coord.X, coord.Y, false);
+		MdUtil.SwitchToWorldMap(coord.x, coord.y, false);
 		Hashtable data = new Hashtable();
 		data.Add("position_id", CityModel.CoordToId(coord));
 		MsgManager.Broadcast(MsgHelper.Action("MapTip", "action_open"), data );
@@ -157,7 +157,7 @@ public class MarchArmyCtl : WindowBaseCtl
 			if (march_list.Count > 0)
 			{
 				action_count += march_list.Count;
-				if (curBid == march_list[0].action_source_id)
+				if (curBid == march_list[0].base_id)
 				{
 					base_action_list.Insert(0, march_list);
 				}

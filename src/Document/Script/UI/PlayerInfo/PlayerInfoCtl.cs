@@ -122,7 +122,7 @@ public class PlayerInfoCtl : WindowBaseCtl {
         // 現在の拠点IDを取る
         int base_id = int.Parse(param_list[0]);
 
-        int item_id = (int)ITEM_ID.CHANGE_PLAYER_NAME;
+        int item_id = (int)ITEM_ID.CHANGE_BASE_NAME;
 
         Hashtable arg = new Hashtable();
         arg.Add("id", base_id);

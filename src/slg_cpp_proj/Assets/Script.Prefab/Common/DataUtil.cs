@@ -425,7 +425,7 @@ public static class DataUtil {
 										troopSizeItem.score = (int)troopList [i] ["a"] ["a4"].number;
 										troopSizeItem.icon = DataUtil.GetIconName(ICON_TYPE.TROOP, troopSizeItem.id);
 										troopSizeItem.name = DocmData.GetTroopName (troopSizeItem.id);
-						troopSizeItem.rank=TrainingModel.GetTroopBrief(i).troopTier;
+						troopSizeItem.rank=(int)troopList [i] ["a"] ["a1"].number;
 										teamDataList.Add (troopSizeItem);
 								}
 						}

@@ -145,7 +145,7 @@ public class RankCtl : WindowBaseCtl
 		int err = NetProtocol.GetErrCode(mnp, true);
 
 		RankDetail rd = new RankDetail();
-		rd.rank_list = new List<Rank>();
+		rd.top100s = new List<Rank>();
 		if (err == 0) {
 			rd  = RankModel.GetRankDetail(cur_rank_type);
 			total_page = rd.total_page;
@@ -175,7 +175,7 @@ public class RankCtl : WindowBaseCtl
 		search_name = (string)param["search_input_label"];
 		page = 1;
 
-		EnumErrType err = Util.CheckInputName(name, 3);
+		EnumErrType err = Util.CheckInputName(search_name, 3);
 		switch (err)
 		{
 		case EnumErrType.name_short_err:
@@ -385,7 +385,7 @@ public class RankCtl : WindowBaseCtl
 		int err = NetProtocol.GetErrCode(mnp, true);
 		
 		RankDetail rd = new RankDetail();
-		rd.rank_list = new List<Rank>();
+		rd.top100s = new List<Rank>();
 		if (err == 0) {
 			rd  = RankModel.GetRankDetail(cur_rank_type);
 			total_page = rd.total_page;

@@ -52,6 +52,38 @@ public class CloudView : WindowBaseView
         m_CameraType = 70;
     }
 
+    // The clouds cover the screen, the scenes change behind them (each action of the list, waited for
+    // until its plugin announces its end), then the call back runs and the clouds open again.
+    public override IEnumerator view_open(Hashtable data)
+    {
+        Hashtable param = (Hashtable)data["action_param"];
+        _action_list = new List<string>((List<string>)param["action_list"]);
+        List<Hashtable> action_param_list = (List<Hashtable>)param["action_param_list"];
+        _trans_list.root.active = true;
+        _trans_list["cloud_under"].clickable = true;
+        _ui_tween.Play(true);
+        yield return new WaitForSeconds(_animation_time);
+
+        List<string> actions = new List<string>(_action_list);
+        for (int i = 0; i < actions.Count; i++)
+        {
+            MsgManager.AddListener(actions[i] + ":end", ActionEnd);
+            MsgManager.Broadcast(actions[i], action_param_list != null ? action_param_list[i] : new Hashtable());
+        }
+        while (_action_list.Count > 0)
+        {
+            yield return null;
+        }
+        if (param.ContainsKey("call_back_action"))
+        {
+            foreach (DictionaryEntry call_back in (Hashtable)param["call_back_action"])
+            {
+                MsgManager.Broadcast((string)call_back.Key, (Hashtable)call_back.Value);
+            }
+        }
+        MsgManager.Broadcast(MsgHelper.Action("Cloud", "action_close"), new Hashtable());
+    }
+
     public override IEnumerator view_close (Hashtable data)
     {
         _ui_tween.Play (false);

@@ -104,6 +104,7 @@ public class ReportViewDetailView : WindowBaseView
         temptransforms[temptItemno.ToString("D2")]["user_hero_info"].active = false;
         for (temptItemno = 0; temptItemno < tempRap.m_items.Count; temptItemno++)
         {
+            temptransforms[(temptItemno + 1).ToString("D2")].active = true;
             temptransforms[(temptItemno + 1).ToString("D2")]["user_name"].text = UiUtil.ConstrainStringSafe(tempRap.m_items[temptItemno].uName, 10);
             temptransforms[(temptItemno + 1).ToString("D2")]["user_fought"].text = tempRap.m_items[temptItemno].m_rwtr.initNum.ToString();
             temptransforms[(temptItemno + 1).ToString("D2")]["user_survived"].text = tempRap.m_items[temptItemno].m_rwtr.leftNum.ToString();
@@ -259,6 +260,7 @@ public class ReportViewDetailView : WindowBaseView
 			}
             else
             {
+				temptransforms[temptItemno.ToString("D2")].active = true;
 				temptransforms[temptItemno.ToString("D2")]["troops_name"].text = tempRetDefWarTroopsRes.m_fought_troops[temptItemno].m_tr_name;
 				temptransforms[temptItemno.ToString("D2")]["troops_fought"].text = tempRetDefWarTroopsRes.m_fought_troops[temptItemno].m_num.ToString();
 				temptransforms[temptItemno.ToString("D2")]["troops_survived"].text = tempRetDefWarTroopsRes.m_survived_troops[temptItemno].m_num.ToString();
@@ -357,6 +359,7 @@ public class ReportViewDetailView : WindowBaseView
         int temptWoundedNum = 0;
         for (temptItemno = 0; temptItemno < tempWarTroopsRes.m_fought_troops.Count; temptItemno++)
         {
+            temptransforms[temptItemno.ToString("D2")].active = true;
             temptransforms[temptItemno.ToString("D2")]["troops_name"].text = tempWarTroopsRes.m_fought_troops[temptItemno].m_tr_name;
             temptransforms[temptItemno.ToString("D2")]["troops_fought"].text = tempWarTroopsRes.m_fought_troops[temptItemno].m_num.ToString();
             temptWoundedNum = 0;

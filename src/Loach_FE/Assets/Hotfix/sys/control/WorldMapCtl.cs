@@ -79,20 +79,20 @@ public class WorldMapCtl : SceneBaseCtl {
 		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin,  "action_hide"), null);
 		List<ActionDetail> list = new List<ActionDetail>(); 
 		
-		List<ActionDetail> march_list = ActionModel.GetMarchList();
+		List<ActionDetail> march_list = ActionModel.GetMarchList(Const.ALL_BASE);
 		foreach( ActionDetail _detail in march_list){
 			if( _detail.status == ActionStatus.ACTION_STATUS_START 
 			|| _detail.status == ActionStatus.ACTION_STATUS_CHANGED
 			|| _detail.status == ActionStatus.ACTION_STATUS_RETURN ){
-				if( User.GetInstance().IsMyTroop(_detail.troop_id)){	
+				if( User.GetInstance().IsMyTroop(_detail.userId)){	
 					list.Add( _detail );	
 				}
 				else if( User.GetInstance().IsMyAlliance(_detail.alliance_id) ){
 					list.Add( _detail );	
-				} else if( User.GetInstance().IsResDetail(_detail.to_coord) ){
+				} else if( User.GetInstance().IsResDetail(_detail.target_id) ){
 					list.Add(_detail);
 				}
-				Debug.LogErrorFormat("troop_id:{0},alliance_id:{1},status:{2}",_detail.troop_id,_detail.alliance_id , _detail.marchStatus);
+				Debug.LogErrorFormat("troop_id:{0},alliance_id:{1},status:{2}",_detail.userId,_detail.alliance_id , _detail.status);
 			}
 		}
 		

@@ -354,8 +354,8 @@ public class MarchSelectCtl : WindowBaseCtl {
 		CheckRequirement requirement = MarchModel.GetBuildBaseItem();
 		
 		List<int> price_list = new List<int>();
-		for (int i = 0; i < requirement.item_list.Count; ++i) {
-			int price = ItemModel.GetItemNowPrice(requirement.item_list[i].id);
+		for (int i = 0; i < requirement.Requirements.Count; ++i) {
+			int price = ItemModel.GetItemNowPrice(requirement.Requirements[i].id);
 			price_list.Add(price);
 		}
 		

@@ -30,8 +30,8 @@ public class MapTipCtl : WindowBaseCtl
 		{
 			positionId = (int)param["position_id"];
 			MapTileBase tile = MapModel.GetTile(CityModel.IdToCoord(positionId));
-			mailAddress = tile.bzk;
-			specialTile = tile.ࢄ;
+			mailAddress = tile.playerName;
+			specialTile = tile.wild_type == (int)CLNT_WILD_TYPE.OLDLAND;
 			ClearParam();
 			AddParam("map_tip", tile);
 			yield return false;
@@ -49,8 +49,8 @@ public class MapTipCtl : WindowBaseCtl
 		if (gameObject.activeInHierarchy)
 		{
 			MapTileBase tile = MapModel.GetTile(CityModel.IdToCoord(positionId));
-			mailAddress = tile.bzk;
-			specialTile = tile.ࢄ;
+			mailAddress = tile.playerName;
+			specialTile = tile.wild_type == (int)CLNT_WILD_TYPE.OLDLAND;
 			ClearParam();
 			AddParam("map_tip", tile);
 			yield return false;
@@ -113,7 +113,7 @@ public class MapTipCtl : WindowBaseCtl
 		Coord coord = DataUtil.IdToCoord(positionId);
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("coord", coord);
-		hashtable.Add("name", building.ࢧ);
+		hashtable.Add("name", building.name);
 		hashtable.Add("encamped_list", campList);
 		MsgManager.Broadcast(MsgHelper.Action("Reinforce", "action_open"), hashtable);
 		MsgManager.Broadcast(MsgHelper.Action("MapTip", "action_close"), new Hashtable());
@@ -211,7 +211,7 @@ public class MapTipCtl : WindowBaseCtl
 		}
 		if (BuildingModel.GetMaxLevel(0, 0) < 9)
 		{
-			string errorText = DocmData.GetEscLabel(DocmData.GetErrorDesc(10098), UserData.GetCurrentBaseBasic(0).ࢬ);
+			string errorText = DocmData.GetEscLabel(DocmData.GetErrorDesc(10098), UserData.GetCurrentBaseBasic(0).Name);
 			SetErrWindow(errorText, 0);
 			yield break;
 		}
@@ -239,19 +239,19 @@ public class MapTipCtl : WindowBaseCtl
 	private IEnumerator action_help_btn(Hashtable a)
 	{
 		MapTileBase tile = MapModel.GetTile(CityModel.IdToCoord(positionId));
-		if (tile.ࡪ == 1002)
+		if (tile.wildnessType == 1002)
 		{
 			Hashtable hashtable = new Hashtable();
 			hashtable.Add("help_id", 106);
 			MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), hashtable);
 		}
-		else if (tile.bzg == 0)
+		else if (tile.mapTileType == 0)
 		{
 			Hashtable hashtable = new Hashtable();
 			hashtable.Add("help_id", 103);
 			MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), hashtable);
 		}
-		else if (tile.bzg == 100)
+		else if (tile.mapTileType == 100)
 		{
 			Hashtable hashtable = new Hashtable();
 			hashtable.Add("help_id", 104);

@@ -1,0 +1,109 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Guides, events, inspire and level-up (J35 to J37).
+public class EventsTests
+{
+    static void Tap(GameRun game, string node)
+    {
+        Assert.True(Engine.RunUntil(() => Commands.Find(node) != null, 10f), node + " is not on the screen:\n" + GameRun.Screen() + game.Output);
+        game.Do("tap " + node);
+    }
+
+    // J35: a new player's guide step not done starts with the login, points at the quest button and is sent as
+    // finished; a tap on the shade beside the pointed button keeps it on. The quest guide points at the sawmill.
+    [Fact]
+    public void TheGuidesPointAtTheNextTap()
+    {
+        using (var game = new GameRun(server => server.World["svr_login"]["guide_flag"] = new JsonArray(2, 3)))
+        {
+            game.WaitWindow("NewHandGuide");
+            game.WaitText("Welcome, Commander! Your city waits for your orders.");
+            Tap(game, "new_hand_caption_next_button");
+            Tap(game, "ui_mask_layer_hide");
+            game.Do("wait 10");
+            Assert.NotNull(GameRun.Window("NewHandGuide"));
+            Assert.DoesNotContain("guide_finish", game.Server.Commands);
+            Tap(game, "fake_click_button");
+            game.WaitWindow("Quest");
+            Assert.True(Engine.RunUntil(() => game.Server.World["svr_login"]["guide_flag"].AsArray().Count == 3, 10f));
+            game.WaitClosed("NewHandGuide");
+
+            Tap(game, "1003_d_quest_recommended_item");
+            Tap(game, "quest_detail_guide_btn");
+            game.WaitWindow("QuestGuide");
+            game.WaitText("Tap the Sawmill to upgrade it.");
+            Tap(game, "fake_click_button");
+            game.WaitWindow("ResourceBuilding");
+            game.WaitClosed("QuestGuide");
+        }
+    }
+
+    static JsonNode Event(GameRun game) { return game.Server.Config["op_event"]["event_list"]["1"][0]["event"]; }
+
+    // J36: the event list opens the event's detail; a reached goal's reward is claimed, the goals and ranks show,
+    // the rank rewards list all; the next goal's reward, claimed meanwhile on another device, is refused.
+    [Fact]
+    public void AnEventsGoalRewardIsClaimed()
+    {
+        using (var game = new GameRun())
+        {
+            game.Do("tap main_event_btn");
+            game.WaitWindow("Event");
+            game.WaitText("Builders' Week");
+            Tap(game, "1_d_1_d_event_type_list_item");
+            game.WaitText("Goal 1 reached: claim its reward");
+            Tap(game, "claim_reward_button");
+            Assert.True(Engine.RunUntil(() => (int)game.Server.World["svr_login"]["gem"] == 520, 10f));
+            game.WaitText("Goal 2 reached: claim its reward");
+            Assert.Equal("[1,0]", Event(game)["goal_claim"].ToJsonString());
+
+            Tap(game, "goals_button");
+            game.WaitText("Claimed");
+            Tap(game, "ranks_button");
+            game.WaitText("Brenna");
+            Tap(game, "all_rank_prize_button");
+            game.WaitWindow("EventAllReward");
+            game.WaitText("Ranks 2 to 10");
+            Tap(game, "EventAllReward_uiwindow/items_close_button");
+            game.WaitClosed("EventAllReward");
+
+            Tap(game, "details_button");
+            lock (game.Server) Event(game)["goal_claim"][1] = 1;
+            Tap(game, "claim_reward_button");
+            game.WaitText("That reward has been claimed already.");
+            Assert.Equal(520, (int)game.Server.World["svr_login"]["gem"]);
+            Assert.Equal(1, (int)game.Server.World["svr_bag"]["item_list"]["401"]);
+        }
+    }
+
+    // J37: a claimed quest brings up its inspire message, two pages, then sent as shown; with the next level's
+    // experience the level-up shows the level and its rewards and its button raises the player on the server.
+    [Fact]
+    public void InspireAndLevelUpPopUpAfterTheirTriggers()
+    {
+        using (var game = new GameRun())
+        {
+            game.Do("tap main_quests_btn");
+            Tap(game, "top_quest_collect_btn");
+            game.WaitWindow("Inspire");
+            game.WaitText("Well done! Quests give gems and experience.");
+            Tap(game, "inspire_next_button");
+            game.WaitText("Claim every quest you finish.");
+            Tap(game, "inspire_next_button");
+            game.WaitClosed("Inspire");
+            Assert.True(Engine.RunUntil(() => game.Server.World["svr_login"]["guide_flag"].AsArray().Any(f => (int)f == 101), 10f));
+        }
+        using (var game = new GameRun(server => server.World["svr_player"]["exp"] = 3000))
+        {
+            game.WaitWindow("LevelUp");
+            Assert.Equal("6", GameRun.Text("LevelUp", "level_label"));
+            game.WaitText("Speed-up 5m");
+            Tap(game, "close_btn");
+            game.WaitClosed("LevelUp");
+            Assert.Equal(6, (int)game.Server.World["svr_player"]["level"]);
+        }
+    }
+}

@@ -1,0 +1,239 @@
+using System.Collections;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// The world map, marches, ranks and the player (J42 to J47), as a person uses them from the main screen.
+public class WorldTests
+{
+    static void Tap(GameRun game, string node)
+    {
+        Assert.True(Engine.RunUntil(() => Commands.Find(node) != null, 10f), node + " is not on the screen:\n" + GameRun.Screen() + game.Output);
+        game.Do("tap " + node);
+    }
+
+    // J46: the player ranks show each rank's first, a rank's page and the player's own place; a search finds a lord,
+    // a name too short is refused on the device and one nobody has by the server.
+    [Fact]
+    public void RanksShowTheFirstsAPageAndASearch()
+    {
+        using (var game = new GameRun())
+        {
+            game.Do("tap main_rank_btn");
+            game.WaitWindow("Rank");
+            game.WaitText("Might");
+            Tap(game, "0_d_rank_item");
+            game.WaitText("The mightiest lords.");
+            Assert.Equal("5", GameRun.Text("Rank", "my_rank_no"));
+            Assert.NotNull(Commands.Find("1002_d_player"));
+
+            game.Do("type search_input_bar Gw");
+            game.Do("tap search_btn");
+            game.WaitText("Use at least 3 letters, digits, spaces or _.");
+            game.Do("tap commit_btn");
+            game.WaitClosed("Error");
+
+            game.Do("type search_input_bar Gwen");
+            game.Do("tap search_btn");
+            Assert.True(Engine.RunUntil(() => Commands.Find("1007_d_player") != null && Commands.Find("1002_d_player") == null, 10f), GameRun.Screen());
+
+            game.Do("type search_input_bar Nobody");
+            game.Do("tap search_btn");
+            game.WaitText("No one goes by that name.");
+        }
+    }
+
+    // J47: the player's name is changed with the rename scroll, the city's with the city rename item; a name with
+    // a mark in it and one too short are refused before they are sent.
+    [Fact]
+    public void ThePlayerAndTheCityAreRenamed()
+    {
+        using (var game = new GameRun())
+        {
+            game.Do("tap main_info_btn");
+            game.WaitWindow("PlayerInfo");
+            game.Do("type player_name_input No way!");
+            game.Do("tap change_player_name");
+            game.WaitText("A name may hold letters, digits, spaces and _ only.");
+            game.Do("tap commit_btn");
+            game.WaitClosed("Error");
+            Assert.DoesNotContain("player_name_change", game.Server.Commands);
+
+            game.Do("type player_name_input Ser Hugo");
+            game.Do("tap change_player_name");
+            Assert.True(Engine.RunUntil(() => (string)game.Server.World["svr_player"]["name"] == "Ser Hugo", 10f), game.Output.ToString());
+            Assert.Null(game.Server.World["svr_bag"]["item_list"]["118"]);
+
+            Tap(game, "change_name_btn");
+            game.WaitWindow("PopChangeName");
+            game.WaitText("You own: 1");
+            game.Do("type user_name_input ab");
+            game.Do("tap use_btn");
+            game.WaitText("Use at least 3 letters, digits, spaces or _.");
+            game.Do("tap commit_btn");
+            game.WaitClosed("Error");
+            game.WaitClosed("PopChangeName");
+            Assert.DoesNotContain("base_name_change", game.Server.Commands);
+
+            Tap(game, "change_name_btn");
+            game.WaitWindow("PopChangeName");
+            game.Do("wait 10");
+            game.Do("type user_name_input North Keep");
+            game.Do("tap use_btn");
+            Assert.True(Engine.RunUntil(() => (string)game.Server.World["svr_city_list"][0]["basic"][2] == "North Keep", 10f), GameRun.Screen() + game.Output);
+            game.WaitClosed("PopChangeName");
+        }
+    }
+
+    // J45: the bases list shows the city with its place and goes back to it; the city moves with the move item
+    // (the shop opens the move window), first onto a tile where a camp stands, which is refused.
+    [Fact]
+    public void TheBasesListAndTheCityMoves()
+    {
+        using (var game = new GameRun())
+        {
+            game.Do("tap main_base_btn");
+            game.WaitWindow("MyBases");
+            game.WaitText("Stonehold");
+            game.WaitText("X:300 Y:300");
+            game.Do("tap 0_d_Base");
+            game.WaitClosed("MyBases");
+
+            MsgManager.Broadcast(MsgHelper.Action("DesignMove", "action_open"), new Hashtable());
+            game.WaitWindow("DesignMove");
+            game.WaitText("(300,300)");
+            game.Do("type x_input 301");
+            game.Do("type y_input 302");
+            game.Do("tap confirm_btn");
+            game.WaitText("Something stands there already.");
+            game.Do("tap commit_btn");
+            game.WaitClosed("Error");
+            Assert.Equal(300300, (int)game.Server.World["svr_city_list"][0]["basic"][1]);
+
+            game.Do("type x_input 310");
+            game.Do("type y_input 305");
+            game.Do("tap confirm_btn");
+            game.WaitClosed("DesignMove");
+            Assert.Equal(310305, (int)game.Server.World["svr_city_list"][0]["basic"][1]);
+            Assert.Null(game.Server.World["svr_bag"]["item_list"]["120"]);
+        }
+    }
+
+    // What the cloud between the scenes does after main_map_btn (MdUtil.SwitchToWorldMap): the city closes, the map opens.
+    static void OpenWorldMap(GameRun game, Hashtable param)
+    {
+        if (GameRun.Window("MainScene") != null)
+        {
+            MsgManager.Broadcast(MsgHelper.Action("MainScene", "action_close"), new Hashtable());
+        }
+        MsgManager.Broadcast(MsgHelper.Action("WorldMap", "action_open"), param);
+        game.WaitWindow("WorldMap");
+    }
+
+    // J42: the world map opens on the city and asks the server for the tiles around it; moved to another place
+    // (a base's coordinate), it draws the tiles there and selects the one in the middle.
+    [Fact]
+    public void TheWorldMapLoadsTheTilesAroundAPlace()
+    {
+        using (var game = new GameRun())
+        {
+            game.Do("tap main_map_btn");
+            game.WaitWindow("WorldMap");
+            game.WaitClosed("MainScene");
+            Assert.True(Engine.RunUntil(() => game.Server.Commands.Contains("map_get"), 10f), game.Output.ToString());
+            Assert.True(Engine.RunUntil(() => Commands.Find("map_block_root/300300/main_root/3-102-3") != null, 10f), GameRun.Screen() + game.Output);
+            Assert.NotNull(Commands.Find("map_block_root/301302"));
+
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(310, 305) } });
+            Assert.True(Engine.RunUntil(() => Commands.Find("map_block_root/310305") != null, 10f), GameRun.Screen());
+            game.WaitWindow("MapTip");
+        }
+    }
+
+    // J43: the tip of a tile the map moves to: another lord's city with its owner, might and the attack and scout
+    // buttons; the wood field with what is left of it; an empty tile whose build button wants a castle at level 9.
+    [Fact]
+    public void TheTipShowsWhatStandsOnATile()
+    {
+        using (var game = new GameRun())
+        {
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
+            game.WaitWindow("MapTip");
+            game.WaitText("Corvin Lv.3");
+            game.WaitText("Might: 900");
+            Assert.NotNull(Commands.Find("attack_btn"));
+            Assert.NotNull(Commands.Find("scout_btn"));
+
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(301, 302) } });
+            game.WaitText("Wood field Lv.1");
+            game.WaitText("80%");
+            Assert.NotNull(Commands.Find("occupy_btn"));
+
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(305, 305) } });
+            game.WaitText("X:305 Y:305");
+            Tap(game, "build_btn");
+            game.WaitText("Raise the castle of Stonehold to level 9 to build a new city.");
+            Assert.Null(GameRun.Window("MarchSelect"));
+        }
+    }
+
+    // J44: the own city's tip lists the reinforcement an ally keeps there; a scout march goes to another lord's city,
+    // first without a hero (refused), then with the hero and ten knights; the marches list shows it and a
+    // reinforcement stationed at an ally, whose recall brings its troops home.
+    [Fact]
+    public void MarchesAreSentListedAndRecalled()
+    {
+        JsonNode stationed = JsonNode.Parse("{\"basic\": [9100, 1001, 0, 2, 300300, 300301, 0, 1700000000, 600, 1900000000, 3, 5, 0, 0, 0, 0, 0], "
+            + "\"param\": [0, 0, 50, [50, 0, 0, 0], [], 102], \"name_info\": [\"Commander\", \"Iron Wolves\", \"Wolfden\"]}");
+        using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(stationed)))
+        {
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(300, 300) } });
+            game.WaitText("Commander Lv.5");
+            Tap(game, "reinforcement_btn");
+            game.WaitWindow("Reinforce");
+            game.WaitText("From Brenna");
+            game.Do("tap Reinforce_uiwindow/close_btn");
+            game.WaitClosed("Reinforce");
+            game.WaitClosed("MapTip");
+
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
+            game.WaitText("Corvin Lv.3");
+            Tap(game, "scout_btn");
+            game.WaitWindow("MarchSelect");
+            game.WaitText("Stonehold Lv.5");
+            Tap(game, "base_next_btn");
+            game.WaitText("Bran");
+            game.Do("tap hero_next_btn");
+            game.WaitText("Choose a hero to lead the march.");
+            game.Do("tap commit_btn");
+            game.WaitClosed("Error");
+            game.Do("tap 1_d_select_hero_list_item");
+            game.Do("tap hero_next_btn");
+            game.WaitText("Knight");
+            game.Do("type march_input 10");
+            game.Do("tap troop_next_btn");
+            game.WaitText("Scout");
+            game.Do("tap item_next_btn");
+            game.WaitClosed("MarchSelect");
+            JsonNode march = game.Server.World["svr_action_list"].AsArray().Last();
+            Assert.Equal("[1,150,10,[0,0,10],[],102]", march["param"].ToJsonString());
+            Assert.Equal(0, (int)game.Server.World["svr_city_list"][0]["troop"][2]);
+
+            MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
+            game.WaitWindow("MarchArmy");
+            game.WaitText("Stonehold X:300 Y:300");
+            game.WaitText("Target: Corvin's keep");
+            game.WaitText("Stationed");
+            Tap(game, "9100_d_march_army_item");
+            game.WaitText("Wolfden");
+            Tap(game, "recall_btn");
+            Assert.True(Engine.RunUntil(() => (int)game.Server.World["svr_city_list"][0]["troop"][0] == 170, 10f), game.Output.ToString());
+            game.WaitText("Scout");
+            Assert.Null(Commands.Find("9100_d_march_army_item"));
+            game.Do("tap MarchArmy_uiwindow/close_btn");
+            game.WaitClosed("MarchArmy");
+
+        }
+    }
+}
