@@ -87,14 +87,9 @@ public partial class GameServer {
             // a chest: its rewards ([type, id, count], op_game_data chest a1) as the mystery gift gives them
             JsonNode chest = Config.TryGetValue("op_game_data", out JsonNode data) ? data["chest"]?[id.ToString()] : null;
             JsonArray rewards = chest?["a1"] as JsonArray ?? new JsonArray();
-            foreach (JsonNode r in rewards) {
-                int type = (int)r[0], rid = (int)r[1], count = (int)r[2];
-                if (type == 0) AddItem(rid, count);
-                else if (type == 1) World["svr_login"]["gem"] = (int)World["svr_login"]["gem"] + count;
-                else if (type == 3) World["svr_city_list"][0]["resource"][rid] = (long)World["svr_city_list"][0]["resource"][rid] + count;
-            }
+            Grant(rewards, answer);
             answer["svr_lottery_result"] = rewards.DeepClone();
-            return Send(answer, "svr_login", "svr_city_list");
+            return 0;
         }
         return 0;
     }

@@ -71,8 +71,7 @@ public partial class GameServer {
         foreach (JsonNode r in rewards.AsArray()) {
             int type = (int)r[0], id = (int)r[1], count = (int)r[2];
             if (type == 0) {
-                JsonObject bag = World["svr_bag"]["item_list"].AsObject();
-                bag[id.ToString()] = (bag[id.ToString()] == null ? 0 : (int)bag[id.ToString()]) + count;
+                AddItem(id, count);
                 Send(answer, "svr_bag");
             } else if (type == 1) {
                 World["svr_login"]["gem"] = (int)World["svr_login"]["gem"] + count;

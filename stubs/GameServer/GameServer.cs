@@ -223,29 +223,12 @@ public partial class GameServer {
         return Send(answer, "svr_login");
     }
 
-    // The gift's rewards ([type, id, count]) go to the bag (0), gems (1), the main city's resources (3), exp (6).
+    // The gift's rewards ([type, id, count]) are granted as a quest's are (Grant).
     int MysteryGiftCollect(JsonObject answer) {
         JsonNode gift = World["svr_time_quest"]["mistery_gift"];
         JsonArray rewards = gift["reward"].AsArray();
         if (rewards.Count == 0) return ERR_NOTHING;
-        foreach (JsonNode r in rewards) {
-            int type = (int)r[0], id = (int)r[1], count = (int)r[2];
-            if (type == 0) {
-                JsonObject bag = World["svr_bag"]["item_list"].AsObject();
-                bag[id.ToString()] = (bag[id.ToString()] == null ? 0 : (int)bag[id.ToString()]) + count;
-                Send(answer, "svr_bag");
-            } else if (type == 1) {
-                World["svr_login"]["gem"] = (int)World["svr_login"]["gem"] + count;
-                Send(answer, "svr_login");
-            } else if (type == 3) {
-                JsonNode res = World["svr_city_list"][0]["resource"];
-                res[id] = (long)res[id] + count;
-                Send(answer, "svr_city_list");
-            } else if (type == 6) {
-                Player["exp"] = (int)Player["exp"] + count;
-                Send(answer, "svr_player");
-            }
-        }
+        Grant(rewards, answer);
         rewards.Clear();
         return Send(answer, "svr_time_quest");
     }
