@@ -133,7 +133,8 @@ namespace UnityEngine {
             s_routines.Remove(co);
         }
 
-        // Runs a coroutine to its next yield and notes what it waits for.
+        // Runs a coroutine to its next yield and notes what it waits for; a coroutine that has
+        // already finished is not waited for, as in Unity.
         static void Step(Coroutine co) {
             bool more;
             try {
@@ -146,6 +147,7 @@ namespace UnityEngine {
             if (!more) { Finish(co); return; }
             object wait = co.m_routine.Current;
             if (wait is IEnumerator nested) wait = StartRoutine(co.m_owner, nested, null);
+            if (wait is Coroutine other && other.m_done) { Step(co); return; }
             if (wait is WaitForSeconds seconds) co.m_resume_at = Time.time + seconds.m_seconds;
             co.m_wait = wait;
             co.m_wait_frame = Time.frameCount;

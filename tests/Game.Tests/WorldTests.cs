@@ -190,6 +190,7 @@ public class WorldTests
         {
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(300, 300) } });
             game.WaitText("Commander Lv.5");
+            game.Do("wait 1s");
             Tap(game, "reinforcement_btn");
             game.WaitWindow("Reinforce");
             game.WaitText("From Brenna");
