@@ -168,7 +168,8 @@ public partial class GameServer {
         answer["svr_stat"] = new JsonObject {
             ["has_mail"] = answer["svr_mail_list"].AsArray().Count,
             ["has_report"] = answer["svr_report_list"].AsArray().Count };
-        answer["svr_chat"] = World["chat"].DeepClone();
+        // the lines come from the chat method (newer than the client's gtime/atime); this starts its polling
+        answer["svr_chat"] = new JsonObject { ["push_list"] = World["chat"]["push_list"].DeepClone() };
         foreach (var pair in Config) answer[pair.Key] = pair.Value.DeepClone();
         return 0;
     }
@@ -233,17 +234,19 @@ public partial class GameServer {
         return Send(answer, "svr_time_quest");
     }
 
-    // cmd 1 says a line (type 0 world, 1 alliance); cmd 2 gets the lines.
+    // cmd 1 says a line (type 0 world, 1 alliance), numbered as the client numbers its own copy (the list's last
+    // time + 1), so that the copy in the next answer is known as the one it shows; cmd 2 gets the lines newer
+    // than the last the client has of each list (gtime, atime).
     int Chat(Dictionary<string, string> q, JsonObject answer) {
         JsonNode chat = World["chat"];
         if (Get(q, "cmd") == "1") {
-            string list = Get(q, "type") == "1" ? "group_list" : "global_list";
-            int id = chat["global_list"].AsArray().Concat(chat["group_list"].AsArray()).Select(c => (int)c[5]).DefaultIfEmpty(0).Max() + 1;
-            chat[list].AsArray().Add(new JsonArray(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), (int)Player["uid"],
+            JsonArray list = chat[Get(q, "type") == "1" ? "group_list" : "global_list"].AsArray();
+            long id = list.Select(c => (long)c[0]).DefaultIfEmpty(0).Max() + 1;
+            list.Add(new JsonArray(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), (int)Player["uid"],
                 (string)Player["name"], Get(q, "txt") ?? "", Get(q, "aln") ?? "", id, 0,
                 Get(q, "wishper") == "1" ? 1 : 0, Get(q, "wishper_name") ?? ""));
+            return 0;
         }
-        // the lines newer than the last the client has of each list (gtime, atime)
         long.TryParse(Get(q, "gtime"), out long gtime);
         long.TryParse(Get(q, "atime"), out long atime);
         answer["svr_chat"] = new JsonObject {

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -153,6 +154,9 @@ public class MailTests
             Assert.Equal("psst", (string)whisper[3]);
             Assert.Equal("Brenna", (string)whisper[8]);
             Assert.Equal(1, (int)whisper[7]);
+            game.Do("wait 4s");
+            string screen = GameRun.Screen();
+            Assert.True(Regex.Matches(screen, "message \"Good day\"").Count == 1 && Regex.Matches(screen, "message \"Hello, north!\"").Count == 1, screen);
 
             game.Do("tap alliance_tab_btn");
             game.WaitText("Wolves, gather.");
