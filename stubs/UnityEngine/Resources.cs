@@ -1,11 +1,13 @@
 // Stand-in for Unity's UnityEngine.Resources: loads from the Resources/ folder beside the game's assembly.
 // A prefab is a JSON file "<path>.prefab.json": {"name": "...", "active": true, "layer": 0,
 // "components": ["UILabel", {"type": "UILabel", "text": "..."}, ...], "children": [...]};
-// a component given as an object has its fields or properties set from the other keys.
+// a component given as an object has its fields or properties set from the other keys (a component member
+// from the name of the prefab's object that holds it).
 // Any other file "<path>.<ext>" is a TextAsset. Textures, fonts and sounds are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -58,7 +60,10 @@ namespace UnityEngine {
             string file = Path.Combine(Root, path);
             if ((type == typeof(Object) || type == typeof(GameObject)) && File.Exists(file + ".prefab.json")) {
                 using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file + ".prefab.json"))) {
-                    return Build(doc.RootElement, null);
+                    GameObject root = Build(doc.RootElement, null);
+                    foreach (Action<GameObject> link in s_links) link(root);
+                    s_links.Clear();
+                    return root;
                 }
             }
             if (type != typeof(Object) && type != typeof(TextAsset)) return null;
@@ -98,18 +103,25 @@ namespace UnityEngine {
             return node.TryGetProperty(key, out JsonElement v) ? v.GetString() : otherwise;
         }
 
+        // Members that refer to another object of the prefab, set once the whole prefab is built.
+        static readonly List<Action<GameObject>> s_links = new List<Action<GameObject>>();
+
         static void SetMembers(Component c, JsonElement values) {
             foreach (JsonProperty p in values.EnumerateObject()) {
                 if (p.Name == "type") continue;
                 const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 PropertyInfo prop = c.GetType().GetProperty(p.Name, flags);
-                if (prop != null && prop.CanWrite) {
-                    prop.SetValue(c, Convert(p.Value, prop.PropertyType));
-                    continue;
+                FieldInfo field = prop != null && prop.CanWrite ? null : c.GetType().GetField(p.Name, flags);
+                if (field == null && (prop == null || !prop.CanWrite)) throw new UnityException(c.GetType().Name + " has no member " + p.Name);
+                Type type = field != null ? field.FieldType : prop.PropertyType;
+                Action<object> set = v => { if (field != null) field.SetValue(c, v); else prop.SetValue(c, v); };
+                if (typeof(Component).IsAssignableFrom(type) && p.Value.ValueKind == JsonValueKind.String) {
+                    // a component of the prefab's object of that name
+                    string node = p.Value.GetString();
+                    s_links.Add(root => set(Engine.Subtree(root).First(go => go.name == node).GetComponent(type)));
+                } else {
+                    set(Convert(p.Value, type));
                 }
-                FieldInfo field = c.GetType().GetField(p.Name, flags);
-                if (field == null) throw new UnityException(c.GetType().Name + " has no member " + p.Name);
-                field.SetValue(c, Convert(p.Value, field.FieldType));
             }
         }
 

@@ -256,8 +256,8 @@ public class AllianceTests
         }
     }
 
-    // J27: an expired gift has no open button; the other opens (its gems come in), the expired one is cleared,
-    // then all that are left.
+    // J27: an expired gift has no open button; the other opens (its gems come in, what it held is shown, it may
+    // be cleared), the expired one is cleared, then all that are left.
     [Fact]
     public void GiftsOpenClearAndClearAll()
     {
@@ -269,7 +269,9 @@ public class AllianceTests
             Assert.False(Shown("2_d_alliance_gift_item/alliance_gift_collect_btn"));
             Tap(game, "1_d_alliance_gift_item/alliance_gift_collect_btn");
             game.WaitText("Opened");
+            game.WaitText("Gems * 20");
             Assert.Equal(520, (int)game.Server.World["svr_login"]["gem"]);
+            Assert.True(Shown("1_d_alliance_gift_item/alliance_gift_clear_btn"));
             Tap(game, "2_d_alliance_gift_item/alliance_gift_clear_btn");
             Assert.True(Engine.RunUntil(() => !Shown("2_d_alliance_gift_item"), 10f));
             Tap(game, "alliance_gift_clear_all_btn");
@@ -321,7 +323,7 @@ public class AllianceTests
         }
     }
 
-    // J29: the alliance's reports, all, outgoing and incoming, by pages; a page past the last goes to the last.
+    // J29: the alliance's reports, all, outgoing and incoming, by pages; a page past the last goes to the last; a report opens.
     [Fact]
     public void ReportsByKindAndPage()
     {
@@ -349,6 +351,9 @@ public class AllianceTests
             Tap(game, "alliance_report_outgoing_button");
             Assert.True(Engine.RunUntil(() => Shown("20_d_alliacne_report_item") && !Shown("12_d_alliacne_report_item"), 10f));
             game.WaitText("Brenna");
+            Tap(game, "20_d_alliacne_report_item");
+            game.WaitWindow("ReportMail");
+            game.WaitText("X:299 Y:301");
         }
     }
 }

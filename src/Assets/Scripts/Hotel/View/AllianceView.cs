@@ -538,6 +538,7 @@ public class AllianceView : WindowBaseView
 		}
 		else
 		{
+			theUITransform[item]["item_star"].active = true;
 			theUITransform[item]["item_star"].icon = DataUtil.GetIconName(ICON_TYPE.CONTRIBUTE_STAR, detail.contribute_level);
 			theUITransform[item]["item_star"].MakePixelPerfect();
 		}
@@ -986,6 +987,9 @@ public class AllianceView : WindowBaseView
 			theUITransform[item]["gift_point"].text = DocmData.GetEscLabel(10134, gift.effect.ToString());
 			theUITransform[item]["gift_img"].icon = gift.reward.icon;
 			theUITransform[item]["alliance_gift_collect_btn"].active = false;
+			theUITransform[item]["gift_detail"].active = true;
+			theUITransform[item]["alliance_gift_clear_btn"].active = true;
+			theUITransform[item]["gift_time"].text = string.Empty;
 			theUITransform[item]["gift_status"].text = DocmData.GetLabel(10128);
 		}
 		else

@@ -21,7 +21,18 @@ public class ReportMailView : WindowBaseView
     {
         Util.SetActive(m_trans, true);
         m_tween.Play(true);
-        MsgManager.Broadcast(MsgHelper.Action("ReportMail", (int)param["status"] == 0 ? "action_mail_button" : "action_report_button"), new Hashtable());
+        if ((int)param["status"] == (int)REPORT_MAIL_VIEW.E_REPORT_MAIL_ALLIANCE)
+        {
+            // one report of the alliance, shown as the controller shows a report it is handed
+            Hashtable ht = new Hashtable();
+            ht.Add("status", param["status"]);
+            ht.Add("report_detail", param["report_detail"]);
+            MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_report_item"), ht);
+        }
+        else
+        {
+            MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action_mail_button"), new Hashtable());
+        }
         yield break;
     }
 
