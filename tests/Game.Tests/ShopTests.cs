@@ -16,11 +16,16 @@ public class ShopTests
         game.Do("tap " + node);
     }
 
-    // J38: a wood crate is bought and used, the gem chest opened from its detail; a feast costs more gems than are left.
+    // J38: a wood crate is bought and used, the gem chest opened from its detail, another from the list, which shows
+    // what it gave; a feast costs more gems than are left.
     [Fact]
     public void ItemsAreBoughtUsedAndAChestOpened()
     {
-        using (var game = new GameRun(server => server.World["svr_login"]["gem"] = 90))
+        using (var game = new GameRun(server =>
+        {
+            server.World["svr_login"]["gem"] = 90;
+            server.World["svr_bag"]["item_list"]["310"] = 2;
+        }))
         {
             Tap(game, "main_items_btn");
             game.WaitWindow("Shop");
@@ -40,11 +45,19 @@ public class ShopTests
 
             Tap(game, "chest_btn");
             Tap(game, "310_d_chest_item");
-            game.WaitText("Open it for 20 gems and 500 wood.");
+            game.WaitText("Open it for 20 gems and 500 silver.");
             Assert.Contains("\"*20\"", GameRun.Screen());
             Tap(game, "item_chest_use_button");
-            Assert.True(Engine.RunUntil(() => Own(game, 310) == 0, 10f));
+            Assert.True(Engine.RunUntil(() => Own(game, 310) == 1, 10f));
             Assert.Equal(90, Gems(game));
+            game.Do("tap back_btn");
+            Tap(game, "310_d_chest_item/use_btn");
+            game.WaitWindow("ItemChest");
+            game.WaitText("*500");
+            Assert.Equal(0, Own(game, 310));
+            Assert.Equal(110, Gems(game));
+            Tap(game, "ok_btn");
+            game.WaitClosed("ItemChest");
         }
     }
 
