@@ -57,13 +57,16 @@ public partial class GameServer {
         return Send(answer, "svr_time_quest", "svr_bag", "svr_login");
     }
 
-    // key0 the level's quest: the player goes up a level when the exp reaches the next level's.
+    // key0 the level's quest: the player goes up a level when the exp reaches the next level's, and is given the
+    // quest's rewards (those the level-up window shows).
     int player_level_up(Dictionary<string, string> q, JsonObject answer) {
         JsonArray exp = Config["op_game_data"]["exp"].AsArray();
         int next = (int)Player["level"] + 1;
         if (next >= exp.Count || Num(Player["exp"]) < Num(exp[next])) return ERR_QUEST_NOT_DONE;
         Player["level"] = (int)Player["level"] + 1;
-        return Send(answer, "svr_player");
+        JsonNode quest = Config["op_game_data"]["quest"][GetInt(q, "key0").ToString()];
+        if (quest != null) Grant(quest["r"]["a1"], answer);
+        return Send(answer, "svr_player", "svr_login");
     }
 
     // Rewards [type, id, count] go to the bag (0), gems (1), the main city's resources (3), exp (6).

@@ -80,7 +80,7 @@ public class EventsTests
     }
 
     // J37: a claimed quest brings up its inspire message, two pages, then sent as shown; with the next level's
-    // experience the level-up shows the level and its rewards and its button raises the player on the server.
+    // experience the level-up shows the level and its rewards and its button raises the player on the server, who gets them.
     [Fact]
     public void InspireAndLevelUpPopUpAfterTheirTriggers()
     {
@@ -104,6 +104,9 @@ public class EventsTests
             Tap(game, "close_btn");
             game.WaitClosed("LevelUp");
             Assert.Equal(6, (int)game.Server.World["svr_player"]["level"]);
+            Assert.Equal(530, (int)game.Server.World["svr_login"]["gem"]);
+            game.WaitText("530");
+            Assert.Equal("6", GameRun.Text("Main", "evel_num"));
         }
     }
 }

@@ -14,8 +14,8 @@ public class QuestTests
 
     static JsonArray Daily(GameServer server) { return server.World["svr_time_quest"]["daily"]["quest_list"].AsArray(); }
 
-    // J34: a finished empire quest is claimed; a daily quest whose time is over is collected and the next one started;
-    // the empty alliance list can't be refreshed without the item or gems.
+    // J34: a finished empire quest shows its reward and is claimed; a daily quest whose time is over is collected and the next one started;
+    // the empty alliance list can't be refreshed without the item or gems, and is with gems.
     [Fact]
     public void QuestsAreClaimedCollectedAndStarted()
     {
@@ -25,7 +25,9 @@ public class QuestTests
             game.Do("tap main_quests_btn");
             game.WaitWindow("Quest");
             game.WaitText("Drill");
-            Tap(game, "top_quest_collect_btn");
+            Tap(game, "1002_d_top_quest_to_claim_item");
+            Assert.True(Engine.RunUntil(() => Commands.Find("reward_list/item_list/quest_reward_item/item_num")?.GetComponent<UILabel>().text == "x10", 10f), GameRun.Screen());
+            Tap(game, "quest_detail_claim_btn");
             Assert.True(Engine.RunUntil(() => game.Server.World["svr_quest"]["top_quest_list"].AsArray().Count == 2, 10f));
             Assert.Equal(510, (int)game.Server.World["svr_login"]["gem"]);
 
@@ -41,9 +43,15 @@ public class QuestTests
 
             Tap(game, "alliance_btn");
             game.WaitText("No alliance quests left");
+            lock (game.Server) game.Server.World["svr_login"]["gem"] = 10;
             Tap(game, "buy_and_use_item_btn");
             game.WaitText("You have no refresh item and not enough gems.");
             Assert.Empty(game.Server.World["svr_time_quest"]["alliance"]["quest_list"].AsArray());
+            game.Do("tap commit_btn");
+            lock (game.Server) game.Server.World["svr_login"]["gem"] = 515;
+            Tap(game, "buy_and_use_item_btn");
+            Assert.True(Engine.RunUntil(() => game.Server.World["svr_time_quest"]["alliance"]["quest_list"].AsArray().Count == 1, 10f));
+            Assert.Equal(465, (int)game.Server.World["svr_login"]["gem"]);
         }
     }
 }
