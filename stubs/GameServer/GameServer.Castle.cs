@@ -58,7 +58,8 @@ public partial class GameServer {
             JsonNode basic = action["basic"];
             basic[9] = Math.Max(now, (long)basic[9] - amount);
             basic[8] = (long)basic[9] - (long)basic[7];
-            return Send(answer, "svr_action_list");
+            SettleActions();
+            return Send(answer, "svr_action_list", "svr_city_list", "svr_player", "svr_hero_list");
         }
         if (function >= 100 && function <= 105) {
             JsonNode res = World["svr_city_list"][0]["resource"];

@@ -89,7 +89,7 @@ public partial class GameServer {
         JsonNode action = FindAction(GetInt(q, "key0"));
         if (action == null) return ERR_NO_ACTION;
         FinishAction(action);
-        return Send(answer, "svr_city_list", "svr_action_list", "svr_player");
+        return Send(answer, "svr_city_list", "svr_action_list", "svr_player", "svr_hero_list");
     }
 
     // key0 the action, key1 the gems that finish it now.
@@ -100,7 +100,7 @@ public partial class GameServer {
         if ((int)World["svr_login"]["gem"] < gems) return ERR_NOT_ENOUGH;
         World["svr_login"]["gem"] = (int)World["svr_login"]["gem"] - gems;
         FinishAction(action);
-        return Send(answer, "svr_city_list", "svr_action_list", "svr_player", "svr_login");
+        return Send(answer, "svr_city_list", "svr_action_list", "svr_player", "svr_login", "svr_hero_list");
     }
 
     JsonNode FindAction(long id) {

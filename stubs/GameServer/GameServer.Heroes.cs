@@ -73,6 +73,18 @@ public partial class GameServer {
         return Send(answer, "svr_city_list");
     }
 
+    // A research whose time is up (SettleActions) raises its level; a revived hero is back, with no post.
+    void FinishAction1(JsonNode action) {
+        JsonArray levels = Player["research"].AsArray();
+        int id = (int)action["param"][0];
+        levels[id] = (int)levels[id] + 1;
+    }
+
+    void FinishAction5(JsonNode action) {
+        JsonNode hero = HHero((int)action["param"][0]);
+        if (hero != null) hero[1] = 0;
+    }
+
     JsonNode HCity { get { return World["svr_city_list"][0]; } }
 
     JsonNode HHero(int id) {

@@ -29,7 +29,7 @@ public partial class GameServer {
     }
 
     int TakeTroops(Dictionary<string, string> q, JsonObject answer, string list) {
-        SettleTroopActions();
+        SettleActions();
         JsonNode troops = World["svr_city_list"][0][list];
         int id = GetInt(q, "key0"), num = GetInt(q, "key1");
         if (num <= 0 || id >= troops.AsArray().Count || (int)troops[id] < num) return ERR_NO_TROOPS;
@@ -38,7 +38,7 @@ public partial class GameServer {
     }
 
     int StartTroopAction(Dictionary<string, string> q, JsonObject answer, string config, string from, int category) {
-        SettleTroopActions();
+        SettleActions();
         JsonNode city = World["svr_city_list"][0];
         int id = GetInt(q, "key0"), num = GetInt(q, "key1");
         JsonArray rows = Config["op_game_data"][config]?.AsArray();
@@ -60,17 +60,14 @@ public partial class GameServer {
         return Send(answer, "svr_city_list", "svr_action_list");
     }
 
-    // Trainings and healings whose time is up put their troops into the city.
-    void SettleTroopActions() {
-        JsonArray actions = World["svr_action_list"].AsArray();
-        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        foreach (JsonNode a in actions.ToList()) {
-            int category = (int)a["basic"][10];
-            if (category != ACTION_TRAIN && category != ACTION_HEAL || (long)a["basic"][9] > now) continue;
-            JsonNode troops = World["svr_city_list"][0]["troop"];
-            int id = (int)a["param"][0];
-            troops[id] = (int)troops[id] + (int)a["param"][1];
-            actions.Remove(a);
-        }
+    // A training or a healing whose time is up (SettleActions) puts its troops into the city.
+    void FinishAction2(JsonNode a) {
+        JsonNode troops = World["svr_city_list"][0]["troop"];
+        int id = (int)a["param"][0];
+        troops[id] = (int)troops[id] + (int)a["param"][1];
+    }
+
+    void FinishAction6(JsonNode a) {
+        FinishAction2(a);
     }
 }

@@ -154,6 +154,7 @@ public partial class GameServer {
     }
 
     int LoginGet(Dictionary<string, string> q, JsonObject answer) {
+        SettleActions();
         foreach (var pair in World) {
             if (pair.Key.StartsWith("svr_")) answer[pair.Key] = pair.Value.DeepClone();
         }

@@ -82,6 +82,19 @@ public class CityTests
         }
     }
 
+    // J10: an upgrade whose time ran out while the game was away stands finished after the login.
+    [Fact]
+    public void AnUpgradeWhoseTimeIsOverStandsFinishedAfterTheLogin()
+    {
+        using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(JsonNode.Parse(
+            "{\"basic\": [1200, 1001, 0, 0, 300300, 3, 0, 1700000000, 60, 1700000060, 0, 0, 0, 0, 0, 0, 0], \"param\": [3, 3, 3]}"))))
+        {
+            Open(game, 3, "CommonBuilding");
+            game.WaitText("House Lv.3");
+            Assert.Empty(Actions(game));
+        }
+    }
+
     // J10: the house is upgraded, the upgrade cancelled, finished at once with gems and taken down;
     // the wall lacks an item.
     [Fact]

@@ -156,7 +156,8 @@ public class HeroesTests
         }
     }
 
-    // J19: the altar brings dead troops back for gems, revives a dead hero for resources and speeds the revival up.
+    // J19: the altar brings dead troops back for gems, revives a dead hero for resources and finishes the revival
+    // with gems.
     [Fact]
     public void AltarRevivesTroopsAndAHero()
     {
@@ -187,6 +188,9 @@ public class HeroesTests
             game.Do("tap 3_d_altar_restore_hero_list_item/speed_up_button");
             Assert.True(Engine.RunUntil(() => speedUp[0] >= 0, 5f));
             Assert.Equal((long)action["basic"][0], speedUp[0]);
+            game.WaitText("80");
+            game.Do("tap instant_btn");
+            Assert.True(Engine.RunUntil(() => (int)Hero(game, 3)[1] == 0, 5f));
         }
     }
 

@@ -39,7 +39,8 @@ public class TroopsTests
         return asked;
     }
 
-    // J14: train 10 militia (paid, a training action in the list), instant asks the speed-up for it, dismiss 20.
+    // J14: train 10 militia (paid, a training action in the list), instant asks the speed-up for it, which finishes
+    // the training with gems; dismiss 20.
     [Fact]
     public void BarracksTrainsInstantAndDismisses()
     {
@@ -58,14 +59,18 @@ public class TroopsTests
             Assert.Equal("[0,10]", action["param"].ToJsonString());
             Assert.Equal(4500, (long)City(game)["resource"][0]);
             Assert.Equal((long)action["basic"][0], InstantActionId(game));
+            game.WaitText("20");
+            Do(game, "tap instant_btn");
+            Assert.True(Engine.RunUntil(() => (int)City(game)["troop"][0] == 130, 5f));
+            game.WaitClosed("SpeedUp");
 
             Do(game, "tap train_item_button");
             Do(game, "tap 1_d_train_troops_item");
             Do(game, "tap train_item_list_dismiss");
             Do(game, "type train_detail_dismiss_num 20");
             Do(game, "tap train_detail_dismiss_button");
-            game.WaitText("Owned: 100");
-            Assert.Equal(100, (int)City(game)["troop"][0]);
+            game.WaitText("Owned: 110");
+            Assert.Equal(110, (int)City(game)["troop"][0]);
         }
     }
 
