@@ -21,7 +21,7 @@ public partial class GameServer {
         return level >= 1 && steps != null && steps.AsArray().Count >= level ? steps[level - 1] : null;
     }
 
-    // key0: 0 takes time, 1 gems (and resources) finish it now, 2 gems pay for the resources too;
+    // key0: 0 takes time, 1 gems finish it now (and pay for the resources the city lacks), 2 gems pay for all the resources;
     // key1 the place, key2 the building type, key3 the new level, key5 the gems.
     int building_upgrade(Dictionary<string, string> q, JsonObject answer) {
         SettleActions();
@@ -31,12 +31,12 @@ public partial class GameServer {
         JsonNode res = city["resource"];
         JsonObject bag = World["svr_bag"]["item_list"].AsObject();
         foreach (JsonNode r in reqs) {
-            if ((int)r[0] == 3 && cost != 2 && (long)res[(int)r[1]] < (int)r[2]) return ERR_NO_RESOURCE;
+            if ((int)r[0] == 3 && cost == 0 && (long)res[(int)r[1]] < (int)r[2]) return ERR_NO_RESOURCE;
             if ((int)r[0] == 0 && (bag[r[1].ToString()] == null ? 0 : (int)bag[r[1].ToString()]) < (int)r[2]) return ERR_NOT_ENOUGH;
         }
         if (cost != 0 && (int)World["svr_login"]["gem"] < gems) return ERR_NOT_ENOUGH;
         foreach (JsonNode r in reqs) {
-            if ((int)r[0] == 3 && cost != 2) res[(int)r[1]] = (long)res[(int)r[1]] - (int)r[2];
+            if ((int)r[0] == 3 && cost != 2) res[(int)r[1]] = Math.Max(0, (long)res[(int)r[1]] - (int)r[2]);
             if ((int)r[0] == 0) bag[r[1].ToString()] = (int)bag[r[1].ToString()] - (int)r[2];
         }
         if (cost != 0) {

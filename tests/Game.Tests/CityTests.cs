@@ -58,19 +58,23 @@ public class CityTests
         }
     }
 
-    // J9: a warehouse goes up on the empty place 9; the rally field wants more silver than the city has.
+    // J9: the rally field wants more silver than the city has: gems buy what is missing and raise it at once;
+    // a warehouse goes up on the empty place 9.
     [Fact]
     public void AWarehouseGoesUpOnAnEmptyPlace()
     {
         using (var game = new GameRun())
         {
-            Open(game, 9, "CreateBuilding");
+            Open(game, 15, "CreateBuilding");
             Tap(game, "9_d_create_building_item");
             game.WaitText("Not enough resources.");
             Assert.Contains("\"8000\"", GameRun.Screen());
             Assert.Null(Commands.Find("bdc_upgrade_button"));
+            Tap(game, "bdc_instant_button");
+            Assert.True(Engine.RunUntil(() => City(game)["building"]["15"]?.ToJsonString() == "[9,1]", 10f));
+            Assert.True((int)game.Server.World["svr_login"]["gem"] < 500);
 
-            game.Do("tap create_building_back_button");
+            Open(game, 9, "CreateBuilding");
             Tap(game, "8_d_create_building_item");
             game.WaitText("Keeps resources safe.");
             game.Do("tap bdc_upgrade_button");
