@@ -65,10 +65,11 @@ public class MsgManager
     // True when someone took the message.
     public static bool Broadcast(string msg, Hashtable param)
     {
-        return Broadcast(msg, param, true);
+        return Broadcast(msg, param, true, false);
     }
 
-    private static bool Broadcast(string msg, Hashtable param, bool open)
+    // A forwarded message loads its target when open says so, but runs only on a target that is on the screen.
+    private static bool Broadcast(string msg, Hashtable param, bool open, bool forwarded)
     {
         bool handled = false;
         if (s_callbacks.ContainsKey(msg))
@@ -91,10 +92,10 @@ public class MsgManager
         {
             foreach (Forward forward in s_forwards[msg].ToArray())
             {
-                handled = Broadcast(forward.target, param, forward.open) || handled;
+                handled = Broadcast(forward.target, param, forward.open, true) || handled;
             }
         }
-        return SendAction(msg, param, open) || handled;
+        return SendAction(msg, param, open, forwarded) || handled;
     }
 
     // A plugin's Lua answer; the plugins here are C#, so nobody answers.
@@ -103,7 +104,7 @@ public class MsgManager
         return new LuaReturn();
     }
 
-    private static bool SendAction(string msg, Hashtable param, bool open)
+    private static bool SendAction(string msg, Hashtable param, bool open, bool forwarded)
     {
         string[] parts = msg.Split(':');
         if (parts.Length != 2 || !parts[1].StartsWith("action_"))
@@ -122,7 +123,7 @@ public class MsgManager
         }
         if (!controller.gameObject.activeInHierarchy)
         {
-            if (!open)
+            if (!open || forwarded)
             {
                 return false;
             }

@@ -7,7 +7,8 @@ using Xunit;
 // The castle (J11), the resources and their boosts (J12) and the buffs (J21), as a person uses them.
 public class CastleTests
 {
-    // J11: the castle shows its defenders, troops, a resource's production and the hero positions; assign opens the hero list.
+    // J11: the castle shows its defenders, troops, a resource's production and the hero positions; assign opens the hero list,
+    // and the chosen hero stands at the position.
     [Fact]
     public void CastleShowsDefendersTroopsProductionAndHeroPositions()
     {
@@ -33,6 +34,12 @@ public class CastleTests
             game.WaitText("City Guard");
             game.Do("tap 3_d_hero_position_item/item_assign_button");
             Assert.True(Engine.RunUntil(() => assign == 3, 5f));
+            game.WaitText("Salary: 10/h");
+            game.Do("tap 1_d_hero_assign_item");
+            game.Do("tap assign_button");
+            game.WaitClosed("HeroAssign");
+            Assert.True(Engine.RunUntil(() => Commands.Find("3_d_hero_position_item/item_name")?.GetComponent<UILabel>().text == "Bran", 10f), GameRun.Screen());
+            Assert.NotNull(Commands.Find("3_d_hero_position_item/item_unassign_button"));
         }
     }
 

@@ -131,8 +131,8 @@ public class WorldTests
         game.WaitWindow("WorldMap");
     }
 
-    // J42: the world map opens on the city and asks the server for the tiles around it; moved to another place
-    // (a base's coordinate), it draws the tiles there and selects the one in the middle.
+    // J42: the world map opens on the city and asks the server for the tiles around it, with no tip; moved to another
+    // place (a base's coordinate), it draws the tiles there and selects the one in the middle.
     [Fact]
     public void TheWorldMapLoadsTheTilesAroundAPlace()
     {
@@ -144,6 +144,8 @@ public class WorldTests
             Assert.True(Engine.RunUntil(() => game.Server.Commands.Contains("map_get"), 10f), game.Output.ToString());
             Assert.True(Engine.RunUntil(() => Commands.Find("map_block_root/300300/main_root/3-102-3") != null, 10f), GameRun.Screen() + game.Output);
             Assert.NotNull(Commands.Find("map_block_root/301302"));
+            game.Do("wait 1s");
+            Assert.Null(GameRun.Window("MapTip"));
 
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(310, 305) } });
             Assert.True(Engine.RunUntil(() => Commands.Find("map_block_root/310305") != null, 10f), GameRun.Screen());

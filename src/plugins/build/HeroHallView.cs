@@ -94,6 +94,11 @@ public class HeroHallView : BuildingDetailBaseView
 		this.widgets[trans]["item_img"].icon = h.sIconName;
 		this.widgets[trans]["item_level"].text = DocmData.GetEscLabel(1, h.heroLevel.ToString());
 		this.widgets[trans]["item_exp"].text = DocmData.GetEscLabel(5, h.nProgress + "&" + h.m_total_needed_exp);
+		// a reused row shows again what another hero's state hid
+		foreach (string part in new string[] { "exp_progress_bar", "add_exp_button", "item_base", "gray_exp_button", "item_position", "disable" })
+		{
+			this.widgets[trans][part].active = true;
+		}
 		if(h.heroLevel >= GameData.GetHeroItemMaxLevel()){
 			this.widgets[trans]["exp_progress_bar"].active = false;
 			if(HeroModel.GetExpItemList(h.hero_id).Count == 0){

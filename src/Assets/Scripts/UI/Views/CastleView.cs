@@ -475,6 +475,11 @@ public class CastleView : BuildingDetailBaseView {
 		m_container[trans]["item_info"].text = _hp.sNote;
 		m_container[trans]["item_img"].icon = _hp.sIconName;
 		m_container[trans]["item_position_img"].icon = _hp.sMinIconName;
+		// a reused row shows again what the other case hid
+		foreach (string part in new string[] { "item_assign_button", "item_desc", "item_unassign_button", "item_desc_3", "item_desc_4", "item_name", "item_salary_cost" })
+		{
+			m_container[trans][part].active = true;
+		}
 		
 		if(_hp.hasHero) {
 			m_container[trans]["item_assign_button"].active = false;

@@ -44,11 +44,14 @@ public class HeroAssignView : WindowBaseView
         {
             get_transform("hero_experience_root").active = false;
             get_transform("assign_button").active = false;
+            get_transform("empty_training_list_desc").active = true;
             yield break;
         }
         else
         {
             get_transform("empty_training_list_desc").active = false;
+            get_transform("hero_experience_root").active = true;
+            get_transform("assign_button").active = true;
         }
         
         bool re_pos = (bool)a["re_pos"];

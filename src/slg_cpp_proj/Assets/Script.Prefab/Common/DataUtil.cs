@@ -237,17 +237,20 @@ public static class DataUtil {
 			switch(r.type){
 			case 14:
 				tf["need_type2"].text=r.name;
-
+				tf["need_type2"].active=true;
 				tf["need_type1"].active=false;
 				break;
 			default :
 				tf["need_type1"].text=r.name;
+				tf["need_type1"].active=true;
 				tf["need_type1"]["bg"].icon=r.icon;
 				tf["need_type1"]["bg"].limit_tex_size=30;
 				tf["need_type2"].active=false;
 				break;
 			}
 			tf["requirement_guide"].active=false;
+			tf["need_judge"]["lack_bg"].active=true;
+			tf["need_judge"]["right_bg"].active=true;
 			if(r.waiting){
 				tf["need_judge"]["lack_bg"].active=false;
 				tf["need_judge_desc"].color=UiUtil.GetEnumColor((int)EnumColor.Yellow);
