@@ -80,16 +80,20 @@ public partial class GameServer {
     const int ACTION_MARCH = 3;
 
     // A march of the MarchModel type: key0 the base, key1 the seconds it takes, key2 the target's coordinate id, key3 the
-    // troops by kind ("a:b:c"), key4 the hero leading it. The troops leave the city; the march is an action in
-    // svr_action_list whose param is [hero, hero exp, might, troops, research, target tile type].
+    // troops by kind ("a:b:c"); the hero leading it in key4, for an attack (kick) in key6, for a transport in key5,
+    // whose key4 is the resources it carries ("a:b:c", taken from the city). The troops leave the city; the march is an
+    // action in svr_action_list whose param is [hero, hero exp, might, troops, research, target tile type].
     int March(Dictionary<string, string> q, JsonObject answer, int type) {
-        int baseId = GetInt(q, "key0"), seconds = Math.Max(1, GetInt(q, "key1")), target = GetInt(q, "key2"), hero = GetInt(q, "key4");
+        int baseId = GetInt(q, "key0"), seconds = Math.Max(1, GetInt(q, "key1")), target = GetInt(q, "key2");
+        int hero = GetInt(q, type == 3 ? "key6" : type == 4 ? "key5" : "key4");
         JsonNode city = World["svr_city_list"].AsArray().FirstOrDefault(c => (int)c["basic"][0] == baseId);
         if (city == null) return ERR_NOTHING;
-        int[] troops = (Get(q, "key3") ?? "").Split(':').Select(t => int.TryParse(t, out int n) ? n : 0).ToArray();
-        JsonArray have = city["troop"].AsArray();
+        int[] troops = Counts(Get(q, "key3")), carried = type == 4 ? Counts(Get(q, "key4")) : new int[0];
+        JsonArray have = city["troop"].AsArray(), res = city["resource"].AsArray();
         if (troops.Sum() <= 0 || troops.Where((n, i) => n > 0 && (i >= have.Count || (int)have[i] < n)).Any()) return ERR_MARCH_TROOPS;
+        if (carried.Where((n, i) => n > 0 && (i >= res.Count || (long)res[i] < n)).Any()) return ERR_NO_RESOURCE;
         for (int i = 0; i < troops.Length; i++) if (troops[i] > 0) have[i] = (int)have[i] - troops[i];
+        for (int i = 0; i < carried.Length; i++) if (carried[i] > 0) res[i] = (long)res[i] - carried[i];
         JsonNode heroRow = World["svr_hero_list"].AsArray().FirstOrDefault(h => (int)h[0] == hero);
         JsonNode tile = Tile(target);
         JsonArray actions = World["svr_action_list"].AsArray();
@@ -101,6 +105,10 @@ public partial class GameServer {
                 new JsonArray(), tile == null ? 100 : (int)tile["basic"][2]),
             ["name_info"] = new JsonArray((string)Player["name"], (string)Player["alname"] ?? "", tile == null ? "" : (string)tile["basic"][18]) });
         return Send(answer, "svr_action_list", "svr_city_list");
+    }
+
+    static int[] Counts(string value) {
+        return (value ?? "").Split(':').Select(t => int.TryParse(t, out int n) ? n : 0).ToArray();
     }
 
     int scout(Dictionary<string, string> q, JsonObject answer) { return March(q, answer, 1); }

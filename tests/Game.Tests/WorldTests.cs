@@ -180,6 +180,34 @@ public class WorldTests
         }
     }
 
+    // J44: an attack, which names its hero in another place of the request than other marches, is led by the hero.
+    [Fact]
+    public void AnAttackIsLedByItsHero()
+    {
+        using (var game = new GameRun())
+        {
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
+            game.WaitText("Corvin Lv.3");
+            game.Do("wait 1s");
+            Tap(game, "attack_btn");
+            game.WaitWindow("MarchSelect");
+            game.WaitText("Stonehold Lv.5");
+            Tap(game, "base_next_btn");
+            game.WaitText("Bran");
+            Tap(game, "1_d_select_hero_list_item");
+            game.Do("tap hero_next_btn");
+            game.WaitText("Militia");
+            game.Do("type march_input 10");
+            game.Do("tap troop_next_btn");
+            Tap(game, "move_base_next_btn");
+            Tap(game, "item_next_btn");
+            game.WaitClosed("MarchSelect");
+            JsonNode march = game.Server.World["svr_action_list"].AsArray().Last();
+            Assert.Equal(3, (int)march["basic"][11]);
+            Assert.Equal(1, (int)march["param"][0]);
+        }
+    }
+
     // J44: the own city's tip lists the reinforcement an ally keeps there; a scout march goes to another lord's city,
     // first without a hero (refused), then with the hero and ten knights; the marches list shows it and a
     // reinforcement stationed at an ally, whose recall brings its troops home.
