@@ -84,6 +84,7 @@ public partial class GameServer {
             hero[2] = (int)hero[2] + amount;
             return Send(answer, "svr_hero_list");
         }
+        if (id == 120) return MoveCityAtRandom(answer);
         if (function == 500) {
             // a chest: its rewards ([type, id, count], op_game_data chest a1) as the mystery gift gives them
             JsonNode chest = Config.TryGetValue("op_game_data", out JsonNode data) ? data["chest"]?[id.ToString()] : null;

@@ -66,15 +66,30 @@ public partial class GameServer {
     int move_city(Dictionary<string, string> q, JsonObject answer) {
         int to = GetInt(q, "key0"), gems = GetInt(q, "key1"), item = GetInt(q, "key2");
         JsonNode city = City(q);
-        int from = (int)city["basic"][1];
         if (Tile(to) != null || World["svr_city_list"].AsArray().Any(c => (int)c["basic"][1] == to)) return ERR_TILE_TAKEN;
         int err = Pay(new Dictionary<string, string> { ["key1"] = gems == 0 ? item.ToString() : "-1", ["key2"] = gems.ToString() }, answer);
         if (err != 0) return err;
+        return MoveCity(city, to, answer);
+    }
+
+    // The city and its tile on the map go to the coordinate id.
+    int MoveCity(JsonNode city, int to, JsonObject answer) {
+        JsonNode tile = Tile((int)city["basic"][1]);
         city["basic"][1] = to;
-        JsonNode tile = Tile(from);
         if (tile != null) tile["basic"][0] = to;
         answer["svr_map"] = World["map"].DeepClone();
         return Send(answer, "svr_city_list");
+    }
+
+    // The random move (item BASE_RANDOM_MOVE): a free place up to ten tiles from the city.
+    int MoveCityAtRandom(JsonObject answer) {
+        JsonNode city = World["svr_city_list"][0];
+        int from = (int)city["basic"][1], to;
+        var random = new Random();
+        do {
+            to = (from / 1000 + random.Next(-10, 11)) * 1000 + from % 1000 + random.Next(-10, 11);
+        } while (Tile(to) != null || World["svr_city_list"].AsArray().Any(c => (int)c["basic"][1] == to));
+        return MoveCity(city, to, answer);
     }
 
     const int ACTION_MARCH = 3;

@@ -192,7 +192,7 @@ public partial class GameServer {
         int err = Pay(q, answer);
         if (err != 0) return err;
         Player["name"] = name;
-        return Send(answer, "svr_player");
+        return Send(answer, "svr_player", "svr_login");
     }
 
     int BaseNameChange(Dictionary<string, string> q, JsonObject answer) {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -64,6 +65,7 @@ public class WorldTests
             game.Do("tap change_player_name");
             Assert.True(Engine.RunUntil(() => (string)game.Server.World["svr_player"]["name"] == "Ser Hugo", 10f), game.Output.ToString());
             Assert.Null(game.Server.World["svr_bag"]["item_list"]["118"]);
+            game.WaitText("1-Ser Hugo");
 
             Tap(game, "change_name_btn");
             game.WaitWindow("PopChangeName");
@@ -86,8 +88,9 @@ public class WorldTests
         }
     }
 
-    // J45: the bases list shows the city with its place and goes back to it; the city moves with the move item
-    // (the shop opens the move window), first onto a tile where a camp stands, which is refused.
+    // J45: the bases list shows the city with its place and goes back to it; the random move item takes the city to a
+    // free place nearby; the exact move item opens the move window: onto a tile where a camp stands is refused, onto a
+    // free one (paid with gems, the move item being spent) the city goes.
     [Fact]
     public void TheBasesListAndTheCityMoves()
     {
@@ -100,23 +103,31 @@ public class WorldTests
             game.Do("tap 0_d_Base");
             game.WaitClosed("MyBases");
 
-            MsgManager.Broadcast(MsgHelper.Action("DesignMove", "action_open"), new Hashtable());
+            Tap(game, "main_items_btn");
+            game.WaitWindow("Shop");
+            Tap(game, "my_item_tab");
+            Tap(game, "speed_up_btn");
+            Tap(game, "120_d_normal_item/use_btn");
+            Assert.True(Engine.RunUntil(() => (int)game.Server.World["svr_city_list"][0]["basic"][1] != 300300, 10f));
+            int moved = (int)game.Server.World["svr_city_list"][0]["basic"][1];
+            Assert.True(Math.Abs(moved / 1000 - 300) <= 10 && Math.Abs(moved % 1000 - 300) <= 10);
+            Tap(game, "121_d_normal_item/use_btn");
             game.WaitWindow("DesignMove");
-            game.WaitText("(300,300)");
+            game.WaitText("(" + moved / 1000 + "," + moved % 1000 + ")");
             game.Do("type x_input 301");
             game.Do("type y_input 302");
             game.Do("tap confirm_btn");
             game.WaitText("Something stands there already.");
             game.Do("tap commit_btn");
             game.WaitClosed("Error");
-            Assert.Equal(300300, (int)game.Server.World["svr_city_list"][0]["basic"][1]);
+            Assert.Equal(moved, (int)game.Server.World["svr_city_list"][0]["basic"][1]);
 
-            game.Do("type x_input 310");
-            game.Do("type y_input 305");
+            game.Do("type x_input 320");
+            game.Do("type y_input 320");
             game.Do("tap confirm_btn");
             game.WaitClosed("DesignMove");
-            Assert.Equal(310305, (int)game.Server.World["svr_city_list"][0]["basic"][1]);
-            Assert.Null(game.Server.World["svr_bag"]["item_list"]["120"]);
+            Assert.Equal(320320, (int)game.Server.World["svr_city_list"][0]["basic"][1]);
+            Assert.Equal(300, (int)game.Server.World["svr_login"]["gem"]);
         }
     }
 
