@@ -64,7 +64,7 @@ public class HeroesTests
             OpenBuilding(game, 12, "HeroHall", "Hero Hall Lv.1");
             game.Do("tap hero_list_button");
             game.WaitText("Cora");
-            game.WaitText("Exp 50/200");
+            game.WaitText("50/200");
             game.WaitText("Assigned: post 2");
 
             game.Do("tap 1_d_hero_info_item/add_exp_button");
@@ -95,7 +95,7 @@ public class HeroesTests
         {
             OpenBuilding(game, 12, "HeroHall", "Hero Hall Lv.1");
             game.Do("tap hero_list_button");
-            game.WaitText("Exp 50/200");
+            game.WaitText("50/200");
             game.Do("tap 1_d_hero_info_item/add_exp_button");
             game.WaitWindow("ExpUse");
             game.WaitText("Tome of Battle");

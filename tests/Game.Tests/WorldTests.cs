@@ -185,6 +185,7 @@ public class WorldTests
 
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(305, 305) } });
             game.WaitText("X:305 Y:305");
+            game.WaitText("Lord level needed: 1");
             Tap(game, "build_btn");
             game.WaitText("Raise the castle of Stonehold to level 9 to build a new city.");
             Assert.Null(GameRun.Window("MarchSelect"));
