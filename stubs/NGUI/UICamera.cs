@@ -30,10 +30,11 @@ public class UICamera : MonoBehaviour {
 
     // Stand-in entry: a person taps the object (finger down and up on it). It is hit at its collider's centre
     // (its position when it has no box collider), becomes the selected object, and gets OnPress(true),
-    // OnPress(false) and OnClick. False when the object is not active, so nothing could touch it.
+    // OnPress(false) and OnClick. False when the object is not active or its collider is off, so nothing could touch it.
     public static bool Tap(GameObject go) {
         if (go == null || !go.activeInHierarchy) return false;
         BoxCollider box = go.GetComponent<BoxCollider>();
+        if (box != null && !box.enabled) return false;
         RaycastHit hit = default(RaycastHit);
         hit.collider = box;
         hit.point = box != null ? go.transform.TransformPoint(box.center) : go.transform.position;

@@ -95,7 +95,7 @@ public static class Commands {
             output.WriteLine("nothing active is named " + target);
             return;
         }
-        UICamera.Tap(go);
+        if (!UICamera.Tap(go)) output.WriteLine(target + " can't be touched now");
         Engine.Frame();
     }
 
