@@ -66,7 +66,7 @@ public partial class GameServer {
     int move_city(Dictionary<string, string> q, JsonObject answer) {
         int to = GetInt(q, "key0"), gems = GetInt(q, "key1"), item = GetInt(q, "key2");
         JsonNode city = City(q);
-        if (Tile(to) != null || World["svr_city_list"].AsArray().Any(c => (int)c["basic"][1] == to)) return ERR_TILE_TAKEN;
+        if (Taken(to)) return ERR_TILE_TAKEN;
         int err = Pay(new Dictionary<string, string> { ["key1"] = gems == 0 ? item.ToString() : "-1", ["key2"] = gems.ToString() }, answer);
         if (err != 0) return err;
         return MoveCity(city, to, answer);
@@ -88,8 +88,13 @@ public partial class GameServer {
         var random = new Random();
         do {
             to = (from / 1000 + random.Next(-10, 11)) * 1000 + from % 1000 + random.Next(-10, 11);
-        } while (Tile(to) != null || World["svr_city_list"].AsArray().Any(c => (int)c["basic"][1] == to));
+        } while (Taken(to));
         return MoveCity(city, to, answer);
+    }
+
+    // Something stands on the coordinate id: a tile of the map or a city.
+    bool Taken(int id) {
+        return Tile(id) != null || World["svr_city_list"].AsArray().Any(c => (int)c["basic"][1] == id);
     }
 
     const int ACTION_MARCH = 3;

@@ -8,11 +8,13 @@ using System.Collections.Generic;
 public class ItemChestView : WindowBaseView
 {
     UIPlayTween m_ui_play_tween;
+    InstantianObjList m_reward_list = new InstantianObjList();
 
     public override void view_init(Hashtable ht)
     {
         base.view_init(ht);
         m_ui_play_tween = m_trans.GetComponent<UIPlayTween>();
+        m_reward_list.Init(uit["chest_reward_panel"].transform, uit["chest_reward_list"].transform, ResourceManager.Load(prefabPath + "items_reward_list_item") as GameObject, 130);
     }
 
     public override IEnumerator view_open(Hashtable ht)
@@ -43,18 +45,13 @@ public class ItemChestView : WindowBaseView
     {
         uit["chest_img"].icon = chest.iconID;
         uit["chest_name"].text = chest.chestName;
-        Transform list = uit["chest_reward_list"].transform;
-        for (int i = 0; i < Mathf.Max(chest.list.Count, list.childCount); i++)
+        List<Transform> items = new List<Transform>();
+        m_reward_list.GopInstantiate(chest.list.Count, ref items);
+        for (int i = 0; i < items.Count; i++)
         {
-            Transform item = i < list.childCount ? list.GetChild(i) : NGUITools.AddChild(list.gameObject, ResourceManager.Load(prefabPath + "items_reward_list_item") as GameObject).transform;
-            item.localPosition = new Vector3(0, -130 * i, 0);
-            Util.SetActive(item, i < chest.list.Count);
-            if (i < chest.list.Count)
-            {
-                uit[item]["item_name"].text = chest.list[i].title;
-                uit[item]["item_num"].text = "*" + chest.list[i].count;
-                uit[item]["item_item_img"].icon = chest.list[i].icon;
-            }
+            uit[items[i]]["item_name"].text = chest.list[i].title;
+            uit[items[i]]["item_num"].text = "*" + chest.list[i].count;
+            uit[items[i]]["item_item_img"].icon = chest.list[i].icon;
         }
         uit["use_btn"].active = chest.count > 0 && chest.canUse;
         uit["buy_btn"].active = chest.canBuy;
