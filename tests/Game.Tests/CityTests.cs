@@ -99,6 +99,21 @@ public class CityTests
         }
     }
 
+    // J10: after the house at its top level, the wall's window lists what its upgrade lacks.
+    [Fact]
+    public void AfterABuildingAtItsTopLevelTheNextListsItsRequirements()
+    {
+        using (var game = new GameRun(server => server.World["svr_city_list"][0]["building"]["3"] = new JsonArray(3, 4)))
+        {
+            Open(game, 3, "CommonBuilding");
+            game.WaitText("Top level");
+            game.Do("tap create_building_close_button");
+            Open(game, 6, "CommonBuilding");
+            game.WaitText("Missing requirements");
+            Assert.Contains("\"Mason's Plan\"", GameRun.Screen());
+        }
+    }
+
     // J10: the house is upgraded, the upgrade cancelled, finished at once with gems and taken down;
     // the wall lacks an item.
     [Fact]

@@ -74,6 +74,7 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
             }
         }
 
+        uit["bdc_require_list"].active = true;
         uit["bdc_next_level"].text = DocmData.GetEscLabel(33000, bd.nextLevel.ToString());
         uit["bdc_up_level"].text = bd.upLevel;
         uit["bdc_require_title"]["desc1"].text = DocmData.GetLabel(24);
