@@ -55,7 +55,7 @@ public class HeroesTests
         return opened;
     }
 
-    // J13: the hero hall lists the heroes; one takes an experience item, then a post.
+    // J13: the hero hall lists the heroes; one takes an experience item (the last: it is then offered for gems), then a post.
     [Fact]
     public void HeroHallListsHeroesGivesExperienceAndAssignsAPost()
     {
@@ -75,6 +75,12 @@ public class HeroesTests
             game.WaitClosed("ExpUse");
             Assert.True(Engine.RunUntil(() => (int)Hero(game, 1)[2] == 350, 10f));
             Assert.NotNull(GameRun.Window("HeroHall"));
+            game.Do("tap 1_d_hero_info_item/add_exp_button");
+            game.WaitWindow("ExpUse");
+            Assert.True(Engine.RunUntil(() => Commands.Find("601_d_hero_add_exp_item/buy_use_button") != null, 10f), GameRun.Screen());
+            Assert.DoesNotContain("\"Owned: 1\"", GameRun.Screen());
+            game.Do("tap close_btn");
+            game.WaitClosed("ExpUse");
 
             // the castle's assign button opens the choice of free heroes for a post
             MsgManager.Broadcast(MsgHelper.Action("HeroAssign", "action_open"), new Hashtable { { "pos_id", HeroWay.CATEGORY_SUPPLY } });

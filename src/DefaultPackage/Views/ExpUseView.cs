@@ -70,9 +70,13 @@ public class ExpUseView : WindowBaseView
 		m_controls [trans] ["item_item_img"].icon = cur_item.itemNameIcon;
 		if (cur_item.num > 0) {
 			m_controls [trans] ["buy_use_button"].active = false;
+			m_controls [trans] ["use_button"].active = true;
+			m_controls [trans] ["item_num"].active = true;
 			m_controls [trans] ["item_num"].text = DocmData.GetEscLabel (12004, cur_item.num.ToString());
 		} else {
 			m_controls [trans] ["use_button"].active = false;
+			m_controls [trans] ["item_num"].active = false;
+			m_controls [trans] ["buy_use_button"].active = true;
 			m_controls [trans] ["gems_label"].text = cur_item.gem_count.ToString ();
 		}
 	}
