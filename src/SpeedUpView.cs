@@ -80,11 +80,13 @@ public class SpeedUpView : WindowBaseView
         if (item.num != 0)
         {
             ui_items[trans]["buy_and_use_root"].active = false;
+            ui_items[trans]["use_root"].active = true;
             ui_items[trans]["own_num_label"].text = DocmData.GetEscLabel(28004, item.num.ToString());
         }
         else
         {
             ui_items[trans]["use_root"].active = false;
+            ui_items[trans]["buy_and_use_root"].active = true;
             ui_items[trans]["gems_label"].text = item.gem_count.ToString();
         }
         ui_items[trans]["item_name_label"].text = item.itemName;

@@ -183,10 +183,12 @@ public class ResourceView : WindowBaseView {
 
         if (temp_item.num > 0) {
             m_ui[trans]["buy_and_use_root"].active   = false;
+            m_ui[trans]["use_root"].active           = true;
             m_ui[trans]["own_num_label"].text      = DocmData.GetEscLabel(21014, temp_item.num.ToString());
         }
         else {
             m_ui[trans]["use_root"].active          = false;
+            m_ui[trans]["buy_and_use_root"].active  = true;
             m_ui[trans]["gems_label"].text         =  ItemModel.GetItemNowPrice(temp_item.item_id).ToString();
         }
     }

@@ -44,11 +44,11 @@ public class CastleTests
     }
 
     // J12: the resource list, a wood boost bought with gems, the production by city and the sawmill's storage;
-    // a boost that costs more gems than the player has is refused.
+    // a boost that costs more gems than the player has is refused (its row, where an owned crate stood, offers it).
     [Fact]
     public void ResourceBoostIsBoughtAndShownAndRefusedWithoutGems()
     {
-        using (var game = new GameRun())
+        using (var game = new GameRun(server => server.World["svr_bag"]["item_list"]["101"] = 1))
         {
             game.Do("tap main_resources_btn");
             game.WaitWindow("Resource");

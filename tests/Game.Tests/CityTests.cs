@@ -195,6 +195,7 @@ public class CityTests
             game.WaitText("Speed-up 5m");
             Tap(game, "use_item_btn");
             Assert.True(Engine.RunUntil(() => (int?)game.Server.World["svr_bag"]["item_list"]["401"] is null or 0, 10f));
+            Assert.True(Engine.RunUntil(() => Commands.Find("0_d_401_d_20_d_march_speed_up_item/buy_and_use_root") != null, 10f), GameRun.Screen());
             game.Do("wait 1s");
             game.Do("tap instant_btn");
             game.Do("wait 1s");
