@@ -214,6 +214,8 @@ public class BuffInfoView : WindowBaseView {
         {
             tran["use_root"].active = true;
             tran["buy_root"].active = false;
+            tran["own_title_label"].active = true;
+            tran["gems_label"].active = false;
 
             tran["own_title_label"].text = DocmData.GetEscLabel(12004, item.num.ToString());
 
@@ -223,6 +225,8 @@ public class BuffInfoView : WindowBaseView {
         {
             tran["use_root"].active = false;
             tran["buy_root"].active = true;
+            tran["own_title_label"].active = false;
+            tran["gems_label"].active = true;
 
             tran["gems_label"].text = item.discount_item ? item.gem_count.ToString() : item.base_gem_count.ToString();
 

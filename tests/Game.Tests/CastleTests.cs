@@ -87,7 +87,8 @@ public class CastleTests
         }
     }
 
-    // J21: an active buff is listed with its value; its detail uses the item owned, then buying another without gems is refused.
+    // J21: an active buff is listed with its value; its detail uses the item owned (the row then offers it for gems, with no count),
+    // then buying another without gems is refused.
     [Fact]
     public void BuffIsListedAndItsItemUsedThenRefusedWithoutGems()
     {
@@ -104,8 +105,10 @@ public class CastleTests
             game.WaitText("+50%");
             game.Do("tap 7_d_buff_info_item");
             game.WaitText("Owned: 1");
+            Assert.Null(Commands.Find("205_d_buff_info_use_item/gems_label"));
             game.Do("tap 205_d_buff_info_use_item/use_root/use_btn");
             Assert.True(Engine.RunUntil(() => game.Server.World["svr_bag"]["item_list"]["205"] == null, 10f));
+            Assert.True(Engine.RunUntil(() => Commands.Find("205_d_buff_info_use_item/own_title_label") == null, 10f), GameRun.Screen());
             Assert.True((long)game.Server.World["svr_action_list"][0]["basic"][9] >= now + 3600);
 
             lock (game.Server) game.Server.World["svr_login"]["gem"] = 10;
