@@ -15,7 +15,7 @@ public class WorldTests
     }
 
     // J46: the player ranks show each rank's first, a rank's page and the player's own place; a search finds a lord,
-    // a name too short is refused on the device and one nobody has by the server.
+    // a name too short is refused on the device and one nobody has by the server; then an alliance rank shows its rows.
     [Fact]
     public void RanksShowTheFirstsAPageAndASearch()
     {
@@ -42,6 +42,15 @@ public class WorldTests
             game.Do("type search_input_bar Nobody");
             game.Do("tap search_btn");
             game.WaitText("No one goes by that name.");
+            game.Do("tap commit_btn");
+            game.WaitClosed("Error");
+            game.WaitClosed("Rank");
+
+            game.Do("tap main_rank_btn");
+            game.WaitWindow("Rank");
+            Tap(game, "alliance_tab_btn");
+            Tap(game, "4_d_rank_item");
+            Assert.True(Engine.RunUntil(() => Commands.Find("7_d_alliance/alliance_rank/item_name") != null, 10f), GameRun.Screen());
         }
     }
 

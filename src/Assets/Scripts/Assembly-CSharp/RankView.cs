@@ -192,6 +192,7 @@ public class RankView : WindowBaseView
     private void SetAllianceSearchItemValue(Transform item, int layerIdx)
     {
         this.controls[item]["player_rank"].active = false;
+        this.controls[item]["alliance_rank"].active = true;
         Rank rank = this.m_rank_list[layerIdx];
         item.name = Util.AddParam(rank.allianceId) + "alliance";
         this.controls[item]["item_might"].text = rank.score.ToString();
@@ -202,6 +203,7 @@ public class RankView : WindowBaseView
     private void SetPlayerSearchItemValue(Transform item, int layerIdx)
     {
         this.controls[item]["alliance_rank"].active = false;
+        this.controls[item]["player_rank"].active = true;
         Rank rank = this.m_rank_list[layerIdx];
         item.name = Util.AddParam(rank.id) + "player";
         this.controls[item]["item_alliance"].text = rank.alliancelName;
