@@ -54,6 +54,8 @@ public class ShopTests
             Tap(game, "310_d_chest_item/use_btn");
             game.WaitWindow("ItemChest");
             game.WaitText("*500");
+            game.Do("wait 2s");
+            Assert.DoesNotContain("NullReferenceException", game.Output.ToString());
             Assert.Equal(0, Own(game, 310));
             Assert.Equal(110, Gems(game));
             Tap(game, "ok_btn");
