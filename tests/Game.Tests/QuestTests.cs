@@ -54,4 +54,22 @@ public class QuestTests
             Assert.Equal(465, (int)game.Server.World["svr_login"]["gem"]);
         }
     }
+
+    // J34: the daily list's refresh button opens the fast item shop, whose refresh item refreshes the list.
+    [Fact]
+    public void TheRefreshButtonRefreshesTheDailyList()
+    {
+        using (var game = new GameRun(server => server.World["svr_bag"]["item_list"]["172"] = 1))
+        {
+            game.Do("tap main_quests_btn");
+            game.WaitWindow("Quest");
+            Tap(game, "daily_btn");
+            Tap(game, "daily_refresh_buton");
+            game.WaitWindow("FastItemShop");
+            game.WaitText("Owned: 1");
+            Tap(game, "use_item_btn");
+            Assert.True(Engine.RunUntil(() => Daily(game.Server).Count == 2, 10f));
+            Assert.Equal(0, (int)game.Server.World["svr_bag"]["item_list"]["172"]);
+        }
+    }
 }
