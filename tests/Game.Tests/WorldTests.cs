@@ -45,8 +45,9 @@ public class WorldTests
         }
     }
 
-    // J47: the player's name is changed with the rename scroll, the city's with the city rename item; a name with
-    // a mark in it and one too short are refused before they are sent.
+    // J47: the player info shows the player, their bases and the servers; the player's name is changed with the rename
+    // scroll, the city's with the city rename item; a name with a mark in it and one too short are refused before they
+    // are sent; the player's own server is gone back to with a new login.
     [Fact]
     public void ThePlayerAndTheCityAreRenamed()
     {
@@ -54,6 +55,9 @@ public class WorldTests
         {
             game.Do("tap main_info_btn");
             game.WaitWindow("PlayerInfo");
+            game.WaitText("Commander");
+            Assert.Equal("Lv.5", GameRun.Text("PlayerInfo", "player_level_label"));
+            Assert.Equal("Might: 3400", GameRun.Text("PlayerInfo", "player_might_label"));
             game.Do("type player_name_input No way!");
             game.Do("tap change_player_name");
             game.WaitText("A name may hold letters, digits, spaces and _ only.");
@@ -66,8 +70,11 @@ public class WorldTests
             Assert.True(Engine.RunUntil(() => (string)game.Server.World["svr_player"]["name"] == "Ser Hugo", 10f), game.Output.ToString());
             Assert.Null(game.Server.World["svr_bag"]["item_list"]["118"]);
             game.WaitText("1-Ser Hugo");
+            game.WaitText("Ser Hugo");
 
-            Tap(game, "change_name_btn");
+            Tap(game, "base_button");
+            game.WaitText("Stonehold");
+            Tap(game, "0_d_base_item/change_name_btn");
             game.WaitWindow("PopChangeName");
             game.WaitText("You own: 1");
             game.Do("type user_name_input ab");
@@ -85,6 +92,15 @@ public class WorldTests
             game.Do("tap use_btn");
             Assert.True(Engine.RunUntil(() => (string)game.Server.World["svr_city_list"][0]["basic"][2] == "North Keep", 10f), GameRun.Screen() + game.Output);
             game.WaitClosed("PopChangeName");
+            game.WaitText("North Keep");
+
+            game.Do("tap PlayerInfo_uiwindow/close_btn");
+            game.WaitClosed("PlayerInfo");
+            game.Do("tap main_info_btn");
+            game.WaitText("Ser Hugo");
+            Tap(game, "world_button");
+            Tap(game, "1_d_server_item/return_btn");
+            Assert.True(Engine.RunUntil(() => game.Server.Commands.Count(c => c == "login_get") == 2, 20f));
         }
     }
 
