@@ -104,6 +104,29 @@ public class WorldTests
         }
     }
 
+    // J47: the name window (opened by its message; nothing in the game opens it) refuses a short name and sends a good one.
+    [Fact]
+    public void TheNameWindowRefusesAShortNameAndSendsAGoodOne()
+    {
+        using (var game = new GameRun())
+        {
+            MsgManager.Broadcast(MsgHelper.Action("AssignName", "action_open"), new Hashtable());
+            game.WaitWindow("AssignName");
+            game.Do("type user_name_input ab");
+            game.Do("tap ok_btn");
+            game.WaitText("Use at least 3 letters, digits, spaces or _.");
+            game.Do("tap commit_btn");
+            game.WaitClosed("Error");
+            Assert.DoesNotContain("player_name_change", game.Server.Commands);
+
+            game.Do("type user_name_input Ser Hugo");
+            game.Do("tap ok_btn");
+            Assert.True(Engine.RunUntil(() => (string)game.Server.World["svr_player"]["name"] == "Ser Hugo", 10f), game.Output.ToString());
+            game.Do("tap AssignName_uiwindow/close_btn");
+            game.WaitClosed("AssignName");
+        }
+    }
+
     // J45: the bases list shows the city with its place and goes back to it; the random move item takes the city to a
     // free place nearby; the exact move item opens the move window: onto a tile where a camp stands is refused, onto a
     // free one (paid with gems, the move item being spent) the city goes.
