@@ -72,4 +72,21 @@ public class QuestTests
             Assert.Equal(0, (int)game.Server.World["svr_bag"]["item_list"]["172"]);
         }
     }
+
+    // J34: the quest reward window (opened by its message; nothing in the game opens it) lists the rewards it is given
+    // and closes on its button.
+    [Fact]
+    public void TheRewardWindowListsTheRewards()
+    {
+        using (var game = new GameRun())
+        {
+            MsgManager.Broadcast(MsgHelper.Action("QuestReward", "action_open"), new System.Collections.Hashtable {
+                { "reward_list", new System.Collections.Generic.List<Reward> { new Reward { title = "Gems", count = 5 }, new Reward { title = "Silver", count = 500 } } } });
+            game.WaitWindow("QuestReward");
+            game.WaitText("*500");
+            game.WaitText("Gems");
+            Tap(game, "QuestReward_uiwindow/ok_btn");
+            game.WaitClosed("QuestReward");
+        }
+    }
 }
