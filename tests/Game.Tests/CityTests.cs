@@ -30,7 +30,8 @@ public class CityTests
         game.Do("wait 10");
     }
 
-    // J8: the buildings stand on their places; a tap on a place opens its window; a locked place opens nothing.
+    // J8: the buildings stand on their places; a tap on a place opens its window; a locked place opens nothing; the
+    // second scene's places open the user panels.
     [Fact]
     public void TheBuildingsStandOnTheirPlacesAndATapOpensTheirWindow()
     {
@@ -55,6 +56,14 @@ public class CityTests
             game.Do("wait 1s");
             Assert.Null(GameRun.Window("CreateBuilding"));
             Assert.Null(GameRun.Window("CommonBuilding"));
+
+            // the second scene, which nothing in the game opens: its places open the user panels
+            MsgManager.Broadcast(MsgHelper.Action("Scene1", "action_open"), new System.Collections.Hashtable());
+            game.WaitWindow("Scene1");
+            game.Do("tap Scene1_scene/place_root/0_d_place");
+            game.WaitWindow("User");
+            game.Do("tap Scene1_scene/place_root/1_d_place");
+            game.WaitWindow("User2");
         }
     }
 
