@@ -29,11 +29,13 @@ public class AllianceAdvantageView : WindowBaseView
         if ((bool)param["is_first"])
         {
             m_prepare["not_first_join"].active = false;
+            m_prepare["first_join"].active = true;
             m_prepare["first_join"]["error_window_desc1"].text = DocmData.GetEscLabel(10117, AllianceModel.GetFirstJoinFreeGems().ToString());
         }
         else
         {
             m_prepare["first_join"].active = false;
+            m_prepare["not_first_join"].active = true;
         }
 
         yield break;

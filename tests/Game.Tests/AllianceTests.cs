@@ -84,7 +84,7 @@ public class AllianceTests
     }
 
     // J23: the first-join advantage, recommendations, a search (a too short one refused), an application to an
-    // alliance that checks who joins, then joining an open one from its info.
+    // alliance that checks who joins, then joining an open one from its info; left, it offers the advantage of a later join.
     [Fact]
     public void FindApplyAndJoin()
     {
@@ -128,6 +128,15 @@ public class AllianceTests
             Tap(game, "alliance_join_button");
             game.WaitClosed("Alliance");
             Assert.Equal(8, (int)game.Server.World["svr_player"]["aid"]);
+
+            Open(game);
+            Tap(game, "alliance_function_management_button");
+            Tap(game, "alliance_leave_button");
+            Tap(game, "confirm_btn");
+            game.WaitClosed("Alliance");
+            Open(game);
+            game.WaitText("Allies help you build, share gifts and guard your city.");
+            Assert.True(Shown("not_first_join/join_alliance_ok_button"));
         }
     }
 
@@ -256,24 +265,26 @@ public class AllianceTests
         }
     }
 
-    // J27: an expired gift has no open button; the other opens (its gems come in, what it held is shown, it may
-    // be cleared), the expired one is cleared, then all that are left.
+    // J27: an expired gift (listed first) has no open button and is cleared; the other, on its row, opens (its gems
+    // come in, what it held is shown, it may be cleared), then all that are left are cleared.
     [Fact]
     public void GiftsOpenClearAndClearAll()
     {
-        using (var game = new GameRun())
+        using (var game = new GameRun(server => server.World["alliances"][0]["gifts"] = new JsonArray(
+            server.World["alliances"][0]["gifts"][1].DeepClone(), server.World["alliances"][0]["gifts"][0].DeepClone())))
         {
             Open(game);
             Tap(game, "alliance_gift_button");
             game.WaitText("Expired");
             Assert.False(Shown("2_d_alliance_gift_item/alliance_gift_collect_btn"));
+            Tap(game, "2_d_alliance_gift_item/alliance_gift_clear_btn");
+            Assert.True(Engine.RunUntil(() => !Shown("2_d_alliance_gift_item"), 10f));
+            Assert.DoesNotContain("Expired", GameRun.Screen());
             Tap(game, "1_d_alliance_gift_item/alliance_gift_collect_btn");
             game.WaitText("Opened");
             game.WaitText("Gems * 20");
             Assert.Equal(520, (int)game.Server.World["svr_login"]["gem"]);
             Assert.True(Shown("1_d_alliance_gift_item/alliance_gift_clear_btn"));
-            Tap(game, "2_d_alliance_gift_item/alliance_gift_clear_btn");
-            Assert.True(Engine.RunUntil(() => !Shown("2_d_alliance_gift_item"), 10f));
             Tap(game, "alliance_gift_clear_all_btn");
             game.WaitText("No gifts.");
             Assert.True(Shown("gray_alliance_gift_clear_all_btn"));

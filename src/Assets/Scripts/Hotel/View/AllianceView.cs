@@ -999,12 +999,16 @@ public class AllianceView : WindowBaseView
 			if (gift.isExpired)
 			{
 				theUITransform[item]["alliance_gift_collect_btn"].active = false;
+				theUITransform[item]["alliance_gift_clear_btn"].active = true;
+				theUITransform[item]["gift_time"].text = string.Empty;
 				theUITransform[item]["gift_status"].text = DocmData.GetLabel(10125);
 			}
 			else
 			{
 				hasProp = false;
 				theUITransform[item]["alliance_gift_clear_btn"].active = false;
+				theUITransform[item]["alliance_gift_collect_btn"].active = true;
+				theUITransform[item]["gift_status"].text = string.Empty;
 				theUITransform[item]["gift_time"].text = Util.SecToHMS((int)(gift.expiredTime - TimerManager.GameTime()));
 			}
 		}
