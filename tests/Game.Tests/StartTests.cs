@@ -92,15 +92,18 @@ public class StartTests
         }
     }
 
-    // J4: a tip the server sends pops up after the login; a request from a window masks the screen until its
-    // answer; the help button shows the help texts.
+    // J4: the tips the server sends pop up after the login, the next when the last has been shown a while; a request
+    // from a window masks the screen until its answer; the help button shows the help texts.
     [Fact]
     public void TipsMaskAndHelpTexts()
     {
-        using (var game = new GameRun(server => server.World["svr_tips"] = new JsonArray(new JsonArray(1, 20, ""))))
+        using (var game = new GameRun(server => server.World["svr_tips"] = new JsonArray(new JsonArray(1, 20, ""), new JsonArray(2, 1, ""))))
         {
             game.WaitWindow("Tip");
             game.WaitText("Victory! Your troops won the battle.");
+            game.Do("wait 1s");
+            Assert.Contains("Victory! Your troops won the battle.", GameRun.Screen());
+            game.WaitText("Done.");
             game.WaitClosed("Tip");
 
             int masked = 0;

@@ -8,7 +8,7 @@ public class TipHelper : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (Time.frameCount % 5 == 0 && DataManager.m_finish_login) {
+		if (Time.frameCount % 5 == 0 && DataManager.m_finish_login && Time.realtimeSinceStartup - s_last_show_time > m_last_show_time) {
 			PopTips();
 		}
 	}
