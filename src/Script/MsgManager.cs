@@ -123,7 +123,8 @@ public class MsgManager
         }
         if (!controller.gameObject.activeInHierarchy)
         {
-            if (!open || forwarded)
+            // only its open shows a plugin that is not on the screen
+            if (!open || forwarded || parts[1] != "action_open")
             {
                 return false;
             }

@@ -48,13 +48,13 @@ public class SceneManager : Manager
 			tr = gameobj.transform;
 			tr.localScale = Vector3.one;
 			tr.localPosition = Vector3.zero;
-			Util.SetActive(tr,false);
 			
 			// hide just in init
 			m_Scene.Add(name_scene,tr);
 			Hashtable ht = new Hashtable();
 			ht.Add("trans",tr);
 			MsgManager.Broadcast(MsgHelper.Action(name_scene.Replace(SceneSign,string.Empty), "action_init"), ht);
+			Util.SetActive(tr,false);
 		}
 
 		tr = (Transform)m_Scene[name_scene];

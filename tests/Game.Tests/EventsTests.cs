@@ -12,8 +12,8 @@ public class EventsTests
         game.Do("tap " + node);
     }
 
-    // J35: a new player's guide step not done starts with the login, points at the quest button and is sent as
-    // finished; a tap on the shade beside the pointed button keeps it on. The quest guide points at the sawmill.
+    // J35: a new player's guide step not done starts with the login (which logs no exception), points at the quest
+    // button and is sent as finished; a tap on the shade beside the pointed button keeps it on. The quest guide points at the sawmill.
     [Fact]
     public void TheGuidesPointAtTheNextTap()
     {
@@ -21,6 +21,7 @@ public class EventsTests
         {
             game.WaitWindow("NewHandGuide");
             game.WaitText("Welcome, Commander! Your city waits for your orders.");
+            Assert.DoesNotContain("[Exception]", game.Output.ToString());
             Tap(game, "new_hand_caption_next_button");
             Tap(game, "ui_mask_layer_hide");
             game.Do("wait 10");
