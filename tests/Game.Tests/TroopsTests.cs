@@ -86,7 +86,7 @@ public class TroopsTests
             Do(game, "tap 0_d_train_troops_item");
             game.WaitText("Requirements not met");
             Assert.Contains("\"2000\"", GameRun.Screen());
-            Assert.Equal("1500", GameRun.Text("Train", "need_judge_desc"));
+            Assert.Equal("1500", new TransContainer(Commands.Find("train_troop_need_items").transform)["need_judge_desc"].text);
             Assert.Null(Commands.Find("train_detail_train_button"));
             Assert.DoesNotContain("troop_train", game.Server.Commands);
         }
