@@ -16,8 +16,9 @@ public class ShopTests
         game.Do("tap " + node);
     }
 
-    // J38: a wood crate is bought and used, the gem chest opened from its detail, another from the list, which shows
-    // what it gave; a feast costs more gems than are left.
+    // J38: a wood crate is bought and used from the resource tab, the gem chest opened from its detail, another from
+    // the list, which shows what it gave, then a small chest, which gives its wood and speed-up; a feast costs more gems
+    // than are left.
     [Fact]
     public void ItemsAreBoughtUsedAndAChestOpened()
     {
@@ -29,6 +30,7 @@ public class ShopTests
         {
             Tap(game, "main_items_btn");
             game.WaitWindow("Shop");
+            Tap(game, "resource_btn");
             game.WaitText("Adds 1,000 wood.");
             Tap(game, "101_d_normal_item/buy_btn");
             Assert.True(Engine.RunUntil(() => Own(game, 101) == 1, 10f));
@@ -58,6 +60,12 @@ public class ShopTests
             Assert.Equal(110, Gems(game));
             Tap(game, "ok_btn");
             game.WaitClosed("ItemChest");
+
+            Tap(game, "300_d_chest_item/use_btn");
+            game.WaitWindow("ItemChest");
+            game.WaitText("Speed-up 5m");
+            Assert.Equal(6500, (long)game.Server.World["svr_city_list"][0]["resource"][0]);
+            Assert.Equal(2, Own(game, 401));
         }
     }
 

@@ -106,7 +106,6 @@ public class WorldTests
             Tap(game, "main_items_btn");
             game.WaitWindow("Shop");
             Tap(game, "my_item_tab");
-            Tap(game, "speed_up_btn");
             Tap(game, "120_d_normal_item/use_btn");
             Assert.True(Engine.RunUntil(() => (int)game.Server.World["svr_city_list"][0]["basic"][1] != 300300, 10f));
             int moved = (int)game.Server.World["svr_city_list"][0]["basic"][1];
@@ -192,7 +191,8 @@ public class WorldTests
         }
     }
 
-    // J44: an attack, which names its hero in another place of the request than other marches, is led by the hero.
+    // J44: an attack, which names its hero in another place of the request than other marches, is led by the hero;
+    // its items page offers the march item.
     [Fact]
     public void AnAttackIsLedByItsHero()
     {
@@ -212,6 +212,7 @@ public class WorldTests
             game.Do("type march_input 10");
             game.Do("tap troop_next_btn");
             Tap(game, "move_base_next_btn");
+            game.WaitText("War Horn");
             Tap(game, "item_next_btn");
             game.WaitClosed("MarchSelect");
             JsonNode march = game.Server.World["svr_action_list"].AsArray().Last();
