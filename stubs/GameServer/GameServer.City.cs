@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 
 public partial class GameServer {
-    public const int ERR_NO_RESOURCE = 1201, ERR_NO_ACTION = 1202;
+    public const int ERR_NO_RESOURCE = 1201, ERR_NO_ACTION = 1202, ERR_NO_LEVEL = 1203;
     const int ACTION_BUILD = 0;
 
     static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
@@ -27,6 +27,7 @@ public partial class GameServer {
         SettleActions();
         int cost = GetInt(q, "key0"), pos = GetInt(q, "key1"), type = GetInt(q, "key2"), level = GetInt(q, "key3"), gems = GetInt(q, "key5");
         JsonNode city = City(q), step = BuildStep(type, level);
+        if (step == null) return ERR_NO_LEVEL;
         JsonArray reqs = step?["a1"]?.AsArray() ?? new JsonArray();
         JsonNode res = city["resource"];
         JsonObject bag = World["svr_bag"]["item_list"].AsObject();
@@ -43,7 +44,7 @@ public partial class GameServer {
             World["svr_login"]["gem"] = (int)World["svr_login"]["gem"] - gems;
             city["building"][pos.ToString()] = new JsonArray(type, level);
         } else {
-            AddBuildAction(q, pos, type, level, step == null ? 60 : (int)step["a0"]);
+            AddBuildAction(q, pos, type, level, (int)step["a0"]);
         }
         return Send(answer, "svr_city_list", "svr_action_list", "svr_login", "svr_bag");
     }
@@ -55,7 +56,8 @@ public partial class GameServer {
         JsonNode building = City(q)["building"][pos.ToString()];
         if (building == null) return ERR_NOTHING;
         JsonNode step = BuildStep((int)building[0], (int)building[1]);
-        AddBuildAction(q, pos, (int)building[0], 0, step == null ? 60 : (int)step["a0"]);
+        if (step == null) return ERR_NO_LEVEL;
+        AddBuildAction(q, pos, (int)building[0], 0, (int)step["a0"]);
         return Send(answer, "svr_city_list", "svr_action_list");
     }
 

@@ -142,6 +142,23 @@ public class CityTests
         }
     }
 
+    // J10, a mistake: the server's config has lost the castle's next level since the login: the upgrade is refused
+    // and nothing is built or paid.
+    [Fact]
+    public void ALevelWithoutItsConfigRowIsRefused()
+    {
+        using (var game = new GameRun())
+        {
+            Open(game, 1, "Castle");
+            game.WaitText("Time: 02:00:00");
+            lock (game.Server) game.Server.Config["op_game_data"]["building"]["0"]["r"]["r0"].AsArray().RemoveAt(5);
+            game.Do("tap bdc_upgrade_button");
+            game.WaitText("That building has no such level.");
+            Assert.Empty(Actions(game));
+            Assert.Equal(5000, (long)City(game)["resource"][0]);
+        }
+    }
+
     // J20: a new warehouse is finished for free, the house's upgrade takes an item and is finished with gems;
     // the next upgrade costs more gems than are left and is not sent.
     [Fact]
