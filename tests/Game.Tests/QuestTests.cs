@@ -15,7 +15,7 @@ public class QuestTests
     static JsonArray Daily(GameServer server) { return server.World["svr_time_quest"]["daily"]["quest_list"].AsArray(); }
 
     // J34: a finished empire quest shows its reward and is claimed; a daily quest whose time is over is collected and the next one started;
-    // the empty alliance list can't be refreshed without the item or gems, and is with gems.
+    // the empty alliance list can't be refreshed without the item or gems, and is with gems: its new quest shows its name.
     [Fact]
     public void QuestsAreClaimedCollectedAndStarted()
     {
@@ -52,6 +52,7 @@ public class QuestTests
             Tap(game, "buy_and_use_item_btn");
             Assert.True(Engine.RunUntil(() => game.Server.World["svr_time_quest"]["alliance"]["quest_list"].AsArray().Count == 1, 10f));
             Assert.Equal(465, (int)game.Server.World["svr_login"]["gem"]);
+            game.WaitText("Supply Run");
         }
     }
 }
