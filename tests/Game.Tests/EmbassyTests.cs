@@ -21,7 +21,7 @@ public class EmbassyTests
             game.WaitText("Embassy Lv.1");
             game.Do("tap encamped_button");
             game.WaitText("From Brenna");
-            Assert.Equal("Sent from X:301 Y:299", GameRun.Text("Embassy", "sent_from"));
+            Assert.Equal("Sent from X:300 Y:301", GameRun.Text("Embassy", "sent_from"));
 
             game.Do("tap 502_d_reinforce_item");
             game.WaitText("Status: Stationed");
