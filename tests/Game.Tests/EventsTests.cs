@@ -79,6 +79,23 @@ public class EventsTests
         }
     }
 
+    // J36: an alliance event's participants tab lists the alliance's members with their points, the player's own row on top.
+    [Fact]
+    public void AnAllianceEventListsItsParticipants()
+    {
+        using (var game = new GameRun())
+        {
+            game.Do("tap main_event_btn");
+            game.WaitWindow("Event");
+            Tap(game, "0_d_2_d_event_type_list_item");
+            game.WaitText("Wolf Hunt");
+            Tap(game, "participants_button");
+            game.WaitText("Dagny");
+            Assert.Equal("Commander", Commands.Find("event_participant_tab_scroll/self/name_label").GetComponent<UILabel>().text);
+            Assert.Equal("90", Commands.Find("event_participant_tab_scroll/self/might_label").GetComponent<UILabel>().text);
+        }
+    }
+
     // J37: a claimed quest brings up its inspire message, two pages, then sent as shown; with the next level's
     // experience the level-up shows the level and its rewards and its button raises the player on the server, who gets them.
     [Fact]
