@@ -56,7 +56,7 @@ public class QuestTests
         }
     }
 
-    // J34: the daily list's refresh button opens the fast item shop, whose refresh item refreshes the list.
+    // J34: the daily list's refresh button opens the fast item shop, whose refresh item refreshes the list; its help button opens its help.
     [Fact]
     public void TheRefreshButtonRefreshesTheDailyList()
     {
@@ -64,7 +64,13 @@ public class QuestTests
         {
             game.Do("tap main_quests_btn");
             game.WaitWindow("Quest");
+            game.WaitText("Drill");
             Tap(game, "daily_btn");
+            Tap(game, "daily_help_btn");
+            game.WaitWindow("HelpInfo");
+            game.WaitText("Daily quests");
+            Tap(game, "HelpInfo_uiwindow/close_btn");
+            game.WaitClosed("HelpInfo");
             Tap(game, "daily_refresh_buton");
             game.WaitWindow("FastItemShop");
             game.WaitText("Owned: 1");
