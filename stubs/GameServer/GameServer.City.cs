@@ -69,7 +69,8 @@ public partial class GameServer {
             ["param"] = new JsonArray(pos, type, level) });
     }
 
-    // key0 the action: it stops; a building's resources come back.
+    // key0 the action: it stops; a building's resources come back, what an action of another category took is given
+    // back by the part's own CancelAction<category>(JsonNode).
     int action_cancel(Dictionary<string, string> q, JsonObject answer) {
         JsonNode action = FindAction(GetInt(q, "key0"));
         if (action == null) return ERR_NO_ACTION;
@@ -81,7 +82,9 @@ public partial class GameServer {
                 if ((int)r[0] == 3) res[(int)r[1]] = (long)res[(int)r[1]] + (int)r[2];
             }
         }
-        return Send(answer, "svr_city_list", "svr_action_list");
+        GetType().GetMethod("CancelAction" + (int)action["basic"][10], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            ?.Invoke(this, new object[] { action });
+        return Send(answer, "svr_city_list", "svr_action_list", "svr_login", "svr_hero_list");
     }
 
     // key0 the action, finished now for free (the client offers it in the last free minutes).

@@ -25,9 +25,7 @@ public partial class GameServer {
     int hero_revive(Dictionary<string, string> q, JsonObject answer) {
         JsonNode hero = HHero(GetInt(q, "key0"));
         if (hero == null || (int)hero[1] != 1) return ERR_HERO_POST;
-        JsonArray exp = Config["op_game_data"]["hero_exp"]["a0"].AsArray();
-        int level = exp.Skip(1).Count(e => (int)hero[2] >= (int)e);
-        if (!HPay(Config["op_game_data"]["hero"]["r"]["a1"].AsArray(), level)) return ERR_HERO_NO_RESOURCES;
+        if (!HPay(Config["op_game_data"]["hero"]["r"]["a1"].AsArray(), HLevel((int)hero[2]))) return ERR_HERO_NO_RESOURCES;
         hero[1] = 2;
         HAddAction(5, GetInt(q, "key1"), new JsonArray((int)hero[0], (int)hero[2]));
         return Send(answer, "svr_hero_list", "svr_action_list", "svr_city_list");
@@ -85,6 +83,22 @@ public partial class GameServer {
         if (hero != null) hero[1] = 0;
     }
 
+    // A research or a revival cancelled (action_cancel): its resources come back; the hero is dead again.
+    void CancelAction1(JsonNode action) {
+        int id = (int)action["param"][0];
+        HGive(Config["op_game_data"]["research"][id]["r"]["r0"][(int)Player["research"][id]]["a1"].AsArray(), 1);
+    }
+
+    void CancelAction5(JsonNode action) {
+        HHero((int)action["param"][0])[1] = 1;
+        HGive(Config["op_game_data"]["hero"]["r"]["a1"].AsArray(), HLevel((int)action["param"][1]));
+    }
+
+    // The level of a hero with that experience (op_game_data hero_exp).
+    int HLevel(int exp) {
+        return Config["op_game_data"]["hero_exp"]["a0"].AsArray().Skip(1).Count(e => exp >= (int)e);
+    }
+
     JsonNode HCity { get { return World["svr_city_list"][0]; } }
 
     JsonNode HHero(int id) {
@@ -102,6 +116,12 @@ public partial class GameServer {
         if (pay.Any(p => (long)res[p.id] < p.num)) return false;
         foreach (var p in pay) res[p.id] = (long)res[p.id] - p.num;
         return true;
+    }
+
+    // Gives back the resource requirements times factor to the main city, as HPay took them.
+    void HGive(JsonArray needs, int factor) {
+        JsonNode res = HCity["resource"];
+        foreach (JsonNode n in needs.Where(n => (int)n[0] == 3)) res[(int)n[1]] = (long)res[(int)n[1]] + (long)n[2] * factor;
     }
 
     // An action of the main city in svr_action_list, its basic laid out as Action_basic.

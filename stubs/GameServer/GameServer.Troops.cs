@@ -70,4 +70,20 @@ public partial class GameServer {
     void FinishAction6(JsonNode a) {
         FinishAction2(a);
     }
+
+    // A training or a healing cancelled (action_cancel): its resources come back, and a healing's wounded to the hospital.
+    void CancelAction2(JsonNode a) {
+        TroopsBack(a, "troop", null);
+    }
+
+    void CancelAction6(JsonNode a) {
+        TroopsBack(a, "heal_troop", "hos_troop");
+    }
+
+    void TroopsBack(JsonNode a, string config, string to) {
+        JsonNode city = World["svr_city_list"][0];
+        int id = (int)a["param"][0], num = (int)a["param"][1];
+        HGive(Config["op_game_data"][config][id]["r"]["r0"][0]["a1"].AsArray(), num);
+        if (to != null) city[to][id] = (int)city[to][id] + num;
+    }
 }

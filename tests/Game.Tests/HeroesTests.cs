@@ -194,6 +194,35 @@ public class HeroesTests
         }
     }
 
+    // J19: a revival cancelled from the restoring list gives back its resources and leaves the hero dead, to be
+    // revived again.
+    [Fact]
+    public void AltarCancelsARevival()
+    {
+        long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        using (var game = Run(server =>
+        {
+            server.World["svr_hero_list"][2][1] = 2;
+            server.World["svr_city_list"][0]["resource"][5] = 3800L;
+            server.World["svr_action_list"].AsArray().Add(JsonNode.Parse("{\"basic\": [7, 1001, 0, 0, 0, 0, 0, " + now + ", 1200, "
+                + (now + 1200) + ", 5, 0, 0, 0, 0, 0, 0], \"param\": [3, 350]}"));
+        }))
+        {
+            OpenBuilding(game, 11, "Altar", "Altar Lv.1");
+            game.Do("tap tab_restoring_btn");
+            Assert.True(Engine.RunUntil(() => Commands.Find("3_d_altar_restore_hero_list_item") != null, 5f));
+            game.Do("tap 3_d_altar_restore_hero_list_item/cancle_button");
+            Assert.True(Engine.RunUntil(() => (int)Hero(game, 3)[1] == 1, 5f));
+            Assert.Equal(4000, (long)City(game)["resource"][5]);
+            game.Do("tap tab_dead_hero_btn");
+            game.WaitText("Lv.2");
+            game.Do("tap 3_d_altar_dead_hero_list_item");
+            game.WaitText("00:20:00");
+            game.Do("tap hero_revive_button");
+            Assert.True(Engine.RunUntil(() => (int)Hero(game, 3)[1] == 2, 5f));
+        }
+    }
+
     // J19, a mistake: too few gems to bring the troops back is refused; they are abandoned instead.
     [Fact]
     public void AltarRefusesTooFewGemsAndAbandonsTheTroops()

@@ -121,6 +121,25 @@ public class TroopsTests
         }
     }
 
+    // J15: a healing of 4 of the 5 wounded militia, cancelled from the healing list, gives back its wounded and resources.
+    [Fact]
+    public void HospitalCancelsAHealing()
+    {
+        using (var game = new GameRun())
+        {
+            Open(game, "5_d_place", "Hospital", "Hospital Lv.1");
+            Do(game, "tap wounded_item_button");
+            Do(game, "tap 0_d_0_d_wounded_troops_item");
+            Do(game, "type heal_detail_cur_num 4");
+            Do(game, "tap heal_detail_heal_button");
+            game.WaitText("Healing: 4");
+            Assert.Equal(4960, (long)City(game)["resource"][0]);
+            Do(game, "tap 0_d_1001_d_in_train_list_item/cancle_button");
+            Assert.True(Engine.RunUntil(() => (int)City(game)["hos_troop"][0] == 5, 5f));
+            Assert.Equal(5000, (long)City(game)["resource"][0]);
+        }
+    }
+
     // J15, a mistake: a second healing while the only hospital heals opens the error dialog and sends nothing.
     [Fact]
     public void HospitalRefusesASecondHealing()
