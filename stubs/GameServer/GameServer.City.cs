@@ -21,7 +21,7 @@ public partial class GameServer {
         return level >= 1 && steps != null && steps.AsArray().Count >= level ? steps[level - 1] : null;
     }
 
-    // key0: 0 takes time, 1 gems finish it now (and pay for the resources the city lacks), 2 gems pay for all the resources;
+    // key0: 0 takes time, 1 (2 for a warehouse or a resource building) gems finish it now (and pay for the resources the city lacks);
     // key1 the place, key2 the building type, key3 the new level, key5 the gems.
     int building_upgrade(Dictionary<string, string> q, JsonObject answer) {
         SettleActions();
@@ -36,7 +36,7 @@ public partial class GameServer {
         }
         if (cost != 0 && (int)World["svr_login"]["gem"] < gems) return ERR_NOT_ENOUGH;
         foreach (JsonNode r in reqs) {
-            if ((int)r[0] == 3 && cost != 2) res[(int)r[1]] = Math.Max(0, (long)res[(int)r[1]] - (int)r[2]);
+            if ((int)r[0] == 3) res[(int)r[1]] = Math.Max(0, (long)res[(int)r[1]] - (int)r[2]);
             if ((int)r[0] == 0) bag[r[1].ToString()] = (int)bag[r[1].ToString()] - (int)r[2];
         }
         if (cost != 0) {

@@ -86,6 +86,21 @@ public class CityTests
         }
     }
 
+    // J9: a warehouse built now pays its wood as well as the gems for its time.
+    [Fact]
+    public void AWarehouseBuiltNowTakesItsWood()
+    {
+        using (var game = new GameRun())
+        {
+            Open(game, 9, "CreateBuilding");
+            Tap(game, "8_d_create_building_item");
+            game.WaitText("Keeps resources safe.");
+            Tap(game, "bdc_instant_button");
+            Assert.True(Engine.RunUntil(() => City(game)["building"]["9"]?.ToJsonString() == "[8,1]", 10f));
+            Assert.Equal(4500, (long)City(game)["resource"][0]);
+        }
+    }
+
     // J10: an upgrade whose time ran out while the game was away stands finished after the login.
     [Fact]
     public void AnUpgradeWhoseTimeIsOverStandsFinishedAfterTheLogin()
