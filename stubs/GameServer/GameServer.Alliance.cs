@@ -35,7 +35,7 @@ public partial class GameServer {
     // svr_alliance, as AllianceModel.GetSelfAlliance reads it: AllianceTable's base with the president's name, the language,
     // the gifts, the actions the player can help and their counts (login_get should send the same).
     JsonObject AllianceState(JsonObject a) {
-        a["member"] = Members((int)a["aid"]).Count() + ((int)Player["aid"] == (int)a["aid"] ? 1 : 0);
+        a["member"] = MemberCount(a);
         JsonObject table = AllianceTable(a);
         JsonArray helped = World["helped"]?.AsArray() ?? new JsonArray();
         var own = World["svr_action_list"].AsArray().Select(x => Num(x["basic"][0])).ToList();
@@ -52,21 +52,28 @@ public partial class GameServer {
         return table;
     }
 
+    // The members the world holds: the other players of the alliance, and the player if in it.
+    int MemberCount(JsonObject a) {
+        return Members((int)a["aid"]).Count() + ((int)Player["aid"] == (int)a["aid"] ? 1 : 0);
+    }
+
     // An alliance as the recommended and searched lists and svr_al_info give it.
-    static JsonObject Brief(JsonObject a) {
+    JsonObject Brief(JsonObject a) {
         var brief = new JsonObject();
         foreach (string f in new[] { "aid", "alname", "oid", "oname", "member", "policy", "force", "desc", "notice", "lang", "gift_point" })
             brief[f] = a[f].DeepClone();
+        brief["member"] = MemberCount(a);
         return brief;
     }
 
+    // The alliance's state with svr_login, whose update the main screen's counts follow.
     int SendAlliance(JsonObject answer) {
         JsonObject a = MyAlliance;
         if (a != null) {
             answer["svr_alliance"] = AllianceState(a);
             answer["svr_al_info"] = Brief(a);
         }
-        return Send(answer, "svr_player");
+        return Send(answer, "svr_player", "svr_login");
     }
 
     // The player's alliance for a request that needs one (and at least this post), else the refusal.

@@ -34,7 +34,7 @@ public partial class GameServer {
         int id = GetInt(q, "key0"), num = GetInt(q, "key1");
         if (num <= 0 || id >= troops.AsArray().Count || (int)troops[id] < num) return ERR_NO_TROOPS;
         troops[id] = (int)troops[id] - num;
-        return Send(answer, "svr_city_list", "svr_action_list");
+        return Send(answer, "svr_city_list", "svr_action_list", "svr_login");
     }
 
     int StartTroopAction(Dictionary<string, string> q, JsonObject answer, string config, string from, int category) {
@@ -57,7 +57,7 @@ public partial class GameServer {
         actions.Add(new JsonObject {
             ["basic"] = new JsonArray(aid, (int)Player["uid"], 0, 0, 0, 0, 0, now, time, now + time, category, 0, 0, 0, 0, 0, 0),
             ["param"] = new JsonArray(id, num) });
-        return Send(answer, "svr_city_list", "svr_action_list");
+        return Send(answer, "svr_city_list", "svr_action_list", "svr_login");
     }
 
     // A training or a healing whose time is up (SettleActions) puts its troops into the city.

@@ -119,6 +119,7 @@ public class AllianceTests
             Tap(game, "join_alliance_ok_button");
             Tap(game, "alliance_more_button");
             game.Do("wait 1s");
+            Assert.Equal("3", Commands.Find("7_d_alliance_search_item/item_members").GetComponent<UILabel>().text);
             Tap(game, "9_d_alliance_search_item");
             game.WaitWindow("AllianceInfo");
             Assert.True(Engine.RunUntil(() => Shown("applied_button") && !Shown("alliance_join_button"), 10f));
@@ -221,7 +222,7 @@ public class AllianceTests
     }
 
     // J26: the player asks help for an upgrade from the main screen; helps one ally, then all; then nothing
-    // is left to help and the help-all button is grey.
+    // is left to help, the help-all button is grey and the main screen's help count is gone.
     [Fact]
     public void AskHelpHelpOneAndHelpAll()
     {
@@ -252,6 +253,7 @@ public class AllianceTests
             Assert.Equal(before - 60, (long)game.Server.World["svr_al_action_list"][0]["basic"][9]);
             Tap(game, "alliance_action_help_all_btn");
             Assert.True(Engine.RunUntil(() => !Shown("9002_d_alliance_help_item") && Shown("alliance_gray_help_all_btn"), 10f));
+            Assert.True(Engine.RunUntil(() => !Shown("main_help"), 10f));
             Assert.Equal(new long[] { 9001, 9002 }, game.Server.World["helped"].AsArray().Select(h => (long)h));
         }
     }

@@ -58,6 +58,7 @@ public class TroopsTests
             Assert.Equal(2, (int)action["basic"][10]);
             Assert.Equal("[0,10]", action["param"].ToJsonString());
             Assert.Equal(4500, (long)City(game)["resource"][0]);
+            Assert.True(Engine.RunUntil(() => GameRun.Text("Main", "food_label") == "4.5K", 5f), GameRun.Text("Main", "food_label"));
             Assert.Equal((long)action["basic"][0], InstantActionId(game));
             game.WaitText("20");
             Do(game, "tap instant_btn");
