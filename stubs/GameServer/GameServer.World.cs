@@ -144,12 +144,23 @@ public partial class GameServer {
         JsonNode march = actions.FirstOrDefault(a => (long)a["basic"][0] == GetInt(q, "key0") && (int)a["basic"][10] == ACTION_MARCH);
         if (march == null) return ERR_NO_MARCH;
         actions.Remove(march);
-        FinishAction3(march);
+        MarchHome(march);
         return Send(answer, "svr_action_list", "svr_city_list");
     }
 
-    // A march whose time is up (SettleActions): its troops are back in their city.
+    // A march whose time is up (SettleActions): a reinforcement or an occupation (kick) stays stationed at its target
+    // (basic[3] 2, as ActionModel reads a march's status) until it is recalled; another's troops are back in their city.
     void FinishAction3(JsonNode march) {
+        int type = (int)march["basic"][11];
+        if ((type == 3 || type == 5) && (int)march["basic"][3] != 2) {
+            march["basic"][3] = 2;
+            World["svr_action_list"].AsArray().Add(march);
+            return;
+        }
+        MarchHome(march);
+    }
+
+    void MarchHome(JsonNode march) {
         JsonNode city = World["svr_city_list"].AsArray().FirstOrDefault(c => (int)c["basic"][0] == (int)march["basic"][2]);
         JsonArray troops = march["param"][3].AsArray(), have = city["troop"].AsArray();
         for (int i = 0; i < troops.Count && i < have.Count; i++) have[i] = (int)have[i] + (int)troops[i];

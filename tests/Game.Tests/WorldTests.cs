@@ -222,11 +222,11 @@ public class WorldTests
 
     // J44: the own city's tip lists the reinforcement an ally keeps there; a scout march goes to another lord's city,
     // first without a hero (refused), then with the hero and ten knights; the marches list shows it and a
-    // reinforcement stationed at an ally, whose recall brings its troops home.
+    // reinforcement that reached an ally, stationed there, whose recall brings its troops home.
     [Fact]
     public void MarchesAreSentListedAndRecalled()
     {
-        JsonNode stationed = JsonNode.Parse("{\"basic\": [9100, 1001, 0, 2, 300300, 300301, 0, 1700000000, 600, 1900000000, 3, 5, 0, 0, 0, 0, 0], "
+        JsonNode stationed = JsonNode.Parse("{\"basic\": [9100, 1001, 0, 0, 300300, 300301, 0, 1700000000, 600, 1700000600, 3, 5, 0, 0, 0, 0, 0], "
             + "\"param\": [0, 0, 50, [50, 0, 0, 0], [], 102], \"name_info\": [\"Commander\", \"Iron Wolves\", \"Wolfden\"]}");
         using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(stationed)))
         {
