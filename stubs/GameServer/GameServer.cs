@@ -142,7 +142,7 @@ public partial class GameServer {
         case "mail_get": answer["svr_mail_list"] = Newer(World["mails"], GetInt(q, "mid")); return 0;
         case "report_get": answer["svr_report_list"] = Newer(World["reports"], GetInt(q, "rid")); return 0;
         case "chat": return Chat(q, answer);
-        case "map_get": answer["svr_map"] = World["map"].DeepClone(); return 0;
+        case "map_get": return MapGet(q, answer);
         default:
             // the methods of the game's other parts are in GameServer.<Part>.cs, each named as its command
             System.Reflection.MethodInfo method = GetType().GetMethod(command ?? string.Empty,
@@ -254,6 +254,20 @@ public partial class GameServer {
             ["global_list"] = new JsonArray(chat["global_list"].AsArray().Where(c => (long)c[0] > gtime).Select(c => c.DeepClone()).ToArray()),
             ["group_list"] = new JsonArray(chat["group_list"].AsArray().Where(c => (long)c[0] > atime).Select(c => c.DeepClone()).ToArray()),
             ["push_list"] = chat["push_list"].DeepClone() };
+        return 0;
+    }
+
+    // key0 the blocks asked for, "left,right,top,bottom" each (x from left to right, y from top to bottom) joined by ';':
+    // the map with the tiles (coordinate id x * 1000 + y) of those blocks.
+    int MapGet(Dictionary<string, string> q, JsonObject answer) {
+        var blocks = (Get(q, "key0") ?? "").Split(';').Select(b => b.Split(',').Select(n => int.TryParse(n, out int v) ? v : 0).ToArray()).ToList();
+        JsonNode map = World["map"].DeepClone();
+        JsonArray list = map["list"].AsArray();
+        foreach (JsonNode tile in list.ToList()) {
+            int x = (int)tile["basic"][0] / 1000, y = (int)tile["basic"][0] % 1000;
+            if (!blocks.Any(b => b.Length == 4 && x >= b[0] && x <= b[1] && y >= b[2] && y <= b[3])) list.Remove(tile);
+        }
+        answer["svr_map"] = map;
         return 0;
     }
 

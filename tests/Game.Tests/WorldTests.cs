@@ -164,6 +164,24 @@ public class WorldTests
         }
     }
 
+    // J42: the map gets the tiles of the blocks it asks for only: a city gone from its place while the map showed
+    // another place is gone from it when the map moves there.
+    [Fact]
+    public void AMovedCityIsGoneWhenTheMapComesToItsPlace()
+    {
+        using (var game = new GameRun())
+        {
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(330, 330) } });
+            Assert.True(Engine.RunUntil(() => game.Server.Commands.Contains("map_get"), 10f), game.Output.ToString());
+            game.Do("wait 1s");
+            lock (game.Server) game.Server.World["map"]["list"].AsArray().RemoveAt(3);
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
+            game.WaitText("X:299 Y:301");
+            game.Do("wait 1s");
+            Assert.DoesNotContain("Corvin", GameRun.Screen());
+        }
+    }
+
     // J43: the tip of a tile the map moves to: another lord's city with its owner, might and the attack and scout
     // buttons; the wood field with what is left of it; an empty tile whose build button wants a castle at level 9.
     [Fact]
