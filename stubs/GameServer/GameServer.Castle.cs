@@ -67,11 +67,15 @@ public partial class GameServer {
             return Send(answer, "svr_city_list");
         }
         if (BuffOfFunction.TryGetValue(function, out int buff)) {
-            // a boost: one item action per buff, [item, buff, value] for a9 seconds from now
+            // a boost: one item action per buff, [item, buff, value] for a9 seconds from now; one running already lasts a9 longer
             JsonArray actions = World["svr_action_list"].AsArray();
             JsonNode old = actions.FirstOrDefault(a => (int)a["basic"][10] == 4 && (int)a["param"][1] == buff);
-            if (old != null) actions.Remove(old);
             long seconds = (long)item["a9"];
+            if (old != null) {
+                old["basic"][8] = Num(old["basic"][8]) + seconds;
+                old["basic"][9] = Num(old["basic"][9]) + seconds;
+                return Send(answer, "svr_action_list");
+            }
             long actionId = actions.Select(a => (long)a["basic"][0]).DefaultIfEmpty(0).Max() + 1;
             actions.Add(new JsonObject {
                 ["basic"] = new JsonArray(actionId, (int)Player["uid"], 0, 0, 0, 0, 0, now, seconds, now + seconds, 4, 0, 0, 0, 0, 0, 0),

@@ -106,7 +106,7 @@ public class CastleTests
             game.WaitText("Owned: 1");
             game.Do("tap 205_d_buff_info_use_item/use_root/use_btn");
             Assert.True(Engine.RunUntil(() => game.Server.World["svr_bag"]["item_list"]["205"] == null, 10f));
-            Assert.True((long)game.Server.World["svr_action_list"][0]["basic"][9] >= now + 3600);
+            Assert.Equal(now + 600 + 3600, (long)game.Server.World["svr_action_list"][0]["basic"][9]);
 
             lock (game.Server) game.Server.World["svr_login"]["gem"] = 10;
             game.Do("wait 1s");
