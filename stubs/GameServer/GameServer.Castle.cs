@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 
 public partial class GameServer {
-    public const int ERR_NO_ITEM = 1101, ERR_NO_GEMS = 1102, ERR_NO_TARGET = 1103;
+    public const int ERR_NO_ITEM = 1101, ERR_NO_GEMS = 1102, ERR_NO_TARGET = 1103, ERR_CANT_USE = 1104;
 
     // The buff (BUFF_TYPE) of each boost function (ITEM_FUNCTION): the resource boosts 200-205, train, load, build, research.
     static readonly Dictionary<int, int> BuffOfFunction = new Dictionary<int, int> {
@@ -97,7 +97,7 @@ public partial class GameServer {
             answer["svr_lottery_result"] = rewards.DeepClone();
             return 0;
         }
-        return 0;
+        return ERR_CANT_USE;
     }
 
     JsonNode ItemRow(int id) {

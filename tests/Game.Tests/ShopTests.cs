@@ -16,7 +16,7 @@ public class ShopTests
         game.Do("tap " + node);
     }
 
-    // J38: a wood crate is bought and used, the gem chest opened from its detail, another from the list, which shows
+    // J38: a wood crate is bought and used (a rename scroll, used here, is refused), the gem chest opened from its detail, another from the list, which shows
     // what it gave; a feast costs more gems than are left.
     [Fact]
     public void ItemsAreBoughtUsedAndAChestOpened()
@@ -42,6 +42,11 @@ public class ShopTests
             Tap(game, "101_d_normal_item/use_btn");
             Assert.True(Engine.RunUntil(() => Own(game, 101) == 0, 10f));
             Assert.Equal(6000, (long)game.Server.World["svr_city_list"][0]["resource"][0]);
+            Tap(game, "speed_up_btn");
+            Tap(game, "118_d_normal_item/use_btn");
+            game.WaitText("That item can't be used here.");
+            Assert.Equal(1, Own(game, 118));
+            game.Do("tap commit_btn");
 
             Tap(game, "chest_btn");
             Tap(game, "310_d_chest_item");
