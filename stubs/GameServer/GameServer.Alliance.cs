@@ -144,8 +144,11 @@ public partial class GameServer {
         }
         Enter(Player, a, 1);
         Player["req_al"] = 0;
-        if (Num(World["svr_login"]["first_al_time"]) == 0) World["svr_login"]["first_al_time"] = Now;
-        Send(answer, "svr_login");
+        if (Num(World["svr_login"]["first_al_time"]) == 0) {
+            // the first join's gems, as the join advantage promises them (op_game_data basic[5])
+            World["svr_login"]["first_al_time"] = Now;
+            World["svr_login"]["gem"] = (int)World["svr_login"]["gem"] + (int)Config["op_game_data"]["basic"][5];
+        }
         return SendAlliance(answer);
     }
 

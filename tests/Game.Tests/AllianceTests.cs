@@ -84,7 +84,7 @@ public class AllianceTests
     }
 
     // J23: the first-join advantage, recommendations, a search (a too short one refused), an application to an
-    // alliance that checks who joins, then joining an open one from its info.
+    // alliance that checks who joins, then joining an open one from its info, which gives the advantage's gems.
     [Fact]
     public void FindApplyAndJoin()
     {
@@ -129,6 +129,7 @@ public class AllianceTests
             Tap(game, "alliance_join_button");
             game.WaitClosed("Alliance");
             Assert.Equal(8, (int)game.Server.World["svr_player"]["aid"]);
+            Assert.Equal(550, (int)game.Server.World["svr_login"]["gem"]);
         }
     }
 
