@@ -16,8 +16,8 @@ public class ShopTests
         game.Do("tap " + node);
     }
 
-    // J38: a wood crate is bought and used (a rename scroll, used here, is refused), the gem chest opened from its detail, another from the list, which shows
-    // what it gave; a feast costs more gems than are left.
+    // J38: a wood crate is bought and used (a rename scroll, used here, is refused), the gem chest opened from its
+    // detail, another from the list, which shows what it gave; a feast costs more gems than are left.
     [Fact]
     public void ItemsAreBoughtUsedAndAChestOpened()
     {
