@@ -110,9 +110,9 @@ public partial class GameServer {
         return World["svr_action_list"].AsArray().FirstOrDefault(a => (long)a["basic"][0] == id);
     }
 
-    // Ends the actions whose time is up, but for a march stationed at its target (basic[3] 2).
+    // Ends the actions whose time is up.
     void SettleActions() {
-        foreach (JsonNode action in World["svr_action_list"].AsArray().Where(a => (long)a["basic"][9] <= Now && (int)a["basic"][3] != 2).ToList()) FinishAction(action);
+        foreach (JsonNode action in World["svr_action_list"].AsArray().Where(a => (long)a["basic"][9] <= Now).ToList()) FinishAction(action);
     }
 
     // An action ends: a build action raises (or, to level 0, takes down) its building; an action of another

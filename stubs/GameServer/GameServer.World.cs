@@ -149,11 +149,13 @@ public partial class GameServer {
     }
 
     // A march whose time is up (SettleActions): a reinforcement or an occupation (kick) stays stationed at its target
-    // (basic[3] 2, as ActionModel reads a march's status) until it is recalled; another's troops are back in their city.
+    // (basic[3] 2, as ActionModel reads a march's status) with no end (the client asks for news at an action's end)
+    // until it is recalled; another's troops are back in their city.
     void FinishAction3(JsonNode march) {
         int type = (int)march["basic"][11];
         if ((type == 3 || type == 5) && (int)march["basic"][3] != 2) {
             march["basic"][3] = 2;
+            march["basic"][9] = DateTimeOffset.MaxValue.ToUnixTimeSeconds();
             World["svr_action_list"].AsArray().Add(march);
             return;
         }

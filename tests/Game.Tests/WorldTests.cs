@@ -294,6 +294,7 @@ public class WorldTests
             Assert.Null(Commands.Find("9100_d_march_army_item"));
             game.Do("tap MarchArmy_uiwindow/close_btn");
             game.WaitClosed("MarchArmy");
+            Assert.Single(game.Server.Commands, c => c == "login_get");
 
         }
     }
