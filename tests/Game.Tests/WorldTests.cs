@@ -164,19 +164,24 @@ public class WorldTests
         }
     }
 
-    // J42: the map gets the tiles of the blocks it asks for only: a city gone from its place while the map showed
-    // another place is gone from it when the map moves there.
+    // J42: the map gets the tiles of the blocks it asks for only: a city gone from its place (Corvin's keep at 350,350,
+    // a place no other test shows) while the map showed another place is gone from it when the map moves there.
     [Fact]
     public void AMovedCityIsGoneWhenTheMapComesToItsPlace()
     {
-        using (var game = new GameRun())
+        using (var game = new GameRun(server =>
+        {
+            JsonNode keep = server.World["map"]["list"][3].DeepClone();
+            keep["basic"][0] = 350350;
+            server.World["map"]["list"].AsArray().Add(keep);
+        }))
         {
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(330, 330) } });
             Assert.True(Engine.RunUntil(() => game.Server.Commands.Contains("map_get"), 10f), game.Output.ToString());
             game.Do("wait 1s");
-            lock (game.Server) game.Server.World["map"]["list"].AsArray().RemoveAt(3);
-            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
-            game.WaitText("X:299 Y:301");
+            lock (game.Server) game.Server.World["map"]["list"].AsArray().RemoveAt(4);
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(350, 350) } });
+            game.WaitText("X:350 Y:350");
             game.Do("wait 1s");
             Assert.DoesNotContain("Corvin", GameRun.Screen());
         }
