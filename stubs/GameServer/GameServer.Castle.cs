@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 
 public partial class GameServer {
-    public const int ERR_NO_ITEM = 1101, ERR_NO_GEMS = 1102, ERR_NO_TARGET = 1103;
+    public const int ERR_NO_ITEM = 1101, ERR_NO_GEMS = 1102, ERR_NO_TARGET = 1103, ERR_CANT_USE = 1104;
 
     // The buff (BUFF_TYPE) of each boost function (ITEM_FUNCTION): the resource boosts 200-205, train, load, build, research.
     static readonly Dictionary<int, int> BuffOfFunction = new Dictionary<int, int> {
@@ -67,11 +67,15 @@ public partial class GameServer {
             return Send(answer, "svr_city_list");
         }
         if (BuffOfFunction.TryGetValue(function, out int buff)) {
-            // a boost: one item action per buff, [item, buff, value] for a9 seconds from now
+            // a boost: one item action per buff, [item, buff, value] for a9 seconds from now; one running already lasts a9 longer
             JsonArray actions = World["svr_action_list"].AsArray();
             JsonNode old = actions.FirstOrDefault(a => (int)a["basic"][10] == 4 && (int)a["param"][1] == buff);
-            if (old != null) actions.Remove(old);
             long seconds = (long)item["a9"];
+            if (old != null) {
+                old["basic"][8] = Num(old["basic"][8]) + seconds;
+                old["basic"][9] = Num(old["basic"][9]) + seconds;
+                return Send(answer, "svr_action_list");
+            }
             long actionId = actions.Select(a => (long)a["basic"][0]).DefaultIfEmpty(0).Max() + 1;
             actions.Add(new JsonObject {
                 ["basic"] = new JsonArray(actionId, (int)Player["uid"], 0, 0, 0, 0, 0, now, seconds, now + seconds, 4, 0, 0, 0, 0, 0, 0),
@@ -93,7 +97,7 @@ public partial class GameServer {
             answer["svr_lottery_result"] = rewards.DeepClone();
             return 0;
         }
-        return 0;
+        return ERR_CANT_USE;
     }
 
     JsonNode ItemRow(int id) {

@@ -21,7 +21,7 @@ public partial class GameServer {
         return level >= 1 && steps != null && steps.AsArray().Count >= level ? steps[level - 1] : null;
     }
 
-    // key0: 0 takes time, 1 gems finish it now (and pay for the resources the city lacks), 2 gems pay for all the resources;
+    // key0: 0 takes time, 1 (2 for a warehouse or a resource building) gems finish it now (and pay for the resources the city lacks);
     // key1 the place, key2 the building type, key3 the new level, key5 the gems.
     int building_upgrade(Dictionary<string, string> q, JsonObject answer) {
         SettleActions();
@@ -37,7 +37,7 @@ public partial class GameServer {
         }
         if (cost != 0 && (int)World["svr_login"]["gem"] < gems) return ERR_NOT_ENOUGH;
         foreach (JsonNode r in reqs) {
-            if ((int)r[0] == 3 && cost != 2) res[(int)r[1]] = Math.Max(0, (long)res[(int)r[1]] - (int)r[2]);
+            if ((int)r[0] == 3) res[(int)r[1]] = Math.Max(0, (long)res[(int)r[1]] - (int)r[2]);
             if ((int)r[0] == 0) bag[r[1].ToString()] = (int)bag[r[1].ToString()] - (int)r[2];
         }
         if (cost != 0) {
@@ -71,7 +71,8 @@ public partial class GameServer {
             ["param"] = new JsonArray(pos, type, level) });
     }
 
-    // key0 the action: it stops; a building's resources come back.
+    // key0 the action: it stops; a building's resources come back, what an action of another category took is given
+    // back by the part's own CancelAction<category>(JsonNode).
     int action_cancel(Dictionary<string, string> q, JsonObject answer) {
         JsonNode action = FindAction(GetInt(q, "key0"));
         if (action == null) return ERR_NO_ACTION;
@@ -83,7 +84,9 @@ public partial class GameServer {
                 if ((int)r[0] == 3) res[(int)r[1]] = (long)res[(int)r[1]] + (int)r[2];
             }
         }
-        return Send(answer, "svr_city_list", "svr_action_list");
+        GetType().GetMethod("CancelAction" + (int)action["basic"][10], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            ?.Invoke(this, new object[] { action });
+        return Send(answer, "svr_city_list", "svr_action_list", "svr_login", "svr_hero_list");
     }
 
     // key0 the action, finished now for free (the client offers it in the last free minutes).

@@ -58,6 +58,7 @@ public class TroopsTests
             Assert.Equal(2, (int)action["basic"][10]);
             Assert.Equal("[0,10]", action["param"].ToJsonString());
             Assert.Equal(4500, (long)City(game)["resource"][0]);
+            Assert.True(Engine.RunUntil(() => GameRun.Text("Main", "food_label") == "4.5K", 5f), GameRun.Text("Main", "food_label"));
             Assert.Equal((long)action["basic"][0], InstantActionId(game));
             game.WaitText("20");
             Do(game, "tap instant_btn");
@@ -118,6 +119,25 @@ public class TroopsTests
             Assert.True(Engine.RunUntil(() => (int)City(game)["hos_troop"][1] == 0, 5f));
             game.WaitText("Wounded: 3");
             Assert.Null(Commands.Find("1_d_1_d_wounded_troops_item"));
+        }
+    }
+
+    // J15: a healing of 4 of the 5 wounded militia, cancelled from the healing list, gives back its wounded and resources.
+    [Fact]
+    public void HospitalCancelsAHealing()
+    {
+        using (var game = new GameRun())
+        {
+            Open(game, "5_d_place", "Hospital", "Hospital Lv.1");
+            Do(game, "tap wounded_item_button");
+            Do(game, "tap 0_d_0_d_wounded_troops_item");
+            Do(game, "type heal_detail_cur_num 4");
+            Do(game, "tap heal_detail_heal_button");
+            game.WaitText("Healing: 4");
+            Assert.Equal(4960, (long)City(game)["resource"][0]);
+            Do(game, "tap 0_d_1001_d_in_train_list_item/cancle_button");
+            Assert.True(Engine.RunUntil(() => (int)City(game)["hos_troop"][0] == 5, 5f));
+            Assert.Equal(5000, (long)City(game)["resource"][0]);
         }
     }
 

@@ -211,6 +211,29 @@ public class WorldTests
         }
     }
 
+    // J42: the map gets the tiles of the blocks it asks for only: a city gone from its place (Corvin's keep at 350,350,
+    // a place no other test shows) while the map showed another place is gone from it when the map moves there.
+    [Fact]
+    public void AMovedCityIsGoneWhenTheMapComesToItsPlace()
+    {
+        using (var game = new GameRun(server =>
+        {
+            JsonNode keep = server.World["map"]["list"][3].DeepClone();
+            keep["basic"][0] = 350350;
+            server.World["map"]["list"].AsArray().Add(keep);
+        }))
+        {
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(330, 330) } });
+            Assert.True(Engine.RunUntil(() => game.Server.Commands.Contains("map_get"), 10f), game.Output.ToString());
+            game.Do("wait 1s");
+            lock (game.Server) game.Server.World["map"]["list"].AsArray().RemoveAt(4);
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(350, 350) } });
+            game.WaitText("X:350 Y:350");
+            game.Do("wait 1s");
+            Assert.DoesNotContain("Corvin", GameRun.Screen());
+        }
+    }
+
     // J43: the tip of a tile the map moves to: another lord's city with its owner, might and the attack and scout
     // buttons; the wood field with what is left of it; an empty tile whose build button wants a castle at level 9.
     [Fact]
@@ -271,11 +294,11 @@ public class WorldTests
 
     // J44: the own city's tip lists the reinforcement an ally keeps there; a scout march goes to another lord's city,
     // first without a hero (refused), then with the hero and ten knights; the marches list shows it and a
-    // reinforcement stationed at an ally, whose recall brings its troops home.
+    // reinforcement that reached an ally, stationed there, whose recall brings its troops home.
     [Fact]
     public void MarchesAreSentListedAndRecalled()
     {
-        JsonNode stationed = JsonNode.Parse("{\"basic\": [9100, 1001, 0, 2, 300300, 300301, 0, 1700000000, 600, 1900000000, 3, 5, 0, 0, 0, 0, 0], "
+        JsonNode stationed = JsonNode.Parse("{\"basic\": [9100, 1001, 0, 0, 300300, 300301, 0, 1700000000, 600, 1700000600, 3, 5, 0, 0, 0, 0, 0], "
             + "\"param\": [0, 0, 50, [50, 0, 0, 0], [], 102], \"name_info\": [\"Commander\", \"Iron Wolves\", \"Wolfden\"]}");
         using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(stationed)))
         {
@@ -325,6 +348,7 @@ public class WorldTests
             Assert.Null(Commands.Find("9100_d_march_army_item"));
             game.Do("tap MarchArmy_uiwindow/close_btn");
             game.WaitClosed("MarchArmy");
+            Assert.Single(game.Server.Commands, c => c == "login_get");
 
         }
     }
