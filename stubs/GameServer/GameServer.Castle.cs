@@ -9,9 +9,9 @@ using System.Text.Json.Nodes;
 public partial class GameServer {
     public const int ERR_NO_ITEM = 1101, ERR_NO_GEMS = 1102, ERR_NO_TARGET = 1103, ERR_CANT_USE = 1104;
 
-    // The buff (BUFF_TYPE) of each boost function (ITEM_FUNCTION): the resource boosts 200-205, train, load, build, research.
+    // The buff (BUFF_TYPE) of each boost function (ITEM_FUNCTION): the resource boosts 200-205, march speed, train, load, build, research.
     static readonly Dictionary<int, int> BuffOfFunction = new Dictionary<int, int> {
-        { 200, 0 }, { 201, 3 }, { 202, 2 }, { 203, 1 }, { 204, 6 }, { 205, 7 }, { 304, 53 }, { 306, 45 }, { 401, 12 }, { 402, 13 } };
+        { 200, 0 }, { 201, 3 }, { 202, 2 }, { 203, 1 }, { 204, 6 }, { 205, 7 }, { 3, 46 }, { 304, 53 }, { 306, 45 }, { 401, 12 }, { 402, 13 } };
 
     // key0 item, key1 the object it works on (action id, hero id or -1).
     int item_use(Dictionary<string, string> q, JsonObject answer) {
@@ -51,7 +51,7 @@ public partial class GameServer {
         int function = (int)item["a2"], amount = (int)item["a10"];
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         long.TryParse(target, out long objId);
-        if (function >= 1 && function <= 7) {
+        if (function >= 1 && function <= 7 && !BuffOfFunction.ContainsKey(function)) {
             // a speed-up: the action's end comes a10 seconds sooner
             JsonNode action = World["svr_action_list"].AsArray().FirstOrDefault(a => (long)a["basic"][0] == objId);
             if (action == null) return ERR_NO_TARGET;

@@ -263,7 +263,7 @@ public class WorldTests
     }
 
     // J44: an attack, which names its hero in another place of the request than other marches, is led by the hero;
-    // its items page offers the march item.
+    // its items page offers the march item, whose use speeds the marches up.
     [Fact]
     public void AnAttackIsLedByItsHero()
     {
@@ -284,6 +284,8 @@ public class WorldTests
             game.Do("tap troop_next_btn");
             Tap(game, "move_base_next_btn");
             game.WaitText("War Horn");
+            Tap(game, "501_d_select_item_list_item/use_btn");
+            Assert.True(Engine.RunUntil(() => game.Server.World["svr_action_list"].AsArray().Any(a => (int)a["basic"][10] == 4 && (int)a["param"][1] == 46), 10f));
             Tap(game, "item_next_btn");
             game.WaitClosed("MarchSelect");
             JsonNode march = game.Server.World["svr_action_list"].AsArray().Last();
