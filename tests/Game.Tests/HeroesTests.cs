@@ -226,6 +226,8 @@ public class HeroesTests
             game.WaitText("00:20:00");
             game.Do("tap hero_revive_button");
             Assert.True(Engine.RunUntil(() => (int)Hero(game, 3)[1] == 2, 5f));
+            game.Do("tap tab_restoring_btn");
+            Assert.True(Engine.RunUntil(() => Commands.Find("3_d_altar_restore_hero_list_item") != null, 5f), GameRun.Screen());
         }
     }
 

@@ -44,7 +44,7 @@ public class ShopTests
             Tap(game, "101_d_normal_item/use_btn");
             Assert.True(Engine.RunUntil(() => Own(game, 101) == 0, 10f));
             Assert.Equal(6000, (long)game.Server.World["svr_city_list"][0]["resource"][0]);
-            Tap(game, "speed_up_btn");
+            Tap(game, "misc_btn");
             Tap(game, "118_d_normal_item/use_btn");
             game.WaitText("That item can't be used here.");
             Assert.Equal(1, Own(game, 118));

@@ -212,6 +212,7 @@ public class AltarView : BuildingDetailBaseView
         }
 		else
 		{
+			m_refTrans["restoring_root"]["restore_panel"].active = true;
 			bool re_pos = true;
 			if(result.ContainsKey("re_pos") )
 			{
