@@ -90,7 +90,7 @@ public class WorldTests
 
     // J45: the bases list shows the city with its place and goes back to it; the random move item takes the city to a
     // free place nearby; the exact move item opens the move window: onto a tile where a camp stands is refused, onto a
-    // free one (paid with gems, the move item being spent) the city goes.
+    // free one the city goes, spending the exact move item.
     [Fact]
     public void TheBasesListAndTheCityMoves()
     {
@@ -127,7 +127,8 @@ public class WorldTests
             game.Do("tap confirm_btn");
             game.WaitClosed("DesignMove");
             Assert.Equal(320320, (int)game.Server.World["svr_city_list"][0]["basic"][1]);
-            Assert.Equal(300, (int)game.Server.World["svr_login"]["gem"]);
+            Assert.Equal(500, (int)game.Server.World["svr_login"]["gem"]);
+            Assert.Null(game.Server.World["svr_bag"]["item_list"]["121"]);
         }
     }
 

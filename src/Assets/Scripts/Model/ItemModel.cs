@@ -660,7 +660,7 @@ public class ItemModel : MonoBehaviour
     static public MdNetParam GetMoveParam(long city_id)
     {
         MdNetParam netParam = new MdNetParam(Const.s_x_request_url, "move_city", 0, false, false);
-        Item item = GetItemById((int)ITEM_ID.BASE_RANDOM_MOVE);
+        Item item = GetItemById((int)ITEM_ID.BASE_EXACT_MOVE);
         //用户有道具，则不需要金币
         if (item.num > 0)
         {
