@@ -148,8 +148,15 @@ public partial class GameServer {
         return Send(answer, "svr_action_list", "svr_city_list");
     }
 
-    // A march whose time is up (SettleActions): its troops are back in their city.
+    // A march whose time is up (SettleActions) or recalled: one on its way turns back (basic[3] 3, returning) for as
+    // long again; one back home or stationed has its troops back in their city.
     void FinishAction3(JsonNode march) {
+        if ((int)march["basic"][3] == 0) {
+            march["basic"][3] = 3;
+            march["basic"][9] = Now + (long)march["basic"][8];
+            World["svr_action_list"].AsArray().Add(march);
+            return;
+        }
         JsonNode city = World["svr_city_list"].AsArray().FirstOrDefault(c => (int)c["basic"][0] == (int)march["basic"][2]);
         JsonArray troops = march["param"][3].AsArray(), have = city["troop"].AsArray();
         for (int i = 0; i < troops.Count && i < have.Count; i++) have[i] = (int)have[i] + (int)troops[i];

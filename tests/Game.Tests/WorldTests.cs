@@ -14,6 +14,13 @@ public class WorldTests
         game.Do("tap " + node);
     }
 
+    // The label's text at that path while it is on the screen, else null.
+    static string Label(string path)
+    {
+        GameObject label = Commands.Find(path);
+        return label == null ? null : label.GetComponent<UILabel>().text;
+    }
+
     // J46: the player ranks show each rank's first, a rank's page and the player's own place; a search finds a lord,
     // a name too short is refused on the device and one nobody has by the server.
     [Fact]
@@ -193,11 +200,14 @@ public class WorldTests
         }
     }
 
-    // J44: an attack, which names its hero in another place of the request than other marches, is led by the hero.
+    // J44: an attack, which names its hero in another place of the request than other marches, is led by the hero;
+    // the marches list shows it marching, and an earlier attack whose time was up at the login returning.
     [Fact]
     public void AnAttackIsLedByItsHero()
     {
-        using (var game = new GameRun())
+        JsonNode arrived = JsonNode.Parse("{\"basic\": [9200, 1001, 0, 0, 300300, 301302, 0, 1700000000, 600, 1700000600, 3, 3, 0, 0, 0, 0, 0], "
+            + "\"param\": [0, 0, 10, [10, 0, 0, 0], [], 0], \"name_info\": [\"Commander\", \"Iron Wolves\", \"Lumber camp\"]}");
+        using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(arrived)))
         {
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
             game.WaitText("Corvin Lv.3");
@@ -218,6 +228,11 @@ public class WorldTests
             JsonNode march = game.Server.World["svr_action_list"].AsArray().Last();
             Assert.Equal(3, (int)march["basic"][11]);
             Assert.Equal(1, (int)march["param"][0]);
+
+            MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
+            game.WaitWindow("MarchArmy");
+            Assert.True(Engine.RunUntil(() => Label((long)march["basic"][0] + "_d_march_army_item/item_status") == "Marching", 10f), GameRun.Screen());
+            Assert.Equal("Returning", Label("9200_d_march_army_item/item_status"));
         }
     }
 

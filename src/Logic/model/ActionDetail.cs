@@ -6,6 +6,7 @@ public struct ActionDetail
     public const int STATUS_IDEL = 0;           //没有行为
     public const int STATUS_RUNNING = 1;        //进行中
     public const int ACTION_STATE_END = 2;      //已结束
+    public const int STATUS_RETURN = 3;         //行军返回中（服务器在basic[3]给的状态）
     public const int NONE = -1;                 //没有找到行为时的类别
     public const long ECK_INVALID = -1;         //无效的行为ID
     public const long EndTimeStop = -1;         //已停止的行为的结束时间
@@ -48,13 +49,13 @@ public struct ActionDetail
         {
             if (category == (int)ACTION_MAIN.MARCH)
             {
+                if (status == STATUS_RETURN)
+                {
+                    return (int)MARCH_ACTION_STATUS.RETURN;
+                }
                 if (status != STATUS_RUNNING)
                 {
                     return (int)MARCH_ACTION_STATUS.INVALID;
-                }
-                if (action_type == (int)ACTION_TYPE.GO_BACK || action_type == (int)ACTION_TYPE.RALLY_BACK)
-                {
-                    return (int)MARCH_ACTION_STATUS.RETURN;
                 }
                 return (int)MARCH_ACTION_STATUS.GOING;
             }
@@ -98,7 +99,7 @@ public struct ActionDetail
     public long progress { get { return total - remainSecond; } }               //已进行的时长（秒），与total同单位
 
     // 行军列表（MarchArmy）与地图上的行军（WorldMapArrow）读的值
-    public int ActionStatus { get { return status == STATUS_RUNNING ? m_ActionStatus : 2; } }     //0出发 1返回 2驻扎
+    public int ActionStatus { get { return status == STATUS_RUNNING || status == STATUS_RETURN ? m_ActionStatus : 2; } }     //0出发 1返回 2驻扎
     public long StatusTime { get { return finishTime; } }
     public long TotalStatusTime { get { return total; } }
     public int UserId { get { return userId; } }
