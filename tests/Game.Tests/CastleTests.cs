@@ -43,7 +43,7 @@ public class CastleTests
         }
     }
 
-    // J12: the resource list, a wood boost bought with gems, the production by city and the sawmill's storage;
+    // J12: the resource list, a wood boost bought with gems, the production by city and the sawmill's storage and production;
     // a boost that costs more gems than the player has is refused.
     [Fact]
     public void ResourceBoostIsBoughtAndShownAndRefusedWithoutGems()
@@ -73,6 +73,9 @@ public class CastleTests
             game.WaitText("Sawmill Lv.2");
             game.Do("tap production_button");
             game.WaitText("5000/20000");
+            game.WaitText("300/h");
+            Assert.Equal("+100%", GameRun.Text("ResourceBuilding", "labour"));
+            Assert.DoesNotContain("No production.", GameRun.Screen());
             game.Do("tap create_building_close_button");
             game.WaitClosed("ResourceBuilding");
 

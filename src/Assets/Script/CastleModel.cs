@@ -58,6 +58,8 @@ public class CastleModel : UnityEngine.MonoBehaviour {
 			info.baseProject.name = DocmData.GetResourceName(resourceType);
 			info.BaseProduction	= (int)bonusInfo[0].number;		//基础产量
 			info.RealProduction	= (int)bonusInfo[1].number;		//实际产量
+			info.totalCapacity	= info.RealProduction;			//每小时产量
+			info.loadPercent	= info.BaseProduction > 0 ? info.RealProduction * 100 / info.BaseProduction : 0;	//实际产量占基础产量的百分比
 
 			info.ResBonus		= (float)bonusInfo[4].number / 100f;	//资源加成
 			info.TotalBonus		= (float)bonusInfo[5].number / 100f;	//总计加成
