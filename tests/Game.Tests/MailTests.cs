@@ -103,7 +103,8 @@ public class MailTests
         }
     }
 
-    // J32: the reports, all and outgoing; a battle report's detail and the next, a scout report.
+    // J32: the reports, all and outgoing; a battle report's detail with its gains and the one before, a scout report with its findings;
+    // a transport report with its load, and one turned back, which holds nothing.
     [Fact]
     public void ReportsAreListedByKindAndRead()
     {
@@ -120,11 +121,21 @@ public class MailTests
             Tap(game, "1_d_2_d_report_item");
             game.WaitText("X:299 Y:301");
             Assert.Equal("You attacked Corvin at X:299 Y:301.", GameRun.Text("ReportMail", "report_detail_desc"));
+            Assert.Equal("Wood 500, Silver 200, Iron 0, Stone 0", ReportRows());
             game.Do("tap report_detail_previous_button");
             game.WaitText("You scouted Faelan at X:298 Y:300.");
+            Assert.Equal("Wood 3000, Silver 1500, Iron 800, Stone 200, Castle Lv.5, Sawmill Lv.2, Farming Lv.1, Drill Lv.2, Militia 40, Archer 10", ReportRows());
             game.Do("tap report_detail_back_button");
             Assert.True(Engine.RunUntil(() => Commands.Find("0_d_3_d_report_item") != null, 10f));
             Assert.True(Engine.RunUntil(() => Commands.Find("0_d_3_d_report_item/report_unread") == null, 10f));
+
+            game.Do("tap reports_all_button");
+            Tap(game, "4_d_5_d_report_item");
+            game.WaitText("Your transport reached Brenna at X:300 Y:301.");
+            Assert.Equal("Wood 1000, Silver 500, Iron 0, Stone 0", ReportRows());
+            game.Do("tap report_detail_previous_button");
+            game.WaitText("Your camp at Lumber camp (X:301 Y:302) was turned back.");
+            Assert.Equal("", ReportRows());
         }
     }
 
@@ -170,6 +181,14 @@ public class MailTests
         return label == null ? null : label.GetComponent<UILabel>().text;
     }
 
+    // The rows of a report's detail on the screen: what it holds and how much.
+    static string ReportRows()
+    {
+        Transform list = Commands.Find("report_detail_list").transform;
+        return string.Join(", ", Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i)).Where(row => row.gameObject.activeSelf)
+            .Select(row => row.Find("report_detail_item_name").GetComponent<UILabel>().text + " " + row.Find("report_detail_item_num").GetComponent<UILabel>().text));
+    }
+
     // A troop row of the report's troop detail: kind, fought, survived, killed.
     static string Row(string list, string row)
     {
@@ -177,7 +196,7 @@ public class MailTests
     }
 
     // J32: a battle report's troop detail shows each side's troops and losses, the defenders with their reinforcement,
-    // and every troop row of the next report read.
+    // the defenders a scout found, and every troop row of the next report read.
     [Fact]
     public void ABattleReportShowsTheTroopsAndLosses()
     {
@@ -202,6 +221,11 @@ public class MailTests
             game.WaitClosed("ReportViewDetail");
             game.Do("tap report_detail_next_button");
             game.WaitText("You scouted Faelan at X:298 Y:300.");
+            game.Do("tap report_detail_troop_button");
+            Assert.True(Engine.RunUntil(() => Row("defender_troops_list", "00") == "Militia 40 40 0 / 0", 10f), GameRun.Screen() + game.Output);
+            Assert.Equal("Archer 10 10 0 / 0", Row("defender_troops_list", "01"));
+            game.Do("tap ReportViewDetail_uiwindow/items_close_button");
+            game.WaitClosed("ReportViewDetail");
             game.Do("tap report_detail_next_button");
             game.WaitText("You attacked Corvin at X:299 Y:301.");
             game.Do("tap report_detail_troop_button");

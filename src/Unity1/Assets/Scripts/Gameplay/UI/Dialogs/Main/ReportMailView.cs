@@ -10,11 +10,13 @@ public class ReportMailView : WindowBaseView
     private UIPlayTween m_tween;
     private string m_last_tab = string.Empty;
     private List<long> m_selected = new List<long>();
+    private InstantianObjList m_detail_list = new InstantianObjList();
     private static readonly string[] s_roots = { "mail_root", "mail_detail_root", "report_root", "report_detail_root" };
 
     public override void view_init(Hashtable param)
     {
         m_tween = m_trans.GetComponent<UIPlayTween>();
+        m_detail_list.Init(uit["report_detail_panel"].transform, uit["report_detail_list"].transform, null, 40);
     }
 
     public override IEnumerator view_open(Hashtable param)
@@ -158,6 +160,67 @@ public class ReportMailView : WindowBaseView
         uit["report_detail_previous_button"].active = !(bool)param["disable_pre_btn"];
         uit["report_detail_next_button"].active = !(bool)param["disable_next_btn"];
         uit["report_detail_troop_button"].active = report.warType != 4;
+        ShowReportRows(report);
+    }
+
+    // What the report holds, a row each: a scout's findings, an attack's gains, a transport's load (parsed for a
+    // result of 0 or 1 only, as ReportModel parses them).
+    private void ShowReportRows(ReportDetail report)
+    {
+        List<string> names = new List<string>();
+        List<string> values = new List<string>();
+        if (report.result == 0 || report.result == 1)
+        {
+            switch (report.warType)
+            {
+                case 0:
+                    ReportScoutParam scout = (ReportScoutParam)report.target;
+                    AddResourceRows(scout.resInWarehouse, names, values);
+                    foreach (BuildingBasic building in scout.building)
+                    {
+                        names.Add(building.name);
+                        values.Add(DocmData.GetEscLabel(1, building.building_num.ToString()));
+                    }
+                    foreach (ResearchBasic research in scout.tech)
+                    {
+                        names.Add(research.name);
+                        values.Add(DocmData.GetEscLabel(1, research.level.ToString()));
+                    }
+                    foreach (TroopSize troop in scout.camp)
+                    {
+                        names.Add(troop.name);
+                        values.Add(troop.num.ToString());
+                    }
+                    break;
+                case 1:
+                case 2:
+                case 3:
+                case 7:
+                    AddResourceRows(((ReportAggressionParam)report.target).gainRes, names, values);
+                    break;
+                case 4:
+                case 5:
+                case 6:
+                    AddResourceRows(((ReportDispatchParam)report.target).resource, names, values);
+                    break;
+            }
+        }
+        List<Transform> items = new List<Transform>();
+        m_detail_list.GopInstantiate(names.Count, ref items);
+        for (int i = 0; i < items.Count; i++)
+        {
+            uit[items[i]]["report_detail_item_name"].text = names[i];
+            uit[items[i]]["report_detail_item_num"].text = values[i];
+        }
+    }
+
+    private void AddResourceRows(List<Resource> resources, List<string> names, List<string> values)
+    {
+        foreach (Resource resource in resources)
+        {
+            names.Add(resource.name);
+            values.Add(resource.count.ToString());
+        }
     }
 
     // Back from a detail, and after the selection was deleted or marked read: the list again.
