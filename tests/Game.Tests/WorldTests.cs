@@ -151,12 +151,16 @@ public class WorldTests
     }
 
     // J42: the world map opens on the city and asks the server for the tiles around it, with no tip; moved to another
-    // place (a base's coordinate), it draws the tiles there and selects the one in the middle.
+    // place (a base's coordinate), it draws the tiles there and selects the one in the middle. Each map update hides
+    // and shows the marches' arrows, with no coroutine missing.
     [Fact]
     public void TheWorldMapLoadsTheTilesAroundAPlace()
     {
+        var missing = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (message, stack, type) => { if (message.StartsWith("Coroutine '")) missing.Add(message); };
         using (var game = new GameRun())
         {
+            Application.logMessageReceived += log;
             game.Do("tap main_map_btn");
             game.WaitWindow("WorldMap");
             game.WaitClosed("MainScene");
@@ -169,6 +173,9 @@ public class WorldTests
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(310, 305) } });
             Assert.True(Engine.RunUntil(() => Commands.Find("map_block_root/310305") != null, 10f), GameRun.Screen());
             game.WaitWindow("MapTip");
+            Application.logMessageReceived -= log;
+            Assert.Empty(missing);
+            Assert.True(Engine.RunUntil(() => Commands.Find("map_task_root") != null, 10f), GameRun.Screen());
         }
     }
 

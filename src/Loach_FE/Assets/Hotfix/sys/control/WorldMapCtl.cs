@@ -111,6 +111,16 @@ public class WorldMapCtl : SceneBaseCtl {
 		yield break;		
 	}
 	
+	//重画行军箭头前隐藏箭头层
+	public IEnumerator action_hide( Hashtable hash ){
+		yield break;
+	}
+	
+	//行军箭头重画后显示箭头层
+	public IEnumerator action_show( Hashtable hash ){
+		yield break;
+	}
+	
 	//交互事件网格点击
 	private IEnumerator action_block_click( Hashtable hash){
 		MusicManager.Play(Enum_Music.a_normal_click.ToString(),false,1f);

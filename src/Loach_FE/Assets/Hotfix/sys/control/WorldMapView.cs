@@ -54,4 +54,15 @@ public class WorldMapView : SceneBaseView
     {
         m_creator.UpdateAllWorldMap();
     }
+
+    // The marches' arrows (map_task_root) are hidden while WorldMapCtl.action_draw_map_arrow gathers them, then shown.
+    void view_hide(Hashtable param)
+    {
+        uit["map_task_root"].active = false;
+    }
+
+    void view_show(Hashtable param)
+    {
+        uit["map_task_root"].active = true;
+    }
 }
