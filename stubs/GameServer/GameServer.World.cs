@@ -153,7 +153,7 @@ public partial class GameServer {
     void FinishAction3(JsonNode march) {
         if ((int)march["basic"][3] == 0) {
             march["basic"][3] = 3;
-            march["basic"][9] = Now + (long)march["basic"][8];
+            march["basic"][9] = Now + Num(march["basic"][8]);
             World["svr_action_list"].AsArray().Add(march);
             return;
         }
