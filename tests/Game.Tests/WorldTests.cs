@@ -207,15 +207,23 @@ public class WorldTests
         }
     }
 
-    // J44: an attack, which names its hero in another place of the request than other marches, is led by the hero;
-    // the marches list shows it marching, and an earlier attack whose time was up at the login returning.
+    // J44: an attack on its way shows marching in the marches list, then, arrived, returning; an attack, which names its
+    // hero in another place of the request than other marches, is led by the hero and shows marching.
     [Fact]
     public void AnAttackIsLedByItsHero()
     {
-        JsonNode arrived = JsonNode.Parse("{\"basic\": [9200, 1001, 0, 0, 300300, 301302, 0, 1700000000, 600, 1700000600, 3, 3, 0, 0, 0, 0, 0], "
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        JsonNode going = JsonNode.Parse("{\"basic\": [9200, 1001, 0, 0, 300300, 301302, 0, " + (now - 592) + ", 600, " + (now + 8) + ", 3, 3, 0, 0, 0, 0, 0], "
             + "\"param\": [0, 0, 10, [10, 0, 0, 0], [], 0], \"name_info\": [\"Commander\", \"Iron Wolves\", \"Lumber camp\"]}");
-        using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(arrived)))
+        using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(going)))
         {
+            MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
+            game.WaitWindow("MarchArmy");
+            Assert.True(Engine.RunUntil(() => Label("9200_d_march_army_item/item_status") == "Marching", 10f), GameRun.Screen());
+            Assert.True(Engine.RunUntil(() => Label("9200_d_march_army_item/item_status") == "Returning", 20f), GameRun.Screen());
+            game.Do("tap MarchArmy_uiwindow/close_btn");
+            game.WaitClosed("MarchArmy");
+
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
             game.WaitText("Corvin Lv.3");
             game.Do("wait 1s");
@@ -239,7 +247,6 @@ public class WorldTests
             MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
             game.WaitWindow("MarchArmy");
             Assert.True(Engine.RunUntil(() => Label((long)march["basic"][0] + "_d_march_army_item/item_status") == "Marching", 10f), GameRun.Screen());
-            Assert.Equal("Returning", Label("9200_d_march_army_item/item_status"));
         }
     }
 

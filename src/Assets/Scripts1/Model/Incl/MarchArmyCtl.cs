@@ -7,6 +7,11 @@ public class MarchArmyCtl : WindowBaseCtl
 	
 	private ActionDetail _action_detail;
 	
+	public static void Init(){
+		//行为列表更新时（如行军到达后返回），打开着的行军列表重新显示
+		MsgManager.AddListener("data:action_svr_action_list_update", MsgHelper.Action("MarchArmy", "action_refresh"), false);
+	}
+	
 	public override IEnumerator action_init(Hashtable param)
 	{
 		return base.action_init(param);
