@@ -138,28 +138,34 @@ public partial class GameServer {
     int reinforce(Dictionary<string, string> q, JsonObject answer) { return March(q, answer, 5); }
     int slaughter(Dictionary<string, string> q, JsonObject answer) { return March(q, answer, 7); }
 
-    // key0 the march: it ends and its troops are back in their city at once.
+    // key0 the march: one on its way turns back, one stationed has its troops back in their city at once.
     int march_recall(Dictionary<string, string> q, JsonObject answer) {
         JsonArray actions = World["svr_action_list"].AsArray();
         JsonNode march = actions.FirstOrDefault(a => (long)a["basic"][0] == GetInt(q, "key0") && (int)a["basic"][10] == ACTION_MARCH);
         if (march == null) return ERR_NO_MARCH;
         actions.Remove(march);
-        MarchHome(march);
+        if ((int)march["basic"][3] == 0) Stay(march, 3, Now + Num(march["basic"][8]));
+        else MarchHome(march);
         return Send(answer, "svr_action_list", "svr_city_list");
     }
 
-    // A march whose time is up (SettleActions): a reinforcement or an occupation (kick) stays stationed at its target
-    // (basic[3] 2, as ActionModel reads a march's status) with no end (the client asks for news at an action's end)
-    // until it is recalled; another's troops are back in their city.
+    // A march whose time is up (SettleActions): one on its way turns back (basic[3] 3, returning) for as long again,
+    // but a reinforcement, or an occupation (kick) of a place with no city, stays stationed at its target (basic[3] 2,
+    // as ActionModel reads a march's status) with no end (the client asks for news at an action's end) until it is
+    // recalled; one back home has its troops back in their city.
     void FinishAction3(JsonNode march) {
         int type = (int)march["basic"][11];
-        if ((type == 3 || type == 5) && (int)march["basic"][3] != 2) {
-            march["basic"][3] = 2;
-            march["basic"][9] = DateTimeOffset.MaxValue.ToUnixTimeSeconds();
-            World["svr_action_list"].AsArray().Add(march);
-            return;
-        }
-        MarchHome(march);
+        JsonNode tile = Tile((int)march["basic"][5]);
+        if ((int)march["basic"][3] != 0) MarchHome(march);
+        else if (type == 5 || type == 3 && (tile == null || (int)tile["basic"][2] != 102)) Stay(march, 2, DateTimeOffset.MaxValue.ToUnixTimeSeconds());
+        else Stay(march, 3, Now + Num(march["basic"][8]));
+    }
+
+    // The march goes on in the action list with that status and end.
+    void Stay(JsonNode march, int status, long end) {
+        march["basic"][3] = status;
+        march["basic"][9] = end;
+        World["svr_action_list"].AsArray().Add(march);
     }
 
     void MarchHome(JsonNode march) {

@@ -14,6 +14,13 @@ public class WorldTests
         game.Do("tap " + node);
     }
 
+    // The label's text at that path while it is on the screen, else null.
+    static string Label(string path)
+    {
+        GameObject label = Commands.Find(path);
+        return label == null ? null : label.GetComponent<UILabel>().text;
+    }
+
     // J46: the player ranks show each rank's first, a rank's page and the player's own place; a search finds a lord,
     // a name too short is refused on the device and one nobody has by the server; then an alliance rank shows its rows.
     [Fact]
@@ -138,7 +145,7 @@ public class WorldTests
 
     // J45: the bases list shows the city with its place and goes back to it; the random move item takes the city to a
     // free place nearby; the exact move item opens the move window: onto a tile where a camp stands is refused, onto a
-    // free one (paid with gems, the move item being spent) the city goes.
+    // free one the city goes, spending the exact move item.
     [Fact]
     public void TheBasesListAndTheCityMoves()
     {
@@ -174,7 +181,8 @@ public class WorldTests
             game.Do("tap confirm_btn");
             game.WaitClosed("DesignMove");
             Assert.Equal(320320, (int)game.Server.World["svr_city_list"][0]["basic"][1]);
-            Assert.Equal(300, (int)game.Server.World["svr_login"]["gem"]);
+            Assert.Equal(500, (int)game.Server.World["svr_login"]["gem"]);
+            Assert.Null(game.Server.World["svr_bag"]["item_list"]["121"]);
         }
     }
 
@@ -190,12 +198,16 @@ public class WorldTests
     }
 
     // J42: the world map opens on the city and asks the server for the tiles around it, with no tip; moved to another
-    // place (a base's coordinate), it draws the tiles there and selects the one in the middle.
+    // place (a base's coordinate), it draws the tiles there and selects the one in the middle. Each map update hides
+    // and shows the marches' arrows, with no coroutine missing.
     [Fact]
     public void TheWorldMapLoadsTheTilesAroundAPlace()
     {
+        var missing = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (message, stack, type) => { if (message.StartsWith("Coroutine '")) missing.Add(message); };
         using (var game = new GameRun())
         {
+            Application.logMessageReceived += log;
             game.Do("tap main_map_btn");
             game.WaitWindow("WorldMap");
             game.WaitClosed("MainScene");
@@ -208,6 +220,9 @@ public class WorldTests
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(310, 305) } });
             Assert.True(Engine.RunUntil(() => Commands.Find("map_block_root/310305") != null, 10f), GameRun.Screen());
             game.WaitWindow("MapTip");
+            Application.logMessageReceived -= log;
+            Assert.Empty(missing);
+            Assert.True(Engine.RunUntil(() => Commands.Find("map_task_root") != null, 10f), GameRun.Screen());
         }
     }
 
@@ -262,13 +277,24 @@ public class WorldTests
         }
     }
 
-    // J44: an attack, which names its hero in another place of the request than other marches, is led by the hero;
-    // its items page offers the march item, whose use speeds the marches up.
+    // J44: an attack on its way shows marching in the marches list, then, arrived, returning; an attack, which names its
+    // hero in another place of the request than other marches, is led by the hero and shows marching; its items page
+    // offers the march item, whose use speeds the marches up.
     [Fact]
     public void AnAttackIsLedByItsHero()
     {
-        using (var game = new GameRun())
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        JsonNode going = JsonNode.Parse("{\"basic\": [9200, 1001, 0, 0, 300300, 299301, 0, " + (now - 592) + ", 600, " + (now + 8) + ", 3, 3, 0, 0, 0, 0, 0], "
+            + "\"param\": [0, 0, 10, [10, 0, 0, 0], [], 102], \"name_info\": [\"Commander\", \"Iron Wolves\", \"Corvin's keep\"]}");
+        using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(going)))
         {
+            MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
+            game.WaitWindow("MarchArmy");
+            Assert.True(Engine.RunUntil(() => Label("9200_d_march_army_item/item_status") == "Marching", 10f), GameRun.Screen());
+            Assert.True(Engine.RunUntil(() => Label("9200_d_march_army_item/item_status") == "Returning", 20f), GameRun.Screen());
+            game.Do("tap MarchArmy_uiwindow/close_btn");
+            game.WaitClosed("MarchArmy");
+
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
             game.WaitText("Corvin Lv.3");
             game.Do("wait 1s");
@@ -291,6 +317,10 @@ public class WorldTests
             JsonNode march = game.Server.World["svr_action_list"].AsArray().Last();
             Assert.Equal(3, (int)march["basic"][11]);
             Assert.Equal(1, (int)march["param"][0]);
+
+            MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
+            game.WaitWindow("MarchArmy");
+            Assert.True(Engine.RunUntil(() => Label((long)march["basic"][0] + "_d_march_army_item/item_status") == "Marching", 10f), GameRun.Screen());
         }
     }
 
