@@ -279,14 +279,18 @@ public class WorldTests
 
     // J44: an attack on its way shows marching in the marches list, then, arrived, returning; an attack, which names its
     // hero in another place of the request than other marches, is led by the hero and shows marching; its items page
-    // offers the march item, whose use speeds the marches up.
+    // offers the march item, bought and used, then used from the bag, whose use speeds the marches up.
     [Fact]
     public void AnAttackIsLedByItsHero()
     {
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         JsonNode going = JsonNode.Parse("{\"basic\": [9200, 1001, 0, 0, 300300, 299301, 0, " + (now - 592) + ", 600, " + (now + 8) + ", 3, 3, 0, 0, 0, 0, 0], "
             + "\"param\": [0, 0, 10, [10, 0, 0, 0], [], 102], \"name_info\": [\"Commander\", \"Iron Wolves\", \"Corvin's keep\"]}");
-        using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(going)))
+        using (var game = new GameRun(server =>
+        {
+            server.World["svr_action_list"].AsArray().Add(going);
+            server.World["svr_bag"]["item_list"].AsObject().Remove("501");
+        }))
         {
             MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
             game.WaitWindow("MarchArmy");
@@ -310,6 +314,8 @@ public class WorldTests
             game.Do("tap troop_next_btn");
             Tap(game, "move_base_next_btn");
             game.WaitText("War Horn");
+            lock (game.Server) game.Server.World["svr_bag"]["item_list"]["501"] = 1;
+            Tap(game, "501_d_select_item_list_item/buy_use_btn");
             Tap(game, "501_d_select_item_list_item/use_btn");
             Assert.True(Engine.RunUntil(() => game.Server.World["svr_action_list"].AsArray().Any(a => (int)a["basic"][10] == 4 && (int)a["param"][1] == 46), 10f));
             Tap(game, "item_next_btn");

@@ -936,12 +936,16 @@ public class MarchSelectView : WindowBaseView {
 			if(data.useable)
 			{
 				_child[item]["buy_use_btn"].active = false;
+				_child[item]["use_btn"].active = true;
+				_child[item]["item_num"].active = true;
 				_child[item]["item_num"].text = DocmData.GetEscLabel(17015, data.num.ToString());
 			}
 		}
 		else
 		{
 			_child [item]["use_btn"].active = false;
+			_child [item]["buy_use_btn"].active = true;
+			_child [item]["item_num"].active = false;
 			_child [item] ["gems_label"].text = data.gem_count.ToString ();
 		}
 
