@@ -28,7 +28,7 @@ public partial class GameServer {
         int cost = GetInt(q, "key0"), pos = GetInt(q, "key1"), type = GetInt(q, "key2"), level = GetInt(q, "key3"), gems = GetInt(q, "key5");
         JsonNode city = City(q), step = BuildStep(type, level);
         if (step == null) return ERR_NO_LEVEL;
-        JsonArray reqs = step?["a1"]?.AsArray() ?? new JsonArray();
+        JsonArray reqs = step["a1"]?.AsArray() ?? new JsonArray();
         JsonNode res = city["resource"];
         JsonObject bag = World["svr_bag"]["item_list"].AsObject();
         foreach (JsonNode r in reqs) {

@@ -81,9 +81,8 @@ public partial class GameServer {
     }
 
     void TroopsBack(JsonNode a, string config, string to) {
-        JsonNode city = World["svr_city_list"][0];
         int id = (int)a["param"][0], num = (int)a["param"][1];
         HGive(Config["op_game_data"][config][id]["r"]["r0"][0]["a1"].AsArray(), num);
-        if (to != null) city[to][id] = (int)city[to][id] + num;
+        if (to != null) HCity[to][id] = (int)HCity[to][id] + num;
     }
 }
