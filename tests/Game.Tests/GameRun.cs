@@ -18,10 +18,11 @@ public sealed class GameRun : IDisposable
         prepare?.Invoke(Server);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
         Environment.SetEnvironmentVariable("PLAYER_DATA_PATH", Directory.CreateTempSubdirectory("game-player").FullName);
-        // a fresh player: no tables, listeners or server clock left by other tests.
+        // a fresh player: no tables, listeners, queued tips or server clock left by other tests.
         Engine.Reset();
         MsgManager.UnInit();
         DataManager.UnInit();
+        while (TipModel.RemoveTopTips()) { }
         TimerManager.SetGameTime(0);
         Assert.True(Commands.StartGame(Output));
         if (login)
