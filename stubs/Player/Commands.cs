@@ -95,8 +95,7 @@ public static class Commands {
             output.WriteLine("nothing active is named " + target);
             return;
         }
-        if (!UICamera.Tap(go)) output.WriteLine(target + " can't be touched now");
-        Engine.Frame();
+        Engine.Frame(() => { if (!UICamera.Tap(go)) output.WriteLine(target + " can't be touched now"); });
     }
 
     // Typing: tap the input, type the text on the keyboard in place of what it held, and close the keyboard,
@@ -109,12 +108,13 @@ public static class Commands {
             output.WriteLine("no active input is named " + parts[0]);
             return;
         }
-        UICamera.Tap(go);
-        input.value = string.Empty;
-        input.Insert(parts.Length > 1 ? parts[1] : string.Empty);
-        input.Submit();
-        UICamera.selectedObject = null;
-        Engine.Frame();
+        Engine.Frame(() => {
+            UICamera.Tap(go);
+            input.value = string.Empty;
+            input.Insert(parts.Length > 1 ? parts[1] : string.Empty);
+            input.Submit();
+            UICamera.selectedObject = null;
+        });
     }
 
     // What the screen shows: the active objects as a tree, with the texts of their labels and inputs and the

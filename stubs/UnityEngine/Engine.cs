@@ -134,7 +134,8 @@ namespace UnityEngine {
         }
 
         // Runs a coroutine to its next yield and notes what it waits for; a coroutine that has
-        // already finished is not waited for, as in Unity.
+        // already finished is not waited for, and one that waits for a coroutine goes on as soon as
+        // that one ends, in the same frame, as in Unity.
         static void Step(Coroutine co) {
             bool more;
             try {
@@ -144,7 +145,13 @@ namespace UnityEngine {
                 more = false;
             }
             if (co.m_done) return;
-            if (!more) { Finish(co); return; }
+            if (!more) {
+                Finish(co);
+                foreach (Coroutine waiting in s_routines.ToArray()) {
+                    if (!waiting.m_done && waiting.m_wait == co) Step(waiting);
+                }
+                return;
+            }
             object wait = co.m_routine.Current;
             if (wait is IEnumerator nested) wait = StartRoutine(co.m_owner, nested, null);
             if (wait is Coroutine other && other.m_done) { Step(co); return; }
@@ -191,6 +198,11 @@ namespace UnityEngine {
         // One frame: time moves on, then Start, Invoke, Update, coroutines, LateUpdate, end-of-frame
         // coroutines and the destroys that are due.
         public static void Frame() {
+            Frame(null);
+        }
+
+        // A frame whose Update phase begins with the input (a touch, as NGUI's camera delivers it in its Update).
+        public static void Frame(Action input) {
             double now = RealTime;
             double wait = FrameSeconds - (now - s_last_frame);
             if (wait > 0) {
@@ -208,6 +220,7 @@ namespace UnityEngine {
                 }
             }
             RunInvokes();
+            input?.Invoke();
             foreach (Behaviour b in LiveBehaviours(scene)) if (b.m_started && b.IsLive) Send(b, "Update", null);
             RunRoutines(false);
             foreach (Behaviour b in LiveBehaviours(scene)) if (b.m_started && b.IsLive) Send(b, "LateUpdate", null);

@@ -177,6 +177,7 @@ public class HeroesTests
             Assert.True(Engine.RunUntil(() => City(game)["altar_troop"].AsArray().Count == 0, 5f));
             Assert.Equal(new[] { 150, 50, 10, 0 }, City(game)["troop"].AsArray().Select(t => (int)t));
             Assert.Equal(500 - gems, (int)game.Server.World["svr_login"]["gem"]);
+            game.WaitText("No fallen troops");
 
             game.Do("tap tab_dead_hero_btn");
             game.WaitText("Lv.2");
@@ -220,6 +221,7 @@ public class HeroesTests
             game.Do("tap 3_d_altar_restore_hero_list_item/cancle_button");
             Assert.True(Engine.RunUntil(() => (int)Hero(game, 3)[1] == 1, 5f));
             Assert.Equal(4000, (long)City(game)["resource"][5]);
+            game.WaitText("No hero being revived");
             game.Do("tap tab_dead_hero_btn");
             game.WaitText("Lv.2");
             game.Do("tap 3_d_altar_dead_hero_list_item");

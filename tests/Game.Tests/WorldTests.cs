@@ -86,7 +86,7 @@ public class WorldTests
             Assert.True(Engine.RunUntil(() => (string)game.Server.World["svr_player"]["name"] == "Ser Hugo", 10f), game.Output.ToString());
             Assert.Null(game.Server.World["svr_bag"]["item_list"]["118"]);
             game.WaitText("1-Ser Hugo");
-            game.WaitText("Ser Hugo");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("PlayerInfo", "player_name_label") == "Ser Hugo", 5f));
 
             Tap(game, "base_button");
             game.WaitText("Stonehold");
@@ -189,11 +189,15 @@ public class WorldTests
     // What the cloud between the scenes does after main_map_btn (MdUtil.SwitchToWorldMap): the city closes, the map opens.
     static void OpenWorldMap(GameRun game, Hashtable param)
     {
-        if (GameRun.Window("MainScene") != null)
+        // sent in a frame's Update, as a button's message is, so the map's answer comes in a later frame
+        Engine.Frame(() =>
         {
-            MsgManager.Broadcast(MsgHelper.Action("MainScene", "action_close"), new Hashtable());
-        }
-        MsgManager.Broadcast(MsgHelper.Action("WorldMap", "action_open"), param);
+            if (GameRun.Window("MainScene") != null)
+            {
+                MsgManager.Broadcast(MsgHelper.Action("MainScene", "action_close"), new Hashtable());
+            }
+            MsgManager.Broadcast(MsgHelper.Action("WorldMap", "action_open"), param);
+        });
         game.WaitWindow("WorldMap");
     }
 
