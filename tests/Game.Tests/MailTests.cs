@@ -15,6 +15,8 @@ public class MailTests
 
     static void OpenMail(GameRun game)
     {
+        // the mails and reports come after the login (svr_stat asks mail_get and report_get for them); the lists show those come
+        Assert.True(Engine.RunUntil(() => MailModel.GetTotalMailNum((int)MAIL_TYPE.RECEIVE) > 0 && ReportModel.GetTotalReportNum() > 0, 10f));
         Tap(game, "main_mail_btn");
         game.WaitWindow("ReportMail");
         game.Do("wait 10");
