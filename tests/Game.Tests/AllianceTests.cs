@@ -119,7 +119,7 @@ public class AllianceTests
             Open(game);
             Tap(game, "join_alliance_ok_button");
             Tap(game, "alliance_more_button");
-            game.Do("wait 1s");
+            Assert.True(Engine.RunUntil(() => Commands.Find("7_d_alliance_search_item/item_members") != null, 10f));
             Assert.Equal("3", Commands.Find("7_d_alliance_search_item/item_members").GetComponent<UILabel>().text);
             Tap(game, "9_d_alliance_search_item");
             game.WaitWindow("AllianceInfo");
