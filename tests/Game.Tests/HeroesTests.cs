@@ -175,9 +175,9 @@ public class HeroesTests
             int gems = int.Parse(GameRun.Text("Altar", "gems_label"));
             game.Do("tap 1_d_altar_dead_troop_list_item/revive_btn");
             Assert.True(Engine.RunUntil(() => City(game)["altar_troop"].AsArray().Count == 0, 5f));
+            game.WaitText("No fallen troops");
             Assert.Equal(new[] { 150, 50, 10, 0 }, City(game)["troop"].AsArray().Select(t => (int)t));
             Assert.Equal(500 - gems, (int)game.Server.World["svr_login"]["gem"]);
-            game.WaitText("No fallen troops");
 
             game.Do("tap tab_dead_hero_btn");
             game.WaitText("Lv.2");
@@ -220,8 +220,8 @@ public class HeroesTests
             Assert.True(Engine.RunUntil(() => Commands.Find("3_d_altar_restore_hero_list_item") != null, 5f));
             game.Do("tap 3_d_altar_restore_hero_list_item/cancle_button");
             Assert.True(Engine.RunUntil(() => (int)Hero(game, 3)[1] == 1, 5f));
-            Assert.Equal(4000, (long)City(game)["resource"][5]);
             game.WaitText("No hero being revived");
+            Assert.Equal(4000, (long)City(game)["resource"][5]);
             game.Do("tap tab_dead_hero_btn");
             game.WaitText("Lv.2");
             game.Do("tap 3_d_altar_dead_hero_list_item");
