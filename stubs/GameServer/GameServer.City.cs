@@ -84,8 +84,7 @@ public partial class GameServer {
                 if ((int)r[0] == 3) res[(int)r[1]] = (long)res[(int)r[1]] + (int)r[2];
             }
         }
-        GetType().GetMethod("CancelAction" + (int)action["basic"][10], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            ?.Invoke(this, new object[] { action });
+        ByCategory("CancelAction", action);
         return Send(answer, "svr_city_list", "svr_action_list", "svr_login", "svr_hero_list");
     }
 
@@ -128,7 +127,12 @@ public partial class GameServer {
             if (level > 0) buildings[pos.ToString()] = new JsonArray(type, level); else buildings.Remove(pos.ToString());
             return;
         }
-        GetType().GetMethod("FinishAction" + category, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+        ByCategory("FinishAction", action);
+    }
+
+    // The part's own <name><category>(JsonNode) for the action, if it has one.
+    void ByCategory(string name, JsonNode action) {
+        GetType().GetMethod(name + (int)action["basic"][10], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
             ?.Invoke(this, new object[] { action });
     }
 }
