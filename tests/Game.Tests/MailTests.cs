@@ -198,11 +198,12 @@ public class MailTests
     }
 
     // J32: a battle report's troop detail shows each side's troops and losses, the defenders with their reinforcement,
-    // the defenders a scout found, and every troop row of the next report read.
+    // the defenders a scout found, no troops for an attack turned back, and every troop row of the next report read.
     [Fact]
     public void ABattleReportShowsTheTroopsAndLosses()
     {
-        using (var game = new GameRun())
+        using (var game = new GameRun(server => server.World["reports"].AsArray().Add(JsonNode.Parse(
+            "{\"base\": [6, 1700003000, 1], \"from\": [1001, 300300, 0, 7, 0], \"to\": [1003, 299301, 0, 102, 1], \"name_info\": [\"Commander\", \"Iron Wolves\", \"\", \"Corvin\", \"\", \"\"], \"content\": {\"result\": 2}}"))))
         {
             OpenMail(game);
             game.Do("tap report_button");
@@ -228,6 +229,9 @@ public class MailTests
             Assert.Equal("Archer 10 10 0 / 0", Row("defender_troops_list", "01"));
             game.Do("tap ReportViewDetail_uiwindow/items_close_button");
             game.WaitClosed("ReportViewDetail");
+            game.Do("tap report_detail_next_button");
+            game.WaitText("The attack on Corvin at X:299 Y:301 was turned back.");
+            Assert.Null(Commands.Find("report_detail_troop_button"));
             game.Do("tap report_detail_next_button");
             game.WaitText("You attacked Corvin at X:299 Y:301.");
             game.Do("tap report_detail_troop_button");
