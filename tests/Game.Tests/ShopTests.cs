@@ -149,6 +149,7 @@ public class ShopTests
             game.WaitText("55% more free");
             Tap(game, "chest_detail_btn");
             game.WaitWindow("IapPromoteDetail");
+            game.WaitText("Everything in the pack, worth 55% more");
             game.WaitText("x5");
             game.Do("tap IapPromoteDetail_uiwindow/close_btn");
             game.WaitClosed("IapPromoteDetail");
