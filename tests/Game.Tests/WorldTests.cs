@@ -254,7 +254,7 @@ public class WorldTests
     }
 
     // J43: the tip of a tile the map moves to: another lord's city with its owner, might and the attack and scout
-    // buttons; the wood field with what is left of it; an empty tile whose build button wants a castle at level 9.
+    // buttons; the wood field with what is left of it and its supply; an empty tile whose build button wants a castle at level 9.
     [Fact]
     public void TheTipShowsWhatStandsOnATile()
     {
@@ -270,6 +270,7 @@ public class WorldTests
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(301, 302) } });
             game.WaitText("Wood field Lv.1");
             game.WaitText("80%");
+            Assert.Equal("4000", Label("station_info/resource_info/limited_product/profit_num"));
             Assert.NotNull(Commands.Find("occupy_btn"));
 
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(305, 305) } });
