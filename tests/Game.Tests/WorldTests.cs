@@ -335,9 +335,9 @@ public class WorldTests
         }
     }
 
-    // J44: the own city's tip lists the reinforcement an ally keeps there; a scout march goes to another lord's city,
-    // first without a hero (refused), then with the hero and ten knights; the marches list shows it and a
-    // reinforcement that reached an ally, stationed there, whose recall brings its troops home.
+    // J44: the own city's tip lists the reinforcement an ally keeps there, closed with no coroutine missing; a scout march
+    // goes to another lord's city, first without a hero (refused), then with the hero and ten knights; the marches list
+    // shows it and a reinforcement that reached an ally, stationed there, whose recall brings its troops home.
     [Fact]
     public void MarchesAreSentListedAndRecalled()
     {
@@ -351,8 +351,13 @@ public class WorldTests
             Tap(game, "reinforcement_btn");
             game.WaitWindow("Reinforce");
             game.WaitText("From Brenna");
+            string logged = "";
+            Application.LogCallback log = (message, stack, type) => logged += message + "\n";
+            Application.logMessageReceived += log;
             game.Do("tap Reinforce_uiwindow/close_btn");
             game.WaitClosed("Reinforce");
+            Application.logMessageReceived -= log;
+            Assert.DoesNotContain("Coroutine 'action_close_btn' couldn't be started!", logged);
             game.WaitClosed("MapTip");
 
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });

@@ -59,7 +59,7 @@ public class ReinforceCtl : WindowBaseCtl
 		
 	}
 
-    IEnumerator view_close_btn(Hashtable ht)
+    IEnumerator action_close_btn(Hashtable ht)
     {
         ClearParam();
         yield return null;
