@@ -110,7 +110,8 @@ public class HeroesTests
         }
     }
 
-    // J16: the academy researches a technology at once, then in time, and the running research is sped up.
+    // J16: the academy researches a technology at once, then in time, and the running research is sped up; Masonry
+    // bought at once to Lv.1 shows its next level when tapped again.
     [Fact]
     public void AcademyResearchesAtOnceInTimeAndSpeedsUp()
     {
@@ -124,6 +125,12 @@ public class HeroesTests
             Assert.Equal(2, (int)game.Server.World["svr_player"]["research"][0]);
             Assert.Equal(4600, (long)City(game)["resource"][0]);
             Assert.Equal(500 - gems, (int)game.Server.World["svr_login"]["gem"]);
+
+            OpenResearch(game, 1);
+            game.Do("tap buy_upgrade_btn");
+            game.WaitClosed("Research");
+            OpenResearch(game, 1);
+            game.WaitText("+10% wall");
 
             OpenResearch(game, 0);
             game.WaitText("+15% food");
