@@ -106,16 +106,26 @@ public class MailTests
     }
 
     // J32: the reports, all and outgoing; a battle report's detail with its gains and the one before, a scout report with its findings;
-    // a transport report with its load, and one turned back, which holds nothing.
+    // a transport report with its load, and one turned back, which holds nothing; Faelan's scouts, who came before them all.
     [Fact]
     public void ReportsAreListedByKindAndRead()
     {
-        using (var game = new GameRun())
+        using (var game = new GameRun(server =>
+        {
+            JsonNode scouted = server.World["reports"][2].DeepClone();
+            scouted["base"] = JsonNode.Parse("[6, 1700000100, 0]");
+            scouted["from"] = JsonNode.Parse("[1006, 298300, 8, 0, 0]");
+            scouted["to"] = JsonNode.Parse("[1001, 300300, 7, 102, 1]");
+            scouted["name_info"] = JsonNode.Parse("[\"Faelan\", \"Silver Hawks\", \"\", \"Commander\", \"Iron Wolves\", \"\"]");
+            server.World["reports"].AsArray().Insert(0, scouted);
+        }))
         {
             OpenMail(game);
             game.Do("tap report_button");
             game.WaitText("You held your city against Faelan from X:298 Y:300.");
             game.WaitText("Your camp at Lumber camp (X:301 Y:302) was turned back.");
+            game.Do("tap in_comming_button");
+            game.WaitText("Faelan from X:298 Y:300 scouted you.");
             game.Do("tap out_going_button");
             Assert.True(Engine.RunUntil(() => !GameRun.Screen().Contains("Faelan from"), 10f));
             game.WaitText("You attacked Corvin at X:299 Y:301.");
