@@ -190,6 +190,8 @@ public class CityTests
         {
             Open(game, 1, "Castle");
             game.WaitText("Time: 02:00:00");
+            Assert.Equal("The heart of your city; its level limits your other buildings.", GameRun.Text("Castle", "bdc_building_desc"));
+            Assert.Equal("3 marches of 600 troops", GameRun.Text("Castle", "bdc_up_level"));
             lock (game.Server) game.Server.Config["op_game_data"]["building"]["0"]["r"]["r0"].AsArray().RemoveAt(5);
             game.Do("tap bdc_upgrade_button");
             game.WaitText("That building has no such level.");
