@@ -44,7 +44,7 @@ public class EventsTests
 
     static JsonNode Event(GameRun game) { return game.Server.Config["op_event"]["event_list"]["1"][0]["event"]; }
 
-    // J36: the event list opens the event's detail; a reached goal's reward is claimed, the goals and ranks show,
+    // J36: the event list opens the event's detail, both titled by its type; a reached goal's reward is claimed, the goals and ranks show,
     // the rank rewards list all; the next goal's reward, claimed meanwhile on another device, is refused.
     [Fact]
     public void AnEventsGoalRewardIsClaimed()
@@ -54,8 +54,10 @@ public class EventsTests
             game.Do("tap main_event_btn");
             game.WaitWindow("Event");
             game.WaitText("Builders' Week");
-            Tap(game, "1_d_1_d_event_type_list_item");
+            Assert.Equal("Limited events", Commands.Find("0_d_1_d_event_type_list_item/event_type").GetComponent<UILabel>().text);
+            Tap(game, "0_d_1_d_event_type_list_item");
             game.WaitText("Goal 1 reached: claim its reward");
+            Assert.Equal("Limited events", GameRun.Text("Event", "event_window_title"));
             Tap(game, "claim_reward_button");
             Assert.True(Engine.RunUntil(() => (int)game.Server.World["svr_login"]["gem"] == 520, 10f));
             game.WaitText("Goal 2 reached: claim its reward");
@@ -88,7 +90,7 @@ public class EventsTests
         {
             game.Do("tap main_event_btn");
             game.WaitWindow("Event");
-            Tap(game, "0_d_2_d_event_type_list_item");
+            Tap(game, "1_d_2_d_event_type_list_item");
             game.WaitText("Wolf Hunt");
             Tap(game, "participants_button");
             game.WaitText("Dagny");
