@@ -316,10 +316,15 @@ public class WorldTests
             game.WaitText("Militia");
             game.Do("type march_input 10");
             game.Do("tap troop_next_btn");
+            // the city can move: the levels it would lack don't show; an owned item shows no price beside its Use button
+            Assert.True(Engine.RunUntil(() => Commands.Find("move_base_next_btn") != null, 10f), GameRun.Screen());
+            Assert.Null(Commands.Find("require_level"));
             Tap(game, "move_base_next_btn");
             game.WaitText("War Horn");
             lock (game.Server) game.Server.World["svr_bag"]["item_list"]["501"] = 1;
             Tap(game, "501_d_select_item_list_item/buy_use_btn");
+            Assert.True(Engine.RunUntil(() => Commands.Find("501_d_select_item_list_item/use_btn") != null, 10f), GameRun.Screen());
+            Assert.Null(Commands.Find("gems_label"));
             Tap(game, "501_d_select_item_list_item/use_btn");
             Assert.True(Engine.RunUntil(() => game.Server.World["svr_action_list"].AsArray().Any(a => (int)a["basic"][10] == 4 && (int)a["param"][1] == 46), 10f));
             Tap(game, "item_next_btn");
