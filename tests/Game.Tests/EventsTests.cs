@@ -68,6 +68,7 @@ public class EventsTests
             Tap(game, "all_rank_prize_button");
             game.WaitWindow("EventAllReward");
             game.WaitText("Ranks 2 to 10");
+            Assert.Null(Commands.Find("EventAllReward_uiwindow/no_event_notice"));
             Tap(game, "EventAllReward_uiwindow/items_close_button");
             game.WaitClosed("EventAllReward");
 
