@@ -64,7 +64,7 @@ public partial class GameServer {
         if (function >= 100 && function <= 105) {
             JsonNode res = World["svr_city_list"][0]["resource"];
             res[function - 100] = (long)res[function - 100] + amount;
-            return Send(answer, "svr_city_list");
+            return Send(answer, "svr_city_list", "svr_login");
         }
         if (BuffOfFunction.TryGetValue(function, out int buff)) {
             // a boost: one item action per buff, [item, buff, value] for a9 seconds from now; one running already lasts a9 longer

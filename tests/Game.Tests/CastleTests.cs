@@ -43,12 +43,13 @@ public class CastleTests
         }
     }
 
-    // J12: the resource list, a wood boost bought with gems, the production by city and the sawmill's storage and
-    // production; a boost that costs more gems than the player has is refused (its row, where an owned crate stood, offers it).
+    // J12: the resource list, a wood boost bought with gems, a wood crate used (the main screen's wood follows), the
+    // production by city and the sawmill's storage and production; a boost that costs more gems than the player has
+    // is refused (its row, where an owned crate stood, offers it).
     [Fact]
     public void ResourceBoostIsBoughtAndShownAndRefusedWithoutGems()
     {
-        using (var game = new GameRun(server => server.World["svr_bag"]["item_list"]["101"] = 1))
+        using (var game = new GameRun(server => server.World["svr_bag"]["item_list"]["101"] = 2))
         {
             game.Do("tap main_resources_btn");
             game.WaitWindow("Resource");
@@ -60,6 +61,8 @@ public class CastleTests
             JsonNode boost = game.Server.World["svr_action_list"][0];
             Assert.Equal("[201,0,2500]", boost["param"].ToJsonString());
             Assert.Equal(450, (int)game.Server.World["svr_login"]["gem"]);
+            game.Do("tap 0_d_101_d_20_d_march_speed_up_item/use_root/use_item_btn");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("Main", "food_label") == "6K", 10f), GameRun.Screen());
 
             game.Do("tap creat_detail_info_button");
             game.WaitWindow("ResourceBonus");
@@ -72,7 +75,7 @@ public class CastleTests
             game.WaitWindow("ResourceBuilding");
             game.WaitText("Sawmill Lv.2");
             game.Do("tap production_button");
-            game.WaitText("5000/20000");
+            game.WaitText("6000/20000");
             game.WaitText("300/h");
             Assert.Equal("+100%", GameRun.Text("ResourceBuilding", "labour"));
             Assert.DoesNotContain("No production.", GameRun.Screen());
