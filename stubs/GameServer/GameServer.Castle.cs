@@ -79,7 +79,7 @@ public partial class GameServer {
             long actionId = actions.Select(a => (long)a["basic"][0]).DefaultIfEmpty(0).Max() + 1;
             actions.Add(new JsonObject {
                 ["basic"] = new JsonArray(actionId, (int)Player["uid"], 0, 0, 0, 0, 0, now, seconds, now + seconds, 4, 0, 0, 0, 0, 0, 0),
-                ["param"] = new JsonArray(id, buff, amount) });
+                ["param"] = new JsonArray(id, buff, amount), ["name_info"] = NameInfo() });
             return Send(answer, "svr_action_list");
         }
         if (function == 309 || function == 310 || function == 501) {

@@ -68,7 +68,13 @@ public partial class GameServer {
         actions.Add(new JsonObject {
             ["basic"] = new JsonArray(id, (int)Player["uid"], GetInt(q, "cidx"), 0, (int)city["basic"][1], pos, 0, Now, seconds, Now + seconds,
                 ACTION_BUILD, 0, 0, 0, 0, 0, 0),
-            ["param"] = new JsonArray(pos, type, level) });
+            ["param"] = new JsonArray(pos, type, level), ["name_info"] = NameInfo() });
+    }
+
+    // An action's name_info as the seed's carry it: the player, their alliance, no target city (ActionModel reads the
+    // owner's name from it, which the alliance's help list shows).
+    JsonArray NameInfo() {
+        return new JsonArray((string)Player["name"], (string)Player["alname"] ?? "", "");
     }
 
     // key0 the action: it stops; a building's resources come back, what an action of another category took is given

@@ -131,6 +131,6 @@ public partial class GameServer {
             .SelectMany(t => World[t].AsArray()).Select(a => (long)a["basic"][0]).DefaultIfEmpty(0).Max() + 1;
         World["svr_action_list"].AsArray().Add(new JsonObject {
             ["basic"] = new JsonArray(id, (int)Player["uid"], 0, 0, 0, 0, 0, now, seconds, now + seconds, category, 0, 0, 0, 0, 0, 0),
-            ["param"] = param });
+            ["param"] = param, ["name_info"] = NameInfo() });
     }
 }

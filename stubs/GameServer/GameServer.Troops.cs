@@ -56,7 +56,7 @@ public partial class GameServer {
         // basic as Action_basic lays it out; param [troop, count] as ActionModel.ParseActionParam reads it
         actions.Add(new JsonObject {
             ["basic"] = new JsonArray(aid, (int)Player["uid"], 0, 0, 0, 0, 0, now, time, now + time, category, 0, 0, 0, 0, 0, 0),
-            ["param"] = new JsonArray(id, num) });
+            ["param"] = new JsonArray(id, num), ["name_info"] = NameInfo() });
         return Send(answer, "svr_city_list", "svr_action_list", "svr_login");
     }
 

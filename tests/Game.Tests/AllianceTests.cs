@@ -232,16 +232,13 @@ public class AllianceTests
         }
     }
 
-    // J26: the player asks help for an upgrade from the main screen; helps one ally, then all; then nothing
-    // is left to help, the help-all button is grey and the main screen's help count is gone.
+    // J26: the player asks help for an upgrade from the main screen (their row shows their name); helps one ally, then
+    // all; then nothing is left to help, the help-all button is grey and the main screen's help count is gone.
     [Fact]
     public void AskHelpHelpOneAndHelpAll()
     {
-        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         using (var game = new GameRun(server =>
         {
-            server.World["svr_action_list"].AsArray().Add(JsonNode.Parse("{\"basic\": [501, 1001, 0, 0, 300300, 0, 0, " + (now - 60)
-                + ", 3600, " + (now + 3540) + ", 0, 0, 0, 0, 0, 0, 0], \"param\": [0, 2, 4]}"));
             JsonNode dagny = server.World["svr_al_action_list"][0].DeepClone();
             dagny["basic"][0] = 9002;
             dagny["basic"][1] = 1004;
@@ -250,14 +247,19 @@ public class AllianceTests
             server.World["alliances"][0]["help"].AsArray().Add(9002);
         }))
         {
+            Tap(game, "3_d_place");
+            game.WaitText("Room for 400");
+            game.Do("tap bdc_upgrade_button");
+            game.WaitClosed("CommonBuilding");
             Tap(game, "main_build_progress_btn");
-            Tap(game, "501_d_progress_list_item/help_type");
-            Assert.True(Engine.RunUntil(() => Wolves(game)["help"].AsArray().Any(h => (int)h == 501), 10f));
+            Tap(game, "1001_d_progress_list_item/help_type");
+            Assert.True(Engine.RunUntil(() => Wolves(game)["help"].AsArray().Any(h => (int)h == 1001), 10f));
 
             Tap(game, "main_help_btn");
             game.WaitWindow("Alliance");
             game.WaitText("Dagny");
-            Assert.False(Shown("501_d_alliance_help_item/alliance_action_help_btn"));
+            Assert.Equal("Commander", Commands.Find("1001_d_alliance_help_item/item_title").GetComponent<UILabel>().text);
+            Assert.False(Shown("1001_d_alliance_help_item/alliance_action_help_btn"));
             long before = (long)game.Server.World["svr_al_action_list"][0]["basic"][9];
             Tap(game, "9001_d_alliance_help_item/alliance_action_help_btn");
             Assert.True(Engine.RunUntil(() => !Shown("9001_d_alliance_help_item"), 10f));
