@@ -330,13 +330,15 @@ public partial class GameServer {
         return List(a, "gifts").FirstOrDefault(g => Num(g[0]) == GetInt(q, "key0"));
     }
 
-    // An unopened gift that has not expired gives its rewards (gems, resources or items).
+    // An unopened gift that has not expired gives its rewards (gems, resources or items) and its points (gift[6]) to the
+    // alliance's gift points.
     int al_gift_open(Dictionary<string, string> q, JsonObject answer) {
         int err = Mine(out JsonObject a);
         if (err != 0) return err;
         JsonNode gift = Gift(a, q);
         if (gift == null || (int)gift[3] != 1 || Num(gift[2]) <= Now) return ERR_NOTHING;
         gift[3] = 0;
+        a["gift_point"] = Num(a["gift_point"]) + Num(gift[6]);
         foreach (JsonNode r in gift[5].AsArray()) {
             int type = (int)r[0], id = (int)r[1], count = (int)r[2];
             if (type == 1) World["svr_login"]["gem"] = (int)World["svr_login"]["gem"] + count;

@@ -272,7 +272,8 @@ public class AllianceTests
     }
 
     // J27: an expired gift (listed first) has no open button and is cleared; the other, on its row, opens (its gems
-    // come in, what it held is shown, it may be cleared), then all that are left are cleared.
+    // come in, what it held is shown, its points go to the gift level, it may be cleared), then all that are left
+    // are cleared.
     [Fact]
     public void GiftsOpenClearAndClearAll()
     {
@@ -289,6 +290,7 @@ public class AllianceTests
             Tap(game, "1_d_alliance_gift_item/alliance_gift_collect_btn");
             game.WaitText("Opened");
             game.WaitText("Gems * 20");
+            game.WaitText("Gift level 1: 50/200");
             Assert.Equal(520, (int)game.Server.World["svr_login"]["gem"]);
             Assert.True(Shown("1_d_alliance_gift_item/alliance_gift_clear_btn"));
             Tap(game, "alliance_gift_clear_all_btn");
