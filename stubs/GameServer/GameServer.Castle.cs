@@ -64,7 +64,7 @@ public partial class GameServer {
         if (function >= 100 && function <= 105) {
             JsonNode res = World["svr_city_list"][0]["resource"];
             res[function - 100] = (long)res[function - 100] + amount;
-            return Send(answer, "svr_city_list");
+            return Send(answer, "svr_city_list", "svr_login");
         }
         if (BuffOfFunction.TryGetValue(function, out int buff)) {
             // a boost: one item action per buff, [item, buff, value] for a9 seconds from now; one running already lasts a9 longer
@@ -79,7 +79,7 @@ public partial class GameServer {
             long actionId = actions.Select(a => (long)a["basic"][0]).DefaultIfEmpty(0).Max() + 1;
             actions.Add(new JsonObject {
                 ["basic"] = new JsonArray(actionId, (int)Player["uid"], 0, 0, 0, 0, 0, now, seconds, now + seconds, 4, 0, 0, 0, 0, 0, 0),
-                ["param"] = new JsonArray(id, buff, amount) });
+                ["param"] = new JsonArray(id, buff, amount), ["name_info"] = NameInfo() });
             return Send(answer, "svr_action_list");
         }
         if (function == 309 || function == 310 || function == 501) {
