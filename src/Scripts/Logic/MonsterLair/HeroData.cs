@@ -31,7 +31,7 @@ public struct HeroDetail {
     public bool isInHospital;
     public int nState;
     public int nAssignPos;
-    public string sCustomName;
+    public double sCustomName;
     public int nProgress;
     public int nNextLevelExp;
     public int m_total_needed_exp { get { return nNextLevelExp; } }

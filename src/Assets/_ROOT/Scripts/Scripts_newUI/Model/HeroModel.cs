@@ -263,7 +263,7 @@ public class HeroModel
             hd.nState = (int)jsonObjHero[1].number;
             hd.heroExp = (int)jsonObjHero[2].number;
             hd.nAssignPos = hd.nState > HeroWay.STATE_FREE ? (int)jsonObjHero[3].number : -1;
-            hd.sCustomName = jsonObjHero[4].str;
+            hd.sCustomName = jsonObjHero[4].number;
             hd.heroLevel = HeroExpToLevel(hd.heroExp, out hd.nProgress);
             hd.nNextLevelExp = GameData.GetHeroNextLevelExp(hd.heroLevel);
             hd.nCost = hd.heroLevel * GetHeroSalaryBase();
