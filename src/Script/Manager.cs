@@ -33,6 +33,7 @@ public class Manager : MonoBehaviour
         PluginManager.Init();
         TipModel.Init();
         CityModel.Init();
+        MapModel.Init();
         RegistPlugins();
         MsgManager.Broadcast("system:game_load", new System.Collections.Hashtable());
     }

@@ -245,7 +245,7 @@ public class WorldTests
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(330, 330) } });
             Assert.True(Engine.RunUntil(() => game.Server.Commands.Contains("map_get"), 10f), game.Output.ToString());
             game.Do("wait 1s");
-            lock (game.Server) game.Server.World["map"]["list"].AsArray().RemoveAt(4);
+            lock (game.Server) game.Server.World["map"]["list"].AsArray().RemoveAt(game.Server.World["map"]["list"].AsArray().Count - 1);
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(350, 350) } });
             game.WaitText("X:350 Y:350");
             game.Do("wait 1s");
