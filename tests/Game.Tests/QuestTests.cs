@@ -28,14 +28,14 @@ public class QuestTests
             Tap(game, "1002_d_top_quest_to_claim_item");
             Assert.True(Engine.RunUntil(() => Commands.Find("reward_list/item_list/quest_reward_item/item_num")?.GetComponent<UILabel>().text == "x10", 10f), GameRun.Screen());
             Tap(game, "quest_detail_claim_btn");
-            Assert.True(Engine.RunUntil(() => game.Server.World["svr_quest"]["top_quest_list"].AsArray().Count == 2, 10f));
-            Assert.Equal(510, (int)game.Server.World["svr_login"]["gem"]);
+            // the server hands out the reward after it moves the quest: both are waited for
+            Assert.True(Engine.RunUntil(() => game.Server.World["svr_quest"]["top_quest_list"].AsArray().Count == 2
+                && (int)game.Server.World["svr_login"]["gem"] == 510, 10f));
 
             Tap(game, "daily_btn");
             game.WaitText("Finished");
             Tap(game, "collect_btn");
-            Assert.True(Engine.RunUntil(() => Daily(game.Server).Count == 1, 10f));
-            Assert.Equal(515, (int)game.Server.World["svr_login"]["gem"]);
+            Assert.True(Engine.RunUntil(() => Daily(game.Server).Count == 1 && (int)game.Server.World["svr_login"]["gem"] == 515, 10f));
             game.WaitText("Waiting");
             Tap(game, "start_btn");
             Assert.True(Engine.RunUntil(() => (int)Daily(game.Server)[0]["status"] == 2, 10f));
