@@ -266,6 +266,17 @@ public class WorldTests
             game.WaitText("Might: 900");
             Assert.NotNull(Commands.Find("attack_btn"));
             Assert.NotNull(Commands.Find("scout_btn"));
+            // a map answer that comes while the next tip opens shows that tip's tile, not the last one
+            game.Do("tap MapTip_uiwindow/close_btn");
+            game.WaitClosed("MapTip");
+            Engine.Frame(() =>
+            {
+                MsgManager.Broadcast(MsgHelper.Action("MapTip", "action_open"), new Hashtable { { "position_id", 300300 } });
+                MsgManager.Broadcast("data:action_svr_map_tip_update", new Hashtable());
+            });
+            game.WaitText("X:300 Y:300");
+            game.Do("wait 10");
+            Assert.Equal("X:300 Y:300", Label("normal_info/position"));
 
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(301, 302) } });
             game.WaitText("Wood field Lv.1");

@@ -25,10 +25,13 @@ public class MapTipCtl : WindowBaseCtl
 
 	public override IEnumerator action_open(Hashtable param)
 	{
+		if (param.ContainsKey("position_id") && param["position_id"] != null)
+		{
+			positionId = (int)param["position_id"];    // set before the open: the map's answer may come while the window opens (action_set_tip)
+		}
 		yield return StartCoroutine(base.action_open(param));
 		if (param.ContainsKey("position_id") && param["position_id"] != null)
 		{
-			positionId = (int)param["position_id"];
 			MapTileBase tile = MapModel.GetTile(CityModel.IdToCoord(positionId));
 			mailAddress = tile.playerName;
 			specialTile = tile.wild_type == (int)CLNT_WILD_TYPE.OLDLAND;
