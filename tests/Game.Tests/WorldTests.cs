@@ -266,9 +266,7 @@ public class WorldTests
             game.WaitText("Might: 900");
             Assert.NotNull(Commands.Find("attack_btn"));
             Assert.NotNull(Commands.Find("scout_btn"));
-            // a map answer that comes while the next tip opens shows that tip's tile, not the last one
-            game.Do("tap MapTip_uiwindow/close_btn");
-            game.WaitClosed("MapTip");
+            // another tile's tip, opened with a map answer coming during the open, shows that tile, not the last one
             Engine.Frame(() =>
             {
                 MsgManager.Broadcast(MsgHelper.Action("MapTip", "action_open"), new Hashtable { { "position_id", 300300 } });
