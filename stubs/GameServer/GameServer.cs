@@ -26,8 +26,9 @@ public partial class GameServer {
     public JsonObject World { get; private set; }
     // The op_* tables by name, sent with login_get (and op_maintain with update).
     public Dictionary<string, JsonNode> Config { get; } = new Dictionary<string, JsonNode>();
-    // The commands received, in order.
-    public List<string> Commands { get; } = new List<string>();
+    // The commands received, in order: a copy, as the server adds to them on its own thread.
+    public List<string> Commands { get { lock (gate) return new List<string>(commands); } }
+    readonly List<string> commands = new List<string>();
 
     public static GameServer Start(int port, string worldPath = null, string configPath = null) {
         var server = new GameServer();
@@ -116,7 +117,7 @@ public partial class GameServer {
         Dictionary<string, string> q = ParseQuery(query);
         string command = Get(q, "command");
         lock (gate) {
-            Commands.Add(command);
+            commands.Add(command);
             var answer = new JsonObject { ["res_header"] = new JsonObject {
                 ["err_code"] = 0, ["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() } };
             int err = Handle(command, q, answer);
