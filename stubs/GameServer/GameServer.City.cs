@@ -71,10 +71,10 @@ public partial class GameServer {
             ["param"] = new JsonArray(pos, type, level), ["name_info"] = NameInfo() });
     }
 
-    // An action's name_info as the seed's carry it: the player, their alliance, no target city (ActionModel reads the
-    // owner's name from it, which the alliance's help list shows).
-    JsonArray NameInfo() {
-        return new JsonArray((string)Player["name"], (string)Player["alname"] ?? "", "");
+    // An action's name_info as the seed's carry it: the player, their alliance and the target's name, none for an action
+    // in the city (ActionModel reads the owner's name from it, which the alliance's help list shows).
+    JsonArray NameInfo(string target = "") {
+        return new JsonArray((string)Player["name"], (string)Player["alname"] ?? "", target);
     }
 
     // key0 the action: it stops; a building's resources come back, what an action of another category took is given

@@ -123,7 +123,7 @@ public partial class GameServer {
             ["basic"] = new JsonArray(id, (int)Player["uid"], baseId, 0, (int)city["basic"][1], target, 0, Now, seconds, Now + seconds, ACTION_MARCH, type, 0, 0, 0, 0, 0),
             ["param"] = new JsonArray(hero, heroRow == null ? 0 : (int)heroRow[2], troops.Sum(), new JsonArray(troops.Select(n => (JsonNode)n).ToArray()),
                 new JsonArray(), tile == null ? 100 : (int)tile["basic"][2]),
-            ["name_info"] = new JsonArray((string)Player["name"], (string)Player["alname"] ?? "", tile == null ? "" : (string)tile["basic"][18]) });
+            ["name_info"] = NameInfo(tile == null ? "" : (string)tile["basic"][18]) });
         return Send(answer, "svr_action_list", "svr_city_list");
     }
 
