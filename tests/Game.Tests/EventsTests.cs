@@ -42,6 +42,35 @@ public class EventsTests
         }
     }
 
+    // A new player's first guide step registers the device for push: apns_update carries the device's registration id,
+    // the push flag and the uid; a second start of the same device (its data folder) sends the same id.
+    [Fact]
+    public void TheFirstGuideStepSendsThePushRegistration()
+    {
+        var sent = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (message, stack, type) => { if (message.Contains("command=apns_update")) sent.Add(message); };
+        Application.logMessageReceived += log;
+        string folder = null;
+        for (int start = 0; start < 2; start++)
+        {
+            using (var game = new GameRun(server => server.World["svr_login"]["guide_flag"] = new JsonArray(2, 3)))
+            {
+                if (folder == null) folder = Application.persistentDataPath;
+                else System.Environment.SetEnvironmentVariable("PLAYER_DATA_PATH", folder);
+                Tap(game, "new_hand_caption_next_button");
+                Tap(game, "fake_click_button");
+                Assert.True(Engine.RunUntil(() => game.Server.Commands.Contains("apns_update"), 10f), game.Output.ToString());
+                Assert.DoesNotContain("[Exception]", game.Output.ToString());
+            }
+        }
+        Application.logMessageReceived -= log;
+        var first = GameServer.ParseQuery(sent[0].Substring(sent[0].IndexOf('?') + 1));
+        Assert.Equal("31", first["key1"]);
+        Assert.Equal("1001", first["key2"]);
+        Assert.NotEmpty(first["key0"]);
+        Assert.Equal(first["key0"], GameServer.ParseQuery(sent[1].Substring(sent[1].IndexOf('?') + 1))["key0"]);
+    }
+
     static JsonNode Event(GameRun game) { return game.Server.Config["op_event"]["event_list"]["1"][0]["event"]; }
 
     // J36: the event list opens the event's detail, both titled by its type; a reached goal's reward is claimed, the goals and ranks show,
