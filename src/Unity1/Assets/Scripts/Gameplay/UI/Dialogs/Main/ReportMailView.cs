@@ -159,7 +159,7 @@ public class ReportMailView : WindowBaseView
         uit["report_detail_battle_pos"].text = DocmData.GetEscLabel(17, report.toCoord.x + "&" + report.toCoord.y);
         uit["report_detail_previous_button"].active = !(bool)param["disable_pre_btn"];
         uit["report_detail_next_button"].active = !(bool)param["disable_next_btn"];
-        uit["report_detail_troop_button"].active = report.warType != 4 && (report.result == 0 || report.result == 1);
+        uit["report_detail_troop_button"].active = (report.warType < 4 || report.warType == 7) && (report.result == 0 || report.result == 1);
         ShowReportRows(report);
     }
 
