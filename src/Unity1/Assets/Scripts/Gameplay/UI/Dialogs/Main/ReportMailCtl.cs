@@ -901,7 +901,7 @@ public class ReportMailCtl : WindowBaseCtl
         if (currentPageNumber == 1 && currentItemIndex == 0) {
             disble_pre_btn = true;
         }
-        if (currentPageNumber == ReportModel.GetTotalPageNum((int)REPORT_CATEGORY.ALL)
+        if (currentPageNumber == ReportModel.GetTotalPageNum(lastOpenRpMlTab)
             && currentItemIndex == ReportModel.GetReportDetailList(lastOpenRpMlTab, currentPageNumber).Count - 1) {
             disble_next_btn = true;
         }

@@ -100,15 +100,15 @@ public class ReportMailView : WindowBaseView
         }
     }
 
-    void view_reports_all_button(Hashtable param) { ShowReports(param); }
-    void view_in_comming_button(Hashtable param) { ShowReports(param); }
-    void view_out_going_button(Hashtable param) { ShowReports(param); }
-    void view_resource_report_button(Hashtable param) { ShowReports(param); }
+    void view_reports_all_button(Hashtable param) { ShowReports(param, (int)REPORT_CATEGORY.ALL); }
+    void view_in_comming_button(Hashtable param) { ShowReports(param, (int)REPORT_CATEGORY.INCOMING); }
+    void view_out_going_button(Hashtable param) { ShowReports(param, (int)REPORT_CATEGORY.OUTGOING); }
+    void view_resource_report_button(Hashtable param) { ShowReports(param, (int)REPORT_CATEGORY.RESOURCE); }
 
-    private void ShowReports(Hashtable param)
+    private void ShowReports(Hashtable param, int category)
     {
         List<ReportDetail> list = (List<ReportDetail>)param["report_brief_list"];
-        uit["report_page_label"].text = (int)param["cur_page"] + "/" + ReportModel.GetTotalPageNum();
+        uit["report_page_label"].text = (int)param["cur_page"] + "/" + ReportModel.GetTotalPageNum(category);
         List<Transform> items = Items("report_item_list", "report_mail_report_item", list.Count);
         for (int i = 0; i < list.Count; i++)
         {
