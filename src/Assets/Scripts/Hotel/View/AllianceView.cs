@@ -686,14 +686,8 @@ public class AllianceView : WindowBaseView
 	{
 		ReportDetail detail = mLastReportDetailList[idx];
 		item.name = Util.AddParam(detail.uid) + "alliacne_report_item";
-		if (detail.result == 0)
-		{
-			theUITransform[item]["item_result_lose"].active = false;
-		}
-		else
-		{
-			theUITransform[item]["item_result_win"].active = false;
-		}
+		theUITransform[item]["item_result_lose"].active = detail.result != 0;
+		theUITransform[item]["item_result_win"].active = detail.result == 0;
 		theUITransform[item]["item_type"].icon = detail.iconType;
 		theUITransform[item]["item_from"].text = UiUtil.ConstrainStringSafe(detail.fromName, 10);
 		if (detail.toTileType == 102 || detail.toTileType == 1500)
