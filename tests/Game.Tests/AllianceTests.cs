@@ -342,7 +342,8 @@ public class AllianceTests
         }
     }
 
-    // J29: the alliance's reports, all, outgoing and incoming, by pages; a page past the last goes to the last; a report opens.
+    // J29: the alliance's reports, all, outgoing and incoming, by pages; a page past the last goes to the last, its rows
+    // lost where the first page's were won; a report opens.
     [Fact]
     public void ReportsByKindAndPage()
     {
@@ -354,6 +355,7 @@ public class AllianceTests
                 JsonNode more = reports[0].DeepClone();
                 more["base"][0] = 20 + i;
                 more["base"][1] = 1700005000 + i;
+                more["content"] = server.World["reports"][1]["content"].DeepClone();
                 reports.Add(more);
             }
         }))
@@ -364,6 +366,7 @@ public class AllianceTests
             game.Do("type page_input 9");
             Tap(game, "alliance_report_go_page_button");
             Assert.True(Engine.RunUntil(() => Shown("11_d_alliacne_report_item") && Shown("12_d_alliacne_report_item"), 10f));
+            Assert.True(Shown("11_d_alliacne_report_item/item_result_lose") && Shown("12_d_alliacne_report_item/item_result_lose"), GameRun.Screen());
             Tap(game, "alliance_report_incomming_button");
             Assert.True(Engine.RunUntil(() => Shown("12_d_alliacne_report_item") && !Shown("11_d_alliacne_report_item"), 10f));
             game.WaitText("Dagny's ho..");

@@ -208,12 +208,21 @@ public class MailTests
     }
 
     // J32: a battle report's troop detail shows each side's troops and losses, the defenders with their reinforcement,
-    // the defenders a scout found, no troops for an attack turned back, and every troop row of the next report read.
+    // the defenders a scout found, no troops for an attack turned back, and every troop row of the next report read;
+    // the incoming tab counts its own pages, and its last report, a reinforcement, has no troop button and no next one.
     [Fact]
     public void ABattleReportShowsTheTroopsAndLosses()
     {
-        using (var game = new GameRun(server => server.World["reports"].AsArray().Add(JsonNode.Parse(
-            "{\"base\": [6, 1700003000, 1], \"from\": [1001, 300300, 0, 7, 0], \"to\": [1003, 299301, 0, 102, 1], \"name_info\": [\"Commander\", \"Iron Wolves\", \"\", \"Corvin\", \"\", \"\"], \"content\": {\"result\": 2}}"))))
+        using (var game = new GameRun(server =>
+        {
+            server.World["reports"].AsArray().Add(JsonNode.Parse(
+                "{\"base\": [6, 1700003000, 1], \"from\": [1001, 300300, 0, 7, 0], \"to\": [1003, 299301, 0, 102, 1], \"name_info\": [\"Commander\", \"Iron Wolves\", \"\", \"Corvin\", \"\", \"\"], \"content\": {\"result\": 2}}"));
+            // Brenna's reinforcements (warType 5), incoming and older than the rest: more reports than a page holds
+            for (int i = 7; i < 12; i++)
+            {
+                server.World["reports"].AsArray().Add(JsonNode.Parse("{\"base\": [" + i + ", " + (1700000000 + i) + ", 5], \"from\": [1002, 300301, 0, 7, 0], \"to\": [1001, 300300, 7, 102, 1], \"name_info\": [\"Brenna\", \"Iron Wolves\", \"\", \"Commander\", \"Iron Wolves\", \"\"], \"content\": {\"result\": 0, \"troop\": [20, 0], \"resource\": [0, 0, 0, 0]}}"));
+            }
+        }))
         {
             OpenMail(game);
             game.Do("tap report_button");
@@ -247,6 +256,18 @@ public class MailTests
             game.Do("tap report_detail_troop_button");
             Assert.True(Engine.RunUntil(() => Row("attacker_troops_list", "01") == "Archer 50 50 0", 10f), GameRun.Screen() + game.Output);
             Assert.Equal("Militia 80 20 60 / 0", Row("defender_troops_list", "00"));
+
+            // the incoming tab's pages and its last report, a reinforcement, whose troops the troop window does not draw
+            game.Do("tap ReportViewDetail_uiwindow/items_close_button");
+            game.WaitClosed("ReportViewDetail");
+            game.Do("tap report_detail_back_button");
+            Tap(game, "in_comming_button");
+            Assert.True(Engine.RunUntil(() => Commands.Find("5_d_7_d_report_item") != null, 10f));
+            Assert.Equal("1/1", Label("report_page_label"));
+            game.Do("tap 5_d_7_d_report_item");
+            game.WaitText("Brenna sent reinforcements from X:300 Y:301.");
+            Assert.Null(Commands.Find("report_detail_troop_button"));
+            Assert.Null(Commands.Find("report_detail_next_button"));
         }
     }
 }
