@@ -100,15 +100,15 @@ public class ReportMailView : WindowBaseView
         }
     }
 
-    void view_reports_all_button(Hashtable param) { ShowReports(param); }
-    void view_in_comming_button(Hashtable param) { ShowReports(param); }
-    void view_out_going_button(Hashtable param) { ShowReports(param); }
-    void view_resource_report_button(Hashtable param) { ShowReports(param); }
+    void view_reports_all_button(Hashtable param) { ShowReports(param, (int)REPORT_CATEGORY.ALL); }
+    void view_in_comming_button(Hashtable param) { ShowReports(param, (int)REPORT_CATEGORY.INCOMING); }
+    void view_out_going_button(Hashtable param) { ShowReports(param, (int)REPORT_CATEGORY.OUTGOING); }
+    void view_resource_report_button(Hashtable param) { ShowReports(param, (int)REPORT_CATEGORY.RESOURCE); }
 
-    private void ShowReports(Hashtable param)
+    private void ShowReports(Hashtable param, int category)
     {
         List<ReportDetail> list = (List<ReportDetail>)param["report_brief_list"];
-        uit["report_page_label"].text = (int)param["cur_page"] + "/" + ReportModel.GetTotalPageNum();
+        uit["report_page_label"].text = (int)param["cur_page"] + "/" + ReportModel.GetTotalPageNum(category);
         List<Transform> items = Items("report_item_list", "report_mail_report_item", list.Count);
         for (int i = 0; i < list.Count; i++)
         {
@@ -159,7 +159,7 @@ public class ReportMailView : WindowBaseView
         uit["report_detail_battle_pos"].text = DocmData.GetEscLabel(17, report.toCoord.x + "&" + report.toCoord.y);
         uit["report_detail_previous_button"].active = !(bool)param["disable_pre_btn"];
         uit["report_detail_next_button"].active = !(bool)param["disable_next_btn"];
-        uit["report_detail_troop_button"].active = report.warType != 4 && (report.result == 0 || report.result == 1);
+        uit["report_detail_troop_button"].active = (report.warType < 4 || report.warType == 7) && (report.result == 0 || report.result == 1);
         ShowReportRows(report);
     }
 
