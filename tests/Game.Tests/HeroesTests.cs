@@ -154,11 +154,25 @@ public class HeroesTests
     [Fact]
     public void ResearchShortOfResourcesShowsTheLackAndTheServerRefusesTooFewGems()
     {
-        using (var game = Run(server => server.World["svr_login"]["gem"] = 50))
+        using (var game = Run(server => { server.World["svr_login"]["gem"] = 50; server.World["svr_player"]["research"][2] = 5; }))
         {
             OpenResearch(game, 1);
             game.WaitText("9000");
             game.WaitText("1500");
+            // a research at its top level says so, without the rows of the one opened before; they show again after it
+            game.Do("tap back_btn");
+            game.WaitText("Masonry");
+            game.Do("tap tab_1_btn");
+            game.WaitText("Drill");
+            game.Do("tap 2_d_research_list_item");
+            game.WaitText("Top level");
+            Assert.DoesNotContain("\"9000\"", GameRun.Screen());
+            game.Do("tap back_btn");
+            game.WaitText("Drill");
+            game.Do("tap tab_0_btn");
+            game.WaitText("Masonry");
+            game.Do("tap 1_d_research_list_item");
+            game.WaitText("9000");
             Assert.Null(Commands.Find("research_btn"));
             game.WaitText("Buy the resources");
             game.Do("tap buy_upgrade_btn");
