@@ -54,6 +54,7 @@ public class TroopsTests
             Do(game, "type train_detail_cur_num 10");
             Do(game, "tap train_detail_train_button");
             game.WaitText("Training: 10");
+            Assert.Equal("Instant", GameRun.Text("Train", "Instant_button"));
             JsonNode action = game.Server.World["svr_action_list"][0];
             Assert.Equal(2, (int)action["basic"][10]);
             Assert.Equal("[0,10]", action["param"].ToJsonString());
