@@ -396,6 +396,8 @@ public class WorldTests
             JsonNode march = game.Server.World["svr_action_list"].AsArray().Last();
             Assert.Equal("[1,150,10,[0,0,10],[],102]", march["param"].ToJsonString());
             Assert.Equal(0, (int)game.Server.World["svr_city_list"][0]["troop"][2]);
+            Assert.True(Engine.RunUntil(() => Label((long)march["basic"][0] + "_d_progress_list_item/progress_label")?.StartsWith("Marching to X:299 Y:301: ") == true
+                && Label("9100_d_progress_list_item/progress_label") == "Stationed", 10f), GameRun.Screen());
 
             MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
             game.WaitWindow("MarchArmy");
