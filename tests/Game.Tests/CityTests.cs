@@ -47,6 +47,11 @@ public class CityTests
             game.Do("tap create_building_close_button");
             game.WaitClosed("CommonBuilding");
 
+            Open(game, 8, "ResourceBuilding");
+            game.WaitText("Quarry Lv.2");
+            game.Do("tap create_building_close_button");
+            game.WaitClosed("ResourceBuilding");
+
             Open(game, 9, "CreateBuilding");
             game.WaitText("Warehouse");
             game.Do("tap create_building_close_button");
