@@ -254,12 +254,11 @@ public class HeroesTests
         }
     }
 
-    // J19, a mistake: too few gems to bring the troops back (fallen defending the city, death type 1) is refused; they are
-    // abandoned instead.
+    // J19, a mistake: too few gems to bring the troops back is refused; they are abandoned instead.
     [Fact]
     public void AltarRefusesTooFewGemsAndAbandonsTheTroops()
     {
-        using (var game = Run(server => { server.World["svr_login"]["gem"] = 10; server.World["svr_city_list"][0]["altar_troop"][0]["type"] = 1; }))
+        using (var game = Run(server => server.World["svr_login"]["gem"] = 10))
         {
             OpenBuilding(game, 11, "Altar", "Altar Lv.1");
             game.Do("tap tab_dead_troop_btn");
