@@ -160,7 +160,7 @@ public partial class GameServer {
         Player["alpos"] = 0;
         Player["alname"] = "";
         a["member"] = Members((int)a["aid"]).Count();
-        return Send(answer, "svr_player");
+        return SendAlliance(answer);
     }
 
     int al_member_get(Dictionary<string, string> q, JsonObject answer) {

@@ -336,9 +336,12 @@ public class AllianceTests
             Tap(game, "alliance_function_management_button");
             Tap(game, "alliance_leave_button");
             game.WaitText("Leave the alliance?");
+            Assert.True(Shown("main_help") && Shown("request_num_root"));
             Tap(game, "confirm_btn");
             game.WaitClosed("Alliance");
             Assert.Equal(0, (int)game.Server.World["svr_player"]["aid"]);
+            // the main screen's alliance badges go with the answer, not at the next login
+            Assert.True(Engine.RunUntil(() => !Shown("main_help") && !Shown("request_num_root") && Shown("join_alliance_notice"), 5f), GameRun.Screen());
         }
     }
 
