@@ -193,7 +193,13 @@ public partial class GameServer {
         int err = Pay(q, answer);
         if (err != 0) return err;
         Player["name"] = name;
-        return Send(answer, "svr_player", "svr_login");
+        // the name follows where the world keeps it: the player's map tiles (basic[8]), their actions' name_info and an
+        // alliance they lead
+        int uid = (int)Player["uid"];
+        foreach (JsonNode tile in World["map"]["list"].AsArray().Where(t => (int)t["basic"][6] == uid)) tile["basic"][8] = name;
+        foreach (JsonNode action in World["svr_action_list"].AsArray().Where(a => a["name_info"] != null)) action["name_info"][0] = name;
+        foreach (JsonNode a in World["alliances"].AsArray().Where(a => (int)a["oid"] == uid)) a["oname"] = name;
+        return Send(answer, "svr_player", "svr_login", "svr_action_list");
     }
 
     int BaseNameChange(Dictionary<string, string> q, JsonObject answer) {
@@ -207,7 +213,11 @@ public partial class GameServer {
         int err = Pay(q, answer);
         if (err != 0) return err;
         city["basic"][2] = name;
-        return Send(answer, "svr_city_list");
+        // and so do the city's tile (basic[18]) and the marches coming to it (name_info[2])
+        JsonNode tile = Tile((int)city["basic"][1]);
+        if (tile != null) tile["basic"][18] = name;
+        foreach (JsonNode action in World["svr_p_action_list"].AsArray().Where(a => (int)a["basic"][5] == (int)city["basic"][1])) action["name_info"][2] = name;
+        return Send(answer, "svr_city_list", "svr_p_action_list");
     }
 
     // A rename is paid with the item key1 (key1 >= 0) or key2 gems (key1 = -1).

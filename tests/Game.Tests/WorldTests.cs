@@ -117,6 +117,11 @@ public class WorldTests
             Tap(game, "world_button");
             Tap(game, "1_d_server_item/return_btn");
             Assert.True(Engine.RunUntil(() => game.Server.Commands.Count(c => c == "login_get") == 2, 20f));
+
+            // the map's tile of the city carries both new names
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(300, 300) } });
+            game.WaitText("Ser Hugo Lv.5");
+            Assert.Equal("North Keep", (string)game.Server.World["map"]["list"][0]["basic"][18]);
         }
     }
 
