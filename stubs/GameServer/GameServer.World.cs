@@ -98,11 +98,13 @@ public partial class GameServer {
     }
 
     const int ACTION_MARCH = 3;
+    const int HERO_CAPTAIN = 7;   // HeroCrazy's HERO_CAPTAIN: the hero row's state (slot 1) while the hero leads a march
 
     // A march of the MarchModel type: key0 the base, key1 the seconds it takes, key2 the target's coordinate id, key3 the
     // troops by kind ("a:b:c"); the hero leading it in key4, for an attack (kick) in key6, for a transport in key5,
     // whose key4 is the resources it carries ("a:b:c", taken from the city). The troops leave the city; the march is an
-    // action in svr_action_list whose param is [hero, hero exp, might, troops, research, target tile type].
+    // action in svr_action_list whose param is [hero, hero exp, might, troops, research, target tile type]. Its hero, who
+    // must be free (state 0), is its captain until it is home.
     int March(Dictionary<string, string> q, JsonObject answer, int type) {
         int baseId = GetInt(q, "key0"), seconds = Math.Max(1, GetInt(q, "key1")), target = GetInt(q, "key2");
         int hero = GetInt(q, type == 3 ? "key6" : type == 4 ? "key5" : "key4");
@@ -110,11 +112,13 @@ public partial class GameServer {
         if (city == null) return ERR_NOTHING;
         int[] troops = Counts(Get(q, "key3")), carried = type == 4 ? Counts(Get(q, "key4")) : new int[0];
         JsonArray have = city["troop"].AsArray(), res = city["resource"].AsArray();
+        JsonNode heroRow = World["svr_hero_list"].AsArray().FirstOrDefault(h => (int)h[0] == hero);
+        if (heroRow != null && (int)heroRow[1] != 0) return ERR_HERO_POST;
         if (troops.Sum() <= 0 || troops.Where((n, i) => n > 0 && (i >= have.Count || (int)have[i] < n)).Any()) return ERR_MARCH_TROOPS;
         if (carried.Where((n, i) => n > 0 && (i >= res.Count || (long)res[i] < n)).Any()) return ERR_NO_RESOURCE;
         for (int i = 0; i < troops.Length; i++) if (troops[i] > 0) have[i] = (int)have[i] - troops[i];
         for (int i = 0; i < carried.Length; i++) if (carried[i] > 0) res[i] = (long)res[i] - carried[i];
-        JsonNode heroRow = World["svr_hero_list"].AsArray().FirstOrDefault(h => (int)h[0] == hero);
+        if (heroRow != null) heroRow[1] = HERO_CAPTAIN;
         JsonNode tile = Tile(target);
         JsonArray actions = World["svr_action_list"].AsArray();
         long id = new[] { "svr_action_list", "svr_p_action_list", "svr_al_action_list" }.SelectMany(t => World[t].AsArray())
@@ -124,7 +128,7 @@ public partial class GameServer {
             ["param"] = new JsonArray(hero, heroRow == null ? 0 : (int)heroRow[2], troops.Sum(), new JsonArray(troops.Select(n => (JsonNode)n).ToArray()),
                 new JsonArray(), tile == null ? 100 : (int)tile["basic"][2]),
             ["name_info"] = NameInfo(tile == null ? "" : (string)tile["basic"][18]) });
-        return Send(answer, "svr_action_list", "svr_city_list");
+        return Send(answer, "svr_action_list", "svr_city_list", "svr_hero_list");
     }
 
     static int[] Counts(string value) {
@@ -146,7 +150,7 @@ public partial class GameServer {
         actions.Remove(march);
         if ((int)march["basic"][3] == 0) Stay(march, 3, Now + Num(march["basic"][8]));
         else MarchHome(march);
-        return Send(answer, "svr_action_list", "svr_city_list");
+        return Send(answer, "svr_action_list", "svr_city_list", "svr_hero_list");
     }
 
     // A march whose time is up (SettleActions): one on its way turns back (basic[3] 3, returning) for as long again,
@@ -169,6 +173,8 @@ public partial class GameServer {
     }
 
     void MarchHome(JsonNode march) {
+        JsonNode hero = World["svr_hero_list"].AsArray().FirstOrDefault(h => (int)h[0] == (int)march["param"][0]);
+        if (hero != null && (int)hero[1] == HERO_CAPTAIN) hero[1] = 0;
         JsonNode city = World["svr_city_list"].AsArray().FirstOrDefault(c => (int)c["basic"][0] == (int)march["basic"][2]);
         JsonArray troops = march["param"][3].AsArray(), have = city["troop"].AsArray();
         for (int i = 0; i < troops.Count && i < have.Count; i++) have[i] = (int)have[i] + (int)troops[i];

@@ -351,6 +351,20 @@ public class WorldTests
             MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
             game.WaitWindow("MarchArmy");
             Assert.True(Engine.RunUntil(() => Label((long)march["basic"][0] + "_d_march_army_item/item_status") == "Marching", 10f), GameRun.Screen());
+            game.Do("tap MarchArmy_uiwindow/close_btn");
+            game.WaitClosed("MarchArmy");
+
+            // while he leads the march Bran is its captain (HeroCrazy's HERO_CAPTAIN): not offered for another, nor taken
+            Assert.Equal(7, (int)game.Server.World["svr_hero_list"][0][1]);
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
+            game.WaitText("Corvin Lv.3");
+            game.Do("wait 1s");
+            Tap(game, "attack_btn");
+            game.WaitWindow("MarchSelect");
+            Tap(game, "base_next_btn");
+            game.Do("wait 1s");
+            Assert.Null(Commands.Find("1_d_select_hero_list_item"));
+            Assert.Contains("\"err_code\":1041", game.Server.Answer("command=kick&key0=0&key1=60&key2=299301&key3=1&key6=1"));
         }
     }
 
