@@ -54,8 +54,15 @@ public partial class GameServer {
         listener.Close();
     }
 
+    // The seed's time: its allies' actions (svr_al_action_list, the alliance's help list) take minutes, as the game's do, and
+    // are written as under way at this time; the load moves them to now.
+    const long SEED_TIME = 1700000000;
+
     void Load(string worldPath, string configPath) {
         World = JsonNode.Parse(File.ReadAllText(worldPath)).AsObject();
+        foreach (JsonNode action in World["svr_al_action_list"].AsArray()) {
+            foreach (int i in new[] { 7, 9 }) action["basic"][i] = Num(action["basic"][i]) + Now - SEED_TIME;
+        }
         ConfigPath = configPath;
         if (configPath == null || !Directory.Exists(configPath)) {
             Console.Error.WriteLine("[GameServer] no op_* config folder (set GAME_CONFIG_PATH): " + configPath);

@@ -260,6 +260,10 @@ public class AllianceTests
             game.WaitText("Dagny");
             Assert.Equal("Commander", Commands.Find("1001_d_alliance_help_item/item_title").GetComponent<UILabel>().text);
             Assert.False(Shown("1001_d_alliance_help_item/alliance_action_help_btn"));
+            // Brenna's seeded upgrade (20 minutes, half of them gone) shows its progress in seconds
+            string[] progress = Commands.Find("9001_d_alliance_help_item/process_text").GetComponent<UILabel>().text.Split('/');
+            Assert.Equal("1200", progress[1]);
+            Assert.InRange(long.Parse(progress[0]), 600, 700);
             long before = (long)game.Server.World["svr_al_action_list"][0]["basic"][9];
             Tap(game, "9001_d_alliance_help_item/alliance_action_help_btn");
             Assert.True(Engine.RunUntil(() => !Shown("9001_d_alliance_help_item"), 10f));
