@@ -112,7 +112,7 @@ public partial class GameServer {
         if (city == null) return ERR_NOTHING;
         int[] troops = Counts(Get(q, "key3")), carried = type == 4 ? Counts(Get(q, "key4")) : new int[0];
         JsonArray have = city["troop"].AsArray(), res = city["resource"].AsArray();
-        JsonNode heroRow = World["svr_hero_list"].AsArray().FirstOrDefault(h => (int)h[0] == hero);
+        JsonNode heroRow = HHero(hero);
         if (heroRow != null && (int)heroRow[1] != 0) return ERR_HERO_POST;
         if (troops.Sum() <= 0 || troops.Where((n, i) => n > 0 && (i >= have.Count || (int)have[i] < n)).Any()) return ERR_MARCH_TROOPS;
         if (carried.Where((n, i) => n > 0 && (i >= res.Count || (long)res[i] < n)).Any()) return ERR_NO_RESOURCE;
@@ -173,7 +173,7 @@ public partial class GameServer {
     }
 
     void MarchHome(JsonNode march) {
-        JsonNode hero = World["svr_hero_list"].AsArray().FirstOrDefault(h => (int)h[0] == (int)march["param"][0]);
+        JsonNode hero = HHero((int)march["param"][0]);
         if (hero != null && (int)hero[1] == HERO_CAPTAIN) hero[1] = 0;
         JsonNode city = World["svr_city_list"].AsArray().FirstOrDefault(c => (int)c["basic"][0] == (int)march["basic"][2]);
         JsonArray troops = march["param"][3].AsArray(), have = city["troop"].AsArray();
