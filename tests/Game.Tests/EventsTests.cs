@@ -13,7 +13,8 @@ public class EventsTests
     }
 
     // J35: a new player's guide step not done starts with the login (which logs no exception), points at the quest
-    // button and is sent as finished; a tap on the shade beside the pointed button keeps it on. The quest guide points at the sawmill.
+    // button and is sent as finished; a tap on the shade beside the pointed button keeps it on. The quest guide points at the sawmill;
+    // its caption's Next closes the caption and keeps the pointer.
     [Fact]
     public void TheGuidesPointAtTheNextTap()
     {
@@ -22,6 +23,7 @@ public class EventsTests
             game.WaitWindow("NewHandGuide");
             game.WaitText("Welcome, Commander! Your city waits for your orders.");
             Assert.DoesNotContain("[Exception]", game.Output.ToString());
+            Assert.Contains("new_hand_caption_next_button \"Next\"", GameRun.Screen());
             Tap(game, "new_hand_caption_next_button");
             Tap(game, "ui_mask_layer_hide");
             game.Do("wait 10");
@@ -36,6 +38,10 @@ public class EventsTests
             Tap(game, "quest_detail_guide_btn");
             game.WaitWindow("QuestGuide");
             game.WaitText("Tap the Sawmill to upgrade it.");
+            Assert.True(Engine.RunUntil(() => Commands.Find("arrow_root") != null, 10f), GameRun.Screen());
+            Tap(game, "new_hand_caption_next_button");
+            Assert.True(Engine.RunUntil(() => !GameRun.Screen().Contains("Tap the Sawmill to upgrade it."), 5f), GameRun.Screen());
+            Assert.True(Commands.Find("fake_click_button") != null && Commands.Find("arrow_root") != null, GameRun.Screen());
             Tap(game, "fake_click_button");
             game.WaitWindow("ResourceBuilding");
             game.WaitClosed("QuestGuide");

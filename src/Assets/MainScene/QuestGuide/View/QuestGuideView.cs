@@ -141,6 +141,22 @@ public class QuestGuideView : WindowBaseView
 	}
 
 	/*
+	 *说明的下一步，关闭说明，指引的箭头保留
+	 * */
+	void view_new_hand_caption_next_button (Hashtable ht)
+	{
+		m_widgets["new_hand_caption"].active = false;
+	}
+
+	/*
+	 *说明的确定，关闭说明，指引的箭头保留
+	 * */
+	void view_new_hand_caption_ok_button (Hashtable ht)
+	{
+		m_widgets["new_hand_caption"].active = false;
+	}
+
+	/*
 	 *做一些每步的初始化工作
 	 * */
 	private void InitCurStep(BaseGuideStep a_step)

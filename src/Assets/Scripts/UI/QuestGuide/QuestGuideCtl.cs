@@ -130,6 +130,16 @@ public class QuestGuideCtl : WindowBaseCtl {
 		yield break;
 	}
 
+	public IEnumerator action_new_hand_caption_next_button(Hashtable result)
+	{
+		yield break;
+	}
+
+	public IEnumerator action_new_hand_caption_ok_button(Hashtable result)
+	{
+		yield break;
+	}
+
 	//////////////////////   指引   /////////////////////////
 
 	private void BaseGuidePrepare()
