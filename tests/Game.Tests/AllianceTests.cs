@@ -304,8 +304,8 @@ public class AllianceTests
         }
     }
 
-    // J28: the wall: an empty message is not sent, one is added, another deleted; the notice and the description
-    // changed; then the player leaves the alliance.
+    // J28: the wall: an empty message is not sent, one is added, another deleted; the notice changed; the description
+    // kept by a cancelled edit, then changed; then the player leaves the alliance.
     [Fact]
     public void WallNoticeDescriptionAndLeave()
     {
@@ -330,10 +330,17 @@ public class AllianceTests
             Tap(game, "alliance_info_6_description_desc");
             game.WaitWindow("AllianceDescription");
             game.WaitText("We hold the north.");
+            Assert.Contains("desc_edit_button \"Edit\"", GameRun.Screen());
+            // a cancelled edit leaves the description
+            Tap(game, "desc_edit_button");
+            Tap(game, "desc_cancel_button");
+            game.Do("wait 1s");
+            Assert.DoesNotContain("al_desc_change", game.Server.Commands);
+            game.WaitText("We hold the north.");
             Tap(game, "desc_edit_button");
             game.Do("type desc_edit_button North and south.");
-            game.WaitText("North and south.");
-            Assert.Equal("North and south.", (string)Wolves(game)["desc"]);
+            Assert.True(Engine.RunUntil(() => (string)Wolves(game)["desc"] == "North and south.", 10f));
+            Assert.True(Engine.RunUntil(() => GameRun.Text("AllianceDescription", "alliance_desc") == "North and south.", 10f), GameRun.Screen());
             Tap(game, "AllianceDescription_uiwindow/items_close_button");
             game.WaitClosed("AllianceDescription");
 

@@ -34,7 +34,7 @@ public class AllianceDescriptionView : WindowBaseView
 
         m_input = m_items["desc_edit_button"].transform.gameObject.GetComponent<UIInput>();
         m_items["desc_edit_button"].inputCallBack = new EventDelegate.Callback(HandleSubmit);
-        m_items["desc_edit_button"].inputCancel = new EventDelegate.Callback(HandleSubmit);
+        m_items["desc_edit_button"].inputCancel = new EventDelegate.Callback(HandleCancel);
 
         m_input.defaultText = string.Empty;
     }
