@@ -211,6 +211,9 @@ public class HeroesTests
             Assert.Equal(3800, (long)City(game)["resource"][5]);
             JsonNode action = LastAction(game);
             Assert.Equal(5, (int)action["basic"][10]);
+            // the main screen's training progress counts and lists the revival at once, with no tap on its button
+            Assert.True(Engine.RunUntil(() => Commands.Find("main_train_progress_btn/train_num_root") != null
+                && GameRun.Screen().Contains("\"Reviving Cora: "), 5f), GameRun.Screen());
 
             long[] speedUp = ListenSpeedUp();
             game.Do("tap 3_d_altar_restore_hero_list_item/speed_up_button");

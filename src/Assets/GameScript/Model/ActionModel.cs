@@ -251,7 +251,7 @@ public class ActionModel
 		if (changed.Contains ((int)ACTION_MAIN.BUILD) || changed.Contains ((int)ACTION_MAIN.SCIENCE)) {
 			MsgManager.Broadcast (MsgHelper.Action ("system", "action_refresh_build_progress"), new System.Collections.Hashtable ());
 		}
-		if (changed.Contains ((int)ACTION_MAIN.TRAIN) || changed.Contains (ActionAction.ACT_TYPE_HOSPITAL)) {
+		if (changed.Contains ((int)ACTION_MAIN.TRAIN) || changed.Contains (ActionAction.ACT_TYPE_HOSPITAL) || changed.Contains (ActionAction.ACT_TYPE_HERO)) {
 			MsgManager.Broadcast (MsgHelper.Action ("system", "action_refresh_train_progress"), new System.Collections.Hashtable ());
 		}
 		if (changed.Contains ((int)ACTION_MAIN.MARCH)) {
