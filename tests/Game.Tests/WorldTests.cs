@@ -365,6 +365,26 @@ public class WorldTests
             game.Do("wait 1s");
             Assert.Null(Commands.Find("1_d_select_hero_list_item"));
             Assert.Contains("\"err_code\":1041", game.Server.Answer("command=kick&key0=0&key1=60&key2=299301&key3=1&key6=1"));
+
+            // sped home (it turns back, then arrives), he is free again and the reused window offers him
+            game.Do("tap MarchSelect_uiwindow/close_btn");
+            game.WaitClosed("MarchSelect");
+            string row = (long)march["basic"][0] + "_d_progress_list_item";
+            Tap(game, "main_march_progress_btn");
+            Tap(game, row + "/speed_up_type");
+            Tap(game, "instant_btn");
+            Assert.True(Engine.RunUntil(() => Label(row + "/progress_label")?.StartsWith("Returning") == true, 10f), GameRun.Screen());
+            Tap(game, row + "/speed_up_type");
+            Tap(game, "instant_btn");
+            Assert.True(Engine.RunUntil(() => Commands.Find(row) == null, 10f), GameRun.Screen());
+            Assert.Equal(0, (int)game.Server.World["svr_hero_list"][0][1]);
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
+            game.WaitText("Corvin Lv.3");
+            game.Do("wait 1s");
+            Tap(game, "attack_btn");
+            game.WaitWindow("MarchSelect");
+            Tap(game, "base_next_btn");
+            Tap(game, "1_d_select_hero_list_item");
         }
     }
 

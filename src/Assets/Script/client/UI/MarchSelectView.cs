@@ -530,6 +530,7 @@ public class MarchSelectView : WindowBaseView {
 		}
 
 		_child ["no_hero_tips_desc"].active = false;
+		_child ["select_hero_panel"].active = true;
 
 		
 		List<Transform> item_node_list = new List<Transform>();
