@@ -30,8 +30,8 @@ public class CityTests
         game.Do("wait 10");
     }
 
-    // J8: the buildings stand on their places; a tap on a place opens its window; a locked place opens nothing; the
-    // second scene's places open the user panels.
+    // J8: the buildings stand on their places; a tap on a place opens its window, whose help button shows the building's
+    // help; a locked place opens nothing; the second scene's places open the user panels.
     [Fact]
     public void TheBuildingsStandOnTheirPlacesAndATapOpensTheirWindow()
     {
@@ -44,8 +44,20 @@ public class CityTests
 
             Open(game, 3, "CommonBuilding");
             game.WaitText("House Lv.2");
+            Tap(game, "bdc_help_button");
+            game.WaitText("Houses your people. More people work and pay more taxes.");
+            Tap(game, "HelpInfo_uiwindow/close_btn");
+            game.WaitClosed("HelpInfo");
             game.Do("tap create_building_close_button");
             game.WaitClosed("CommonBuilding");
+
+            Open(game, 13, "WatchTower");
+            Tap(game, "bdc_help_button");
+            game.WaitText("Warns you of incoming attacks. A higher level tells you more about them.");
+            Tap(game, "HelpInfo_uiwindow/close_btn");
+            game.WaitClosed("HelpInfo");
+            game.Do("tap close_btn");
+            game.WaitClosed("WatchTower");
 
             Open(game, 8, "ResourceBuilding");
             game.WaitText("Quarry Lv.2");
