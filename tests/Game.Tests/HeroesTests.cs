@@ -107,6 +107,7 @@ public class HeroesTests
             game.WaitText("Tome of Battle");
             Assert.Null(Commands.Find("601_d_hero_add_exp_item/use_button"));
             Assert.Equal("20", GameRun.Text("ExpUse", "gems_label"));
+            Assert.Equal("Buy and use", GameRun.Text("ExpUse", "buy_use_button"));
         }
     }
 
@@ -254,17 +255,18 @@ public class HeroesTests
         }
     }
 
-    // J19, a mistake: too few gems to bring the troops back is refused; they are abandoned instead.
+    // J19, a mistake: too few gems to bring the troops back (lost in a way of no known kind) is refused; they are
+    // abandoned instead.
     [Fact]
     public void AltarRefusesTooFewGemsAndAbandonsTheTroops()
     {
-        using (var game = Run(server => server.World["svr_login"]["gem"] = 10))
+        using (var game = Run(server => { server.World["svr_login"]["gem"] = 10; server.World["svr_city_list"][0]["altar_troop"][0]["type"] = 9; }))
         {
             OpenBuilding(game, 11, "Altar", "Altar Lv.1");
             game.Do("tap tab_dead_troop_btn");
             game.WaitText("Might: 50");
             game.Do("tap 1_d_altar_dead_troop_list_item");
-            game.WaitText("Defending the city");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("Altar", "death_type") == "Unknown", 5f), GameRun.Screen());
             game.Do("tap revive_dying_btn");
             game.WaitText("Not enough gems or items.");
             Assert.Single(City(game)["altar_troop"].AsArray());

@@ -34,6 +34,7 @@ public class QuestTests
 
             Tap(game, "daily_btn");
             game.WaitText("Finished");
+            Assert.Equal("Start", Commands.Find("unstart_btn")?.GetComponent<UILabel>()?.text);
             Tap(game, "collect_btn");
             Assert.True(Engine.RunUntil(() => Daily(game.Server).Count == 1 && (int)game.Server.World["svr_login"]["gem"] == 515, 10f));
             game.WaitText("Waiting");

@@ -135,6 +135,9 @@ public class StartTests
             game.Do("wait 1s");
             Assert.Equal(!sound, ConfigUtil.GetBoolField(ConfigType.SOUND));
             Assert.Equal(!sound, GameRun.Window("Setting").transform.Find("general_info_detail/general_info_root/sound_info_btn/sound_on_icon").gameObject.activeSelf);
+            game.Do("tap sound_info_btn");
+            game.Do("wait 1s");
+            Assert.Contains("sound_on_icon [sound_on]", GameRun.Screen());
 
             game.Do("tap play_help_btn");
             game.WaitText("Resources");
