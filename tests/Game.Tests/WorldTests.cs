@@ -317,6 +317,14 @@ public class WorldTests
             Assert.True(Engine.RunUntil(() => Label("9200_d_march_army_item/item_status") == "Returning", 20f), GameRun.Screen());
             game.Do("tap MarchArmy_uiwindow/close_btn");
             game.WaitClosed("MarchArmy");
+            // a reassignment of the only city has no city to come from; the reused window lists the city again for the attack
+            game.Do("tap main_info_btn");
+            Tap(game, "base_button");
+            Tap(game, "reassign_btn");
+            game.WaitText("No city can march there.");
+            game.Do("tap MarchSelect_uiwindow/close_btn");
+            game.WaitClosed("MarchSelect");
+            game.Do("tap PlayerInfo_uiwindow/close_btn");
 
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
             game.WaitText("Corvin Lv.3");
@@ -364,6 +372,7 @@ public class WorldTests
             Tap(game, "base_next_btn");
             game.Do("wait 1s");
             Assert.Null(Commands.Find("1_d_select_hero_list_item"));
+            game.WaitText("No hero can lead the march.");
             Assert.Contains("\"err_code\":1041", game.Server.Answer("command=kick&key0=0&key1=60&key2=299301&key3=1&key6=1"));
 
             // sped home (it turns back, then arrives), he is free again and the reused window offers him

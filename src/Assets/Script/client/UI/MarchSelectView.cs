@@ -494,6 +494,7 @@ public class MarchSelectView : WindowBaseView {
 
             return;
         }
+        _child["select_base_panel"].active = true;
 
         List<Transform> item_node_list = new List<Transform>();
 
@@ -524,6 +525,7 @@ public class MarchSelectView : WindowBaseView {
         _selected_hero = (int)param["selected_hero"];
         List<HeroDetail> list = (List<HeroDetail>)param ["list"];
         if (list.Count == 0) {
+			_child ["no_hero_tips_desc"].active = true;
 			_child ["select_hero_panel"].active = false;
 
 			return;
