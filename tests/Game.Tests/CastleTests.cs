@@ -44,8 +44,9 @@ public class CastleTests
     }
 
     // J12: the resource list, a wood boost bought with gems, a wood crate used (the main screen's wood follows), the
-    // production by city and the sawmill's storage and production; a boost that costs more gems than the player has
-    // is refused (its row, where an owned crate stood, offers it).
+    // production by city and the sawmill's storage and production, the castle's wood detail with the boost's bonus; a boost
+    // that costs more gems than the player has is refused (its row, where an owned crate stood, offers it); once the wood
+    // boost's time is up, the wood's production is back.
     [Fact]
     public void ResourceBoostIsBoughtAndShownAndRefusedWithoutGems()
     {
@@ -66,7 +67,7 @@ public class CastleTests
 
             game.Do("tap creat_detail_info_button");
             game.WaitWindow("ResourceBonus");
-            game.WaitText("Total: 300/h");
+            game.WaitText("Total: 375/h");
             game.Do("tap close_btn");
             game.Do("tap main_resource_close_button");
             game.WaitClosed("Resource");
@@ -76,11 +77,25 @@ public class CastleTests
             game.WaitText("Sawmill Lv.2");
             game.Do("tap production_button");
             game.WaitText("6000/20000");
-            game.WaitText("300/h");
-            Assert.Equal("+100%", GameRun.Text("ResourceBuilding", "labour"));
+            game.WaitText("375/h");
+            Assert.Equal("+125%", GameRun.Text("ResourceBuilding", "labour"));
             Assert.DoesNotContain("No production.", GameRun.Screen());
             game.Do("tap create_building_close_button");
             game.WaitClosed("ResourceBuilding");
+
+            game.Do("tap 1_d_place");
+            game.WaitWindow("Castle");
+            game.WaitText("Castle Lv.5");
+            game.Do("tap overview_btn");
+            game.WaitText("Defenders:");
+            game.Do("tap production_btn");
+            game.WaitText("375/h");
+            game.Do("tap 0_d_castle_production_detail");
+            game.WaitText("Item bonus");
+            Assert.Equal("375/h", GameRun.Text("Castle", "production_detail_per_hour"));
+            Assert.Equal("+25%", Commands.Find("production_production_desc_3/value").GetComponent<UILabel>().text);
+            game.Do("tap items_close_button");
+            game.WaitClosed("Castle");
 
             lock (game.Server) game.Server.World["svr_login"]["gem"] = 30;
             game.Do("tap main_resources_btn");
@@ -90,6 +105,15 @@ public class CastleTests
             game.Do("tap 0_d_205_d_80_d_march_speed_up_item/buy_and_use_root/buy_and_use_item_btn");
             game.WaitText("Not enough gems.");
             Assert.Single(game.Server.World["svr_action_list"].AsArray());
+
+            // the boost's time is up: the next login counts it no more
+            lock (game.Server) boost["basic"][9] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Do("background 601s");
+            game.Do("foreground");
+            Assert.True(Engine.RunUntil(() => game.Server.Commands.Count(c => c == "login_get") == 2, 20f));
+            game.WaitWindow("Main");
+            game.Do("tap main_resources_btn");
+            game.WaitText("Production: 300/h");
         }
     }
 
