@@ -159,6 +159,11 @@ public partial class GameServer {
         Player["aid"] = 0;
         Player["alpos"] = 0;
         Player["alname"] = "";
+        // the player's map tiles lose the alliance (basic[9] its id, basic[10] its code)
+        foreach (JsonNode tile in World["map"]["list"].AsArray().Where(t => (int)t["basic"][6] == (int)Player["uid"])) {
+            tile["basic"][9] = 0;
+            tile["basic"][10] = "";
+        }
         a["member"] = Members((int)a["aid"]).Count();
         return SendAlliance(answer);
     }

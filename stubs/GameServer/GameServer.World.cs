@@ -78,7 +78,7 @@ public partial class GameServer {
         city["basic"][1] = to;
         if (tile != null) tile["basic"][0] = to;
         answer["svr_map"] = World["map"].DeepClone();
-        return Send(answer, "svr_city_list");
+        return Send(answer, "svr_city_list", "svr_login");
     }
 
     // The random move (item BASE_RANDOM_MOVE): a free place up to ten tiles from the city.

@@ -224,7 +224,7 @@ public partial class GameServer {
         JsonNode tile = Tile((int)city["basic"][1]);
         if (tile != null) tile["basic"][18] = name;
         foreach (JsonNode action in World["svr_p_action_list"].AsArray().Where(a => (int)a["basic"][5] == (int)city["basic"][1])) action["name_info"][2] = name;
-        return Send(answer, "svr_city_list", "svr_p_action_list");
+        return Send(answer, "svr_city_list", "svr_p_action_list", "svr_login");
     }
 
     // A rename is paid with the item key1 (key1 >= 0) or key2 gems (key1 = -1).

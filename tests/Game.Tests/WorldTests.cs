@@ -63,12 +63,16 @@ public class WorldTests
 
     // J47: the player info shows the player, their bases and the servers; the player's name is changed with the rename
     // scroll, the city's with the city rename item; a name with a mark in it and one too short are refused before they
-    // are sent; the player's own server is gone back to with a new login.
+    // are sent; the tip of the city, whose block the map had, shows the new names at once; the player's own server is gone
+    // back to with a new login; once the player leaves the alliance, the city's tip shows none.
     [Fact]
     public void ThePlayerAndTheCityAreRenamed()
     {
         using (var game = new GameRun())
         {
+            // the map has the city's block already: the city's rename has it asked again
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(300, 300) } });
+            game.WaitText("Commander Lv.5");
             game.Do("tap main_info_btn");
             game.WaitWindow("PlayerInfo");
             game.WaitText("Commander");
@@ -112,6 +116,8 @@ public class WorldTests
 
             game.Do("tap PlayerInfo_uiwindow/close_btn");
             game.WaitClosed("PlayerInfo");
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(300, 300) } });
+            game.WaitText("Ser Hugo Lv.5");
             game.Do("tap main_info_btn");
             game.WaitText("Ser Hugo");
             Tap(game, "world_button");
@@ -122,6 +128,16 @@ public class WorldTests
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(300, 300) } });
             game.WaitText("Ser Hugo Lv.5");
             Assert.Equal("North Keep", (string)game.Server.World["map"]["list"][0]["basic"][18]);
+
+            // the player leaves the alliance: the city's tile has none
+            Tap(game, "main_alliance_btn");
+            game.WaitWindow("Alliance");
+            Tap(game, "alliance_function_management_button");
+            Tap(game, "alliance_leave_button");
+            Tap(game, "confirm_btn");
+            game.WaitClosed("Alliance");
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(300, 300) } });
+            game.WaitText("Alliance: None");
         }
     }
 
@@ -149,8 +165,8 @@ public class WorldTests
     }
 
     // J45: the bases list shows the city with its place and goes back to it; the random move item takes the city to a
-    // free place nearby; the exact move item opens the move window: onto a tile where a camp stands is refused, onto a
-    // free one the city goes, spending the exact move item.
+    // free place nearby, which the main screen shows at once; the exact move item opens the move window: onto a tile where
+    // a camp stands is refused, onto a free one the city goes, spending the exact move item.
     [Fact]
     public void TheBasesListAndTheCityMoves()
     {
@@ -170,6 +186,7 @@ public class WorldTests
             Assert.True(Engine.RunUntil(() => (int)game.Server.World["svr_city_list"][0]["basic"][1] != 300300, 10f));
             int moved = (int)game.Server.World["svr_city_list"][0]["basic"][1];
             Assert.True(Math.Abs(moved / 1000 - 300) <= 10 && Math.Abs(moved % 1000 - 300) <= 10);
+            Assert.True(Engine.RunUntil(() => Label("base_desc") == "(" + moved / 1000 + "," + moved % 1000 + ")", 5f), Label("base_desc"));
             Tap(game, "121_d_normal_item/use_btn");
             game.WaitWindow("DesignMove");
             game.WaitText("(" + moved / 1000 + "," + moved % 1000 + ")");

@@ -63,14 +63,14 @@ public class CityModel {
 			for(int i = 0; i < baseBasicList.Count; i++){
 				if(i < mBaseBasics.size){
 					if(mBaseBasics[i] != baseBasicList[i]){
-						MapModel.Fresh(mBaseBasics[i].BaseId);
-						MapModel.Fresh(baseBasicList[i].BaseId);
+						MapModel.Fresh(mBaseBasics[i].Pos);
+						MapModel.Fresh(baseBasicList[i].Pos);
 						mBaseBasics[i] = baseBasicList[i];
 						hasChange = true;
 					}
 				}else{
 					mBaseBasics.Add(baseBasicList[i]);
-					MapModel.Fresh(mBaseBasics[i].BaseId);
+					MapModel.Fresh(mBaseBasics[i].Pos);
 					hasChange = true;
 				}
 			}
