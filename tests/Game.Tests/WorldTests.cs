@@ -400,6 +400,7 @@ public class WorldTests
             Tap(game, row + "/speed_up_type");
             Tap(game, "instant_btn");
             Assert.True(Engine.RunUntil(() => Label(row + "/progress_label")?.StartsWith("Returning") == true, 10f), GameRun.Screen());
+            game.WaitClosed("SpeedUp");
             Tap(game, row + "/speed_up_type");
             Tap(game, "instant_btn");
             Assert.True(Engine.RunUntil(() => Commands.Find(row) == null, 10f), GameRun.Screen());
