@@ -328,6 +328,18 @@ public class WorldTests
             server.World["svr_bag"]["item_list"].AsObject().Remove("501");
         }))
         {
+            // the attack on Corvin's keep from the map, to its hero page
+            void AttackCorvin()
+            {
+                OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
+                game.WaitText("Corvin Lv.3");
+                game.Do("wait 1s");
+                Tap(game, "attack_btn");
+                game.WaitWindow("MarchSelect");
+                game.WaitText("Stonehold Lv.5");
+                Tap(game, "base_next_btn");
+            }
+
             MsgManager.Broadcast(MsgHelper.Action("MarchArmy", "action_open"), new Hashtable());
             game.WaitWindow("MarchArmy");
             Assert.True(Engine.RunUntil(() => Label("9200_d_march_army_item/item_status") == "Marching", 10f), GameRun.Screen());
@@ -343,13 +355,7 @@ public class WorldTests
             game.WaitClosed("MarchSelect");
             game.Do("tap PlayerInfo_uiwindow/close_btn");
 
-            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
-            game.WaitText("Corvin Lv.3");
-            game.Do("wait 1s");
-            Tap(game, "attack_btn");
-            game.WaitWindow("MarchSelect");
-            game.WaitText("Stonehold Lv.5");
-            Tap(game, "base_next_btn");
+            AttackCorvin();
             game.WaitText("Bran");
             Tap(game, "1_d_select_hero_list_item");
             game.Do("tap hero_next_btn");
@@ -381,12 +387,7 @@ public class WorldTests
 
             // while he leads the march Bran is its captain (HeroCrazy's HERO_CAPTAIN): not offered for another, nor taken
             Assert.Equal(7, (int)game.Server.World["svr_hero_list"][0][1]);
-            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
-            game.WaitText("Corvin Lv.3");
-            game.Do("wait 1s");
-            Tap(game, "attack_btn");
-            game.WaitWindow("MarchSelect");
-            Tap(game, "base_next_btn");
+            AttackCorvin();
             game.Do("wait 1s");
             Assert.Null(Commands.Find("1_d_select_hero_list_item"));
             game.WaitText("No hero can lead the march.");
@@ -405,12 +406,7 @@ public class WorldTests
             Tap(game, "instant_btn");
             Assert.True(Engine.RunUntil(() => Commands.Find(row) == null, 10f), GameRun.Screen());
             Assert.Equal(0, (int)game.Server.World["svr_hero_list"][0][1]);
-            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
-            game.WaitText("Corvin Lv.3");
-            game.Do("wait 1s");
-            Tap(game, "attack_btn");
-            game.WaitWindow("MarchSelect");
-            Tap(game, "base_next_btn");
+            AttackCorvin();
             Tap(game, "1_d_select_hero_list_item");
         }
     }
