@@ -80,7 +80,7 @@ public partial class GameServer {
             actions.Add(new JsonObject {
                 ["basic"] = new JsonArray(actionId, (int)Player["uid"], 0, 0, 0, 0, 0, now, seconds, now + seconds, 4, 0, 0, 0, 0, 0, 0),
                 ["param"] = new JsonArray(id, buff, amount), ["name_info"] = NameInfo() });
-            if (function >= 200 && function <= 205) Boost(function - 200, amount);
+            Boost(function, amount);
             return Send(answer, "svr_action_list", "svr_city_list");
         }
         if (function == 309 || function == 310 || function == 501) {
@@ -102,9 +102,10 @@ public partial class GameServer {
     }
 
     // A resource boost (functions 200-205 for the resources 0-5) counts in the resource's production while it runs: [4] the
-    // item bonus and [5] the total bonus, in 1/100 %, and [1] the real production from the base [0].
-    void Boost(int resource, int value) {
-        JsonNode p = World["svr_city_list"][0]["production"][resource.ToString()];
+    // item bonus and [5] the total bonus, in 1/100 %, and [1] the real production from the base [0]. Other buffs don't.
+    void Boost(int function, int value) {
+        if (function < 200 || function > 205) return;
+        JsonNode p = World["svr_city_list"][0]["production"][(function - 200).ToString()];
         p[4] = Num(p[4]) + value;
         p[5] = Num(p[5]) + value;
         p[1] = Num(p[0]) * (10000 + Num(p[5])) / 10000;
@@ -112,8 +113,7 @@ public partial class GameServer {
 
     // A boost whose time is up (SettleActions) counts no more.
     void FinishAction4(JsonNode action) {
-        int function = (int)ItemRow((int)action["param"][0])["a2"];
-        if (function >= 200 && function <= 205) Boost(function - 200, -(int)action["param"][2]);
+        Boost((int)ItemRow((int)action["param"][0])["a2"], -(int)action["param"][2]);
     }
 
     JsonNode ItemRow(int id) {
