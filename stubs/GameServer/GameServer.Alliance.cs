@@ -87,6 +87,11 @@ public partial class GameServer {
         p["aid"] = (int)a["aid"];
         p["alname"] = (string)a["alname"];
         p["alpos"] = post;
+        // the member's map tiles take the alliance (basic[9] its id, basic[10] its code), as al_leave clears them
+        foreach (JsonNode tile in World["map"]["list"].AsArray().Where(t => (int)t["basic"][6] == (int)p["uid"])) {
+            tile["basic"][9] = (int)a["aid"];
+            tile["basic"][10] = (string)a["alname"];
+        }
     }
 
     int al_create(Dictionary<string, string> q, JsonObject answer) {
@@ -102,6 +107,7 @@ public partial class GameServer {
             ["gift_level"] = 1, ["gift_point"] = 0L };
         all.Add(a);
         Enter(Player, a, LEADER);
+        answer["svr_map"] = World["map"].DeepClone();
         return SendAlliance(answer);
     }
 
@@ -143,6 +149,7 @@ public partial class GameServer {
             return Send(answer, "svr_player");
         }
         Enter(Player, a, 1);
+        answer["svr_map"] = World["map"].DeepClone();
         Player["req_al"] = 0;
         if (Num(World["svr_login"]["first_al_time"]) == 0) {
             // the first join's gems, as the join advantage promises them (op_game_data basic[5])

@@ -28,7 +28,7 @@ public partial class GameServer {
         if (!HPay(Config["op_game_data"]["hero"]["r"]["a1"].AsArray(), HLevel((int)hero[2]))) return ERR_HERO_NO_RESOURCES;
         hero[1] = 2;
         HAddAction(5, GetInt(q, "key1"), new JsonArray((int)hero[0], (int)hero[2]));
-        return Send(answer, "svr_hero_list", "svr_action_list", "svr_city_list");
+        return Send(answer, "svr_hero_list", "svr_action_list", "svr_city_list", "svr_login");
     }
 
     // key0 0: research in time (key3 seconds), 1: at once for key3 gems and the resources, 2: at once for key3 gems only.

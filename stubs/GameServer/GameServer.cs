@@ -206,6 +206,7 @@ public partial class GameServer {
         foreach (JsonNode tile in World["map"]["list"].AsArray().Where(t => (int)t["basic"][6] == uid)) tile["basic"][8] = name;
         foreach (JsonNode action in World["svr_action_list"].AsArray().Where(a => a["name_info"] != null)) action["name_info"][0] = name;
         foreach (JsonNode a in World["alliances"].AsArray().Where(a => (int)a["oid"] == uid)) a["oname"] = name;
+        answer["svr_map"] = World["map"].DeepClone();
         return Send(answer, "svr_player", "svr_login", "svr_action_list");
     }
 

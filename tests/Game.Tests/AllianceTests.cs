@@ -56,12 +56,15 @@ public class AllianceTests
         return Commands.Find(list).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf && t.name.EndsWith("_item"));
     }
 
-    // J22: a name with signs is refused on the device; a good one founds the alliance, led by the player.
+    // J22: a name with signs is refused on the device; a good one founds the alliance, led by the player, whose city's
+    // tip on the map, opened before, names it.
     [Fact]
     public void CreateAnAllianceAfterABadName()
     {
         using (var game = new GameRun(Out))
         {
+            WorldTests.OpenWorldMap(game, new System.Collections.Hashtable { { "cur_coord", new Coord(300, 300) } });
+            game.WaitText("Commander Lv.5");
             Open(game);
             game.WaitWindow("AllianceAdvantage");
             Tap(game, "join_alliance_ok_button");
@@ -80,6 +83,7 @@ public class AllianceTests
             JsonNode pack = game.Server.World["alliances"].AsArray().Last();
             Assert.Equal("We ride at dawn.", (string)pack["desc"]);
             Assert.Equal((int)pack["aid"], (int)game.Server.World["svr_player"]["aid"]);
+            game.WaitText("Alliance: Wolf Pack");
         }
     }
 
@@ -331,7 +335,8 @@ public class AllianceTests
             game.WaitWindow("AllianceDescription");
             game.WaitText("We hold the north.");
             Assert.Contains("desc_edit_button \"Edit\"", GameRun.Screen());
-            // a cancelled edit leaves the description
+            // a cancelled edit leaves the description; Cancel shows with the edit area only
+            Assert.False(Shown("desc_cancel_button"));
             Tap(game, "desc_edit_button");
             Tap(game, "desc_cancel_button");
             game.Do("wait 1s");

@@ -65,7 +65,7 @@ public class HeroesTests
             game.Do("tap hero_list_button");
             game.WaitText("Cora");
             game.WaitText("50/200");
-            game.WaitText("Assigned: post 2");
+            game.WaitText("Assigned: city 1");
 
             game.Do("tap 1_d_hero_info_item/add_exp_button");
             game.WaitWindow("ExpUse");
@@ -210,6 +210,7 @@ public class HeroesTests
             Assert.True(Engine.RunUntil(() => Commands.Find("3_d_altar_restore_hero_list_item") != null, 5f));
             Assert.Equal(2, (int)Hero(game, 3)[1]);
             Assert.Equal(3800, (long)City(game)["resource"][5]);
+            Assert.True(Engine.RunUntil(() => GameRun.Text("Main", "special_2_label") == "3.8K", 5f), GameRun.Screen());
             JsonNode action = LastAction(game);
             Assert.Equal(5, (int)action["basic"][10]);
             // the main screen's training progress counts and lists the revival at once, with no tap on its button

@@ -90,6 +90,7 @@ public class WorldTests
             Assert.True(Engine.RunUntil(() => (string)game.Server.World["svr_player"]["name"] == "Ser Hugo", 10f), game.Output.ToString());
             Assert.Null(game.Server.World["svr_bag"]["item_list"]["118"]);
             game.WaitText("1-Ser Hugo");
+            game.WaitText("Ser Hugo Lv.5");
             Assert.True(Engine.RunUntil(() => GameRun.Text("PlayerInfo", "player_name_label") == "Ser Hugo", 5f));
 
             Tap(game, "base_button");
@@ -209,7 +210,7 @@ public class WorldTests
     }
 
     // What the cloud between the scenes does after main_map_btn (MdUtil.SwitchToWorldMap): the city closes, the map opens.
-    static void OpenWorldMap(GameRun game, Hashtable param)
+    internal static void OpenWorldMap(GameRun game, Hashtable param)
     {
         // sent in a frame's Update, as a button's message is, so the map's answer comes in a later frame
         Engine.Frame(() =>
