@@ -65,7 +65,7 @@ public class HeroesTests
             game.Do("tap hero_list_button");
             game.WaitText("Cora");
             game.WaitText("50/200");
-            game.WaitText("Assigned: city 1");
+            game.WaitText("Assigned: city 2");
 
             game.Do("tap 1_d_hero_info_item/add_exp_button");
             game.WaitWindow("ExpUse");
@@ -90,6 +90,8 @@ public class HeroesTests
             game.Do("tap assign_button");
             game.WaitClosed("HeroAssign");
             Assert.Equal(HeroWay.CATEGORY_SUPPLY, (int)Hero(game, 1)[1]);
+            game.Do("tap hero_list_button");
+            game.WaitText("Assigned: city 1");
         }
     }
 
