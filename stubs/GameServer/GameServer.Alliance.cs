@@ -87,7 +87,7 @@ public partial class GameServer {
         p["aid"] = (int)a["aid"];
         p["alname"] = (string)a["alname"];
         p["alpos"] = post;
-        // the member's map tiles take the alliance (basic[9] its id, basic[10] its code), as al_leave clears them
+        // the member's map tiles take the alliance (basic[9] its id, basic[10] its name, which the tip shows), as al_leave clears them
         foreach (JsonNode tile in World["map"]["list"].AsArray().Where(t => (int)t["basic"][6] == (int)p["uid"])) {
             tile["basic"][9] = (int)a["aid"];
             tile["basic"][10] = (string)a["alname"];
