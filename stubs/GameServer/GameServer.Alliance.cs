@@ -87,10 +87,14 @@ public partial class GameServer {
         p["aid"] = (int)a["aid"];
         p["alname"] = (string)a["alname"];
         p["alpos"] = post;
-        // the member's map tiles take the alliance (basic[9] its id, basic[10] its name, which the tip shows), as al_leave clears them
+        AllianceOnTiles(p, (int)a["aid"], (string)a["alname"]);
+    }
+
+    // The player's map tiles show the alliance they are in (basic[9] its id, basic[10] its name, which the tip shows).
+    void AllianceOnTiles(JsonNode p, int aid, string alname) {
         foreach (JsonNode tile in World["map"]["list"].AsArray().Where(t => (int)t["basic"][6] == (int)p["uid"])) {
-            tile["basic"][9] = (int)a["aid"];
-            tile["basic"][10] = (string)a["alname"];
+            tile["basic"][9] = aid;
+            tile["basic"][10] = alname;
         }
     }
 
@@ -166,11 +170,7 @@ public partial class GameServer {
         Player["aid"] = 0;
         Player["alpos"] = 0;
         Player["alname"] = "";
-        // the player's map tiles lose the alliance (basic[9] its id, basic[10] its code)
-        foreach (JsonNode tile in World["map"]["list"].AsArray().Where(t => (int)t["basic"][6] == (int)Player["uid"])) {
-            tile["basic"][9] = 0;
-            tile["basic"][10] = "";
-        }
+        AllianceOnTiles(Player, 0, "");
         a["member"] = Members((int)a["aid"]).Count();
         return SendAlliance(answer);
     }
