@@ -138,6 +138,7 @@ public class BuffInfoView : WindowBaseView {
                     tran["item_effect"].active = true;
                     tran["item_effect"].text = DocmData.GetEscLabel(61, mDetail.Brief.Effect.ToString()) + "%";
                 }
+                tran["time_buff_remain"].active = true;
                 tran["time_buff_remain"].sliderValue = GetSliderValue(leftTime, mDetail.Brief.Duration);
                 tran["time_buff_remain"]["label"].text = Util.SecToString(leftTime);
                 
@@ -186,6 +187,7 @@ public class BuffInfoView : WindowBaseView {
                     tran["item_effect"].active = true;
                     tran["item_effect"].text = DocmData.GetEscLabel(61, brief.Effect.ToString()) + "%";
                 }
+                tran["time_buff_remain"].active = true;
 
                 tran["time_buff_remain"]["label"].text = Util.SecToString(leftTime);            
                 tran["time_buff_remain"].sliderValue = GetSliderValue(leftTime, brief.Duration);                
