@@ -360,7 +360,7 @@ public class TrainingModel
         JSONObject jsonTroops = GameData.GetTroopList();
         if (JSONObject.IsValid(jsonTroops) && jsonTroops.list.Count > troopId)
         {
-            return (int)jsonTroops[troopId]["a"]["a10"].number;
+            return (int)jsonTroops[troopId]["a"]["a8"].number;
         }
         return 0;
     }
