@@ -180,6 +180,7 @@ public class AltarView : BuildingDetailBaseView
         }
 		else
 		{
+			m_refTrans["dead_hero_basic"]["dead_hero_panel"].active = true;
 			bool re_pos = true;
 			if(result.ContainsKey("re_pos") )
 			{
@@ -390,6 +391,8 @@ public class AltarView : BuildingDetailBaseView
 
 			m_refTrans[a]["wait_desc"].active = false;
 			m_refTrans[a]["total_training_time_obj"].active = false;
+			m_refTrans[a]["training_progress_bar"].active = true;
+			m_refTrans[a]["speed_up_button"].active = true;
 
 			m_tagRevHero = d;
 			long count = d.endTime - TimerManager.GameTime();
@@ -411,6 +414,8 @@ public class AltarView : BuildingDetailBaseView
 		}
 		else
 		{
+			m_refTrans[a]["wait_desc"].active = true;
+			m_refTrans[a]["total_training_time_obj"].active = true;
 			m_refTrans[a]["total_training_time"].text = Util.SecToString((int)d.revTotalTime);
 			m_refTrans[a]["training_progress_bar"].active = false;
 			m_refTrans[a]["speed_up_button"].active = false;
@@ -469,9 +474,12 @@ public class AltarView : BuildingDetailBaseView
 		if(d.isResEnough)
 		{
 			m_refTrans["dead_hero_detail"]["train_detail_not_meet"].active = false;
+			m_refTrans["dead_hero_detail"]["hero_revive_button"].active = true;
+			m_refTrans["dead_hero_detail"]["train_detail_span_time"].active = true;
 		}
 		else
 		{
+			m_refTrans["dead_hero_detail"]["train_detail_not_meet"].active = true;
 			m_refTrans["dead_hero_detail"]["hero_revive_button"].active = false;
 			m_refTrans["dead_hero_detail"]["train_detail_span_time"].active = false;
 		}
@@ -510,7 +518,7 @@ public class AltarView : BuildingDetailBaseView
 		}
        
         long count = m_tagRevHero.endTime - TimerManager.GameTime();
-        m_refTrans[m_tagRevHeroList]["training_progress_bar"].text = Util.SecToString(count);
+        m_refTrans[m_tagRevHeroList]["progress_time"].text = Util.SecToString(count);
         
 
         if (m_tagRevHero.revTotalTime <= 0)
