@@ -192,8 +192,8 @@ public class Net : Manager
                 if (param.abandon_callback != null) 
                 {
                     param.abandon_callback(param);
-                    return false;
                 }
+                return false;
             }
         }
         else
