@@ -299,7 +299,9 @@ public class ResourceModel
 							}							
 							resourceTotalAmount += resourceList [k];
 						}							
-					} 
+					} else {
+						resourceTotalAmount = remainTotalAmount;
+					}
 				} else {					
 					resourceTotalAmount = remainTotalAmount;				
 				}
