@@ -47,8 +47,8 @@ public class SvrModel
 		JSONObject jsonObj = obj ["s"];
 		svrData.id = (int)jsonObj [0].number;
 		svrData.name = DocmData.GetServerName (svrData.id);
-		svrData.goi = jsonObj [3].number;
-		svrData.mo = (int)jsonObj [4].number;
+		svrData.goi = jsonObj [4].number;
+		svrData.mo = (int)jsonObj [8].number;
 		svrData.gnf = (int)jsonObj [5].number == 1 ? true : false;
 		svrData.gef = (int)jsonObj [6].number == 1 ? true : false;
 		svrData.isMo = (int)jsonObj[8].number == 1 ? true : false;	
