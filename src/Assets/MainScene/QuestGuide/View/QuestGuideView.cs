@@ -190,6 +190,7 @@ public class QuestGuideView : WindowBaseView
 			m_widgets["bg_people"].limit_tex_size = 472f;
 
 			m_widgets["new_hand_caption_ok_button"].active = false;
+			m_widgets["new_hand_caption_next_button"].active = true;
 		}
 		else if(2 == m_bak_cur_step.caption_type)
 		{
@@ -200,6 +201,7 @@ public class QuestGuideView : WindowBaseView
 			m_widgets["bg_people"].limit_tex_size = 472f;
 
 			m_widgets["new_hand_caption_next_button"].active = false;
+			m_widgets["new_hand_caption_ok_button"].active = true;
 		}
 
 		m_widgets["arrow_root"].active = false;
