@@ -133,8 +133,10 @@ public class AllianceMemberInfoView : WindowBaseView
         {
             widget_table["rank_pop_member_root"]["desc_root"]["4_alliance_desc"].text = member_detail.alname;
             widget_table["rank_pop_member_root"]["desc_root"]["5_position_desc"].text = DocmData.GetAlliancePostDesc(member_detail.alposition);
+            widget_table["rank_pop_member_root"]["rank_alliance_button"].active = true;
         }
 
+        widget_table["rank_pop_member_root"]["rank_mail_button"].active = true;
         if (member_detail.uid == UserData.GetUserId())
         {
             widget_table["rank_pop_member_root"]["rank_mail_button"].active = false;
@@ -174,6 +176,7 @@ public class AllianceMemberInfoView : WindowBaseView
             widget_table["alliance_member_root"]["button_root"]["alliance_demote_button"].active = false;
         }
 
+		widget_table[ "alliance_member_root" ][ "button_root" ][ "alliance_mail_button" ].active = true;
 		if( member_detail.fix_uid == UserData.GetUserId() )
 		{	
 			widget_table[ "alliance_member_root" ][ "button_root" ][ "alliance_mail_button" ].active = false;
@@ -206,8 +209,11 @@ public class AllianceMemberInfoView : WindowBaseView
         {
             widget_table["chat_pop_member_root"]["desc_root"]["4_alliance_desc"].text = member_detail.allianceName;
             widget_table["chat_pop_member_root"]["desc_root"]["5_position_desc"].text = DocmData.GetAlliancePostDesc(member_detail.fix_position);
+            widget_table["chat_pop_member_root"]["chat_view_alliance_button"].active = true;
         }
 
+        widget_table["chat_pop_member_root"]["chat_wispher_button"].active = true;
+        widget_table["chat_pop_member_root"]["chat_mail_button"].active = true;
         if (member_detail.fix_uid == UserData.GetUserId())
         {
             widget_table["chat_pop_member_root"]["chat_wispher_button"].active = false;
@@ -245,6 +251,7 @@ public class AllianceMemberInfoView : WindowBaseView
             widget_table["chat_alliance_member_root"]["desc_root"]["8_contribution_desc"]["sprite"].MakePixelPerfect();
         }
 
+        widget_table["chat_alliance_member_root"]["button_root"].active = true;
         if (member_detail.fix_uid == UserData.GetUserId())
         {
             widget_table["chat_alliance_member_root"]["button_root"].active = false;
