@@ -718,7 +718,7 @@ public class UserData
         giftObj = new MysteryGift ();
         giftObj.openOrNot = false;
         DataTable svr_time_quest = DataManager.GetTable("svr_time_quest");
-        if (svr_time_quest != null) {
+        if (svr_time_quest != null && svr_time_quest.json.HasField("mistery_gift")) {
             JSONObject eventObj = svr_time_quest.json["mistery_gift"];
             giftObj.validEndTime = (long)eventObj["end_time"].number;
             List<Reward> rList = DataUtil.ParseRewardList(eventObj["reward"]);
