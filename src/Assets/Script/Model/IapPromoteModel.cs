@@ -101,7 +101,7 @@ public class IapPromoteModel
             //宝石最终价值
 
             ipd.totalBouns += (ipd.product_count - ipd.base_gem_num);
-            ipd.discount = UnityEngine.Mathf.CeilToInt((float)ipd.totalBouns / (float)ipd.base_gem_num * 100);
+            ipd.discount = ipd.base_gem_num > 0 ? UnityEngine.Mathf.CeilToInt((float)ipd.totalBouns / (float)ipd.base_gem_num * 100) : 0;
         }
         return ipd;
     }
