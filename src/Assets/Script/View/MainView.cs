@@ -306,6 +306,7 @@ public class MainView:WindowBaseView{
 		 long time_left = m_EventEndTime - TimerManager.GameTime(); 
 		if(time_left > 0)
 		{ 
+			m_Components["main_event"]["event_time_root"].active = true;
 			m_Components["main_event"]["event_time_root"].text = Util.SecToHMS((int)time_left);
 			InvokeRepeating("UpdateEventEndTime",1,1);
 		}
