@@ -49,11 +49,13 @@ public class PopChangeNameView : WindowBaseView
         if (ownedCount > 0)
         {
             m_ui["buy_use_btn"].active = false;
+            m_ui["use_btn"].active = true;
             m_ui["owned"].text = DocmData.GetEscLabel(11040, ownedCount.ToString());
         }
         else
         {
             m_ui["use_btn"].active = false;
+            m_ui["buy_use_btn"].active = true;
             m_ui["gem_price_desc"].text = price.ToString();
         }
 
