@@ -279,6 +279,7 @@ public class QuestView : WindowBaseView
             else
             {
                 tab_grp.SetTab(binder["alliance_quest"].transform);
+                binder["has_alliance_root"].active = true;
                 binder["not_has_alliance_root"].active = false;
                 SetTimeQuestItem((int)QUEST_CATEGORY.ALLIANCE, time_quest_list);
 
