@@ -334,6 +334,7 @@ public class AllianceView : WindowBaseView
 		uit["alliance_info_5_position_desc"].text = DocmData.GetAlliancePostDesc(post);
 		if (detail.canHelpActionNumber > 0)
 		{
+			uit["help_num_root"].active = true;
 			uit["help_num_root"].text = detail.canHelpActionNumber.ToString();
 		}
 		else
@@ -342,6 +343,7 @@ public class AllianceView : WindowBaseView
 		}
 		if (detail.messageNumber > 0)
 		{
+			uit["notice_num_root"].active = true;
 			uit["notice_num_root"].text = detail.messageNumber.ToString();
 		}
 		else
@@ -350,6 +352,7 @@ public class AllianceView : WindowBaseView
 		}
 		if (detail.apply_count > 0)
 		{
+			uit["request_num_root"].active = true;
 			uit["request_num_root"].text = detail.apply_count.ToString();
 		}
 		else
@@ -359,11 +362,13 @@ public class AllianceView : WindowBaseView
 		if (detail.giftCanOpenNumber > 0)
 		{
 			uit["no_gift"].active = false;
+			uit["has_gift"].active = true;
 			uit["has_gift"]["gift_num"].text = detail.giftCanOpenNumber.ToString();
 		}
 		else
 		{
 			uit["has_gift"].active = false;
+			uit["no_gift"].active = true;
 		}
 	}
 
