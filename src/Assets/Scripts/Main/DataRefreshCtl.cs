@@ -151,6 +151,7 @@ public class DataRefreshCtl
             SetNearestTimer(0, qtime1, (System.Collections.Hashtable h1) =>
             {
                 MsgManager.Broadcast(MsgHelper.Action("data", "action_daily_quest_update"), new System.Collections.Hashtable());
+                RefreshBase(h1);
             });
         }
         qtime1 = QuestModel.GetTimeQuestRunningEndTime(2);
@@ -159,6 +160,7 @@ public class DataRefreshCtl
             SetNearestTimer(0, qtime1, (System.Collections.Hashtable h1) =>
             {
                 MsgManager.Broadcast(MsgHelper.Action("data", "action_al_quest_update"), new System.Collections.Hashtable());
+                RefreshBase(h1);
             });
         }
 
@@ -232,6 +234,8 @@ public class DataRefreshCtl
         List<ActionDetail> action_list = ActionModel.GetAllActionDetail();
         if (action_list.Count == 0)
         {
+            ActionModel.CheckActionChanged(action_list);
+            MsgManager.Broadcast("data:action_svr_map_action_update", new System.Collections.Hashtable());
             return;
         }
 
