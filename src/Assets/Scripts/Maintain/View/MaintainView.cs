@@ -26,6 +26,9 @@ public class MaintainView : WindowBaseView
         }
 
         m_maintain = (MaintainInfo)data["maintain"];
+        m_widget_list["commit_btn"].active = true;
+        m_widget_list["confirm_btn"].active = true;
+        m_widget_list["cancel_btn"].active = true;
         switch (m_maintain.type)
         {
             case (int)MAINTAIN_STATUS.MAINTAINING:
