@@ -160,12 +160,12 @@ public class ItemModel : MonoBehaviour
                     }
                     playerItem.Rank = (int)itemInfo["a7"].number;
                     JSONObject itemDescInfo = GetItemDesc(playerItem.itemId);
-                    playerItem.name = itemDescInfo["name"].str;
+                    playerItem.name = JSONObject.IsValid(itemDescInfo) ? itemDescInfo["name"].str : string.Empty;
                     if (Const.GM)
                     {
                         playerItem.name = playerItem.itemId + "-" + playerItem.name;
                     }
-                    playerItem.desc = itemDescInfo["desc"].str;
+                    playerItem.desc = JSONObject.IsValid(itemDescInfo) ? itemDescInfo["desc"].str : string.Empty;
                     playerItem.icon = GetItemIconName(playerItem.itemId);
                     playerItemList.Add(playerItem);
                 }
@@ -195,7 +195,7 @@ public class ItemModel : MonoBehaviour
             Item item = GetItemById(id);
             chest.chestName = item.itemName;
             JSONObject itemDescInfo = GetItemDesc(item.item_id);
-            chest.chestDes = itemDescInfo["chest_desc"].str;
+            chest.chestDes = JSONObject.IsValid(itemDescInfo) ? itemDescInfo["chest_desc"].str : string.Empty;
             chest.iconID = GetItemIconName(item.item_id);
             chest.chestID = item.item_id;
             chest.canBuy = item.discount_item;
@@ -523,12 +523,12 @@ public class ItemModel : MonoBehaviour
             }
             playerItem.Rank = (int)itemInfo["a7"].number;
             JSONObject itemDescInfo = GetItemDesc(playerItem.itemId);
-            playerItem.name = itemDescInfo["name"].str;
+            playerItem.name = JSONObject.IsValid(itemDescInfo) ? itemDescInfo["name"].str : string.Empty;
             if (Const.GM)
             {
                 playerItem.name = playerItem.itemId + "-" + playerItem.name;
             }
-            playerItem.desc = itemDescInfo["desc"].str;
+            playerItem.desc = JSONObject.IsValid(itemDescInfo) ? itemDescInfo["desc"].str : string.Empty;
             playerItem.icon = GetItemIconName(playerItem.itemId);
             JSONObject userItem = jsonUserItemList[activeItemId];
             if (JSONObject.IsValid(userItem))
