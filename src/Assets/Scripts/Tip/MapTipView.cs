@@ -139,6 +139,7 @@ public class MapTipView : WindowBaseView
 
         }
 
+        widgets[panelName]["resource_info"].active = true;
         switch (mapTip.limitedType)
         {
             case 100:
@@ -339,6 +340,7 @@ public class MapTipView : WindowBaseView
 		if (mapTip.econType == 1)
 		{
 			widgets[panelName]["resource_info"]["limited_time"].active = false;
+			widgets[panelName]["resource_info"]["limited_product"].active = true;
 			UILabel profitDesc = widgets[panelName]["resource_info"]["limited_product"]["profit_desc"].transform.GetComponent<UILabel>();
 			UILabel supplyNum = widgets[panelName]["resource_info"]["limited_product"]["profit_num"].transform.GetComponent<UILabel>();
 
@@ -355,12 +357,13 @@ public class MapTipView : WindowBaseView
             }
             else                                 // 静态数值，不需要插值
             {
-                widgets["station_info"]["resource_info"]["limited_product"]["profit_num"].text = this.supply.ToString();
+                widgets[panelName]["resource_info"]["limited_product"]["profit_num"].text = this.supply.ToString();
             }
 		}
 		else
 		{
 			widgets[panelName]["resource_info"]["limited_product"].active = false;
+			widgets[panelName]["resource_info"]["limited_time"].active = true;
 			UILabel timeLeft = widgets[panelName]["resource_info"]["limited_time"]["time_left"].transform.GetComponent<UILabel>();
 			UISprite clockImg = widgets[panelName]["resource_info"]["limited_time"]["clock_img"].transform.GetComponent<UISprite>();
 			UILabel timeSec = widgets[panelName]["resource_info"]["limited_time"]["time"].transform.GetComponent<UILabel>();
@@ -381,7 +384,7 @@ public class MapTipView : WindowBaseView
 			}
 			else
 			{
-				widgets["station_info"]["resource_info"]["limited_time"]["time"].text = Util.SecToString(mapTip.resRemainTime);
+				widgets[panelName]["resource_info"]["limited_time"]["time"].text = Util.SecToString(mapTip.resRemainTime);
 			}
 		}
     }
