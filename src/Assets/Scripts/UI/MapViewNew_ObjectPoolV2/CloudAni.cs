@@ -36,8 +36,8 @@ public class CloudAni : MonoBehaviour
         UITexture _cloud_tex = Util.GetTrans(this.transform, "cloud_bg").GetComponent<UITexture>();
         _cloud_tex.mainTexture = _tex;
         _cloud_tex.MakePixelPerfect();
-        _cloud_tex.width = _cloud_tex.width * (int)mScale;
-        _cloud_tex.height = _cloud_tex.height * (int)mScale;
+        _cloud_tex.width = Mathf.RoundToInt(_cloud_tex.width * mScale);
+        _cloud_tex.height = Mathf.RoundToInt(_cloud_tex.height * mScale);
 
         Vector3 _start = new Vector3();
 
