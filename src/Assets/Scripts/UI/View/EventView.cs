@@ -642,6 +642,7 @@ public class EventView : WindowBaseView
         }
         else
         {
+            m_uiObjects["event_detail_tab"]["rank_desc"].active = true;
             string desc_rank = "--";
             if (detail.rewardMode != 2 && detail.selfPlayer.score > 0)
             {
@@ -661,6 +662,7 @@ public class EventView : WindowBaseView
         }
         else
         {
+            m_uiObjects["event_detail_tab"]["goal_desc"].active = true;
             int i = 0;
             foreach (EventReward goal in detail.goals)
             {
@@ -744,6 +746,7 @@ public class EventView : WindowBaseView
 
             if (reward_status == 0) //有可领取的奖励
             {
+                m_uiObjects["root_event_end"]["root_event_has_reward"]["claim_reward_button"].active = true;
                 m_uiObjects["root_event_end"]["root_event_no_reward"].active = false;
                 m_uiObjects["root_event_end"]["root_event_has_reward"].active = true;
 
@@ -866,6 +869,7 @@ public class EventView : WindowBaseView
         }
         else
         {
+            m_uiObjects["event_detail_tab_scroll"]["root_event_rule"].active = true;
             List<Transform> new_trans_list = new List<Transform>();
             m_ruleInstantian.Instantiate(detail.scoreRules.Count, ref new_trans_list);
             for (int i = 0, length = detail.scoreRules.Count; i < length; i++)
@@ -1146,6 +1150,7 @@ public class EventView : WindowBaseView
         if (detail.status == 3 && shown_reward.Count == 0)
         {
             rank_reward_trans = m_uiObjects["event_rank_tab_scroll"]["no_reward_tips"].transform;
+            m_uiObjects["event_rank_tab_scroll"]["no_reward_tips"].active = true;
 
             int reward_tip;
             if (detail.isAlliance)
@@ -1160,6 +1165,7 @@ public class EventView : WindowBaseView
         else
         {
             rank_reward_trans = m_uiObjects["event_rank_tab_scroll"]["rank_reward_root"].transform;
+            m_uiObjects["event_rank_tab_scroll"]["rank_reward_root"].active = true;
 
             m_uiObjects["event_rank_tab_scroll"]["no_reward_tips"].active = false;
 
