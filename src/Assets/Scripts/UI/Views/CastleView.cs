@@ -370,6 +370,7 @@ public class CastleView : BuildingDetailBaseView {
 		
 		if(_troopList.Count > 0) {
 			m_container["castle_troop_overview_list"]["no_troop_tip"].active = false;
+			m_container["castle_troop_overview_item_list"].active = true;
 			List<Transform> _containers = new List<Transform>();
 			
 			_allTroopList.GopInstantiate(_troopList.Count,ref _containers);
