@@ -85,7 +85,8 @@ public class NewHandGuideView : WindowBaseView {
 
     private void view_fake_click_button(Hashtable ht)
     {
-        clickObj.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        if (curStep.isClick == 1 && clickObj != null)
+            clickObj.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         MoveToNextStep();
     }
 
