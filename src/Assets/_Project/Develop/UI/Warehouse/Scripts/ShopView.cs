@@ -346,6 +346,7 @@ public class ShopView : WindowBaseView
         item.name = Util.AddParam(obj.id) + "normal_item";
         m_view_controls[item]["use_btn"].active = false;
         m_view_controls[item]["buy_btn"].active = true;
+        m_view_controls[item]["item_price"].active = true;
         m_view_controls[item]["item_item_img"].icon = obj.icon;
         m_view_controls[item]["item_name"].text = obj.name;
         m_view_controls[item]["item_desc"].text = obj.desc;
@@ -377,6 +378,7 @@ public class ShopView : WindowBaseView
         Item obj = list_normal_item_data[idx];
         item.name = Util.AddParam(obj.id) + "chest_item";
         m_view_controls[item]["buy_btn"].active = true;
+        m_view_controls[item]["item_price"].active = true;
         m_view_controls[item]["use_btn"].active = false;
         m_view_controls[item]["item_item_img"].icon = obj.icon;
         m_view_controls[item]["item_name"].text = obj.name;
