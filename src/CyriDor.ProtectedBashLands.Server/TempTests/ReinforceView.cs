@@ -80,6 +80,7 @@ public class ReinforceView : WindowBaseView
         Coord coord = (Coord)ht["coord"];
         m_encampbrief_list = (List<EnCampBrief>)ht["encamped_list"];
 
+        m_view_panel["embassy_encamped_root"].active = true;
         m_view_panel["back_btn"].active = false;
         m_view_panel["encamp_detail_root"].active = false;
 
