@@ -531,6 +531,11 @@ public class UiUtil : MonoBehaviour {
 			writeLen += byteLen;
 		}
 
+		if(index >= bs.Length)
+		{
+			return target;
+		}
+
 		byte [] newBs = new byte[index];
 			
 		for(int i = 0 ;i< index;i++)
