@@ -370,7 +370,7 @@ public class HospitalView : BuildingDetailBaseView
 
 	private void TrainInputOverCallBack()
 	{
-		string text = ctrls["train_detail_cur_num_desc"].text;
+		string text = ctrls["heal_detail_cur_num"].text;
 		
 		int num = this.m_troopDetail.m_leftAmount;
 		
@@ -393,7 +393,7 @@ public class HospitalView : BuildingDetailBaseView
 		ctrls["heal_detail_num_slider"].sliderValue = (float)num / (float)this.m_troopDetail.m_leftAmount;
 		UIInput.current.value = num.ToString();
 		int realTrainTime = HospitalModel.GetRealTrainTime(this.m_troopDetail.troopId, num);
-		ctrls["train_troop_span_time_desc"].text = Util.SecToString((long)realTrainTime);
+		ctrls["heal_detail_span_time"].text = Util.SecToString((long)realTrainTime);
 	}
 
 	private void OnAbandonSliderChange()
