@@ -602,6 +602,7 @@ public class GuideModel : MonoBehaviour {
 			dataItem = dataJson ["gem"];
 			if (JSONObject.IsValid (dataItem)) {
 				count = (int)(dataItem.number);
+				svrlogin.SetField ("gem", new JSONObject (count));
 			}
 
 			// 设置人口
