@@ -60,7 +60,7 @@ public class PrefabCtrl
 				// Local AssetBundle
 				obj = LoadLocalPrefab(path);
 			}
-			else
+			else if (ret.retVal != null)
 			{
 			 	m_hashAssetBundle.Add(path, ret.retVal);
 				AssetBundle ab = (AssetBundle)ret.retVal;
