@@ -84,7 +84,7 @@ internal class BaseGuideUtil {
 					break;
 				case 1:
 				case 3:
-					int.TryParse(step.clickObj, out buildingId);
+					int.TryParse(json["clickobj"].str, out buildingId);
 					step.clickObj = "[" + BuildingModel.GetMaxLevelLocation(buildingId, -1) + "]place";
 					break;
 				case 2:
