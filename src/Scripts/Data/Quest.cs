@@ -361,10 +361,13 @@ public class QuestModel
         questDetail.id = id;
         int categoryType = (int)data["a"]["a3"].longNumber;
         JSONObject desc = GetQuestDesc(id);
-        questDetail.shortDesc = desc["short_desc"].str;
-        questDetail.content = desc["desc"].str;
-        questDetail.title = desc["name"].str;
-        int.TryParse(desc["character"].str, out questDetail.characterId);
+        if (desc != null)
+        {
+            questDetail.shortDesc = desc["short_desc"].str;
+            questDetail.content = desc["desc"].str;
+            questDetail.title = desc["name"].str;
+            int.TryParse(desc["character"].str, out questDetail.characterId);
+        }
 
         int rewardType = (int)data["o"]["a0"].longNumber;
         questDetail.rewardType = rewardType;
@@ -484,7 +487,10 @@ public class QuestModel
         if (questList.hasRecommended)
         {
             JSONObject desc = GetQuestDesc(questList.recommendedQuest.id);
-            return desc["short_desc"].str;
+            if (desc != null)
+            {
+                return desc["short_desc"].str;
+            }
         }
 
         return val;
