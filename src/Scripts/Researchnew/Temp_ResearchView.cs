@@ -240,6 +240,10 @@ public class ResearchView : BuildingDetailBaseView
         {
             m_comp[item]["disable"].active = false;
         }
+        else
+        {
+            m_comp[item]["disable"].active = true;
+        }
     }
 
     void SetResearchDetail(ResearchDetail rd)
