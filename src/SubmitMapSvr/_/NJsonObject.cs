@@ -478,7 +478,7 @@ public class JSONObject
 
     public void AddField(string val)
     {
-        Add(new JSONObject(val));
+        Add(StringJson(val));
     }
 
     public void AddField(JSONObject json)
@@ -541,7 +541,7 @@ public class JSONObject
     /// <param name="val">Value.</param>
     public void AddField(string name, string val)
     {
-        AddField(name, new JSONObject(val));
+        AddField(name, StringJson(val));
     }
 
     /// <summary>
@@ -621,6 +621,10 @@ public class JSONObject
         if (_jsonData == null)
         {
             return null;
+        }
+        if (type == Type.OBJECT || type == Type.ARRAY)
+        {
+            return new JSONObject(JsonMapper.ToObject(_jsonData.ToJson()));
         }
         return new JSONObject(_jsonData);
     }
