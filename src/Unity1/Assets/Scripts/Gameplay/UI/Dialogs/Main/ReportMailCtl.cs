@@ -993,7 +993,7 @@ public class ReportMailCtl : WindowBaseCtl
         int status = lastOpenRpMlTab;
         List<long> temp_list = new List<long>();
         List<ReportDetail> reportBriefList = ReportModel.GetReportDetailList(status, currentPageNumber);
-        long report_brief = reportBriefList[currentItemIndex].uid;
+        long report_brief = currentItemIndex >= 0 ? reportBriefList[currentItemIndex].uid : m_selReptDetail.uid;
         temp_list.Add(report_brief);
         ReportModel.DeleteReport(temp_list);
         
@@ -1026,7 +1026,7 @@ public class ReportMailCtl : WindowBaseCtl
                 get_repot_detail_prama.Add("report_id", report_id);
                 MsgManager.Broadcast(MsgHelper.Action("ReportMail", "action__d__d_report_item"), get_repot_detail_prama);
             }
-            else {
+            else if (currentItemIndex >= 0) {
                 report_id = reportBriefList[currentItemIndex].uid;
                 Hashtable get_repot_detail_prama = new Hashtable();
                 get_repot_detail_prama.Add("report_id", report_id);
@@ -1090,7 +1090,7 @@ public class ReportMailCtl : WindowBaseCtl
         int status = lastOpenRpMlTab;
         List<long> mail_ids = new List<long>();
         List<ReportDetail> reportBriefList = ReportModel.GetReportDetailList(status, currentPageNumber);
-        ReportDetail report_brief = reportBriefList[currentItemIndex];
+        ReportDetail report_brief = currentItemIndex >= 0 ? reportBriefList[currentItemIndex] : m_selReptDetail;
 
         string user = string.Empty;
         if (UserData.GetUserId() == report_brief.fromUid
