@@ -117,6 +117,7 @@ public class ResourceView : WindowBaseView {
         m_ui["item_boost_buff_time"].sliderValue = GetSliderValue(remain_time, 
                                                                     m_resource_type_detail.BuffEndTime - m_resource_type_detail.BuffStartTime);
 
+        m_ui["item_boost_upkeep"].active = true;
         if (m_resource_type_detail.isMain)
             m_ui["item_boost_upkeep"].text = DocmData.GetEscLabel(21015, m_resource_type_detail.resourceUpkeep.ToString());
         else if (m_resource_type_detail.TableId == 3)
