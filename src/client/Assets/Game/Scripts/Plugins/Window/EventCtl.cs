@@ -80,7 +80,7 @@ public class EventCtl : WindowBaseCtl
         long event_id = long.Parse(list[0]);
 		MdNetParam md = EventModel.RequestClaimEvent(event_id, 4);
 		yield return StartCoroutine(NetProtocol.SyncRequest(md));
-		List<EventDetail> history_list = EventModel.GetHistoryEventsByType(m_event_detail.type);
+		List<EventDetail> history_list = EventModel.GetHistoryEventsByType(EventModel.GetEventDetail(event_id).type);
 		AddParam("history_list", history_list);
 	}
 
