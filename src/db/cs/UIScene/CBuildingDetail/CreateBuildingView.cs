@@ -38,10 +38,7 @@ public class CreateBuildingView : BuildingDetailBaseView
 		uiNodesDic[arg_go]["item_name"].text = brief.name;
 		uiNodesDic[arg_go]["item_desc"].text = brief.buildBrief;
 		uiNodesDic[arg_go]["item_recommend"].active = brief.is_recommend;
-		if (brief.enough_condi)
-		{
-			uiNodesDic[arg_go]["item_mask"].active = false;
-		}
+		uiNodesDic[arg_go]["item_mask"].active = !brief.enough_condi;
 	}
 
     public override IEnumerator view_open(Hashtable param)
