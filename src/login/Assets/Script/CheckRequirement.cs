@@ -20,5 +20,10 @@ public struct CheckRequirement {
 		Requirements = new List<Requirement>();
 		NowIndex = 0;
 		TotalNum = 0;
+		checkFlag = 0;
+		checkResult = 0;
+		reqTime = 0;
+		reqBuildId = 0;
+		tipsMessage = null;
 	}
 }
