@@ -21,6 +21,7 @@ public struct Requirement {
 	public string icon;
 	public bool isLacked;
 	public Requirement(bool important = false){
+		this = default(Requirement);
 		progressOffset = -1;
 		typeName = string.Empty;
 		type = -1;
