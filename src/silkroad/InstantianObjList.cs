@@ -432,7 +432,7 @@ public class InstantianObjList
             }
             tran.localPosition = new Vector3((i) % line_num * yOffset, -m_add_height, 0);
 
-            if ((i - 1) % line_num == 0)
+            if ((i + 1) % line_num == 0 || i == num - 1)
             {
                 m_add_height += xOffset / 2;
             }
@@ -588,6 +588,10 @@ public class InstantianObjList
 
         for (int i = 0; i < designMaxType; i++)
         {
+            if (i >= m_instantiate_lists.Count)
+            {
+                break;
+            }
             for (int j = reusedal[i], max = m_instantiate_lists[i].Count; j < max; j++)
             {
                 Util.SetActive(m_instantiate_lists[i][j], false);
@@ -631,13 +635,13 @@ public class InstantianObjList
     public void SetLayerMaxIdx(int num, bool autoRepos = true, bool canReturnCamera = false)
     {
         // 第一次 添加一个子物体 保证当前界面有东西 用来选取需要哪个实例化对象 在讨论layer的时候计算出layer用了多少子物体
-        if (m_instantiate_objs.Count == 1)
+        if (m_instantiate_objs.Count <= 1)
         {
             for (int i = 0; i < m_layer_used; ++i)
             {
                 Transform tran = null;
                 //list添加的
-                if (i == 0)
+                if (i == 0 && m_instantiate_objs.Count == 1)
                 {
                     tran = m_instantiate_objs[0];
                 }
