@@ -40,8 +40,8 @@ public static class DataUtil {
 				rw.icon=ItemModel.GetItemIconName(rw.id);
 				
 				itemDesc=ItemModel.GetItemDesc(rw.id);
-				rw.title=itemDesc["name"].str;
-				rw.desc=itemDesc["desc"].str;
+				rw.title=JSONObject.IsValid(itemDesc) ? itemDesc["name"].str : string.Empty;
+				rw.desc=JSONObject.IsValid(itemDesc) ? itemDesc["desc"].str : string.Empty;
 				
 				break;
 			case 1:
