@@ -342,8 +342,8 @@ public class MarchModel : MonoBehaviour {
 						requireItem.current = ItemModel.GetItemOwn(requireItem.id); // owner num
 
 						var descJson = ItemModel.GetItemDesc(requireItem.id);
-						requireItem.name = descJson["name"].str;
-						requireItem.content = descJson["desc"].str;
+						requireItem.name = JSONObject.IsValid(descJson) ? descJson["name"].str : string.Empty;
+						requireItem.content = JSONObject.IsValid(descJson) ? descJson["desc"].str : string.Empty;
 						requireItem.icon = ItemModel.GetItemIconName(requireItem.id);
 
 						requireItem.enough = requireItem.current >= requireItem.num && true;
