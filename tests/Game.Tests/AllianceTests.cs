@@ -147,8 +147,8 @@ public class AllianceTests
         }
     }
 
-    // J24: the members by post and by force, a page of them, a search (one with signs refused); a member's info,
-    // promoted, then removed.
+    // J24: the members by post and by force, a page of them, a search (one with signs refused); the player's own info,
+    // with no mail button, and a member's, with one, promoted, then removed.
     [Fact]
     public void MembersSortSearchPromoteAndRemove()
     {
@@ -171,6 +171,13 @@ public class AllianceTests
             Assert.True(Engine.RunUntil(() => Items("alliance_member_item_list") == 2 && !Shown("0_d_1002_d_alliance_member_item"), 10f));
             Tap(game, "alliance_member_force_button");
             Assert.True(Engine.RunUntil(() => Shown("1_d_1004_d_alliance_member_item") && Shown("2_d_1001_d_alliance_member_item"), 10f));
+            // the player's own info offers no mail; another member's, in the reused window, does
+            Tap(game, "2_d_1001_d_alliance_member_item");
+            game.WaitWindow("AllianceMemberInfo");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("AllianceMemberInfo", "player_name") == "Commander", 10f));
+            Assert.False(Shown("alliance_mail_button"));
+            Tap(game, "AllianceMemberInfo_uiwindow/items_close_button");
+            game.WaitClosed("AllianceMemberInfo");
 
             game.Do("type member_search_input E!");
             Tap(game, "alliance_member_search_button");
@@ -184,6 +191,7 @@ public class AllianceTests
             game.WaitWindow("AllianceMemberInfo");
             Assert.True(Engine.RunUntil(() => GameRun.Text("AllianceMemberInfo", "5_position_desc") == "Recruit", 10f));
             Assert.Equal("Edric", GameRun.Text("AllianceMemberInfo", "player_name"));
+            Assert.True(Shown("alliance_mail_button"), GameRun.Screen());
             Tap(game, "alliance_promote_button");
             Assert.True(Engine.RunUntil(() => GameRun.Text("AllianceMemberInfo", "5_position_desc") == "Member", 10f));
             Assert.Equal(2, (int)Player(game, 1005)["alpos"]);
@@ -362,7 +370,7 @@ public class AllianceTests
     }
 
     // J29: the alliance's reports, all, outgoing and incoming, by pages; a page past the last goes to the last, its rows
-    // lost where the first page's were won; a report opens.
+    // lost where the first page's were won; a report opens, and a mail about it goes to the member who marched.
     [Fact]
     public void ReportsByKindAndPage()
     {
@@ -395,6 +403,10 @@ public class AllianceTests
             Tap(game, "20_d_alliacne_report_item");
             game.WaitWindow("ReportMail");
             game.WaitText("X:299 Y:301");
+            // the report is not in the player's own list: a mail about it goes to the member who sent the march
+            Tap(game, "report_detail_mail_button");
+            game.WaitWindow("SendMail");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("SendMail", "mail_reciever_insert") == "Brenna", 10f), GameRun.Screen() + game.Output);
         }
     }
 }

@@ -262,13 +262,26 @@ public class HeroesTests
     }
 
     // J19, a mistake: too few gems to bring the troops back (lost in a way of no known kind) is refused; they are
-    // abandoned instead.
+    // abandoned instead. Too few resources to revive a hero show no Revive button, which shows again once the city has them.
     [Fact]
     public void AltarRefusesTooFewGemsAndAbandonsTheTroops()
     {
-        using (var game = Run(server => { server.World["svr_login"]["gem"] = 10; server.World["svr_city_list"][0]["altar_troop"][0]["type"] = 9; }))
+        using (var game = Run(server =>
+        {
+            server.World["svr_login"]["gem"] = 10;
+            server.World["svr_city_list"][0]["altar_troop"][0]["type"] = 9;
+            server.World["svr_city_list"][0]["resource"][5] = 100L;
+        }))
         {
             OpenBuilding(game, 11, "Altar", "Altar Lv.1");
+            game.Do("tap tab_dead_hero_btn");
+            game.WaitText("Lv.2");
+            game.Do("tap 3_d_altar_dead_hero_list_item");
+            Assert.True(Engine.RunUntil(() => Commands.Find("train_detail_not_meet") != null, 5f), GameRun.Screen());
+            Assert.Null(Commands.Find("hero_revive_button"));
+            game.Do("tap hero_back_btn");
+            // the abandon's answer brings the city's resources
+            lock (game.Server) game.Server.World["svr_city_list"][0]["resource"][5] = 4000L;
             game.Do("tap tab_dead_troop_btn");
             game.WaitText("Might: 50");
             game.Do("tap 1_d_altar_dead_troop_list_item");
@@ -285,6 +298,13 @@ public class HeroesTests
             Assert.True(Engine.RunUntil(() => City(game)["altar_troop"].AsArray().Count == 0, 5f), GameRun.Screen() + game.Output + string.Join(",", game.Server.Commands));
             Assert.Equal(new[] { 120, 40, 10, 0 }, City(game)["troop"].AsArray().Select(t => (int)t));
             Assert.Equal(10, (int)game.Server.World["svr_login"]["gem"]);
+
+            game.WaitText("No fallen troops");
+            game.Do("tap tab_dead_hero_btn");
+            game.WaitText("Lv.2");
+            game.Do("tap 3_d_altar_dead_hero_list_item");
+            Assert.True(Engine.RunUntil(() => Commands.Find("hero_revive_button") != null, 5f), GameRun.Screen());
+            Assert.Null(Commands.Find("train_detail_not_meet"));
         }
     }
 }

@@ -114,6 +114,12 @@ public class WorldTests
             Assert.True(Engine.RunUntil(() => (string)game.Server.World["svr_city_list"][0]["basic"][2] == "North Keep", 10f), GameRun.Screen() + game.Output);
             game.WaitClosed("PopChangeName");
             game.WaitText("North Keep");
+            // the item is used up: the reused window offers to buy one instead
+            Tap(game, "change_name_btn");
+            game.WaitWindow("PopChangeName");
+            Assert.True(Engine.RunUntil(() => Commands.Find("buy_use_btn") != null && Commands.Find("use_btn") == null, 10f), GameRun.Screen());
+            game.Do("tap PopChangeName_uiwindow/close_btn");
+            game.WaitClosed("PopChangeName");
 
             game.Do("tap PlayerInfo_uiwindow/close_btn");
             game.WaitClosed("PlayerInfo");
