@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The alliance (J22 to J29): the alliance window from the main screen's button, as a person uses it.
+// The alliance: the alliance window from the main screen's button, as a person uses it.
 public class AllianceTests
 {
     static void Out(GameServer server)
@@ -56,7 +56,7 @@ public class AllianceTests
         return Commands.Find(list).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf && t.name.EndsWith("_item"));
     }
 
-    // J22: a name with signs is refused on the device; a good one founds the alliance, led by the player, whose city's
+    // A name with signs is refused on the device; a good one founds the alliance, led by the player, whose city's
     // tip on the map, opened before, names it.
     [Fact]
     public void CreateAnAllianceAfterABadName()
@@ -87,7 +87,7 @@ public class AllianceTests
         }
     }
 
-    // J23: the first-join advantage, recommendations, a search (a too short one refused), an application to an
+    // The first-join advantage, recommendations, a search (a too short one refused), an application to an
     // alliance that checks who joins, then joining an open one from its info, which gives the advantage's gems; left, it
     // offers the advantage of a later join.
     [Fact]
@@ -147,7 +147,7 @@ public class AllianceTests
         }
     }
 
-    // J24: the members by post and by force, a page of them, a search (one with signs refused); the player's own info,
+    // The members by post and by force, a page of them, a search (one with signs refused); the player's own info,
     // with no mail button, and a member's, with one, promoted, then removed.
     [Fact]
     public void MembersSortSearchPromoteAndRemove()
@@ -201,7 +201,7 @@ public class AllianceTests
         }
     }
 
-    // J25: the applications: accepting with none chosen sends nothing; one chosen is rejected, the rest, all
+    // The applications: accepting with none chosen sends nothing; one chosen is rejected, the rest, all
     // chosen, accepted; the setting whether the alliance checks who joins.
     [Fact]
     public void ApplicationsAndTheJoinSetting()
@@ -244,7 +244,7 @@ public class AllianceTests
         }
     }
 
-    // J26: the player asks help for an upgrade from the main screen (their row shows their name); helps one ally, then
+    // The player asks help for an upgrade from the main screen (their row shows their name); helps one ally, then
     // all; then nothing is left to help, the help-all button is grey and the main screen's help count is gone.
     [Fact]
     public void AskHelpHelpOneAndHelpAll()
@@ -287,7 +287,7 @@ public class AllianceTests
         }
     }
 
-    // J27: an expired gift (listed first) has no open button and is cleared; the other, on its row, opens (its gems
+    // An expired gift (listed first) has no open button and is cleared; the other, on its row, opens (its gems
     // come in, what it held is shown, its points go to the gift level, it may be cleared), then all that are left
     // are cleared.
     [Fact]
@@ -316,7 +316,7 @@ public class AllianceTests
         }
     }
 
-    // J28: the wall: an empty message is not sent, one is added, another deleted; the notice changed; the description
+    // The wall: an empty message is not sent, one is added, another deleted; the notice changed; the description
     // kept by a cancelled edit, then changed; then the player leaves the alliance.
     [Fact]
     public void WallNoticeDescriptionAndLeave()
@@ -369,7 +369,7 @@ public class AllianceTests
         }
     }
 
-    // J29: the alliance's reports, all, outgoing and incoming, by pages; a page past the last goes to the last, its rows
+    // The alliance's reports, all, outgoing and incoming, by pages; a page past the last goes to the last, its rows
     // lost where the first page's were won; a report opens, and a mail about it goes to the member who marched.
     [Fact]
     public void ReportsByKindAndPage()

@@ -4,10 +4,10 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The castle (J11), the resources and their boosts (J12) and the buffs (J21), as a person uses them.
+// The castle, the resources and their boosts and the buffs, as a person uses them.
 public class CastleTests
 {
-    // J11: the castle shows its defenders, troops, a resource's production and the hero positions; assign opens the hero list,
+    // The castle shows its defenders, troops, a resource's production and the hero positions; assign opens the hero list,
     // and the chosen hero stands at the position.
     [Fact]
     public void CastleShowsDefendersTroopsProductionAndHeroPositions()
@@ -43,7 +43,7 @@ public class CastleTests
         }
     }
 
-    // J12: the resource list, a wood boost bought with gems, a wood crate used (the main screen's wood follows), the
+    // The resource list, a wood boost bought with gems, a wood crate used (the main screen's wood follows), the
     // production by city and the sawmill's storage and production, the castle's wood detail with the boost's bonus; a boost
     // that costs more gems than the player has is refused (its row, where an owned crate stood, offers it); once the wood
     // boost's time is up, the wood's production is back.
@@ -117,7 +117,7 @@ public class CastleTests
         }
     }
 
-    // J21: an active buff is listed with its value; its detail uses the item owned (the row then offers it for gems, with no count),
+    // An active buff is listed with its value; its detail uses the item owned (the row then offers it for gems, with no count),
     // then buying another without gems is refused.
     [Fact]
     public void BuffIsListedAndItsItemUsedThenRefusedWithoutGems()

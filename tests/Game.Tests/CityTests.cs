@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The city (J8, J9, J10, J20): the city scene, building on an empty place, a building's detail and the speed-up window.
+// The city: the city scene, building on an empty place, a building's detail and the speed-up window.
 public class CityTests
 {
     static JsonNode City(GameRun game) { return game.Server.World["svr_city_list"][0]; }
@@ -30,7 +30,7 @@ public class CityTests
         game.Do("wait 10");
     }
 
-    // J8: the buildings stand on their places; a tap on a place opens its window, whose help button shows the building's
+    // The buildings stand on their places; a tap on a place opens its window, whose help button shows the building's
     // help; a locked place opens nothing; the second scene's places open the user panels.
     [Fact]
     public void TheBuildingsStandOnTheirPlacesAndATapOpensTheirWindow()
@@ -84,7 +84,7 @@ public class CityTests
         }
     }
 
-    // J9: the rally field wants more silver than the city has: gems buy what is missing and raise it at once;
+    // The rally field wants more silver than the city has: gems buy what is missing and raise it at once;
     // a warehouse goes up on the empty place 9.
     [Fact]
     public void AWarehouseGoesUpOnAnEmptyPlace()
@@ -112,7 +112,7 @@ public class CityTests
         }
     }
 
-    // J9: a warehouse built now pays its wood as well as the gems for its time.
+    // A warehouse built now pays its wood as well as the gems for its time.
     [Fact]
     public void AWarehouseBuiltNowTakesItsWood()
     {
@@ -127,7 +127,7 @@ public class CityTests
         }
     }
 
-    // J10: an upgrade whose time ran out while the game was away stands finished after the login.
+    // An upgrade whose time ran out while the game was away stands finished after the login.
     [Fact]
     public void AnUpgradeWhoseTimeIsOverStandsFinishedAfterTheLogin()
     {
@@ -140,7 +140,7 @@ public class CityTests
         }
     }
 
-    // J10: after the house at its top level, the wall's window lists what its upgrade lacks.
+    // After the house at its top level, the wall's window lists what its upgrade lacks.
     [Fact]
     public void AfterABuildingAtItsTopLevelTheNextListsItsRequirements()
     {
@@ -155,7 +155,7 @@ public class CityTests
         }
     }
 
-    // J10: the house is upgraded, the upgrade cancelled, finished at once with gems and taken down;
+    // The house is upgraded, the upgrade cancelled, finished at once with gems and taken down;
     // the wall lacks an item.
     [Fact]
     public void TheHouseIsUpgradedCancelledFinishedWithGemsAndTakenDown()
@@ -198,7 +198,7 @@ public class CityTests
         }
     }
 
-    // J10, a mistake: the server's config has lost the castle's next level since the login: the upgrade is refused
+    // A mistake: the server's config has lost the castle's next level since the login: the upgrade is refused
     // and nothing is built or paid.
     [Fact]
     public void ALevelWithoutItsConfigRowIsRefused()
@@ -217,7 +217,7 @@ public class CityTests
         }
     }
 
-    // J20: a new warehouse is finished for free, the house's upgrade takes an item and is finished with gems;
+    // A new warehouse is finished for free, the house's upgrade takes an item and is finished with gems;
     // the next upgrade costs more gems than are left and is not sent.
     [Fact]
     public void SpeedUpForFreeWithItemsAndWithGems()

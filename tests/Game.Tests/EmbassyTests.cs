@@ -1,7 +1,7 @@
 using System.Text.Json.Nodes;
 using Xunit;
 
-// The embassy (J17) and the watch tower (J18): the marches of others that reach the city, as the world's svr_p_action_list holds them.
+// The embassy and the watch tower: the marches of others that reach the city, as the world's svr_p_action_list holds them.
 public class EmbassyTests
 {
     static JsonNode Action(GameServer server, long id)
@@ -10,7 +10,7 @@ public class EmbassyTests
         return null;
     }
 
-    // J17: the embassy lists the ally's troops stationed in the city; a tap shows their commander, might and troops.
+    // The embassy lists the ally's troops stationed in the city; a tap shows their commander, might and troops.
     [Fact]
     public void EmbassyShowsTheReinforcementStationedInTheCity()
     {
@@ -38,7 +38,7 @@ public class EmbassyTests
         }
     }
 
-    // J17, a mistake: with too little wood the embassy's upgrade shows the wood lacking instead of the upgrade button.
+    // A mistake: with too little wood the embassy's upgrade shows the wood lacking instead of the upgrade button.
     [Fact]
     public void EmbassyShowsTheLackingWoodForItsUpgrade()
     {
@@ -55,7 +55,7 @@ public class EmbassyTests
         }
     }
 
-    // J18: the watch tower counts the attack coming at the city and shows who comes, when and with what.
+    // The watch tower counts the attack coming at the city and shows who comes, when and with what.
     [Fact]
     public void WatchTowerShowsTheIncomingAttackAndItsDetail()
     {
@@ -82,7 +82,7 @@ public class EmbassyTests
         }
     }
 
-    // J18, a mistake: a watch tower of level 2 is too low to tell where the attack goes, when it comes or who sends it.
+    // A mistake: a watch tower of level 2 is too low to tell where the attack goes, when it comes or who sends it.
     [Fact]
     public void LowWatchTowerCannotReadTheAttack()
     {

@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Guides, events, inspire and level-up (J35 to J37).
+// Guides, events, inspire and level-up.
 public class EventsTests
 {
     static void Tap(GameRun game, string node)
@@ -12,7 +12,7 @@ public class EventsTests
         game.Do("tap " + node);
     }
 
-    // J35: a new player's guide step not done starts with the login (which logs no exception), points at the quest
+    // A new player's guide step not done starts with the login (which logs no exception), points at the quest
     // button and is sent as finished; a tap on the shade beside the pointed button keeps it on. The quest guide points at the sawmill;
     // its caption's Next closes the caption and keeps the pointer.
     [Fact]
@@ -79,7 +79,7 @@ public class EventsTests
 
     static JsonNode Event(GameRun game) { return game.Server.Config["op_event"]["event_list"]["1"][0]["event"]; }
 
-    // J36: the event list opens the event's detail, both titled by its type; a reached goal's reward is claimed, the goals and ranks show,
+    // The event list opens the event's detail, both titled by its type; a reached goal's reward is claimed, the goals and ranks show,
     // the rank rewards list all; the next goal's reward, claimed meanwhile on another device, is refused.
     [Fact]
     public void AnEventsGoalRewardIsClaimed()
@@ -118,7 +118,7 @@ public class EventsTests
         }
     }
 
-    // J36: an alliance event's participants tab lists the alliance's members with their points, the player's own row on top.
+    // An alliance event's participants tab lists the alliance's members with their points, the player's own row on top.
     [Fact]
     public void AnAllianceEventListsItsParticipants()
     {
@@ -135,7 +135,7 @@ public class EventsTests
         }
     }
 
-    // J37: a claimed quest brings up its inspire message, two pages, then sent as shown; with the next level's
+    // A claimed quest brings up its inspire message, two pages, then sent as shown; with the next level's
     // experience the level-up shows the level and its rewards and its button raises the player on the server, who gets them.
     [Fact]
     public void InspireAndLevelUpPopUpAfterTheirTriggers()

@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The heroes' part of the city (J13 hero hall, J16 research, J19 altar), tapped as a person taps them.
+// The heroes' part of the city (hero hall, research, altar), tapped as a person taps them.
 public class HeroesTests
 {
     static GameRun Run(System.Action<GameServer> prepare = null)
@@ -55,7 +55,7 @@ public class HeroesTests
         return opened;
     }
 
-    // J13: the hero hall lists the heroes; one takes an experience item (the last: it is then offered for gems), then a post.
+    // The hero hall lists the heroes; one takes an experience item (the last: it is then offered for gems), then a post.
     [Fact]
     public void HeroHallListsHeroesGivesExperienceAndAssignsAPost()
     {
@@ -95,7 +95,7 @@ public class HeroesTests
         }
     }
 
-    // J13, a mistake: with no experience item left the window offers it for gems instead of using it.
+    // A mistake: with no experience item left the window offers it for gems instead of using it.
     [Fact]
     public void WithoutAnExperienceItemItsPriceIsShown()
     {
@@ -113,7 +113,7 @@ public class HeroesTests
         }
     }
 
-    // J16: the academy researches a technology at once, then in time, and the running research is sped up; Masonry
+    // The academy researches a technology at once, then in time, and the running research is sped up; Masonry
     // bought at once to Lv.1 shows its next level when tapped again.
     [Fact]
     public void AcademyResearchesAtOnceInTimeAndSpeedsUp()
@@ -153,7 +153,7 @@ public class HeroesTests
         }
     }
 
-    // J16, a mistake: a research short of resources shows what it lacks; buying them with too few gems is refused.
+    // A mistake: a research short of resources shows what it lacks; buying them with too few gems is refused.
     [Fact]
     public void ResearchShortOfResourcesShowsTheLackAndTheServerRefusesTooFewGems()
     {
@@ -186,7 +186,7 @@ public class HeroesTests
         }
     }
 
-    // J19: the altar brings dead troops back for gems, revives a dead hero for resources and finishes the revival
+    // The altar brings dead troops back for gems, revives a dead hero for resources and finishes the revival
     // with gems.
     [Fact]
     public void AltarRevivesTroopsAndAHero()
@@ -229,7 +229,7 @@ public class HeroesTests
         }
     }
 
-    // J19: a revival cancelled from the restoring list gives back its resources and leaves the hero dead, to be
+    // A revival cancelled from the restoring list gives back its resources and leaves the hero dead, to be
     // revived again.
     [Fact]
     public void AltarCancelsARevival()
@@ -261,7 +261,7 @@ public class HeroesTests
         }
     }
 
-    // J19, a mistake: too few gems to bring the troops back (lost in a way of no known kind) is refused; they are
+    // A mistake: too few gems to bring the troops back (lost in a way of no known kind) is refused; they are
     // abandoned instead. Too few resources to revive a hero show no Revive button, which shows again once the city has them.
     [Fact]
     public void AltarRefusesTooFewGemsAndAbandonsTheTroops()

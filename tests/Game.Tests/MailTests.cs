@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Mail, reports and chat (J30 to J33): the mail window from the main screen's button and the chat widget, as a person uses them.
+// Mail, reports and chat: the mail window from the main screen's button and the chat widget, as a person uses them.
 public class MailTests
 {
     static void Tap(GameRun game, string node)
@@ -22,7 +22,7 @@ public class MailTests
         game.Do("wait 10");
     }
 
-    // J30: the inbox lists the mails over pages, the newest first on a page; a mail is read, the next one shown,
+    // The inbox lists the mails over pages, the newest first on a page; a mail is read, the next one shown,
     // one selected and deleted; the page before the first is not there.
     [Fact]
     public void TheInboxListsPagesReadsAndDeletes()
@@ -65,7 +65,7 @@ public class MailTests
         }
     }
 
-    // J31: a mail is written and sent, and shows in the sent list; a reply is addressed to the sender;
+    // A mail is written and sent, and shows in the sent list; a reply is addressed to the sender;
     // an empty text is refused on the device, an unknown receiver by the server.
     [Fact]
     public void AMailIsWrittenSentAndRepliedTo()
@@ -105,7 +105,7 @@ public class MailTests
         }
     }
 
-    // J32: the reports, all and outgoing; a battle report's detail with its gains and the one before, a scout report with its findings;
+    // The reports, all and outgoing; a battle report's detail with its gains and the one before, a scout report with its findings;
     // a transport report with its load, and one turned back, which holds nothing; Faelan's scouts, who came before them all.
     [Fact]
     public void ReportsAreListedByKindAndRead()
@@ -151,7 +151,7 @@ public class MailTests
         }
     }
 
-    // J33: the world chat shows the lines and sends one and a whisper; an empty line is not sent;
+    // The world chat shows the lines and sends one and a whisper; an empty line is not sent;
     // the alliance tab shows the alliance's lines.
     [Fact]
     public void WorldAndAllianceChat()
@@ -207,7 +207,7 @@ public class MailTests
         return Label(list + "/" + row + "/troops_name") + " " + string.Join(" ", new[] { "fought", "survived", "killed" }.Select(n => Label(list + "/" + row + "/troops_" + n)));
     }
 
-    // J32: a battle report's troop detail shows each side's troops and losses, the defenders with their reinforcement,
+    // A battle report's troop detail shows each side's troops and losses, the defenders with their reinforcement,
     // the defenders a scout found, no troops for an attack turned back, and every troop row of the next report read;
     // the incoming tab counts its own pages, and its last report, a reinforcement, has no troop button and no next one.
     [Fact]

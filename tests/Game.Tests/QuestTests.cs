@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Quests, events and guides (J34): the quest window's empire, daily and alliance quests.
+// Quests, events and guides: the quest window's empire, daily and alliance quests.
 public class QuestTests
 {
     static void Tap(GameRun game, string node)
@@ -14,7 +14,7 @@ public class QuestTests
 
     static JsonArray Daily(GameServer server) { return server.World["svr_time_quest"]["daily"]["quest_list"].AsArray(); }
 
-    // J34: a finished empire quest shows its reward and is claimed; a daily quest whose time is over is collected and the next one started;
+    // A finished empire quest shows its reward and is claimed; a daily quest whose time is over is collected and the next one started;
     // the empty alliance list can't be refreshed without the item or gems, and is with gems: its new quest shows its name.
     [Fact]
     public void QuestsAreClaimedCollectedAndStarted()
@@ -57,7 +57,7 @@ public class QuestTests
         }
     }
 
-    // J34: the daily list's refresh button opens the fast item shop, whose refresh item refreshes the list; its help button opens its help.
+    // The daily list's refresh button opens the fast item shop, whose refresh item refreshes the list; its help button opens its help.
     [Fact]
     public void TheRefreshButtonRefreshesTheDailyList()
     {
@@ -81,7 +81,7 @@ public class QuestTests
         }
     }
 
-    // J34: the quest reward window (opened by its message; nothing in the game opens it) lists the rewards it is given
+    // The quest reward window (opened by its message; nothing in the game opens it) lists the rewards it is given
     // and closes on its button.
     [Fact]
     public void TheRewardWindowListsTheRewards()

@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Items, shop and purchases (J38 to J41): the item shop, the fast item shop, gems and their promotion, the mystery gift.
+// Items, shop and purchases: the item shop, the fast item shop, gems and their promotion, the mystery gift.
 public class ShopTests
 {
     static int Gems(GameRun game) { return (int)game.Server.World["svr_login"]["gem"]; }
@@ -16,7 +16,7 @@ public class ShopTests
         game.Do("tap " + node);
     }
 
-    // J38: a wood crate is bought and used from the resource tab (a rename scroll, used here, is refused), the gem chest
+    // A wood crate is bought and used from the resource tab (a rename scroll, used here, is refused), the gem chest
     // opened from its detail, another from the list, which shows what it gave, then a small chest, which gives its wood
     // and speed-up; a feast costs more gems than are left.
     [Fact]
@@ -76,7 +76,7 @@ public class ShopTests
         }
     }
 
-    // J39: the wall lacks a Mason's Plan: the fast item shop buys one (refused first without the gems) and the wall's
+    // The wall lacks a Mason's Plan: the fast item shop buys one (refused first without the gems) and the wall's
     // window comes back; from a quest's window an item not owned is bought and used at once.
     [Fact]
     public void TheFastItemShopBuysAndUsesForAnotherWindow()
@@ -112,7 +112,7 @@ public class ShopTests
         }
     }
 
-    // J40: the gem packages; a purchase the store was not paid for shows its error and adds nothing, a paid one adds
+    // The gem packages; a purchase the store was not paid for shows its error and adds nothing, a paid one adds
     // the gems once the server has them.
     [Fact]
     public void GemsAreBoughtOnlyWhenPaid()
@@ -136,7 +136,7 @@ public class ShopTests
         }
     }
 
-    // J40: the promotion's box on the main screen opens it with its bonus and contents; its purchase goes unpaid.
+    // The promotion's box on the main screen opens it with its bonus and contents; its purchase goes unpaid.
     [Fact]
     public void ThePromotionShowsItsPackAndGoesUnpaid()
     {
@@ -160,7 +160,7 @@ public class ShopTests
         }
     }
 
-    // J41: the mystery gift shows its time left and nothing to collect until it is ready; then it is collected.
+    // The mystery gift shows its time left and nothing to collect until it is ready; then it is collected.
     [Fact]
     public void TheMysteryGiftIsCollectedWhenReady()
     {

@@ -8,10 +8,10 @@ using Xunit;
 // The game's classes keep their state in statics, as in Unity: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The start, login and main screen (J1 to J7): the game started as the player starts it, against the server stand-in.
+// The start, login and main screen: the game started as the player starts it, against the server stand-in.
 public class StartTests
 {
-    // J1: login_get goes to the set server; the city scene and the main HUD show the player as the server sent it.
+    // login_get goes to the set server; the city scene and the main HUD show the player as the server sent it.
     [Fact]
     public void StartLogsInAndTheMainScreenShowsThePlayer()
     {
@@ -27,7 +27,7 @@ public class StartTests
         }
     }
 
-    // J2: while the server is down for maintenance the notice shows and no request but the update goes out;
+    // While the server is down for maintenance the notice shows and no request but the update goes out;
     // the update that finds the server back closes it.
     [Fact]
     public void MaintenanceNoticeHoldsRequestsUntilTheServerIsBack()
@@ -48,7 +48,7 @@ public class StartTests
         }
     }
 
-    // J3: a login that fails opens the error dialog; its button tries again and the game goes on.
+    // A login that fails opens the error dialog; its button tries again and the game goes on.
     [Fact]
     public void FailedLoginShowsTheErrorDialogAndRetries()
     {
@@ -92,7 +92,7 @@ public class StartTests
         }
     }
 
-    // J4: the tips the server sends pop up after the login, the next when the last has been shown a while; a request
+    // The tips the server sends pop up after the login, the next when the last has been shown a while; a request
     // from a window masks the screen until its answer; the help button shows the help texts.
     [Fact]
     public void TipsMaskAndHelpTexts()
@@ -120,7 +120,7 @@ public class StartTests
         }
     }
 
-    // J5: the settings window turns the sound off and on and shows the game's help.
+    // The settings window turns the sound off and on and shows the game's help.
     [Fact]
     public void SettingsSwitchTheSoundAndShowHelp()
     {
@@ -144,7 +144,7 @@ public class StartTests
         }
     }
 
-    // J6: the user panel asks the server for the player again, then its change button opens the second panel.
+    // The user panel asks the server for the player again, then its change button opens the second panel.
     [Fact]
     public void UserPanelLoadsThePlayerAndOpensTheSecondPanel()
     {
@@ -159,7 +159,7 @@ public class StartTests
         }
     }
 
-    // J7: back from a long time in the background, and when another account signs in, the game logs in again.
+    // Back from a long time in the background, and when another account signs in, the game logs in again.
     [Fact]
     public void ReloadsAfterTheBackgroundAndOnAnAccountChange()
     {

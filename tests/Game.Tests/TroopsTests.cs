@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The barracks and the hospital (J14, J15), used as a person uses them from the city scene.
+// The barracks and the hospital, used as a person uses them from the city scene.
 public class TroopsTests
 {
     static void Open(GameRun game, string place, string window, string title)
@@ -39,7 +39,7 @@ public class TroopsTests
         return asked;
     }
 
-    // J14: train 10 militia (paid, a training action in the list), instant asks the speed-up for it, which finishes
+    // Train 10 militia (paid, a training action in the list), instant asks the speed-up for it, which finishes
     // the training with gems; dismiss 20.
     [Fact]
     public void BarracksTrainsInstantAndDismisses()
@@ -76,7 +76,7 @@ public class TroopsTests
         }
     }
 
-    // J14, a mistake: the catapult needs more stone than the city has: the requirement shows and nothing is sent.
+    // A mistake: the catapult needs more stone than the city has: the requirement shows and nothing is sent.
     [Fact]
     public void BarracksShowsTheMissingStone()
     {
@@ -94,7 +94,7 @@ public class TroopsTests
         }
     }
 
-    // J15: heal 2 of the 5 wounded militia (a healing action), instant asks the speed-up for it, abandon the 4 archers.
+    // Heal 2 of the 5 wounded militia (a healing action), instant asks the speed-up for it, abandon the 4 archers.
     [Fact]
     public void HospitalHealsInstantAndAbandons()
     {
@@ -123,7 +123,7 @@ public class TroopsTests
         }
     }
 
-    // J15: a healing of 4 of the 5 wounded militia, cancelled from the healing list, gives back its wounded and resources.
+    // A healing of 4 of the 5 wounded militia, cancelled from the healing list, gives back its wounded and resources.
     [Fact]
     public void HospitalCancelsAHealing()
     {
@@ -142,7 +142,7 @@ public class TroopsTests
         }
     }
 
-    // J15, a mistake: a second healing while the only hospital heals opens the error dialog and sends nothing.
+    // A mistake: a second healing while the only hospital heals opens the error dialog and sends nothing.
     [Fact]
     public void HospitalRefusesASecondHealing()
     {

@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The world map, marches, ranks and the player (J42 to J47), as a person uses them from the main screen.
+// The world map, marches, ranks and the player, as a person uses them from the main screen.
 public class WorldTests
 {
     static void Tap(GameRun game, string node)
@@ -21,7 +21,7 @@ public class WorldTests
         return label == null ? null : label.GetComponent<UILabel>().text;
     }
 
-    // J46: the player ranks show each rank's first, a rank's page and the player's own place; a search finds a lord,
+    // The player ranks show each rank's first, a rank's page and the player's own place; a search finds a lord,
     // a name too short is refused on the device and one nobody has by the server; then an alliance rank shows its rows.
     [Fact]
     public void RanksShowTheFirstsAPageAndASearch()
@@ -61,7 +61,7 @@ public class WorldTests
         }
     }
 
-    // J47: the player info shows the player, their bases and the servers; the player's name is changed with the rename
+    // The player info shows the player, their bases and the servers; the player's name is changed with the rename
     // scroll, the city's with the city rename item; a name with a mark in it and one too short are refused before they
     // are sent; the tip of the city, whose block the map had, shows the new names at once; the player's own server is gone
     // back to with a new login; once the player leaves the alliance, the city's tip shows none.
@@ -148,7 +148,7 @@ public class WorldTests
         }
     }
 
-    // J47: the name window (opened by its message; nothing in the game opens it) refuses a short name and sends a good one.
+    // The name window (opened by its message; nothing in the game opens it) refuses a short name and sends a good one.
     [Fact]
     public void TheNameWindowRefusesAShortNameAndSendsAGoodOne()
     {
@@ -171,7 +171,7 @@ public class WorldTests
         }
     }
 
-    // J45: the bases list shows the city with its place and goes back to it; the random move item takes the city to a
+    // The bases list shows the city with its place and goes back to it; the random move item takes the city to a
     // free place nearby, which the main screen shows at once; the exact move item opens the move window: onto a tile where
     // a camp stands is refused, onto a free one the city goes, spending the exact move item.
     [Fact]
@@ -230,7 +230,7 @@ public class WorldTests
         game.WaitWindow("WorldMap");
     }
 
-    // J42: the world map opens on the city and asks the server for the tiles around it, with no tip; moved to another
+    // The world map opens on the city and asks the server for the tiles around it, with no tip; moved to another
     // place (a base's coordinate), it draws the tiles there and selects the one in the middle. Each map update hides
     // and shows the marches' arrows, with no coroutine missing.
     [Fact]
@@ -259,7 +259,7 @@ public class WorldTests
         }
     }
 
-    // J42: the map gets the tiles of the blocks it asks for only: a city gone from its place (Corvin's keep at 350,350,
+    // The map gets the tiles of the blocks it asks for only: a city gone from its place (Corvin's keep at 350,350,
     // a place no other test shows) while the map showed another place is gone from it when the map moves there.
     [Fact]
     public void AMovedCityIsGoneWhenTheMapComesToItsPlace()
@@ -282,7 +282,7 @@ public class WorldTests
         }
     }
 
-    // J43: the tip of a tile the map moves to: another lord's city with its owner, might and the attack and scout
+    // The tip of a tile the map moves to: another lord's city with its owner, might and the attack and scout
     // buttons; the wood field with what is left of it and its supply; an empty tile whose build button wants a castle at level 9.
     [Fact]
     public void TheTipShowsWhatStandsOnATile()
@@ -320,7 +320,7 @@ public class WorldTests
         }
     }
 
-    // J44: an attack on its way shows marching in the marches list, then, arrived, returning; an attack, which names its
+    // An attack on its way shows marching in the marches list, then, arrived, returning; an attack, which names its
     // hero in another place of the request than other marches, is led by the hero and shows marching; its items page
     // offers the march item, bought and used, then used from the bag, whose use speeds the marches up.
     [Fact]
@@ -418,7 +418,7 @@ public class WorldTests
         }
     }
 
-    // J44: the own city's tip lists the reinforcement an ally keeps there, closed with no coroutine missing; a scout march
+    // The own city's tip lists the reinforcement an ally keeps there, closed with no coroutine missing; a scout march
     // goes to another lord's city, first without a hero (refused), then with the hero and ten knights; the marches list
     // shows it and a reinforcement that reached an ally, stationed there, whose recall brings its troops home.
     [Fact]
