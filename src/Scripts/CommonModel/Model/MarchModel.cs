@@ -196,34 +196,34 @@ public class MarchModel : MonoBehaviour {
 		return flag;
 	}
 
-	public static MdNetParam GetMarchParam(int baseId, int marchType, Coord target, Hashtable tbTroop, int decreaseHours) {
+	public static MdNetParam GetMarchParam(int baseId, int marchType, Coord target, Hashtable tbTroop, int heroId) {
 		var p = GetMarchParamBase(baseId, marchType, target, tbTroop);
 		if (marchType != MARCH_TYPE_ASSIGN) {
-			p.AddParam("key4", decreaseHours);
+			p.AddParam("key4", heroId);
 		}
 
 		return p;
 	}
 
-	public static MdNetParam GetKickParam(int type, int baseId, Coord target, Hashtable tbTroop, int mainType,
-		int returnSeconds) {
-		var p = GetMarchParamBase((int) type, (int) MARCH_TYPE_KICK_OFF, target, tbTroop);
-		if (mainType >= 0) {
+	public static MdNetParam GetKickParam(int baseId, int marchType, Coord target, Hashtable tbTroop, int moveBaseId,
+		int heroId) {
+		var p = GetMarchParamBase(baseId, MARCH_TYPE_KICK_OFF, target, tbTroop);
+		if (moveBaseId >= 0) {
 			p.AddParam("key4", 1);
 		} else {
 			p.AddParam("key4", 0);
 		}
 
-		p.AddParam("key5", mainType);
-		p.AddParam("key6", returnSeconds);
+		p.AddParam("key5", moveBaseId);
+		p.AddParam("key6", heroId);
 		return p;
 	}
 
 	public static MdNetParam GetTransportParam(int baseId, Coord target, Hashtable tbTroop, Hashtable tbResource,
-		int decreaseHours) {
+		int heroId) {
 		var p = GetMarchParamBase(baseId, MARCH_TYPE_TRANSPORT, target, tbTroop);
 		p.AddParam("key4", GetMarchResourceValue(tbResource));
-		p.AddParam("key5", decreaseHours);
+		p.AddParam("key5", heroId);
 		return p;
 	}
 

@@ -529,11 +529,11 @@ public class HeroModel
         return list;
     }
 
-    public static MdNetParam AssignHero(int cat, int id)
+    public static MdNetParam AssignHero(int heroId, int posId)
     {
         MdNetParam param = new MdNetParam(Const.s_x_request_url, "hero_assign", 0, false, false);
-        param.AddParam("key0", cat);
-        param.AddParam("key1", id);
+        param.AddParam("key0", heroId);
+        param.AddParam("key1", posId);
         return param;
     }
 
