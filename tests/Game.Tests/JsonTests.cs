@@ -1,6 +1,6 @@
 using Xunit;
 
-// Server answers and config tables reach every model as JSONObject (src/SubmitMapSvr/_/NJsonObject.cs).
+// Server answers and config tables reach every model as JSONObject (src/NJsonObject.cs).
 public class JsonTests
 {
     [Fact]
