@@ -541,7 +541,7 @@ public class HeroModel
     {
         MdNetParam param = new MdNetParam(Const.s_x_request_url, "hero_assign", 0, false, false);
         param.AddParam("key0", id);
-        param.AddParam("key1", (int)HeroWay.STATE_UNASSIGN_NORMAL);
+        param.AddParam("key1", HeroWay.STATE_UNASSIGN_NORMAL);
         return param;
     }
 
