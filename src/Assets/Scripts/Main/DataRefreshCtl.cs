@@ -232,10 +232,11 @@ public class DataRefreshCtl
     public static void action_svr_action_list_update(System.Collections.Hashtable msg)
     {
         List<ActionDetail> action_list = ActionModel.GetAllActionDetail();
+        ActionModel.CheckActionChanged(action_list);
+
+        MsgManager.Broadcast("data:action_svr_map_action_update", new System.Collections.Hashtable());
         if (action_list.Count == 0)
         {
-            ActionModel.CheckActionChanged(action_list);
-            MsgManager.Broadcast("data:action_svr_map_action_update", new System.Collections.Hashtable());
             return;
         }
 
@@ -247,9 +248,6 @@ public class DataRefreshCtl
                 next_time = action_list[i].finishTime;
             }
         }
-        ActionModel.CheckActionChanged(action_list);
-
-        MsgManager.Broadcast("data:action_svr_map_action_update", new System.Collections.Hashtable());
 
         SetNearestTimer(0,
                         next_time,
