@@ -27,6 +27,18 @@ public class StartTests
         }
     }
 
+    // A show-flag table of three entries, without the beginner protection's, leaves the main screen without an error.
+    [Fact]
+    public void AShortShowFlagTableShowsNoBeginnerProtection()
+    {
+        using (var game = new GameRun(server => server.World["svr_client_show_flag"] = new JsonArray(0, 0, 0)))
+        {
+            game.Do("wait 1s");
+            Assert.DoesNotContain("[Exception]", game.Output.ToString());
+            Assert.Null(GameRun.Window("Error"));
+        }
+    }
+
     // While the server is down for maintenance the notice shows and no request but the update goes out;
     // the update that finds the server back closes it.
     [Fact]

@@ -363,7 +363,7 @@ public class UserData
 
             JSONObject objs = svr_client_show_flag.json;
             if(JSONObject.IsValid(objs)){
-                if(objs.list.Count > 0) {
+                if(objs.list.Count > 3) {
                         flag = (int)objs[3].number;
                 }
             }
