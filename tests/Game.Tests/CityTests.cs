@@ -112,6 +112,23 @@ public class CityTests
         }
     }
 
+    // While the rally field goes up, the barracks, one of a limit of two, can still be built (at once, the builder
+    // being busy) on the empty place 9.
+    [Fact]
+    public void ABuildingGoingUpDoesNotCountAsBarracks()
+    {
+        long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        using (var game = new GameRun(server => server.World["svr_action_list"].AsArray().Add(JsonNode.Parse(
+            "{\"basic\": [1300, 1001, 0, 0, 300300, 15, 0, " + now + ", 3600, " + (now + 3600) + ", 0, 0, 0, 0, 0, 0, 0], \"param\": [15, 9, 1]}"))))
+        {
+            Open(game, 9, "CreateBuilding");
+            Tap(game, "2_d_create_building_item");
+            Assert.True(Engine.RunUntil(() => Commands.Find("bdc_instant_button") != null, 10f), GameRun.Screen());
+            Assert.DoesNotContain("No more barracks can be built.", GameRun.Screen());
+            Assert.Equal("1", GameRun.Text("CreateBuilding", "bdc_building_num"));
+        }
+    }
+
     // A warehouse built now pays its wood as well as the gems for its time.
     [Fact]
     public void AWarehouseBuiltNowTakesItsWood()

@@ -96,7 +96,7 @@ public abstract class BuildingDetailBaseView : WindowBaseView {
                 foreach (ActionDetail actionDetail in actionDetailList) {
                     if (actionDetail.category == (int)ActionType.BUILD) {
                         ActionParamBuild actionParamBuild = (ActionParamBuild)actionDetail.actionParam;
-                        if (actionParamBuild.level == 1) {
+                        if (actionParamBuild.level == 1 && (actionParamBuild.buildingType == 2 || actionParamBuild.buildingType == 117)) {
                             factoryCount += 1;
                         }
                     }

@@ -91,7 +91,7 @@ public class CreateBuildingView : BuildingDetailBaseView
 				if(actionDetail.category == (int)ACTION_MAIN.BUILD)
 				{
 					ActionParamBuild actionParam = (ActionParamBuild)actionDetail.actionParam;
-					if(actionParam.level == 1)
+					if(actionParam.level == 1 && (actionParam.buildingType == (int)BUILDING_ID.FACTORY || actionParam.buildingType == 117))
 					{
 						count ++;
 					}
