@@ -283,11 +283,19 @@ public class WorldTests
     }
 
     // The tip of a tile the map moves to: another lord's city with its owner, might and the attack and scout
-    // buttons; the wood field with what is left of it and its supply; an empty tile whose build button wants a castle at level 9.
+    // buttons; a field whose last wood goes while its tip shows, then the wood field with what is left of it and its supply;
+    // an empty tile whose build button wants a castle at level 9.
     [Fact]
     public void TheTipShowsWhatStandsOnATile()
     {
-        using (var game = new GameRun())
+        using (var game = new GameRun(server =>
+        {
+            JsonNode field = server.World["map"]["list"][1].DeepClone();
+            field["basic"][0] = 302302;
+            field["basic"][14] = 10;
+            field["basic"][17] = 36000;
+            server.World["map"]["list"].AsArray().Add(field);
+        }))
         {
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(299, 301) } });
             game.WaitWindow("MapTip");
@@ -305,10 +313,16 @@ public class WorldTests
             game.Do("wait 10");
             Assert.Equal("X:300 Y:300", Label("normal_info/position"));
 
+            // 10 left at 10 a second: the tip counts it down and shows the field run out
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(302, 302) } });
+            game.WaitText("X:302 Y:302");
+            Assert.True(Engine.RunUntil(() => Commands.Find("station_info/resource_info/resource_run_out") != null, 5f), GameRun.Screen());
+            Assert.Null(Commands.Find("station_info/resource_info/limited_product"));
+
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(301, 302) } });
-            game.WaitText("Wood field Lv.1");
             game.WaitText("80%");
-            Assert.Equal("4000", Label("station_info/resource_info/limited_product/profit_num"));
+            Assert.True(Engine.RunUntil(() => Label("station_info/resource_info/limited_product/profit_num") == "4000", 5f), GameRun.Screen());
+            Assert.Null(Commands.Find("station_info/resource_info/resource_run_out"));
             Assert.NotNull(Commands.Find("occupy_btn"));
 
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(305, 305) } });

@@ -77,7 +77,7 @@ public struct MapTileBase
     public long resRemainSupply { get { return res_left_amount; } }
     public long resSupplyTimestamp { get { return TimerManager.GameTime(); } }
     public long resPerHourProduceRate { get { return speed; } }
-    public bool resRemainValid { get { return mapTileType == (int)CLNT_WILD_TYPE.CITY; } }     //base_info 的计时; 资源点在 station_info 显示静态值
+    public bool resRemainValid { get { return speed > 0 || end_time > 0; } }                    //有产出速度或结束时间：每秒更新
     public long resRemainTime { get { return end_time; } }
 }
 

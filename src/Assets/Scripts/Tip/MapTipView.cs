@@ -14,6 +14,7 @@ public class MapTipView : WindowBaseView
     long supplyTimestamp = -1;
 
 	long limitedTime = -1;
+	string limitedPanel = "base_info";
 
 	TabGroup baseTabGroup = new TabGroup();
 	#endregion
@@ -332,10 +333,8 @@ public class MapTipView : WindowBaseView
     /// </summary>
     private void SetLimitedType(MapTileBase mapTip, string panelName)
     {
-		if (panelName == "base_info")
-		{
-			widgets["base_info"]["resource_info"]["resource_run_out"].active = false;
-		}
+		limitedPanel = panelName;
+		widgets[panelName]["resource_info"]["resource_run_out"].active = false;
 		
 		if (mapTip.econType == 1)
 		{
@@ -394,7 +393,7 @@ public class MapTipView : WindowBaseView
     /// </summary>
     private void UpdateLeftTime()
     {
-        if (!widgets["base_info"].selfActive)
+        if (!widgets[limitedPanel].selfActive)
         {
             CancelInvoke("UpdateLeftTime");
             return;
@@ -402,12 +401,12 @@ public class MapTipView : WindowBaseView
 
         if (limitedTime > TimerManager.GameTime())
         {
-            widgets["base_info"]["resource_info"]["limited_time"]["time"].text = Util.SecToString(limitedTime - TimerManager.GameTime());
+            widgets[limitedPanel]["resource_info"]["limited_time"]["time"].text = Util.SecToString(limitedTime - TimerManager.GameTime());
         }
         else
         {
-            widgets["base_info"]["resource_info"]["limited_time"].active = false;
-            widgets["base_info"]["resource_info"]["resource_run_out"].active = true;
+            widgets[limitedPanel]["resource_info"]["limited_time"].active = false;
+            widgets[limitedPanel]["resource_info"]["resource_run_out"].active = true;
             CancelInvoke("UpdateLeftTime");
         }
     }
@@ -417,7 +416,7 @@ public class MapTipView : WindowBaseView
     /// </summary>
     private void UpdateLeftSupply()
     {
-        if (!widgets["base_info"].selfActive)
+        if (!widgets[limitedPanel].selfActive)
         {
             CancelInvoke("UpdateLeftSupply");
             return;
@@ -427,12 +426,12 @@ public class MapTipView : WindowBaseView
 
         if (left > 0)
         {
-            widgets["base_info"]["resource_info"]["limited_product"]["profit_num"].text = left.ToString();
+            widgets[limitedPanel]["resource_info"]["limited_product"]["profit_num"].text = left.ToString();
         }
         else
         {
-            widgets["base_info"]["resource_info"]["limited_product"].active = false;
-            widgets["base_info"]["resource_info"]["resource_run_out"].active = true;
+            widgets[limitedPanel]["resource_info"]["limited_product"].active = false;
+            widgets[limitedPanel]["resource_info"]["resource_run_out"].active = true;
             CancelInvoke("UpdateLeftSupply");
         }
     }
