@@ -403,7 +403,10 @@ public class AllianceTests
             Tap(game, "20_d_alliacne_report_item");
             game.WaitWindow("ReportMail");
             game.WaitText("X:299 Y:301");
-            // the report is not in the player's own list: a mail about it goes to the member who sent the march
+            // the report is not in the player's own list: no Next or Previous leads into that list, and a mail about it
+            // goes to the member who sent the march
+            Assert.Null(Commands.Find("report_detail_next_button"));
+            Assert.Null(Commands.Find("report_detail_previous_button"));
             Tap(game, "report_detail_mail_button");
             game.WaitWindow("SendMail");
             Assert.True(Engine.RunUntil(() => GameRun.Text("SendMail", "mail_reciever_insert") == "Brenna", 10f), GameRun.Screen() + game.Output);

@@ -106,7 +106,8 @@ public class MailTests
     }
 
     // The reports, all and outgoing; a battle report's detail with its gains and the one before, a scout report with its findings;
-    // a transport report with its load, and one turned back, which holds nothing; Faelan's scouts, who came before them all.
+    // a transport report with its load, and one turned back, which holds nothing; Faelan's scouts, who came before them all;
+    // a mail about Faelan's attack on the city goes to Faelan.
     [Fact]
     public void ReportsAreListedByKindAndRead()
     {
@@ -148,6 +149,12 @@ public class MailTests
             game.Do("tap report_detail_previous_button");
             game.WaitText("Your camp at Lumber camp (X:301 Y:302) was turned back.");
             Assert.Equal("", ReportRows());
+
+            game.Do("tap report_detail_back_button");
+            Tap(game, "0_d_4_d_report_item");
+            Tap(game, "report_detail_mail_button");
+            game.WaitWindow("SendMail");
+            Assert.True(Engine.RunUntil(() => GameRun.Text("SendMail", "mail_reciever_insert") == "Faelan", 10f), GameRun.Screen());
         }
     }
 

@@ -905,6 +905,9 @@ public class ReportMailCtl : WindowBaseCtl
             && currentItemIndex == ReportModel.GetReportDetailList(lastOpenRpMlTab, currentPageNumber).Count - 1) {
             disble_next_btn = true;
         }
+        if (currentItemIndex < 0) {
+            disble_pre_btn = disble_next_btn = true;
+        }
         AddParam("disable_pre_btn", disble_pre_btn);
         AddParam("disable_next_btn", disble_next_btn);
 
@@ -1102,6 +1105,9 @@ public class ReportMailCtl : WindowBaseCtl
         }
         else {
             user = report_brief.toName;
+            if (UserData.GetUserId() == report_brief.toUid) {
+                user = report_brief.fromName;
+            }
         }
 
         Hashtable send_mail_prama = new Hashtable();
