@@ -283,7 +283,7 @@ public class WorldTests
     }
 
     // The tip of a tile the map moves to: another lord's city with its owner, might and the attack and scout
-    // buttons; a field whose last wood goes while its tip shows, then the wood field with what is left of it and its supply;
+    // buttons; a silver mine whose last silver goes while its tip shows, then the wood field with what is left of it and its supply;
     // an empty tile whose build button wants a castle at level 9.
     [Fact]
     public void TheTipShowsWhatStandsOnATile()
@@ -292,6 +292,7 @@ public class WorldTests
         {
             JsonNode field = server.World["map"]["list"][1].DeepClone();
             field["basic"][0] = 302302;
+            field["basic"][2] = 1;
             field["basic"][14] = 10;
             field["basic"][17] = 36000;
             server.World["map"]["list"].AsArray().Add(field);
@@ -313,9 +314,9 @@ public class WorldTests
             game.Do("wait 10");
             Assert.Equal("X:300 Y:300", Label("normal_info/position"));
 
-            // 10 left at 10 a second: the tip counts it down and shows the field run out
+            // a silver mine with 10 left at 10 a second: the tip counts it down and shows the mine run out
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(302, 302) } });
-            game.WaitText("X:302 Y:302");
+            game.WaitText("Silver mine Lv.1");
             Assert.True(Engine.RunUntil(() => Commands.Find("station_info/resource_info/resource_run_out") != null, 5f), GameRun.Screen());
             Assert.Null(Commands.Find("station_info/resource_info/limited_product"));
 

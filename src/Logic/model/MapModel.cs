@@ -55,7 +55,7 @@ public struct MapTileBase
     }
 
     // 地块提示（MapTipView/MapTipCtl）读的值
-    public int mapTileType { get { return tile_type <= (int)SVR_WILD_TYPE.TITANIUM ? tile_type : (tile_type == (int)SVR_WILD_TYPE.CITY || tile_type == (int)SVR_WILD_TYPE.SUB_CITY ? (int)CLNT_WILD_TYPE.CITY : (int)CLNT_WILD_TYPE.NORMAL); } }
+    public int mapTileType { get { return tile_type <= (int)SVR_WILD_TYPE.TITANIUM ? (int)CLNT_WILD_TYPE.RESOURCE_STATION : (tile_type == (int)SVR_WILD_TYPE.CITY || tile_type == (int)SVR_WILD_TYPE.SUB_CITY ? (int)CLNT_WILD_TYPE.CITY : (int)CLNT_WILD_TYPE.NORMAL); } }
     public int wildnessType { get { return tile_type; } }
     public int playerRel { get { return owner_type; } }                 //TILE_BELONG_TYPE
     public int limitedType { get { return res_total_amount > 0 ? resource_type : (int)CLNT_WILD_TYPE.NORMAL; } }
