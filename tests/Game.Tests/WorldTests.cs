@@ -283,18 +283,19 @@ public class WorldTests
     }
 
     // The tip of a tile the map moves to: another lord's city with its owner, might and the attack and scout
-    // buttons; a silver mine whose last silver goes while its tip shows, then the wood field with what is left of it and its supply;
+    // buttons; a silver mine open for a while, then the wood field with what is left of it and its supply;
     // an empty tile whose build button wants a castle at level 9.
     [Fact]
     public void TheTipShowsWhatStandsOnATile()
     {
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         using (var game = new GameRun(server =>
         {
             JsonNode field = server.World["map"]["list"][1].DeepClone();
             field["basic"][0] = 302302;
             field["basic"][2] = 1;
-            field["basic"][14] = 10;
-            field["basic"][17] = 36000;
+            field["basic"][16] = now + 4;
+            field["basic"][17] = 0;
             server.World["map"]["list"].AsArray().Add(field);
         }))
         {
@@ -314,11 +315,20 @@ public class WorldTests
             game.Do("wait 10");
             Assert.Equal("X:300 Y:300", Label("normal_info/position"));
 
-            // a silver mine with 10 left at 10 a second: the tip counts it down and shows the mine run out
+            // a silver mine open for a few seconds more: the tip counts its time down; the wood field's tip, shown before
+            // the mine's time is up, keeps what is left of the field; the mine's, shown again, has run out
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(302, 302) } });
+            game.WaitText("Silver mine Lv.1");
+            Assert.True(Engine.RunUntil(() => Label("station_info/resource_info/limited_time/time")?.StartsWith("00:00:0") == true, 5f), GameRun.Screen());
+            OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(301, 302) } });
+            game.WaitText("80%");
+            Assert.True(Engine.RunUntil(() => DateTimeOffset.UtcNow.ToUnixTimeSeconds() > now + 5, 10f));
+            Assert.Equal("4000", Label("station_info/resource_info/limited_product/profit_num"));
+            Assert.Null(Commands.Find("station_info/resource_info/resource_run_out"));
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(302, 302) } });
             game.WaitText("Silver mine Lv.1");
             Assert.True(Engine.RunUntil(() => Commands.Find("station_info/resource_info/resource_run_out") != null, 5f), GameRun.Screen());
-            Assert.Null(Commands.Find("station_info/resource_info/limited_product"));
+            Assert.Null(Commands.Find("station_info/resource_info/limited_time"));
 
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(301, 302) } });
             game.WaitText("80%");

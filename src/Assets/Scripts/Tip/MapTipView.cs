@@ -334,6 +334,8 @@ public class MapTipView : WindowBaseView
     private void SetLimitedType(MapTileBase mapTip, string panelName)
     {
 		limitedPanel = panelName;
+		CancelInvoke("UpdateLeftTime");
+		CancelInvoke("UpdateLeftSupply");
 		widgets[panelName]["resource_info"]["resource_run_out"].active = false;
 		
 		if (mapTip.econType == 1)
