@@ -321,6 +321,7 @@ public class WorldTests
             game.WaitText("Silver mine Lv.1");
             Assert.True(Engine.RunUntil(() => Label("station_info/resource_info/limited_time/time")?.StartsWith("00:00:0") == true, 5f), GameRun.Screen());
             OpenWorldMap(game, new Hashtable { { "cur_coord", new Coord(301, 302) } });
+            game.WaitText("Wood field Lv.1");
             game.WaitText("80%");
             Assert.True(Engine.RunUntil(() => DateTimeOffset.UtcNow.ToUnixTimeSeconds() > now + 5, 10f));
             Assert.Equal("4000", Label("station_info/resource_info/limited_product/profit_num"));
